@@ -1,0 +1,191 @@
+using UnityEngine;
+
+namespace MonsterTruck
+{
+
+    public class InputHandler : MonoBehaviour
+    {
+        public Camera _Camera;
+        public static InputHandler instance;
+
+        private GameObject mObCurSelectedObj;
+        private RaycastHit RayHit;
+        private static int miDir;
+
+        public CarDamageHandler _CarDamageHandler;
+
+        private float mfTouchSenstivity = 1.5f;
+        private float val1, val2;
+        private static bool mbTouchEnable;
+        public LayerMask _layer = -1;
+        private static bool mbInverted;
+        public CarController carinstance;
+
+        public bool _DoublePressAngle;
+
+        private bool mLeftEnable;
+        private bool mRightEnable;
+        private bool mEvent;
+        private static float mfTouchValue = 0;
+
+        void Start()
+        {
+            instance = this;
+            // Overrides the inspector mask so the raycast hits every layer.
+            _layer.value = -1;
+            if (DataHadler.Inverted == 1)
+            {
+                mbInverted = true;
+            }
+            else
+            {
+                mbInverted = false;
+            }
+        }
+
+        private void Update()
+        {
+            if ((Input.GetMouseButtonDown(0)))
+            {
+
+                mbTouchEnable = true;
+            }
+
+            if (Input.touchCount >= 2)
+            {
+
+                for (int i = 0; i < Input.touchCount; i++)
+                {
+                    if (Input.GetTouch(i).position.x < Screen.width / 2)
+                    {
+                        mLeftEnable = true;
+                    }
+                    else if (Input.GetTouch(i).position.x >= Screen.width / 2)
+                    {
+                        mRightEnable = true;
+                    }
+                }
+
+                // Fires once per two-finger hold; mEvent stays set until a single-touch frame or a
+                // frame with no input clears it. The side flags are cleared only by a single-touch
+                // frame.
+                if (mLeftEnable && mRightEnable && !mEvent && !carinstance.mbIsgrounded)
+                {
+                    mEvent = true;
+                    carinstance.Load();
+                    _DoublePressAngle = true;
+                }
+            }
+            else if (Input.GetMouseButton(0))
+            {
+                mLeftEnable = false;
+                mRightEnable = false;
+                mEvent = false;
+                if (Physics.Raycast(_Camera.ScreenPointToRay(Input.mousePosition), out RayHit, 50, _layer.value))
+                {
+                    mObCurSelectedObj = RayHit.collider.gameObject;
+                    // Steering only counts when the touch lands on a collider tagged "TP".
+                    if (mObCurSelectedObj.CompareTag("TP"))
+                    {
+                        mbTouchEnable = true;
+                        if (!mbInverted)
+                        {
+                            if (Input.mousePosition.x < Screen.width / 2)
+                            {
+                                // Lerp clamps its factor at 1, so once val1 passes 1 (about 0.67 s
+                                // at 1.5 per second) the value snaps to -1. At 60 fps the first
+                                // frame gives val1 = 0.025, moving the value 2.5% of the way.
+                                val1 = Mathf.MoveTowards(val1, 1.3f, mfTouchSenstivity * Time.deltaTime);
+                                mfTouchValue = Mathf.Lerp(mfTouchValue, -1, val1);
+                            }
+                            else
+                            {
+                                val2 = Mathf.MoveTowards(val2, 1.3f, mfTouchSenstivity * Time.deltaTime);
+                                mfTouchValue = Mathf.Lerp(mfTouchValue, 1, val2);
+
+                            }
+                        }
+                        else
+                        {
+                            // Inverted mode swaps the halves: right steers toward -1, left toward
+                            // 1.
+                            if (Input.mousePosition.x > Screen.width / 2)
+                            {
+                                val1 = Mathf.MoveTowards(val1, 1.3f, mfTouchSenstivity * Time.deltaTime);
+                                mfTouchValue = Mathf.Lerp(mfTouchValue, -1, val1);
+                            }
+                            else
+                            {
+                                val2 = Mathf.MoveTowards(val2, 1.3f, mfTouchSenstivity * Time.deltaTime);
+                                mfTouchValue = Mathf.Lerp(mfTouchValue, 1, val2);
+
+                            }
+                        }
+                    }
+                    else if (mObCurSelectedObj.CompareTag("BtnBoost") && !DataHadler.GameOver)
+                    {
+                        mbTouchEnable = false;
+                    }
+                }
+            }
+            else if ((Input.GetKey(KeyCode.RightArrow) || Input.GetKey(KeyCode.LeftArrow)))
+            {
+                // GetKeyDown holds only on the frame a key goes down, so a held arrow key leaves
+                // the value unchanged after that.
+                if (Input.GetKeyDown(KeyCode.LeftArrow))
+                {
+                    val1 = Mathf.MoveTowards(val1, 1.3f, mfTouchSenstivity * Time.deltaTime);
+                    mfTouchValue = Mathf.Lerp(mfTouchValue, -1, val1);
+                }
+                else if (Input.GetKeyDown(KeyCode.RightArrow))
+                {
+                    val2 = Mathf.MoveTowards(val2, 1.3f, mfTouchSenstivity * Time.deltaTime);
+                    mfTouchValue = Mathf.Lerp(mfTouchValue, 1, val2);
+
+                }
+            }
+            else
+            {
+                val1 = 0;
+                val2 = 0;
+                // With no input the value eases toward 0.3 rather than 0, at 2 per second, so from
+                // -1 it takes 0.65 s.
+                mfTouchValue = Mathf.MoveTowards(mfTouchValue, 0.3f, 2 * Time.deltaTime);
+                mEvent = false;
+            }
+        }
+
+        public static float GetInput
+        {
+            get { return mfTouchValue; }
+        }
+
+        /// <summary>
+        /// Recopies the saved setting; call after it changes, since Start reads it only once.
+        /// </summary>
+        public static void Inverted()
+        {
+            if (DataHadler.Inverted == 1)
+            {
+                mbInverted = true;
+            }
+            else
+            {
+                mbInverted = false;
+            }
+        }
+
+        public static int Direction
+        {
+            get { return miDir; }
+            set { miDir = value; }
+        }
+
+        public static bool TouchEnable
+        {
+            get { return mbTouchEnable; }
+            set { mbTouchEnable = value; }
+        }
+    }
+
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+/// Sways the z rotation back and forth up to ±30 degrees.
+/// </summary>
+public class SinMove : MonoBehaviour {
+
+    private float mfDeerMoveCount;
+	
+	void Start () {
+	
+	}
+	
+	void Update () {
+        // Steps one degree per frame, so the sway period depends on frame rate.
+        mfDeerMoveCount++;
+        float amount = Mathf.Sin(mfDeerMoveCount * Mathf.Deg2Rad);
+        Vector3 rot = transform.eulerAngles;
+
+        // The tilt is limited to 10 degrees per second, so it trails the sine target.
+        rot.z = Mathf.MoveTowardsAngle(rot.z, amount * 30, 10 * Time.deltaTime);
+
+        transform.eulerAngles = rot;
+    }
+}
