@@ -1,4 +1,7 @@
 using UnityEngine;
+
+// In a namespace of its own: a global Text would hide UnityEngine.UI.Text from every global file.
+namespace TextMeshMirror {
 /// <summary>
 /// Also runs in the editor, so the child mirrors the parent's text while editing.
 /// </summary>
@@ -22,4 +25,5 @@ public class Text : MonoBehaviour {
             mTextChildText.text = mTextParentText.text;
         }
 	}
+}
 }

@@ -1,0 +1,43 @@
+// Stand-in for the EZObjectPools library: a pool hands out inactive copies of its template and takes them back when they are disabled.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace EZObjectPools
+{
+    public class EZObjectPool : MonoBehaviour
+    {
+        public GameObject Template;
+        public int PoolSize = 10;
+        public bool AutoResize = true;
+        public bool InstantiateOnAwake = true;
+        readonly List<GameObject> objects = new List<GameObject>();
+
+        void Awake() { if (InstantiateOnAwake) while (objects.Count < PoolSize) Add(); }
+
+        GameObject Add()
+        {
+            var obj = Instantiate(Template, transform);
+            obj.SetActive(false);
+            foreach (var pooled in obj.GetComponents<PooledObject>()) pooled.ParentPool = this;
+            objects.Add(obj);
+            return obj;
+        }
+
+        // Activates a free object at the given place; false when all are in use and the pool may not grow.
+        public bool TryGetNextObject(Vector3 pos, Quaternion rot, out GameObject obj)
+        {
+            obj = objects.Find(o => o != null && !o.activeSelf);
+            if (obj == null && (AutoResize || objects.Count < PoolSize)) obj = Add();
+            if (obj == null) return false;
+            obj.transform.position = pos;
+            obj.transform.rotation = rot;
+            obj.SetActive(true);
+            return true;
+        }
+    }
+
+    public class PooledObject : MonoBehaviour
+    {
+        public EZObjectPool ParentPool;
+    }
+}

@@ -1,0 +1,42 @@
+// Engine stand-in: Time, counted in the host's simulated steps, never the wall clock.
+namespace UnityEngine
+{
+    public static class Time
+    {
+        internal static float frameStep = 1f / 60f;
+        internal static float fixedTimeValue;
+        internal static bool inFixedStep;
+        static float scaledDelta, unscaledDelta, timeValue, unscaledTimeValue, levelLoadTime;
+        static int frames;
+
+        public static float timeScale { get; set; } = 1f;
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float maximumDeltaTime { get; set; } = 0.3333333f;
+        public static float deltaTime => inFixedStep ? fixedDeltaTime : scaledDelta;
+        public static float smoothDeltaTime => scaledDelta;
+        public static float unscaledDeltaTime => unscaledDelta;
+        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
+        public static float time => inFixedStep ? fixedTimeValue : timeValue;
+        public static float fixedTime => fixedTimeValue;
+        public static float unscaledTime => unscaledTimeValue;
+        public static float realtimeSinceStartup => unscaledTimeValue;
+        public static float timeSinceLevelLoad => timeValue - levelLoadTime;
+        public static int frameCount => frames;
+        public static int captureFramerate { get; set; }
+
+        internal static void BeginFrame()
+        {
+            unscaledDelta = Mathf.Min(frameStep, maximumDeltaTime);
+            scaledDelta = unscaledDelta * timeScale;
+            timeValue += scaledDelta;
+            unscaledTimeValue += unscaledDelta;
+        }
+        internal static void EndFrame() => frames++;
+        internal static void LevelLoaded() => levelLoadTime = timeValue;
+        internal static void Reset()
+        {
+            fixedTimeValue = timeValue = unscaledTimeValue = levelLoadTime = scaledDelta = unscaledDelta = 0f;
+            frames = 0; timeScale = 1f; fixedDeltaTime = 0.02f; maximumDeltaTime = 0.3333333f; inFixedStep = false; frameStep = 1f / 60f;
+        }
+    }
+}

@@ -1,0 +1,143 @@
+// Engine stand-in: 2D physics: Rigidbody2D, the 2D colliders, PhysicsMaterial2D, Physics2D queries and the collision records.
+using System;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum ForceMode2D { Force = 0, Impulse = 1 }
+    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
+    [Flags] public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
+
+    public class Rigidbody2D : Component, IPhysicsBody
+    {
+        [field: NonSerialized] public Vector2 velocity { get; set; }
+        [field: NonSerialized] public float angularVelocity { get; set; }
+        public RigidbodyType2D bodyType { get; set; }
+        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
+        public bool simulated { get; set; } = true;
+        public float mass { get; set; } = 1f;
+        public float drag { get; set; }
+        public float angularDrag { get; set; } = 0.05f;
+        public float gravityScale { get; set; } = 1f;
+        public RigidbodyConstraints2D constraints { get; set; }
+        [NonSerialized] internal Vector2 pendingForce;
+
+        public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
+
+        public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
+        public void AddForce(Vector2 force, ForceMode2D mode)
+        {
+            if (bodyType != RigidbodyType2D.Dynamic) return;
+            if (mode == ForceMode2D.Force) pendingForce += force;
+            else velocity += force / mass;
+        }
+
+        // ---- what the simulation uses ----
+        bool IPhysicsBody.Is2D => true;
+        bool IPhysicsBody.Dynamic => bodyType == RigidbodyType2D.Dynamic && simulated;
+        float IPhysicsBody.InverseMass => bodyType != RigidbodyType2D.Dynamic || mass <= 0f ? 0f : 1f / mass;
+        Vector3 IPhysicsBody.Velocity { get => velocity; set => velocity = Mask(value); }
+        Vector3 IPhysicsBody.MaskMove(Vector3 v) => Mask(v);
+
+        Vector2 Mask(Vector2 v)
+        {
+            if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0f;
+            if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0f;
+            return v;
+        }
+
+        void IPhysicsBody.Integrate(float dt)
+        {
+            var force = pendingForce;
+            pendingForce = Vector2.zero;
+            if (!simulated || bodyType == RigidbodyType2D.Static) return;
+            var v = velocity;
+            float w = angularVelocity;
+            if (bodyType == RigidbodyType2D.Dynamic)
+            {
+                v += (force / mass + Physics2D.gravity * gravityScale) * dt;
+                v *= 1f / (1f + dt * drag);
+                w *= 1f / (1f + dt * angularDrag);
+            }
+            v = Mask(v);
+            if ((constraints & RigidbodyConstraints2D.FreezeRotation) != 0) w = 0f;
+            velocity = v;
+            angularVelocity = w;
+            transform.position += (Vector3)(v * dt);
+            if (w != 0f) transform.rotation = Quaternion.AngleAxis(w * dt, Vector3.forward) * transform.rotation;
+        }
+    }
+
+    public class PhysicsMaterial2D : Object
+    {
+        public float bounciness { get; set; }
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger { get; set; }
+        public Vector2 offset { get; set; }
+        public PhysicsMaterial2D sharedMaterial { get; set; }
+        public Rigidbody2D attachedRigidbody => gameObject.GetComponentInParent<Rigidbody2D>();
+        public Bounds bounds => Shape.bounds;
+        internal virtual PhysicsShape Shape => PhysicsShape.Box(transform, offset, Vector3.zero, 2);
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size { get; set; } = Vector2.one;
+        internal override PhysicsShape Shape => PhysicsShape.Box(transform, offset, size, 2);
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius { get; set; } = 0.5f;
+        internal override PhysicsShape Shape => PhysicsShape.Round(transform, offset, radius, 2);
+    }
+
+    public struct RaycastHit2D
+    {
+        public Collider2D collider { get; internal set; }
+        public Vector2 point { get; set; }
+        public Vector2 normal { get; set; }
+        public float distance { get; set; }
+        public Transform transform => collider?.transform;
+        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
+        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
+    }
+
+    public struct ContactPoint2D
+    {
+        public Vector2 point { get; internal set; }
+        public Vector2 normal { get; internal set; }
+        public Collider2D collider { get; internal set; }
+        public Collider2D otherCollider { get; internal set; }
+    }
+
+    // As the engine names them: collider is the other side's, otherCollider this side's.
+    public class Collision2D
+    {
+        public Collider2D collider { get; internal set; }
+        public Collider2D otherCollider { get; internal set; }
+        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
+        public GameObject gameObject => collider?.gameObject;
+        public Transform transform => collider?.transform;
+        public ContactPoint2D[] contacts { get; internal set; } = new ContactPoint2D[0];
+    }
+
+    public static class Physics2D
+    {
+        public const int IgnoreRaycastLayer = 1 << 2;
+        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+        public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) => PhysicsWorld.IgnoreLayers(true, layer1, layer2, ignore);
+
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, Mathf.Infinity, DefaultRaycastLayers);
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
+            => PhysicsWorld.Cast2D(origin, direction, distance, layerMask).FirstOrDefault();
+
+        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
+            => PhysicsWorld.Overlap2D(point, radius, layerMask).FirstOrDefault();
+    }
+}
