@@ -25,6 +25,7 @@ namespace UnityEngine
         public static event Action Resetting;
         public static bool QuitRequested => Application.quitRequested;
         public static IReadOnlyList<string> OpenedUrls => Application.openedUrls;
+        public static IReadOnlyList<string> GuiLabels => GUI.labels;
 
         public static void Reset()
         {

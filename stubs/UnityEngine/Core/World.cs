@@ -294,6 +294,8 @@ namespace UnityEngine
             RunInvokes();
             RunCoroutines("update");
             Broadcast("LateUpdate", true);
+            GUI.labels.Clear();
+            Broadcast("OnGUI", true);
             RunCoroutines("end");
             RunDestroys(true);
             SceneManagement.SceneManager.ProcessPending();

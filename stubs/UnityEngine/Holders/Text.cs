@@ -102,7 +102,7 @@ namespace UnityEngine
         public GUIStyle FindStyle(string styleName) => GetStyle(styleName);
     }
 
-    // Immediate-mode GUI, called from OnGUI (which the stand-in's frame loop does not send): the state is held, nothing drawn.
+    // Immediate-mode GUI, called from OnGUI each frame: the state is held and the labels of the last frame kept, nothing drawn.
     public static class GUI
     {
         static GUISkin defaultSkin;
@@ -114,8 +114,9 @@ namespace UnityEngine
         public static bool enabled { get; set; } = true;
         public static int depth { get; set; }
         public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
-        public static void Label(Rect position, string text) { }
-        public static void Label(Rect position, string text, GUIStyle style) { }
+        internal static readonly System.Collections.Generic.List<string> labels = new System.Collections.Generic.List<string>();
+        public static void Label(Rect position, string text) => labels.Add(text);
+        public static void Label(Rect position, string text, GUIStyle style) => labels.Add(text);
         public static void Label(Rect position, Texture image) { }
         public static void Box(Rect position, string text) { }
         public static void DrawTexture(Rect position, Texture image) { }
@@ -132,8 +133,8 @@ namespace UnityEngine
         public static void EndVertical() { }
         public static void BeginHorizontal(params GUILayoutOption[] options) { }
         public static void EndHorizontal() { }
-        public static void Label(string text, params GUILayoutOption[] options) { }
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
+        public static void Label(string text, params GUILayoutOption[] options) => GUI.labels.Add(text);
+        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) => GUI.labels.Add(text);
         public static bool Button(string text, params GUILayoutOption[] options) => false;
         public static void Space(float pixels) { }
         public static GUILayoutOption Width(float width) => new GUILayoutOption();
