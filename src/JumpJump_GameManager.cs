@@ -62,7 +62,7 @@ public class JumpJump_GameManager : MonoBehaviour
     private JumpJumpSessionInfo _sessionInfo;
 
     bool canOver = false;
-    Session.EldeZo endReason;
+    Session.DALVORIXGameEndReason endReason;
 
     private void Awake()
     {
@@ -99,7 +99,7 @@ public class JumpJump_GameManager : MonoBehaviour
       
     }
 
-    private void SessionEnd(SolbeRix args)
+    private void SessionEnd(DALVORIXNotificationEventArgs args)
     {
         endReason = args.notification;
         GameOver(args.message);
@@ -129,7 +129,7 @@ public class JumpJump_GameManager : MonoBehaviour
         else
         {
             // Only flags the end; Update shows the game over screen once the player has fallen.
-            endReason = Session.EldeZo.OUT_OF_LIVES;
+            endReason = Session.DALVORIXGameEndReason.OUT_OF_LIVES;
             gameover = true;
         }
     }
