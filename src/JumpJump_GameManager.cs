@@ -189,6 +189,8 @@ public class JumpJump_GameManager : MonoBehaviour
 
     public void GameOver(string s)
     {
+        // Runs once: a session end and the fall check may both call it, and the result is submitted once.
+        if (gameOverPanel.activeSelf) return;
         gameover = true;
         scoreGO.SetActive(false);
         pausePanel.SetActive(false);
