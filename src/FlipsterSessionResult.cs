@@ -16,7 +16,7 @@ public class FlipsterSessionResult : SessionResult
     /// stored as given.
     /// </summary>
     public FlipsterSessionResult(string sessionId, long sessionStartTime, long gameStartTime, long gameEndTime, int score,
-        Session.MPLGameEndReason gameEndReason,
+        Session.DALVORIXGameEndReason gameEndReason,
         int gameplayDuration, int shieldsUsed, int speedUpsUsed, int starsCollected)
         : base(sessionId, gameStartTime, gameEndTime, score, gameEndReason)
     {

@@ -56,7 +56,7 @@ namespace DradaRen
 			txt_total.text = "Total : " + (levelScore);
 		}
 
-		public void setMPLReasonAndMessage (string message, Session.MPLGameEndReason reasonEnumValue)
+		public void setMPLReasonAndMessage (string message, Session.DALVORIXGameEndReason reasonEnumValue)
 		{
 			txt_mplMessage.text = message;
 		}

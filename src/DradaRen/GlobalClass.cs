@@ -20,7 +20,8 @@ namespace DradaRen
 		Mike,
 		Rico,
 		Bruno,
-		NUM_CHARACTERS
+		NUM_CHARACTERS,
+		ASSASSIN, BEAMER, BETTY, FURY, PUNKIE, ROODY, SQUIGGLES, THE_DETECTIVE, YETI, ZOMBLOB, MIKE = Mike
 	}
 
 	public class GlobalClass : MonoBehaviour

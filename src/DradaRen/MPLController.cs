@@ -15,7 +15,7 @@ namespace DradaRen
     public class MPLController : MonoBehaviour
     {
         public static MPLController Instance;
-        public delegate void gameEndBy_MPL_Del(string message, Session.MPLGameEndReason reasonEnumValue);
+        public delegate void gameEndBy_MPL_Del(string message, Session.DALVORIXGameEndReason reasonEnumValue);
         public event gameEndBy_MPL_Del GameEndBy_MPL_Event;
         public FlipsterSessionResult sessionResultData;
         FlipsterSessionInfo _sessionInfo;
@@ -55,7 +55,7 @@ namespace DradaRen
             // The result starts with zero counters and reason NONE. The session start time fills
             // both time fields.
             sessionResultData = new FlipsterSessionResult(_sessionInfo.SessionId, _sessionInfo.StartTime,
-                _sessionInfo.StartTime, 0, 0, Session.MPLGameEndReason.NONE, 0, 0, 0, 0);
+                _sessionInfo.StartTime, 0, 0, Session.DALVORIXGameEndReason.NONE, 0, 0, 0, 0);
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace DradaRen
             yield return null;
         }
 
-        private void SessionEnd(MPLNotificationEventArgs args)
+        private void SessionEnd(DALVORIXNotificationEventArgs args)
         {
             print("MPLController === SessionEnd === : " + args.message + " === " + args.notification);
             GameEndBy_MPL_Event(args.message, args.notification);
