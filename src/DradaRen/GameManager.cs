@@ -86,7 +86,6 @@ namespace DradaRen
             hudLayer.setScore(0);
 
             gameStartTime = Time.time;
-            mplController.sessionResultData.StartTime = mplController.getCurrentTimeStampInSeconds();
             isGameStarted = true;
         }
 
