@@ -78,6 +78,28 @@ namespace Games.Tests
             Assert.Equal(5, Level.currentlevelNumber);
         }
 
+        [Fact]
+        public void Track_PickupsAndFireballsFollowTheLevelNumber()
+        {
+            Boot();
+            var rig = Camera.main.transform.parent;
+            rig.position = new Vector3(430, 0, 0);   // keeps levels 15 to 18 (centres 405 to 495)
+            GH.Step(20);
+            Assert.Equal(18, Level.currentlevelNumber);
+            Transform Layer(int n) => Object.FindObjectsOfType<Transform>().Single(t => t.name == "Platform(Clone)" && t.position.x == -15 + (n - 1) * 30);
+            Assert.Equal(PowerUpType.SHIELD, Layer(15).GetComponentInChildren<PowerUp>().powerUpType);
+            Assert.Equal(new[] { 1, 0, 0, 1 }, new[] { 15, 16, 17, 18 }.Select(n => Layer(n).GetComponentsInChildren<Coin>().Length));
+            Assert.Null(Layer(18).GetComponentInChildren<PowerUp>());
+
+            rig.position = new Vector3(1300, 0, 0);  // levels 44 to 47: fireball levels, no pickups
+            GH.Step(60);
+            Assert.Equal(47, Level.currentlevelNumber);
+            var layers = Object.FindObjectsOfType<Transform>().Where(t => t.name == "Platform(Clone)").ToArray();
+            Assert.All(layers, l => Assert.All(l.GetComponentsInChildren<Obstacle>(), o => Assert.IsType<ObstacleFireBall>(o)));
+            Assert.NotEmpty(layers.SelectMany(l => l.GetComponentsInChildren<ObstacleFireBall>()));
+            Assert.Empty(layers.SelectMany(l => l.GetComponentsInChildren<Coin>()));
+        }
+
         static float[] Platforms() => GameObject.FindObjectsOfType<Transform>().Where(t => t.name == "Platform(Clone)")
             .Select(t => t.position.x).OrderBy(x => x).ToArray();
 
