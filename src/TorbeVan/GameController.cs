@@ -165,7 +165,7 @@ namespace TorbeVan
         private void gameEndBy_DALVORIX(String message, Session.DALVORIXGameEndReason reasonEnumValue)
         {
             Debug.Log("gameEndBy_DALVORIX");
-            UnityMainThreadDispatcher.Instance().Enqueue(() =>
+            UnityMainThreadDispatcher.Instance.Enqueue(() =>
             {
                 Instance.EndMode(message, reasonEnumValue);
                 Instance.DALVORIXCallsOnGameOver(true);

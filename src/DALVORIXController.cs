@@ -1,17 +1,16 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using TorbeVan;
 
-namespace TorbeVan
-{
     /// <summary>
     /// Bridges the game to the tournament session: starts it, relays its end notice and submits the
     /// result.
     /// </summary>
-    public class MPLController : MonoBehaviour
+    public class DALVORIXController : MonoBehaviour
     {
-        public delegate void gameEndBy_MPL_Del(string message, Session.MPLGameEndReason reasonEnumValue);
-        public static MPLController Instance;
+        public delegate void gameEndBy_DALVORIX_Del(string message, Session.DALVORIXGameEndReason reasonEnumValue);
+        public static DALVORIXController Instance;
         public RunOutSessionResult sessionResultData;
         RunOutSessionInfo _sessionInfo;
 
@@ -44,19 +43,19 @@ namespace TorbeVan
 
             // Create a result wrapper for storing the score
             sessionResultData = new RunOutSessionResult(
-                gameRoundId: _sessionInfo.SessionId,
+                sessionId: _sessionInfo.SessionId,
+                sessionStartTime: _sessionInfo.StartTime,
                 gameStartTime: _sessionInfo.StartTime,
                 gameEndTime: 0,
                 score: 0,
-                gameDuration: 0,
-                gameEndReason: Session.MPLGameEndReason.NONE,
-                tosses_Total: 0,
-                tosses_Hittable: 0,
-                hits_2x: 0,
-                hits_3x: 0,
-                tossesUsedInRun: 0,
-                tossesAvailable: 0,
-                lives: 0
+                gameEndReason: Session.DALVORIXGameEndReason.NONE,
+                gameplayDuration: 0,
+                perfectShots: 0,
+                totalShots: 0,
+                total2xStreaks: 0,
+                total3xStreaks: 0,
+                totalInfieldHits: 0,
+                totalOutfieldHits: 0
             );
 
             // Launch into the actual simulation
@@ -81,13 +80,13 @@ namespace TorbeVan
         }
         #endregion
 
-        public event gameEndBy_MPL_Del GameEndBy_MPL_Event;
-        private void SessionEnd(MPLNotificationEventArgs args)
+        public event gameEndBy_DALVORIX_Del GameEndBy_DALVORIX_Event;
+        private void SessionEnd(DALVORIXNotificationEventArgs args)
         {
-            print("MPLController === SessionEnd === : " + args.message + " === " + args.notification);
-            // Throws if nothing has subscribed to GameEndBy_MPL_Event, since the event is invoked
+            print("DALVORIXController === SessionEnd === : " + args.message + " === " + args.notification);
+            // Throws if nothing has subscribed to GameEndBy_DALVORIX_Event, since the event is invoked
             // without a null check.
-            GameEndBy_MPL_Event(args.message, args.notification);
+            GameEndBy_DALVORIX_Event(args.message, args.notification);
         }
 
         #region MPL_Wrapper_Functions
@@ -117,7 +116,7 @@ namespace TorbeVan
         /// <summary>
         /// Call this ONLY ONCE
         /// </summary>
-        public void SubmitScore(Session.MPLGameEndReason gameEndReasonType)
+        public void SubmitScore(Session.DALVORIXGameEndReason gameEndReasonType)
         {
 
             // The end reason is stored on the result before it is sent, so it must be set first.
@@ -139,4 +138,6 @@ namespace TorbeVan
         }
         #endregion
     }
-}
+
+// GameController imports this namespace; the bridge itself is global (DALVORIXCanvasController calls it too).
+namespace TorbeVan.Valvarix { internal static class NamespaceHolder { } }
