@@ -60,10 +60,10 @@ namespace TorbeVan {
 
                 SceneManager.LoadScene(sceneName);
                 // The handler is added after LoadScene and never removed, so it also runs on every
-                // later scene load, each call adding another one.
+                // later scene load, each call adding another one. The scene's DALVORIXController
+                // launches the game with the session's lives, so the handler does not launch it again.
                 SceneManager.sceneLoaded += (Scene arg0, LoadSceneMode arg1) => {
                     GameController _gameController = FindObjectOfType<GameController>();
-                    _gameController.LaunchGame(3);
                 };
             }
         }
