@@ -1244,7 +1244,7 @@ namespace TorbeVan
 
         public void Pause()
         {
-            if (DALVORIXController.Instance.GetRemainingPauseTime() < 0)
+            if (DALVORIXController.Instance.GetRemainingPauseTime() <= 0)
             {
                 return;
             }

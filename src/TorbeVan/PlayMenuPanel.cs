@@ -141,6 +141,7 @@ namespace TorbeVan
         {
 
             CanvasUIController.Instance.SetNewState(CanvasUIController.CanvasState.Pause);
+            CanvasUIController.Instance.pauseMenu.Pause();
         }
 
         /// <summary>

@@ -140,11 +140,12 @@ namespace Player.Games
             Set(ball, "fireModeParticleEffectParent", Go("FireModeEffect", ballGo.transform).transform);
             ball.texture_default = Texture("ball_default"); ball.texture_2x = Texture("ball_2x"); ball.texture_3x = Texture("ball_3x");
 
-            // The miss wall behind the stumps.
+            // The miss wall behind the stumps (BallMissDetector turns it to face the ball; narrow, since a turned box
+            // collides by its bounds).
             var missGo = Go("MissedCollider");
             missGo.tag = "MissedCollider";
             var missBox = missGo.AddComponent<BoxCollider>();
-            missBox.size = new Vector3(30f, 10f, 1f);
+            missBox.size = new Vector3(6f, 10f, 1f);
             missBox.isTrigger = true;
             var missDetector = missGo.AddComponent<BallMissDetector>();
             missDetector.ballT = ballGo.transform;
