@@ -46,6 +46,7 @@ namespace TorbeVan
 
 
         bool isTimerOn = false;
+        bool isTimerOnBeforePause = false;
         
         int arcadeTurnCount = 0;
         int gameLives = 0;
@@ -1256,6 +1257,7 @@ namespace TorbeVan
             ball.gameObject.SetActive(false);
             runner.StopRunning();
 
+            isTimerOnBeforePause = isTimerOn;
             isTimerOn = false;
 
             isPause = true;
@@ -1275,7 +1277,7 @@ namespace TorbeVan
             pauseTime += Time.time - pauseStart;
             totalGamePauseTime += pauseTime;
 
-            isTimerOn = true;
+            isTimerOn = isTimerOnBeforePause;
 
             isPause = false;
         }

@@ -239,6 +239,22 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void APauseInTheWaitAfterALateHitDoesNotRestartTheRunnersClock()
+        {
+            Launch();
+            Wait(3.4f);
+            Gc.HitStumps("Bail");
+            Wait(0.3f);
+            GameHost.Pause();
+            Wait(0.1f);
+            Host.Click("ResumeButton");
+            Wait(1f);
+            Assert.Equal(2, Turn);
+            Assert.Equal(3, Gc.GetGameLives());
+            Assert.DoesNotContain(Session.Record.Calls, c => c.StartsWith("UpdateField Lives 3 -> 2"));
+        }
+
+        [Fact]
         public void QuittingFromPauseEndsWithoutSubmitting()
         {
             Launch();
