@@ -46,6 +46,7 @@ namespace TorbeVan
 
 
         bool isTimerOn = false;
+        bool isTimerOnBeforePause = false;
         
         int arcadeTurnCount = 0;
         int gameLives = 0;
@@ -165,7 +166,7 @@ namespace TorbeVan
         private void gameEndBy_DALVORIX(String message, Session.DALVORIXGameEndReason reasonEnumValue)
         {
             Debug.Log("gameEndBy_DALVORIX");
-            UnityMainThreadDispatcher.Instance().Enqueue(() =>
+            UnityMainThreadDispatcher.Instance.Enqueue(() =>
             {
                 Instance.EndMode(message, reasonEnumValue);
                 Instance.DALVORIXCallsOnGameOver(true);
@@ -1244,7 +1245,7 @@ namespace TorbeVan
 
         public void Pause()
         {
-            if (DALVORIXController.Instance.GetRemainingPauseTime() < 0)
+            if (DALVORIXController.Instance.GetRemainingPauseTime() <= 0)
             {
                 return;
             }
@@ -1256,6 +1257,7 @@ namespace TorbeVan
             ball.gameObject.SetActive(false);
             runner.StopRunning();
 
+            isTimerOnBeforePause = isTimerOn;
             isTimerOn = false;
 
             isPause = true;
@@ -1275,7 +1277,7 @@ namespace TorbeVan
             pauseTime += Time.time - pauseStart;
             totalGamePauseTime += pauseTime;
 
-            isTimerOn = true;
+            isTimerOn = isTimerOnBeforePause;
 
             isPause = false;
         }
