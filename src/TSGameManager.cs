@@ -139,16 +139,16 @@ public class TSGameManager : MonoBehaviour
     /// <summary>
     /// Every shadow is reset to "Unfit", whichever state is set.
     /// </summary>
-    public void SetShadowState(bool state) {
+    public void SetShadowState(bool isActive) {
         foreach (Transform shadow in Shadow) {
-            shadow.gameObject.SetActive(state);
+            shadow.gameObject.SetActive(isActive);
             shadow.tag = "Unfit";
         }
     }
 
-    public void SetWarningState(bool state) {
+    public void SetWarningState(bool isActive) {
         foreach (Transform warning in Warnings) {
-            warning.gameObject.SetActive(state);
+            warning.gameObject.SetActive(isActive);
         }
     }
 

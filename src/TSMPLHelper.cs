@@ -43,7 +43,7 @@ public class TSMPLHelper : MonoBehaviour
     /// <summary>
     /// Work is queued to the main thread so Unity objects are only touched there.
     /// </summary>
-    private void SessionEnd(MPLNotificationEventArgs args) {
+    private void SessionEnd(DALVORIXNotificationEventArgs args) {
         UnityMainThreadDispatcher.Instance.Enqueue(() => {
             // The pause is cleared first so timeScale is 1 and the menu is hidden before the
             // game-over screen.
@@ -73,7 +73,7 @@ public class TSMPLHelper : MonoBehaviour
     /// <summary>
     /// The duration is measured from the session start, not from the first drop.
     /// </summary>
-    public void SubmitResult(Session.MPLGameEndReason _gameEndReason) {
+    public void SubmitResult(Session.DALVORIXGameEndReason _gameEndReason) {
         long endTime = TSHelper.GetEpoch();
         long gameplayDuration = endTime - _sessionInfo.StartTime;
         TSSessionResult result = new TSSessionResult(_sessionInfo.SessionId,_sessionInfo.StartTime,endTime,TSHelper.score, _gameEndReason, gameplayDuration, TSHelper.piecesSpawned, TSHelper.blastCount, TSHelper.maxMultiplier);

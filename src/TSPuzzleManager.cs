@@ -79,7 +79,7 @@ public class TSPuzzleManager : MonoBehaviour
 		currentHeight = 0f;
 		for (int i = 0; i < patterns.childCount; i++)
 		{
-			Transform[] cubes = patterns.GetChild(i).GetComponent<TSPattern>()._cubes;
+			List<Transform> cubes = patterns.GetChild(i).GetComponent<TSPattern>()._cubes;
 			foreach (Transform transform in cubes)
 			{
 				Vector3 position = transform.transform.position;
@@ -157,7 +157,7 @@ public class TSPuzzleManager : MonoBehaviour
 		currentPattern.transform.parent = spawn;
 		currentPattern.GetComponent<TSPattern>().UpdateSpawnPos();
 		Color color = palette[UnityEngine.Random.Range(0, palette.Length)];
-		Transform[] cubes = currentPattern.GetComponent<TSPattern>()._cubes;
+		List<Transform> cubes = currentPattern.GetComponent<TSPattern>()._cubes;
 		foreach (Transform transform in cubes)
 		{
 			transform.GetComponent<Renderer>().material.color = color;
@@ -226,7 +226,7 @@ public class TSPuzzleManager : MonoBehaviour
 		// Reaching layer index height means the stack crossed the top layer.
 		if (currentHeight >= (float)height)
 		{
-			TSUIManager.Instance.GameOver(Session.MPLGameEndReason.OUT_OF_LIVES, "MAXIMUM HEIGHT CROSSED");
+			TSUIManager.Instance.GameOver(Session.DALVORIXGameEndReason.OUT_OF_LIVES, "MAXIMUM HEIGHT CROSSED");
 			TSSoundManager.Instance.PlaySFX(SFX.gameover);
 		}
 		// Spawning and clear checks are skipped once GameOver has set the flag.

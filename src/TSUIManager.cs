@@ -104,16 +104,17 @@ public class TSUIManager : MonoBehaviour
 					hud.interactable = true;
 					TSPuzzleManager.Instance.Spawn();
 					TSInputManager.Instance.canInput = true;
+					TimerScript.Instance.EnableTimer();
 				}
 			});
 		}
 	}
 
-	public void GameOver(Session.MPLGameEndReason gameEndReason, string message)
+	public void GameOver(Session.DALVORIXGameEndReason gameEndReason, string message)
 	{
-		if (gameEndReason == Session.MPLGameEndReason.OUT_OF_LIVES)
+		if (gameEndReason == Session.DALVORIXGameEndReason.OUT_OF_LIVES)
 		{
-			TSMPLHelper.Instance.SubmitResult(Session.MPLGameEndReason.OUT_OF_LIVES);
+			TSMPLHelper.Instance.SubmitResult(Session.DALVORIXGameEndReason.OUT_OF_LIVES);
 		}
 		TSHelper.isGameOver = true;
 		if (TSPuzzleManager.Instance.currentPattern != null)

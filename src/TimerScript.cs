@@ -31,7 +31,7 @@ public class TimerScript : MonoBehaviour
             yield return new WaitForSeconds(1);
             currentTime--;
         }
-        TSUIManager.Instance.GameOver(Session.MPLGameEndReason.OUT_OF_TIME, "OUT OF TIME");
+        TSUIManager.Instance.GameOver(Session.DALVORIXGameEndReason.OUT_OF_TIME, "OUT OF TIME");
     }
 
     /// <summary>
