@@ -110,6 +110,7 @@ namespace Player.Games
             };
 
             var music = new GameObject("Music").AddComponent<AudioSource>();
+            music.clip = AudioClip.Create("music", 44100 * 60, 1, 44100, false);
             music.loop = true;
             music.playOnAwake = false;
             sound.music_source = music;
