@@ -61,6 +61,7 @@ namespace Games.Tests
             Assert.Equal(Puzzle.spawn, piece.parent);
             Assert.Equal(16f, piece.position.y, 0.5f);
             Assert.All(piece.GetComponent<TSPattern>()._cubes, c => Assert.True(Mathf.Abs(c.position.x) <= 2.01f && Mathf.Abs(c.position.z) <= 2.01f));
+            // The session's drop speeds, not the scene's.
             Assert.Equal(3f, Puzzle.currentFallingSpeed);
             Assert.Equal(8f, Puzzle.maxFallSpeed);
         }

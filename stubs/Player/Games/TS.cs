@@ -87,8 +87,8 @@ namespace Player.Games
 
             puzzle.height = 6;
             puzzle.spawnHeight = 16f;
-            puzzle.startFallSpeed = 3f;
-            puzzle.maxFallSpeed = 8f;
+            puzzle.startFallSpeed = 2f;
+            puzzle.maxFallSpeed = 6f;
             puzzle.dropSpeed = 40f;
             puzzle.delay = 0.5f;
             puzzle.palette = new[] { Color.red, Color.green, Color.blue, Color.yellow, Color.cyan, Color.magenta };
