@@ -422,7 +422,7 @@ namespace Match3
             var itemInfo = new List<ItemInfo>();
             for (int i = 0; i < 9; i++)
             {
-                if (_items[i, column] == null && LevelManager.Instance.BoardInfo[i, column].Type != ItemData.ItemType.None)
+                if (_items[i, column] == null && LevelManager.Instance.BoardInfo[i, column].Type != CellData.CellType.Locked)
                 {
                     itemInfo.Add(new ItemInfo()
                     {
@@ -636,13 +636,13 @@ namespace Match3
             {
                 for (int r = 0; r < 8; r++)
                 {
-                    if (_items[r, c] == null && LevelManager.Instance.BoardInfo[r, c].Type != ItemData.ItemType.None)
+                    if (_items[r, c] == null && LevelManager.Instance.BoardInfo[r, c].Type != CellData.CellType.Locked)
                     {
                         for (int p = r + 1; p < 9; p++)
                         {
                             // This tests the layout type at the target row r, not at the source
                             // row p.
-                            if (_items[p, c] != null && LevelManager.Instance.BoardInfo[r, c].Type != ItemData.ItemType.None)
+                            if (_items[p, c] != null && LevelManager.Instance.BoardInfo[r, c].Type != CellData.CellType.Locked)
                             {
                                 _items[r, c] = _items[p, c];
 

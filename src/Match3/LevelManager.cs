@@ -316,8 +316,8 @@ namespace Match3
                 for (var col = 0; col < 7; col++)
                 {
                     CreateBoardTiles(row, col);
-                    // Cells of type None get a tile but no piece, so Items stays null there.
-                    if (BoardInfo.Cells[row, col].Type == CellData.CellType.None)
+                    // Locked cells get a tile but no piece, so Items stays null there.
+                    if (BoardInfo.Cells[row, col].Type == CellData.CellType.Locked)
                     {
                         continue;
                     }

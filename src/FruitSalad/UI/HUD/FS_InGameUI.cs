@@ -333,7 +333,7 @@ namespace FruitSalad.UI.HUD
                     _countDownText.transform.DOPunchScale(new Vector3(0.5f, 0.5f), 0.2f, 4);
                     FS_AudioManager.Instance.Play(FS_SFX.ClockTick1);
                     _startCountdown--;
-                },pauseCheckStatus: value => value.Equals(FS_GameManager.Instance.IsGamePaused));
+                },predicate: value => value.Equals(FS_GameManager.Instance.IsGamePaused));
             }
             else
             {
