@@ -90,6 +90,9 @@ namespace Match3
             // Subscribes for the lifetime of this manager. The handler submits the score whenever
             // the session reports a game end.
             Session.Instance.GameEnd += SubmitScoreOnDALVORIXGameEnd;
+
+            // No menu here starts the round: it starts once the config is loaded.
+            StartGamePlay();
         }
 
         void GetSessionConfig()

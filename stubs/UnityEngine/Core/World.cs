@@ -20,6 +20,11 @@ namespace UnityEngine
 
         internal static void Reset()
         {
+            // Tearing the world down disables what is live, as unloading a scene does, so handlers a game hung on static events go.
+            foreach (var go in objects.ToArray())
+                if (!go.destroyed && go.activeInHierarchy)
+                    foreach (var c in go.components.ToArray())
+                        if (c.awoken && !c.destroyed && (!(c is Behaviour b) || b.enabled)) Send(c, "OnDisable");
             foreach (var go in objects.ToArray()) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             objects.Clear(); pendingAwake.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
             buildingAsset = 0; deferAwake = 0;
