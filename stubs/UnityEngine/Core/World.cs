@@ -335,7 +335,7 @@ namespace UnityEngine
                 if (parent != null) t.SetParent(parent, false);
                 if (position.HasValue) { t.position = position.Value; t.rotation = rotation.Value; }
                 else if (parent != null && worldSpace) { t.position = st.position; t.rotation = st.rotation; }
-                foreach (var pair in map) if (pair.Value is Component c) Serializer.CopyFields(pair.Key, c, map);
+                foreach (var pair in map) if (pair.Value is Component c && !(c is Transform)) Serializer.CopyFields(pair.Key, c, map);
             }
             finally { EndDefer(); }
             return map[original];
