@@ -43,6 +43,7 @@ namespace Match3
 
         private int _baseScore;
         private int _levelCompleteScore;
+        private int _pauseAllowanceAtStart;
 
         public int CurrentGameplayTime { get; set; } = 0;
 
@@ -140,6 +141,7 @@ namespace Match3
 
             ScoreData.SessionID = SessionConfig.SessionId;
             ScoreData.StartTime = DateTime.Now;
+            _pauseAllowanceAtStart = Session.Instance.remainingPauseTime;
 
             OnGameStart.SafeInvoke();
 
@@ -400,7 +402,7 @@ namespace Match3
                 ScoreData.GameScore,
                 gameEndReason,
                 Convert.ToInt64(ScoreData.PlayDuration.TotalMilliseconds -
-                                TimeSpan.FromSeconds(Session.Instance.remainingPauseTime).TotalMilliseconds),
+                                TimeSpan.FromSeconds(_pauseAllowanceAtStart - Session.Instance.remainingPauseTime).TotalMilliseconds),
                 ScoreData.LevelCompleted,
                 m3Session.MaxGameplayDuration,
                 m3Session.LevelCollection.ToArray()

@@ -279,6 +279,30 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void FocusBackStaysPausedUntilResumeCountsDown()
+        {
+            var ticks = new List<int>();
+            GM.OnResumeTimer += ticks.Add;
+            GameHost.Pause();
+            Wait(5f);
+            GameHost.Resume();
+            Assert.True(GM.Instance.IsGamePaused);
+            Assert.True(GameHost.Click("Resume"));
+            Assert.Equal(1, Session.Record.ResumeCount);
+            Wait(2.5f);
+            Assert.True(GM.Instance.IsGamePaused);
+            Wait(1f);
+            GM.OnResumeTimer -= ticks.Add;
+            Assert.Equal(new[] { 3, 2, 1 }, ticks);
+            Assert.False(GM.Instance.IsGamePaused);
+            Wait(20f);
+            Assert.Empty(Session.Record.SubmittedResults);
+            Arrange((0, 0, A), (0, 1, A), (1, 2, A));
+            Drag(1, 2, 0, 2);
+            Assert.Equal("UpdateScore 0 -> 30", Scores[0]);
+        }
+
+        [Fact]
         public void PlatformEndSubmitsOnce()
         {
             Arrange((0, 0, A), (0, 1, A), (1, 2, A));
@@ -287,6 +311,7 @@ namespace Games.Tests
             Assert.Equal(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, Result.GameEndReasonType);
             Assert.Equal(GM.Instance.PlayerScore, Result.Score);
             Assert.True(Result.Score >= 30);
+            Assert.InRange(Result.GameplayDuration, 0, 60000);
             Assert.Contains("over", Logs);
             Wait(100f);
             Assert.Single(Session.Record.SubmittedResults);

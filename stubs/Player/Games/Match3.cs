@@ -95,6 +95,10 @@ namespace Player.Games
             toast.Toast.transform.SetParent(toast.transform);
             toast.ToastText = toast.Toast.AddComponent<Text>();
             toast.Toast.SetActive(false);
+            // The pause menu's resume button.
+            var resume = new GameObject("Resume").AddComponent<Button>();
+            resume.transform.SetParent(canvas.transform);
+            resume.onClick.AddListener(() => Match3.GameManager.Instance.SetPause(false));
             var loader = new GameObject("Loader").AddComponent<UILoaderM3>();
             loader.transform.SetParent(canvas.transform);
             var loaderPanel = new GameObject("LoaderPanel");
