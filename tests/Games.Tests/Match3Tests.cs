@@ -106,8 +106,11 @@ namespace Games.Tests
             Assert.True(Near(first.transform.position, Level.BottomRight));
             Assert.Equal(GameplayState.None, GM.Instance.CurrentGameState);
 
-            Drag(0, 0, 2, 2, 0.5f);
+            // A diagonal neighbour would make A A A in row 0: it cancels instead.
+            Arrange((0, 1, A), (0, 2, A), (1, 1, A));
+            Drag(1, 1, 0, 0, 0.5f);
             Assert.Same(first, At(0, 0));
+            Assert.Equal(A, Data(1, 1).Type);
             Assert.Equal(GameplayState.None, GM.Instance.CurrentGameState);
             Assert.Empty(Scores);
         }
