@@ -4,8 +4,8 @@ using UnityEngine;
 using TorbeVan;
 
     /// <summary>
-    /// Bridges the game to the tournament session: starts it, relays its end notice and submits the
-    /// result.
+    /// Bridges the game to the tournament session: shows the game's preview and tutorial pages,
+    /// starts it, relays its end notice and submits the result.
     /// </summary>
     public class DALVORIXController : MonoBehaviour
     {
@@ -13,6 +13,10 @@ using TorbeVan;
         public static DALVORIXController Instance;
         public RunOutSessionResult sessionResultData;
         RunOutSessionInfo _sessionInfo;
+        public string assetBundlesDirectory;
+        public DALVORIXGameConfig gameConfig;
+        public AndroidJavaObject activityContext;
+        public DALVORIXCanvasController canvasController;
 
         void Awake()
         {
@@ -21,8 +25,24 @@ using TorbeVan;
             Instance = this;
         }
 
-        void Start()
+        IEnumerator Start()
         {
+            activityContext = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
+            Debug.Log("DALVORIX: Game config: " + gameConfig);
+
+            // The canvas finds this bridge in its own Start; the pages are shown a frame later.
+            yield return null;
+            canvasController.ShowTutorial(gameConfig);
+            canvasController.UpdateSponser();
+        }
+
+        /// <summary>
+        /// Play on the last tutorial page: leaves the preview and starts the game.
+        /// </summary>
+        public void StartGame()
+        {
+            canvasController.gameObject.SetActive(false);
+
             // The result wrapper must exist before the game launches, since later code writes into
             // it.
             startSession();

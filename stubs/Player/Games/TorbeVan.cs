@@ -17,6 +17,8 @@ namespace Player.Games
         public override string Name => "torbevan";
         public override string FirstScene => "Boot";
 
+        const int GameId = 17;
+
         public override void Register()
         {
             // The bundle AssetBundleController reads: a placeholder file naming the scene it holds (DradaRen reads the same
@@ -24,6 +26,16 @@ namespace Player.Games
             var dir = Path.Combine(Application.streamingAssetsPath, "AssetBundles");
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "scenes"), "Assets/TorbeVan/Scenes/MainScene.unity\n");
+            // The platform's preview bundle: the game's logo, preview and tutorial pages (blank placeholders), and the page and dot
+            // prefabs the tutorial pager instantiates.
+            File.WriteAllText(Path.Combine(dir, "preview_assets"), string.Join("\n", new[] { "Logo.png", "Preview.png", "Tutorials/1.png", "Tutorials/2.png", "Tutorials/3.png" }
+                .Select(a => "Assets/Resources/" + GameId + "/" + a)) + "\n");
+            Host.RegisterResource("Prefabs/TutorialContatiner", Host.Prefab("TutorialContatiner", go =>
+            {
+                go.AddComponent<RectTransform>();
+                Go("Image", Go("Card", go.transform, true).transform, true).AddComponent<Image>();
+            }));
+            Host.RegisterResource("Prefabs/Dot", Host.Prefab("Dot", go => go.AddComponent<Image>()));
             Host.RegisterScene("Boot", 0, () => new GameObject("AssetBundleController").AddComponent<AssetBundleController>());
             Host.RegisterScene("MainScene", 1, BuildMainScene);
         }
@@ -287,8 +299,37 @@ namespace Player.Games
             Go("Flames", streakFx.transform);
             Set(gc, "consecutiveStumpHitParticleEffect", streakFx.transform);
 
-            // The platform bridge.
-            Go("DALVORIX").AddComponent<DALVORIXController>();
+            // The platform's preview canvas: a loading overlay (its third child holds the sponsor banner), the game's preview,
+            // logo and name, the tutorial pager with its dots and next/play button; swipes page it.
+            var previewGo = Go("DALVORIXCanvas", ui: true);
+            var preview = previewGo.AddComponent<DALVORIXCanvasController>();
+            previewGo.AddComponent<DALVORIXGestureRecognizer>();
+            var vt = previewGo.transform;
+            preview.canvasScaler = previewGo.AddComponent<CanvasScaler>();
+            ((RectTransform)vt).sizeDelta = new Vector2(1080f, 1920f);
+            var overlay = Ui<Image>("Overlay", vt);
+            foreach (var n in new[] { "Loader", "Logo", "Sponsor" }) Ui<Image>(n, overlay.transform, active: n != "Sponsor");
+            preview.gamePreviewImg = Ui<Image>("GamePreview", vt);
+            preview.gamePreviewImg.gameObject.AddComponent<AspectRatioFitter>();
+            preview.gameLogoImg = Ui<Image>("GameLogo", vt);
+            preview.gameNameTxt = Ui<Text>("GameName", vt);
+            preview.tutorialScrollRect = Ui<ScrollRect>("Tutorials", vt);
+            preview.tutorialScrollRect.content = (RectTransform)Go("Content", preview.tutorialScrollRect.transform, true).transform;
+            preview.dotsParent = Go("Dots", vt, true).transform;
+            preview.nextButton = Ui<Button>("NextButton", vt);
+            preview.nextButton.gameObject.AddComponent<Image>();
+            preview.nextButton.onClick.AddListener(preview.NextTutorialAction);
+            preview.nextButtonText = Ui<Text>("NextButtonText", preview.nextButton.transform);
+            preview.nextButtonText.color = Color.black;
+            preview.nextButtonWhiteSprite = Sprite("next_white"); preview.nextButtonGreenSprite = Sprite("next_green");
+
+            // The platform bridge, with the game's config from the platform and where its bundles are.
+            var bridgeGo = Go("DALVORIX");
+            var bridge = bridgeGo.AddComponent<DALVORIXController>();
+            bridge.canvasController = preview;
+            bridge.assetBundlesDirectory = Path.Combine(Application.streamingAssetsPath, "AssetBundles") + "/";
+            bridge.gameConfig = new DALVORIXGameConfig { GameId = GameId, GameName = "Run Out", MaxPauseDuration = 60 };
+            bridgeGo.AddComponent<DALVORIXHackController>();
         }
     }
 }
