@@ -21,12 +21,14 @@ namespace Games.Tests
         static string TextOf(string name) => GameObject.Find(name).GetComponent<Text>().text;
         static string Popup => Field<Text>(Gc.scorePopup, "popupText").text;
 
-        // Loads the game with a session of that many lives; past the tutorial unless asked, and past the countdown when told.
+        // Loads the game with a session of that many lives, past the platform's preview pages; past the tutorial unless asked, and past the countdown when told.
         static void Launch(int lives = 3, bool tutorial = false, bool countdown = true)
         {
             GameHost.Start("torbevan");
             Session.SetSessionJson("{\"SessionId\":\"s1\",\"StartTime\":100,\"Lives\":" + lives + "}");
             if (!tutorial) PlayerPrefs.SetInt("NoOfTimesGamePlayed", 1);
+            // Through the platform's preview pages: NEXT until PLAY starts the game.
+            for (int i = 0; i < 20 && (DALVORIXController.Instance == null || GameHost.Click("NextButton")); i++) Step();
             if (countdown) { Step(4); Wait(3.1f); }
         }
 
