@@ -260,6 +260,8 @@ public class DALVORIXCanvasController : MonoBehaviour
         {
             return;
         }
+
+        StartCoroutine(WaitForDragEnd());
     }
 
     /// <summary>

@@ -86,6 +86,17 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void AScrollViewDragEndsSnappedToTheNearestPage()
+        {
+            Open();
+            Pager.tutorialScrollRect.horizontalNormalizedPosition = 0.7f;
+            Pager.TutorialsScrollRectDragEnd();
+            Wait(1f);
+            Assert.Equal(0.5f, Pager.tutorialScrollRect.horizontalNormalizedPosition, 3);
+            Assert.Equal("NEXT 2/3", Next);
+        }
+
+        [Fact]
         public void AReportedSpeedHackSetsTheFlagAndIsLogged()
         {
             Open();
