@@ -36,7 +36,7 @@ public class NJGameManager : MonoBehaviour
         // The R key forces a tournament end by the same path as the session's own end event.
         if (Input.GetKeyDown(KeyCode.R))
         {
-            SessionEnd(new MPLNotificationEventArgs(Session.MPLGameEndReason.TOURNAMENT_ENDED, "Tournament Ended"));
+            SessionEnd(new DALVORIXNotificationEventArgs(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament Ended"));
         }
     }
 
@@ -67,7 +67,7 @@ public class NJGameManager : MonoBehaviour
             Session.Instance.Quit();
         }
 
-        void SessionEnd(MPLNotificationEventArgs args)
+        void SessionEnd(DALVORIXNotificationEventArgs args)
         {
             // GameEnd may be raised off the main thread, so the Unity calls are queued to run on
             // it.
@@ -113,7 +113,7 @@ public class NJGameManager : MonoBehaviour
             Session.Instance.UpdateScore(currentScore, newScore);
         }
 
-        public void SubmitResult(Session.MPLGameEndReason _gameEndReason)
+        public void SubmitResult(Session.DALVORIXGameEndReason _gameEndReason)
         {
             long endTime = NJHelper.GetEpoch();
             long duration = endTime - _sessionInfo.StartTime;

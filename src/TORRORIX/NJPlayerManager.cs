@@ -376,7 +376,7 @@ namespace TORRORIX {
                 }
                 else
                 {
-                    NJGameManager.Instance.SubmitResult(Session.MPLGameEndReason.OUT_OF_LIVES);
+                    NJGameManager.Instance.SubmitResult(Session.DALVORIXGameEndReason.OUT_OF_LIVES);
                 }
             }
             NJHelper.isGameOver = true;

@@ -1,4 +1,4 @@
-// Engine stand-in: Canvas and CanvasGroup (namespace UnityEngine), CanvasScaler and the layout components: plain holders.
+// Engine stand-in: Canvas, CanvasGroup and RectTransformUtility (namespace UnityEngine), CanvasScaler and the layout components: plain holders.
 namespace UnityEngine
 {
     [RequireComponent(typeof(RectTransform))]
@@ -15,6 +15,12 @@ namespace UnityEngine
         public float alpha { get => alphaValue; set => alphaValue = Mathf.Clamp01(value); }
         public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
+    }
+
+    public static class RectTransformUtility
+    {
+        // The screen point of a world position seen by cam (screen space, no camera: the point itself).
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => cam == null ? (Vector2)worldPoint : (Vector2)cam.WorldToScreenPoint(worldPoint);
     }
 }
 
