@@ -1,4 +1,4 @@
-// Engine stand-in: 2D physics: Rigidbody2D, the 2D colliders, PhysicsMaterial2D, Physics2D queries and the collision records.
+// Engine stand-in: 2D physics: Rigidbody2D, the 2D colliders, PlatformEffector2D, PhysicsMaterial2D, Physics2D queries and the collision records.
 using System;
 using System.Linq;
 
@@ -78,6 +78,7 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
         public PhysicsMaterial2D sharedMaterial { get; set; }
+        public bool usedByEffector { get; set; }
         public Rigidbody2D attachedRigidbody => gameObject.GetComponentInParent<Rigidbody2D>();
         public Bounds bounds => Shape.bounds;
         internal virtual PhysicsShape Shape => PhysicsShape.Box(transform, offset, Vector3.zero, 2);
@@ -93,6 +94,16 @@ namespace UnityEngine
     {
         public float radius { get; set; } = 0.5f;
         internal override PhysicsShape Shape => PhysicsShape.Round(transform, offset, radius, 2);
+    }
+
+    public class Effector2D : Behaviour { }
+
+    // A one-way platform for the colliders of its object that are usedByEffector: a contact counts only from within
+    // surfaceArc around the object's up; a body that came in from outside it passes through until they part.
+    public class PlatformEffector2D : Effector2D
+    {
+        public bool useOneWay { get; set; } = true;
+        public float surfaceArc { get; set; } = 180f;
     }
 
     public struct RaycastHit2D

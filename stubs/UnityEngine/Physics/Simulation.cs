@@ -168,10 +168,13 @@ namespace UnityEngine
 
         static Dictionary<(int, int, bool), Pair> contacts = new Dictionary<(int, int, bool), Pair>();
         static readonly int[] ignored2D = new int[32];
+        // Pairs of a body and a one-way platform it is passing through.
+        static HashSet<(int, int)> passing = new HashSet<(int, int)>(), nextPassing = new HashSet<(int, int)>();
 
         internal static void Reset()
         {
             contacts.Clear();
+            passing.Clear();
             Array.Clear(ignored2D, 0, 32);
             Physics.gravity = new Vector3(0f, -9.81f, 0f);
             Physics2D.gravity = new Vector2(0f, -9.81f);
@@ -303,6 +306,7 @@ namespace UnityEngine
                     if (!trigger && !a.body.Dynamic && !(b.body != null && b.body.Dynamic)) continue;
                     PhysicsShape sa = a.Shape, sb = b.Shape;
                     if (!PhysicsShape.Overlap(sa, sb, out var n, out _)) continue;
+                    if (!trigger && a.is2D && PassesOneWay(a, b, n)) continue;
                     var p = PhysicsShape.ContactPoint(sa, sb, n);
                     bool swap = a.c.GetInstanceID() > b.c.GetInstanceID();
                     var (x, y) = swap ? (b, a) : (a, b);
@@ -312,6 +316,8 @@ namespace UnityEngine
                 }
             }
 
+            (passing, nextPassing) = (nextPassing, passing);
+            nextPassing.Clear();
             for (int iteration = 0; iteration < 24 && solid.Count > 0; iteration++)
                 if (!Resolve(solid)) break;
 
@@ -322,6 +328,22 @@ namespace UnityEngine
             foreach (var kv in previous)
                 if (!current.ContainsKey(kv.Key) && ExitSent(kv.Value)) messages.Add((kv.Value, "Exit"));
             foreach (var (pair, phase) in messages) Deliver(pair, phase);
+        }
+
+        // Whether a touches b through a one-way platform (either side) and so has no contact: it meets the platform from
+        // outside its surface arc (n points from b to a), or was already passing through it.
+        static bool PassesOneWay(Col a, Col b, Vector3 n)
+        {
+            var c = ((Collider2D)b.c).usedByEffector ? b.c : ((Collider2D)a.c).usedByEffector ? a.c : null;
+            var effector = c?.GetComponent<PlatformEffector2D>();
+            if (effector == null || !effector.enabled || !effector.useOneWay) return false;
+            var key = (a.c.GetInstanceID(), b.c.GetInstanceID());
+            if (passing.Contains(key) || Vector3.Angle(c == b.c ? n : -n, c.transform.up) >= effector.surfaceArc * 0.5f)
+            {
+                nextPassing.Add(key);
+                return true;
+            }
+            return false;
         }
 
         // Pushes dynamic bodies out of solid colliders and removes (or reflects) the velocity into the contact; false when nothing moved.
