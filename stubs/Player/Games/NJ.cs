@@ -34,11 +34,11 @@ namespace Player.Games
             new GameObject("GameManager").AddComponent<NJGameManager>();
 
             var sound = new GameObject("SoundManager").AddComponent<NJSoundManager>();
-            sound.jump_source = sound.gameObject.AddComponent<AudioSource>();
-            sound.celebration_source = sound.gameObject.AddComponent<AudioSource>();
-            sound.death_source = sound.gameObject.AddComponent<AudioSource>();
-            sound.coin_source = sound.gameObject.AddComponent<AudioSource>();
-            sound.music_source = sound.gameObject.AddComponent<AudioSource>();
+            sound.jump_source = Audio(sound.gameObject, "jump");
+            sound.celebration_source = Audio(sound.gameObject, "celebration");
+            sound.death_source = Audio(sound.gameObject, "death");
+            sound.coin_source = Audio(sound.gameObject, "coin");
+            sound.music_source = Audio(sound.gameObject, "music");
             sound.music_source.loop = true;
             sound.sfx_on = Sprite("sfx_on"); sound.sfx_off = Sprite("sfx_off");
             sound.music_on = Sprite("music_on"); sound.music_off = Sprite("music_off");
@@ -236,6 +236,14 @@ namespace Player.Games
 
         static Text Text(GameObject parent, string name) => UI(parent, name).AddComponent<Text>();
         static Sprite Sprite(string name) => (Sprite)Host.Placeholder(typeof(Sprite), name);
+        static AudioSource Audio(GameObject go, string clip)
+        {
+            var source = go.AddComponent<AudioSource>();
+            source.playOnAwake = false;
+            source.clip = (AudioClip)Host.Placeholder(typeof(AudioClip), clip);
+            return source;
+        }
+
         static TextAsset Data(string name) => Resources.Load<TextAsset>("NJ/" + name);
 
         static void Trigger(GameObject go, Vector2 size, Vector2 offset)
