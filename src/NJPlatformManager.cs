@@ -134,9 +134,9 @@ public class NJPlatformManager : MonoBehaviour
 		int newSiblingIndex = isIncreasing ? platform.childCount - 1 : 0;
 
 		// Going up loads floor+4, matching the four floors above the player; going down loads
-		// floor-3. Negative indices clamp to key 0.
+		// floor-3. Floors at or below 0 get the "100" start pattern, as in SetInitialPlatforms.
 		int i = isIncreasing ? floor + 4 : floor - 3;
-		string key = platformSpawner.keys[(i < 0) ? 0 : i];
+		string key = (i <= 0) ? "100" : platformSpawner.keys[i];
 
 		floor += isIncreasing ? 4 : -3;
 

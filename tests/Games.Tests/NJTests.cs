@@ -144,6 +144,18 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void FloorsRelaidAtOrBelowZeroGetTheStartPattern()
+        {
+            Run();
+            Pm.platformSpawner.keys[0] = "L0P3S2_0";
+            for (int n = 1; n <= 4; n++) OnFloor(n);
+            OnFloor(3); OnFloor(2);
+            Assert.Equal(new[] { "-1", "0", "1" }, Pm.platform.Cast<Transform>().Take(3).Select(t => t.name));
+            Assert.All(new[] { -1, 0 }, n => Assert.Equal(0, Spikes(n).Cast<Transform>().Count(s => s.gameObject.activeSelf)));
+            Assert.Equal(5, Floor(0).Find("PlatformParent/Sprites").Cast<Transform>().Count(t => t.gameObject.activeSelf));
+        }
+
+        [Fact]
         public void RotatingFloorsScoreFifteenEitherWay()
         {
             Run();
