@@ -70,6 +70,26 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void FloorKeysSpreadEachTablesLasersAndSpikesWithinItsLimits()
+        {
+            GameHost.Start("nj");
+            var info = Session.Instance.GetSessionInfo<BHSessionInfo>();
+            // Keys of the pattern data read "L<lasers>P<tiles>S<spikes>_<n>".
+            var keys = Pm.platformSpawner.keys.Where(k => !k.StartsWith("Rotating_")).ToList();
+            for (int r = 0; r < info.ObstacleTableEntries.Length; r++)
+            {
+                var row = info.ObstacleTableEntries[r];
+                var rowKeys = keys.Skip(row.StartLevel - 1).Take(row.EndLevel - row.StartLevel + 1).ToList();
+                Assert.Equal(row.TotalLasers, rowKeys.Sum(k => k[1] - '0'));
+                Assert.Equal(row.TotalSpikes, rowKeys.Sum(k => k[5] - '0'));
+                Assert.All(rowKeys, k => Assert.True(k[1] - '0' <= row.MaxLasersPerLevel && k[5] - '0' <= row.MaxSpikesPerLevel
+                    && k[3] - '0' >= info.TileLimitTableEntries[r].MinTiles));
+            }
+            // The first rotating row (levels 5 to 10, one floor, difficulty 1) lands at keys 4 to 9.
+            Assert.Single(Pm.platformSpawner.keys.Skip(4).Take(6), k => k.StartsWith("Rotating_0_"));
+        }
+
+        [Fact]
         public void CountdownHoldsTheRunnerThenItRunsAndTurnsAtWalls()
         {
             GameHost.Start("nj");
