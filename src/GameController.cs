@@ -34,6 +34,8 @@ public class GameController : MonoBehaviour
         notEnoughCoins,
         askForContinue,
         notEnoughGems,
+        title,
+        init,
        
 	}
 	// Attempt to provide a singleton reference to ourself.
@@ -554,7 +556,7 @@ public class GameController : MonoBehaviour
 		if (powerupType == PowerupsController.PowerupType.ShortInvisible)
 			playerController.makeInvisible (false);
 
-		if (powerupType == PowerupsController.PowerupType.EndlessRoad)
+		if (powerupType == PowerupsController.PowerupType.Rocket)
 			playerController.StartRocket ();
 
 		if (powerupType == PowerupsController.PowerupType.Magnet) {

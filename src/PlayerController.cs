@@ -211,7 +211,8 @@ public class PlayerController : MonoBehaviour
         CellMessage,
         stateChange,
         newCell,
-        playerStumbled
+        playerStumbled,
+        hardReset
     }
 
     public enum playerAction
@@ -698,7 +699,7 @@ public class PlayerController : MonoBehaviour
         }
     }
 	string gameOverMessage = string.Empty;
-    void SessionEnd(MPLNotificationEventArgs arg)
+    void SessionEnd(DALVORIXNotificationEventArgs arg)
     {
         mplGameEndReason = arg.notification;
         gameOverMessage = arg.message;
@@ -709,7 +710,7 @@ public class PlayerController : MonoBehaviour
     {
         killPlayer(playerCollisionResult.timeOut);
     }
-    Session.MPLGameEndReason mplGameEndReason;
+    Session.DALVORIXGameEndReason mplGameEndReason;
 
     public void killPlayer(playerCollisionResult dR)
     {
@@ -820,7 +821,7 @@ public class PlayerController : MonoBehaviour
             return;
 
 
-        if (_currentCell.type == RoadCell.cellType.I_Tile_Tunnel && RoadController.GetInstance().themeChangeState != RoadController.ThemeChangeState.NONE)
+        if (_currentCell.type == RoadCell.cellType.I_Tile_Tunnel && RoadController.GetInstance().themeChangeState != RoadController.themeChangeStates.NONE)
         {
             if (OnTunnelEntered != null) OnTunnelEntered(true);
         }
@@ -1338,7 +1339,7 @@ public class PlayerController : MonoBehaviour
         // real-time second for the death animation before pausing and submitting.
         if (deathReason != PlayerController.playerCollisionResult.timeOut)
         {
-            StartCoroutine(CallGameOverAfterSomeTime(Session.MPLGameEndReason.OUT_OF_LIVES));
+            StartCoroutine(CallGameOverAfterSomeTime(Session.DALVORIXGameEndReason.OUT_OF_LIVES));
         }
         else
         {
@@ -1347,7 +1348,7 @@ public class PlayerController : MonoBehaviour
 
     }
 
-    IEnumerator CallGameOverAfterSomeTime(Session.MPLGameEndReason gameEndReason)
+    IEnumerator CallGameOverAfterSomeTime(Session.DALVORIXGameEndReason gameEndReason)
     {
         // End time is taken in UTC ticks before the wait, so the submitted end and duration
         // reflect the moment of death.
@@ -1372,7 +1373,7 @@ public class PlayerController : MonoBehaviour
         RoadController.GetInstance().StopAllCoroutines();
     }
 
-    void GameOverByTimeOut(Session.MPLGameEndReason gameEndReason)
+    void GameOverByTimeOut(Session.DALVORIXGameEndReason gameEndReason)
     {
         long endTime = System.DateTime.UtcNow.Ticks;
         int duration = UnityEngine.Mathf.FloorToInt(Time.time - gameController.startTime);

@@ -90,6 +90,8 @@ namespace UnityEngine
             position = point + q * (position - point);
             rotation = q * rotation;
         }
+        // The old form (obsolete in Unity): turns about a world axis through the object's own position, angle in radians.
+        public void RotateAround(Vector3 axis, float angle) => RotateAround(position, axis, angle * Mathf.Rad2Deg);
         public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
         public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);

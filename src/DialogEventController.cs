@@ -1,0 +1,16 @@
+using System;
+
+/// <summary>
+/// Events of the runner's dialogs: OnMapTweeningFinish is raised when a dialog's map has finished
+/// its tween.
+/// </summary>
+public static class DialogEventController
+{
+    public static event Action OnMapTweeningFinish;
+
+    public static void MapTweeningFinished()
+    {
+        if (OnMapTweeningFinish != null)
+            OnMapTweeningFinish();
+    }
+}
