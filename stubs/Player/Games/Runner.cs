@@ -191,7 +191,7 @@ namespace Player.Games
             foreach (var id in Sfx) audio.list_sfxList.Add(new SFXSet { ID = id, audioClip = Clip(id) });
             foreach (var id in new[] { "title", "bgm_city", "bgm_desert" }) audio.list_musicList.Add(new SFXSet { ID = id, audioClip = Clip(id) });
 
-            Go("GlobalSettings").AddComponent<GlobalSettings>();
+            Go("GlobalSettings").AddComponent<GlobalSettings>().playerTiltSensitivity = 5f;
 
             var camGo = Go("Main Camera");
             camGo.tag = "MainCamera";
