@@ -721,6 +721,10 @@ public class PlayerController : MonoBehaviour
         }
 
         // if it is already dying, dont care about the new reason
+        if (currentAction == playerAction.dying || currentAction == playerAction.dead)
+        {
+            return;
+        }
         deathReason = dR;
         die();
     }

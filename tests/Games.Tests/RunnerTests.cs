@@ -32,6 +32,7 @@ namespace Games.Tests
             UIHandler.canSpawnJumpTile = UIHandler.canSpawnDuckTile = false;
             UIHandler.isWaitingForSwipeUp = UIHandler.isWaitingForSwipeDown = UIHandler.isWaitingForTiltLeft = UIHandler.isWaitingForTiltRight = false;
             PlayerController.isTiltedLeft = PlayerController.isTiltedRight = PlayerController.isSwipedUp = PlayerController.isSwipedDown = false;
+            typeof(UIHandler).GetField("instance", Any).SetValue(null, null);
         }
 
         // What RoadController.Start does after initRoads' check.
@@ -77,6 +78,7 @@ namespace Games.Tests
         [Fact]
         public void Start_ShowsCountdownAndStopsAtIntegrityCheck()
         {
+            ClearStaticState();
             GameHost.Start("runner");
             Wait(6f);
             Assert.Contains(Logs, l => l.StartsWith("Exception") && l.Contains("NullReferenceException"));
@@ -130,6 +132,127 @@ namespace Games.Tests
             Assert.Equal(new Vector3(12, 0, 120), road.lastCreatedCell.position);
             Assert.True(junction.neighbourS.visited && junction.neighbourS.neighbourS.visited);
             Assert.False(junction.neighbourN.visited);
+        }
+
+        [Fact]
+        public void Player_RunsAlongCellsAndTurnsOnASwipeHeldForTheCorner()
+        {
+            StartRun();
+            var corner = Ahead(RoadCell.cellType.L_Tile, RoadCell.cellDirection.north_east);
+            WaitUntil(() => player.currentCell == corner.neighbourS && player.cellProgress > 0.3f, 10f);
+            Assert.Equal(100 + (int)(player.cellProgress * 10), player.distanceTravelled);
+            Assert.Equal(0f, player.transform.position.x, 3);
+            Assert.Equal(0.8f, player.transform.position.y, 3);
+            Swipe(216, 0);
+            // The straight cannot take the turn; the corner after it can, so the turn waits for it.
+            Assert.Equal(RoadCell.cellDirection.north, player.pendingDirection);
+            WaitUntil(() => player.currentCell == corner, 2f);
+            Assert.Equal(RoadCell.cellDirection.east, player.pendingDirection);
+            WaitUntil(() => player.currentCell == corner.neighbourE, 2f);
+            Assert.Equal(RoadCell.cellDirection.east, player.currentDirection);
+            Assert.Equal(PlayerController.playerAction.running, player.currentAction);
+            Assert.True(player.transform.position.x > 3f && Mathf.Abs(player.transform.position.z - 66f) < 0.01f);
+        }
+
+        [Fact]
+        public void Player_JumpsAndDucksObstaclesAndTiltStrafes()
+        {
+            StartRun();
+            var jump = Ahead(RoadCell.cellType.I_Tile_Jump, RoadCell.cellDirection.north);
+            for (int i = 0; i < 3; i++) road.createCell(RoadCell.cellType.I_Tile, RoadCell.cellDirection.north);
+            var duck = Ahead(RoadCell.cellType.I_Tile_Duck, RoadCell.cellDirection.north);
+            WaitUntil(() => player.currentCell == jump.neighbourS && player.cellProgress > 0.85f, 10f);
+            Swipe(0, 300);
+            Assert.Equal(PlayerController.playerAction.jumping, player.currentAction);
+            WaitUntil(() => player.currentCell == jump && player.cellProgress > 0.5f, 1f);
+            Assert.True(player.transform.position.y > 1.5f);
+            WaitUntil(() => player.currentCell == duck && player.cellProgress > 0.3f, 5f);
+            Assert.Equal(PlayerController.playerAction.running, player.currentAction);
+            Swipe(0, -300);
+            Assert.Equal(PlayerController.playerAction.sliding, player.currentAction);
+            WaitUntil(() => player.currentCell == duck.neighbourN, 2f);
+            Assert.NotEqual(PlayerController.playerAction.dying, player.currentAction);
+            // Tilting the device moves the runner across the road, up to 0.4 either side.
+            Host.SetAcceleration(new Vector3(0.15f, 0f, 0f));
+            Wait(1.5f);
+            Assert.Equal(0.4f, player.tilt, 2);
+            Assert.Equal(player.currentCell.getCellProgressPosition(player.cellProgress, player.currentDirection, player.pendingDirection).x + player.tilt, player.transform.position.x, 3);
+        }
+
+        [Theory]
+        [InlineData(RoadCell.cellType.L_Tile, 0f, PlayerController.playerCollisionResult.noTurn)]
+        [InlineData(RoadCell.cellType.I_Tile_Jump, 0f, PlayerController.playerCollisionResult.noJumpObstacle)]
+        [InlineData(RoadCell.cellType.I_Tile_Duck, 0f, PlayerController.playerCollisionResult.noDuck)]
+        [InlineData(RoadCell.cellType.I_Tile_Broken, 0f, PlayerController.playerCollisionResult.noJumpGap)]
+        [InlineData(RoadCell.cellType.I_Tile_Half_R, 0.15f, PlayerController.playerCollisionResult.noJumpGap)]
+        public void Player_MissedTurnObstacleOrGapKills(RoadCell.cellType type, float tilt, PlayerController.playerCollisionResult reason)
+        {
+            StartRun();
+            var cell = Ahead(type, type == RoadCell.cellType.L_Tile ? RoadCell.cellDirection.north_east : RoadCell.cellDirection.north);
+            Host.SetAcceleration(new Vector3(tilt, 0f, 0f));
+            WaitUntil(() => player.currentAction == PlayerController.playerAction.dying, 10f);
+            Assert.Same(cell, player.currentCell);
+            Assert.Equal(reason, player.deathReason);
+        }
+
+        [Fact]
+        public void Coins_ShowTheValueForTheDistanceAndLevel()
+        {
+            StartRun();
+            var cell = Ahead(RoadCell.cellType.I_Tile_Jump, RoadCell.cellDirection.north);
+            var coins = CoinsController.GetInstance();
+            GameController.PowerupCoinsValue = 4;
+            player.GetType().GetField("_cellsTraversed", Any).SetValue(player, 250);
+            while (cell.coinObject == null) coins.attachCoinsToCell(cell);
+            var set = cell.coinObject.transform;
+            Assert.Equal(cell.mesh.transform.position, set.position);
+            Assert.Equal(set.position, set.Find("THREE").position);
+            Assert.Equal(set.position.y - 100, set.Find("ONE").position.y, 3);
+            Assert.Equal(set.position.y - 100, set.Find("TWO").position.y, 3);
+            GameController.PowerupCoinsValue = 1;
+            player.GetType().GetField("_cellsTraversed", Any).SetValue(player, 120);
+            coins.releaseCoins(cell);
+            cell.coinObject = null;
+            while (cell.coinObject == null) coins.attachCoinsToCell(cell);
+            Assert.Equal(cell.coinObject.transform.position, cell.coinObject.transform.Find("ONE").position);
+        }
+
+        [Fact]
+        public void Coins_CollectedWithPitchStreakAndMagnet_ReleasedWithTheirCell()
+        {
+            StartRun();
+            var first = Ahead(RoadCell.cellType.I_Tile, RoadCell.cellDirection.north);
+            var second = Ahead(RoadCell.cellType.I_Tile, RoadCell.cellDirection.north);
+            var coins = CoinsController.GetInstance();
+            while (first.coinObject == null) coins.attachCoinsToCell(first);
+            while (second.coinObject == null) coins.attachCoinsToCell(second);
+            var firstSet = first.coinObject;
+            // Steer onto the first set's line (it may sit 0.35 to a side).
+            Host.SetAcceleration(new Vector3(firstSet.transform.position.x / 0.4f * 0.15f, 0f, 0f));
+            WaitUntil(() => player.currentCell == second, 10f);
+            Assert.Equal(3, game.currentCoins);
+            Assert.Equal(3, Session.Record.Fields["Coins"]);
+            Assert.Equal(1.15f, coins.GetComponent<AudioSource>().pitch, 3);
+            // With the magnet the second set comes to the runner from across the road.
+            Host.SetAcceleration(new Vector3(second.coinObject.transform.position.x > 0 ? -0.15f : 0.15f, 0f, 0f));
+            PowerupsController.GetInstance().powerupCollected(PowerupsController.PowerupType.Magnet, Vector3.zero, 0f);
+            Assert.True(player.magnetActive);
+            WaitUntil(() => game.currentCoins >= 6, 2f);
+            Assert.True(coins.GetComponent<AudioSource>().pitch >= 1.3f - 1e-4f);
+            WaitUntil(() => !first.inUse, 3f);
+            Assert.False(coins.coinTiles_I.items.Find(i => i.prefabInstance == firstSet).inUse);
+            Assert.Equal(1000f, firstSet.transform.position.y);
+        }
+
+        [Fact]
+        public void Bombs_KillTheRunner()
+        {
+            StartRun();
+            var cell = Ahead(RoadCell.cellType.I_Tile, RoadCell.cellDirection.north);
+            BombsController.GetInstance().fetchTile(RoadCell.cellType.I_Tile).prefabInstance.transform.position = cell.mesh.transform.position;
+            WaitUntil(() => player.currentAction == PlayerController.playerAction.dying, 10f);
+            Assert.Same(cell, player.currentCell);
+            Assert.Equal(PlayerController.playerCollisionResult.hitBomb, player.deathReason);
         }
     }
 }
