@@ -96,7 +96,7 @@ public class RoadCell
 
     /// <summary>
     /// Takes a tile for this cell, places and turns its mesh, and links the cell behind the
-    /// previous one (by the previous cell's exit, or by this cell's direction after a junction).
+    /// previous one by the previous cell's exit.
     /// </summary>
     public void initialise(GameObject mesh, Vector3 pos, cellDirection dir, cellType type, RoadTheme.roadThemeSubSet subSet, RoadCell prev, int themeIndex)
     {
@@ -118,9 +118,10 @@ public class RoadCell
             cellCollider.hasStumbled2 = false;
         }
 
-        if (prev != null)
+        // A junction's exits are linked by RoadController.setTCellExit, the arm each cell starts.
+        if (prev != null && !isJunction(prev.direction))
         {
-            cellDirection link = isJunction(prev.direction) ? entryOf(dir) : exitOf(prev.direction);
+            cellDirection link = exitOf(prev.direction);
             prev.setNeighbour(link, this);
             setNeighbour(getOppositeDirection(link), prev);
         }
@@ -135,6 +136,8 @@ public class RoadCell
         mesh = null;
         cellCollider = null;
         cellMessage = string.Empty;
+        // A cell taken back is unlinked from both sides, so no kept cell leads to it once it is reused elsewhere.
+        unlink(neighbourN); unlink(neighbourS); unlink(neighbourE); unlink(neighbourW);
         neighbourN = neighbourS = neighbourE = neighbourW = null;
         decoArch = null;
         decoObject.Clear();
@@ -212,6 +215,16 @@ public class RoadCell
         if (progress < 0.5f || !isValidTurnDirection(pending))
             return entryOf(direction);
         return pending;
+    }
+
+    void unlink(RoadCell cell)
+    {
+        if (cell == null)
+            return;
+        if (cell.neighbourN == this) cell.neighbourN = null;
+        if (cell.neighbourS == this) cell.neighbourS = null;
+        if (cell.neighbourE == this) cell.neighbourE = null;
+        if (cell.neighbourW == this) cell.neighbourW = null;
     }
 
     void setNeighbour(cellDirection dir, RoadCell cell)

@@ -1577,6 +1577,7 @@ public class RoadController : MonoBehaviour
 
                 switchThemes();
                 _useThemeTunnelInterior = true;
+                StartCoroutine(finishThemeChange());
             }
 
             if (GlobalSettings.GetInstance().hasIncreasingDifficulty)

@@ -254,5 +254,249 @@ namespace Games.Tests
             Assert.Same(cell, player.currentCell);
             Assert.Equal(PlayerController.playerCollisionResult.hitBomb, player.deathReason);
         }
+
+        [Fact]
+        public void Themes_PoolsFetchAndReleaseTilesArchesAndDecorations()
+        {
+            StartRun();
+            var theme = road.roadThemes[road.roadThemesIndex];
+            Assert.True(theme.themeReady);
+            // The opening straight holds 10 of the 30 plain tiles.
+            int tiles = 0;
+            while (theme.canFetchTile(RoadCell.cellType.I_Tile)) { Assert.NotNull(theme.fetchTile(RoadCell.cellType.I_Tile)); tiles++; }
+            Assert.Equal(20, tiles);
+            Assert.Null(theme.fetchTile(RoadCell.cellType.I_Tile));
+            var cell = road.roadCells[3];
+            var mesh = cell.mesh;
+            theme.releaseTile(cell);
+            Assert.True(theme.canFetchTile(RoadCell.cellType.I_Tile));
+            Assert.Same(mesh, theme.fetchTile(RoadCell.cellType.I_Tile).prefabInstance);
+            int arches = 0;
+            while (theme.canFetchArch()) { Assert.True(theme.fetchArch().prefabInstance.activeSelf); arches++; }
+            Assert.Equal(3, arches);
+            int deco = theme.getRandomDecoPoolIndex();
+            Assert.InRange(deco, 0, 1);
+            Assert.NotNull(theme.fetchDeco(deco));
+            Assert.Null(theme.fetchDeco(2));
+            theme.releaseAllTiles();
+            Assert.True(theme.canFetchArch());
+            theme.cleanUp();
+            Assert.False(theme.themeReady);
+            Assert.False(theme.canFetchTile(RoadCell.cellType.I_Tile));
+        }
+
+        [Fact]
+        public void Themes_ChangeAfterTheTunnel()
+        {
+            StartRun();
+            player.auto = true;
+            GlobalSettings.GetInstance().numCellsToSwitchTheme = 15;
+            RoadTheme completed = null;
+            RoadController.OnThemeChangeCompleted += t => completed = t;
+            WaitUntil(() => road.themeChangeState == RoadController.themeChangeStates.createTunnelInterior, 10f);
+            Assert.Equal(RoadCell.cellType.I_Tile_Tunnel, road.lastCreatedCell.type);
+            Assert.Equal(0, road.roadThemesIndex);
+            WaitUntil(() => completed != null, 30f);
+            Assert.Same(road.roadThemes[1], completed);
+            Assert.Equal(1, road.roadThemesIndex);
+            Assert.False(road.roadThemes[0].themeReady);
+            Assert.True(road.roadThemes[1].themeReady);
+            Assert.True(road.roadCells.Where(c => c.inUse).All(c => c.isTunnelInterior || c.type == RoadCell.cellType.I_Tile_Tunnel));
+            WaitUntil(() => road.themeChangeState == RoadController.themeChangeStates.NONE, 5f);
+            Assert.Equal(RoadCell.cellType.I_Tile_Tunnel, road.lastCreatedCell.type);
+            Assert.Equal(1, road.lastCreatedCell.roadThemesIndex);
+            WaitUntil(() => player.currentCell.roadThemesIndex == 1 && !player.currentCell.isTunnelInterior, 15f);
+            Assert.False(game.floor.activeSelf);
+        }
+
+        [Fact]
+        public void Chaser_FallsBackAndCatchesAStumblingRunner()
+        {
+            StartRun();
+            var chaser = game.chaserController;
+            Wait(1f);
+            Assert.Same(player.currentCell, chaser.currentCell);
+            float early = player.cellProgress - chaser.cellProgress;
+            Wait(5.5f);
+            float later = player.cellProgress - chaser.cellProgress;
+            Assert.True(later > early + 0.1f, early + " then " + later);
+            Assert.Equal(player.currentCell.getCellProgressPosition(chaser.cellProgress, chaser.currentDirection, chaser.pendingDirection).z, chaser.transform.position.z, 3);
+            // A swipe the road cannot take is a stumble; the chaser, now far enough back, closes in but does not catch.
+            Swipe(-216, 0);
+            Assert.Equal(1, game.numStumbles);
+            Step(2);
+            Assert.Equal(PlayerController.playerAction.running, player.currentAction);
+            Swipe(-216, 0);
+            Assert.Equal(PlayerController.playerAction.dying, player.currentAction);
+            Assert.Equal(PlayerController.playerCollisionResult.caughtByMonster, player.deathReason);
+        }
+
+        [Fact]
+        public void PowerUps_SpawnFromTheSessionTable()
+        {
+            StartRun();
+            player.auto = true;
+            WaitUntil(() => game.numPowerupsProduced == 2, 35f);
+            var spawned = road.powerUpTableEntries;
+            Assert.Equal(2, spawned.Count);
+            Assert.Equal(1, spawned.Sum(e => e.HeartCount));
+            Assert.Equal(1, spawned.Sum(e => e.RocketCount));
+            Assert.All(spawned, e => { Assert.Equal(e.StartTime, e.EndTime); Assert.InRange(e.StartTime, 0, 30); });
+            Assert.Contains("Spawn time", UIHandler.Instance.powerupCollectedText.text);
+            WaitUntil(() => game.numPowerupsProduced == 4, 50f);
+            Assert.Equal(1, spawned.Sum(e => e.MagnetCount));
+            Assert.Equal(1, spawned.Sum(e => e.X2BoosterCount));
+        }
+
+        [Fact]
+        public void PowerUps_PickedUpByJumpingThrough_RunTheirDistances()
+        {
+            StartRun();
+            var cell = Ahead(RoadCell.cellType.I_Tile, RoadCell.cellDirection.north);
+            var powerups = PowerupsController.GetInstance();
+            powerups.attachPowerupToCell(cell, PowerupsController.PowerupType.Magnet);
+            Assert.Equal(PowerupsController.PowerupType.Magnet, cell.powerupType);
+            WaitUntil(() => player.currentCell == cell.neighbourS && player.cellProgress > 0.83f, 10f);
+            Swipe(0, 300);
+            WaitUntil(() => player.magnetActive, 1f);
+            Assert.Equal(1, game.numPowerupsCollected);
+            int start = player.distanceTravelled;
+            player.auto = true;
+            powerups.powerupCollected(PowerupsController.PowerupType.X2XBooster, Vector3.zero, 0f);
+            Assert.True(player.is2xBoosting);
+            Assert.Equal(player.playerSpeed * 1.5f, GlobalSettings.GetInstance().playerBoostingSpeed, 3);
+            WaitUntil(() => !player.magnetActive, 10f);
+            Assert.InRange(player.distanceTravelled - start, 118, 122);
+            // The rocket ends the 2x boost; landing gives a short invisibility of the last 50 distance.
+            powerups.powerupCollected(PowerupsController.PowerupType.Rocket, Vector3.zero, 0f);
+            Assert.True(player.isBoosting && !player.is2xBoosting);
+            start = player.distanceTravelled;
+            Step();
+            Assert.InRange(PlayerController.rocketDuration, 195, 200);
+            WaitUntil(() => !player.isBoosting, 15f);
+            Assert.InRange(player.distanceTravelled - start, 200, 202);
+            Assert.True(player.isInvisible);
+            start = player.distanceTravelled;
+            WaitUntil(() => !player.isInvisible, 5f);
+            Assert.InRange(player.distanceTravelled - start, 49, 52);
+            Assert.Equal(5, game.numPowerupsCollected);
+        }
+
+        [Fact]
+        public void Resurrect_SpendsOneAndRunsOnFromTheNextCell()
+        {
+            StartRun();
+            PlayerData.utilsResurrect = 2;
+            var cell = Ahead(RoadCell.cellType.I_Tile_Jump, RoadCell.cellDirection.north);
+            WaitUntil(() => player.currentAction == PlayerController.playerAction.dying, 10f);
+            game.resurrect();
+            player.resurrect();
+            Assert.Equal(1, PlayerData.utilsResurrect);
+            Assert.Equal(1, game.numResurrectUsed);
+            Assert.Same(cell.neighbourN, player.currentCell);
+            Assert.Equal(PlayerController.playerAction.running, player.currentAction);
+            Assert.Equal(0f, player.cellProgress);
+        }
+
+        [Fact]
+        public void Score_IsDistancePlusCoinsEachFrame_CoinsGoToTheirField()
+        {
+            StartRun();
+            Wait(3f);
+            game.coinEvent(CoinController.CoinValue.Three, Vector3.zero);
+            game.coinEvent(CoinController.CoinValue.One, Vector3.zero);
+            Assert.Equal(2, Session.Record.Fields["Coins"]);
+            Step();
+            int distance = int.Parse(GameObject.Find("distanceText").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.InRange(distance, 40, 50);
+            Assert.Equal(distance + 2, game.currentScore);
+            Assert.Equal(game.currentScore, Session.Record.LastScore);
+            Assert.Equal("2", GameObject.Find("coinsText").GetComponent<UnityEngine.UI.Text>().text);
+        }
+
+        [Fact]
+        public void Pause_FreezesTheRunUntilResumeCountsDown()
+        {
+            StartRun();
+            Wait(2f);
+            GameHost.Pause();
+            Assert.Equal(GameController.gameState.pauseMenu, game.currentGameState);
+            Assert.Equal(1, Session.Record.PauseCount);
+            Assert.Equal(0f, Time.timeScale);
+            float progress = player.cellProgress;
+            Wait(2f);
+            Assert.Equal(progress, player.cellProgress);
+            Assert.True(GameHost.Click("Resume"));
+            Assert.Equal(1, Session.Record.ResumeCount);
+            Wait(2.5f);
+            Assert.Equal(GameController.gameState.pauseMenu, game.currentGameState);
+            Wait(1f);
+            Assert.Equal(GameController.gameState.playing, game.currentGameState);
+            Assert.Equal(1f, Time.timeScale);
+            Wait(0.5f);
+            Assert.NotEqual(progress, player.cellProgress);
+        }
+
+        [Fact]
+        public void Tutorial_ShowsHintsAndMovesOnWhenTheyAreDone()
+        {
+            StartRun(tutorial: true);
+            var panel = GameObject.Find("InGameTutorialPanel");
+            Assert.Null(panel);
+            Wait(4.2f);
+            panel = GameObject.Find("InGameTutorialPanel");
+            Assert.Equal("Tilt your device Left to move the player Left", GameObject.Find("TutorialText").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("tut_tilt_left", GameObject.Find("TutorialImage").GetComponent<UnityEngine.UI.Image>().sprite.name);
+            Assert.Equal(0f, Time.timeScale);
+            Host.SetAcceleration(new Vector3(-0.15f, 0f, 0f));
+            Wait(2.2f);
+            Assert.True(PlayerController.isTiltedLeft);
+            Assert.False(panel.activeSelf);
+            Assert.Equal(1f, Time.timeScale);
+            Host.SetAcceleration(new Vector3(0.15f, 0f, 0f));
+            Wait(3.2f);
+            Assert.True(panel.activeSelf);
+            Assert.Equal("tut_tilt_right", GameObject.Find("TutorialImage").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        }
+
+        [Fact]
+        public void GameOver_SubmitsOneResult_EvenWhenThePlatformEndsAfter()
+        {
+            StartRun();
+            game.coinEvent(CoinController.CoinValue.One, Vector3.zero);
+            PowerupsController.GetInstance().powerupCollected(PowerupsController.PowerupType.Magnet, Vector3.zero, 0f);
+            Ahead(RoadCell.cellType.I_Tile_Jump, RoadCell.cellDirection.north);
+            WaitUntil(() => player.currentAction == PlayerController.playerAction.dying, 10f);
+            int distance = player.distanceTravelled;
+            Wait(0.9f);
+            Assert.Empty(Session.Record.SubmittedResults);
+            Wait(0.2f);
+            var result = Assert.IsType<RunnerSessionResult>(Assert.Single(Session.Record.SubmittedResults));
+            Assert.Equal(Session.DALVORIXGameEndReason.OUT_OF_LIVES, result.GameEndReasonType);
+            Assert.Equal("runner-session-1", result.SessionId);
+            Assert.Equal(distance, result.Distance);
+            Assert.Equal(1, result.CoinsCollected);
+            Assert.Equal(distance + 1, result.Score);
+            Assert.Equal(game.numPowerupsProduced, result.NumPowerUpProduced);
+            Assert.Equal(1, result.NumPowerUpCollected);
+            Assert.Equal(Math.Max(1, road.powerUpTableEntries.Count), result.RunnerPowerUpTableEntries.Length);
+            Assert.True(GameObject.Find("GameOverPanel").activeSelf);
+            Assert.Equal("Distance Run : " + distance, GameObject.Find("DistanceTextInGameOver").GetComponent<UnityEngine.UI.Text>().text);
+            GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament over");
+            Assert.Single(Session.Record.SubmittedResults);
+        }
+
+        [Fact]
+        public void PlatformEnd_EndsTheRunAndSubmitsWithItsReason()
+        {
+            StartRun();
+            Wait(2f);
+            GameHost.End(Session.DALVORIXGameEndReason.OUT_OF_TIME, "Time is up");
+            Assert.Equal(PlayerController.playerCollisionResult.timeOut, player.deathReason);
+            var result = Assert.IsType<RunnerSessionResult>(Assert.Single(Session.Record.SubmittedResults));
+            Assert.Equal(Session.DALVORIXGameEndReason.OUT_OF_TIME, result.GameEndReasonType);
+            Assert.Equal(player.distanceTravelled, result.Distance);
+            Assert.Equal("Time is up", GameObject.Find("messageText").GetComponent<UnityEngine.UI.Text>().text);
+        }
     }
 }
