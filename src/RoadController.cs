@@ -824,11 +824,11 @@ public class RoadController : MonoBehaviour
             cellDir = _lastCreatedCell.direction;
         }
         // The progression rules below only apply to ordinary cells, once the initial straight run
-        // is finished and no respite remains.
+        // is finished and no respite remains, and not to the arms of a junction being built.
         if (cellType != RoadCell.cellType.I_Tile_Tunnel &&
                  cellType != RoadCell.cellType.Opening_Tile &&
                  _newThemeRespite == 0 &&
-                 numCellsToGen == 0)
+                 numCellsToGen == 0 && _hasTCell == false)
         {
             // With numCellsPassedToAddCellType = 15, cell 13 is forced plain, and cell 14 is too
             // while _maxCellType <= 12. This clears the road before the new type is introduced at

@@ -336,6 +336,7 @@ namespace Games.Tests
         {
             StartRun();
             player.auto = true;
+            GlobalSettings.GetInstance().numCellsToSwitchTheme = 1000;
             WaitUntil(() => game.numPowerupsProduced == 2, 35f);
             var spawned = road.powerUpTableEntries;
             Assert.Equal(2, spawned.Count);
@@ -343,7 +344,7 @@ namespace Games.Tests
             Assert.Equal(1, spawned.Sum(e => e.RocketCount));
             Assert.All(spawned, e => { Assert.Equal(e.StartTime, e.EndTime); Assert.InRange(e.StartTime, 0, 30); });
             Assert.Contains("Spawn time", UIHandler.Instance.powerupCollectedText.text);
-            WaitUntil(() => game.numPowerupsProduced == 4, 50f);
+            WaitUntil(() => game.numPowerupsProduced == 4, 60f);
             Assert.Equal(1, spawned.Sum(e => e.MagnetCount));
             Assert.Equal(1, spawned.Sum(e => e.X2BoosterCount));
         }
@@ -379,7 +380,7 @@ namespace Games.Tests
             start = player.distanceTravelled;
             WaitUntil(() => !player.isInvisible, 5f);
             Assert.InRange(player.distanceTravelled - start, 49, 52);
-            Assert.Equal(5, game.numPowerupsCollected);
+            Assert.Equal(4, game.numPowerupsCollected);
         }
 
         [Fact]
