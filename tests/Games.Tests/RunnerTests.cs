@@ -25,7 +25,8 @@ namespace Games.Tests
         // The game's static events outlive a test's world; start each game with none, as a fresh process would.
         static void ClearStaticState()
         {
-            foreach (var t in typeof(RoadController).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+            foreach (var t in new[] { typeof(GameController), typeof(PlayerController), typeof(RoadController), typeof(CoinController), typeof(CoinsController),
+                typeof(PowerupsController), typeof(InputController), typeof(RoadTutorialController), typeof(PlayerData), typeof(GlobalSettings) })
                 foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                     if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
             RoadTutorialController.LatestTutorialTriggered = 0;
