@@ -367,6 +367,10 @@ namespace Games.Tests
             powerups.powerupCollected(PowerupsController.PowerupType.X2XBooster, Vector3.zero, 0f);
             Assert.True(player.is2xBoosting);
             Assert.Equal(player.playerSpeed * 1.5f, GlobalSettings.GetInstance().playerBoostingSpeed, 3);
+            Step();
+            // The HUD's bars show what is left of each power-up's distance.
+            Assert.InRange(GameObject.Find("Fill1").GetComponent<UnityEngine.UI.Image>().fillAmount, 0.9f, 1f);
+            Assert.InRange(GameObject.Find("Fill2").GetComponent<UnityEngine.UI.Image>().fillAmount, 0.9f, 1f);
             WaitUntil(() => !player.magnetActive, 10f);
             Assert.InRange(player.distanceTravelled - start, 118, 122);
             // The rocket ends the 2x boost; landing gives a short invisibility of the last 50 distance.
