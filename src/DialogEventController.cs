@@ -7,10 +7,4 @@ using System;
 public static class DialogEventController
 {
     public static event Action OnMapTweeningFinish;
-
-    public static void MapTweeningFinished()
-    {
-        if (OnMapTweeningFinish != null)
-            OnMapTweeningFinish();
-    }
 }

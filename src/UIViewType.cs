@@ -1,10 +1,7 @@
 /// <summary>
-/// The runner's menu views a GUI button can belong to.
+/// The runner's menu views a GUI button can belong to (GuiEvents keeps a list of them; no view is
+/// named in the code).
 /// </summary>
 public enum UIViewType
 {
-    title,
-    game,
-    pause,
-    gameOver
 }
