@@ -185,7 +185,7 @@ namespace Games.Tests
         [InlineData(RoadCell.cellType.I_Tile_Jump, 0f, PlayerController.playerCollisionResult.noJumpObstacle)]
         [InlineData(RoadCell.cellType.I_Tile_Duck, 0f, PlayerController.playerCollisionResult.noDuck)]
         [InlineData(RoadCell.cellType.I_Tile_Broken, 0f, PlayerController.playerCollisionResult.noJumpGap)]
-        [InlineData(RoadCell.cellType.I_Tile_Half_R, 0.15f, PlayerController.playerCollisionResult.noJumpGap)]
+        [InlineData(RoadCell.cellType.I_Tile_Half_R, 0.075f, PlayerController.playerCollisionResult.noJumpGap)]
         public void Player_MissedTurnObstacleOrGapKills(RoadCell.cellType type, float tilt, PlayerController.playerCollisionResult reason)
         {
             StartRun();
@@ -194,6 +194,19 @@ namespace Games.Tests
             WaitUntil(() => player.currentAction == PlayerController.playerAction.dying, 10f);
             Assert.Same(cell, player.currentCell);
             Assert.Equal(reason, player.deathReason);
+        }
+
+        [Fact]
+        public void Player_StumblesAtTheEdgeOfAGap()
+        {
+            StartRun();
+            GlobalSettings.GetInstance().noChaserDeaths = true;
+            var cell = Ahead(RoadCell.cellType.I_Tile_Half_L, RoadCell.cellDirection.north);
+            Host.SetAcceleration(new Vector3(-0.15f, 0f, 0f));
+            WaitUntil(() => player.currentCell == cell.neighbourN, 10f);
+            Assert.Equal(1, game.numStumbles);
+            Assert.True(cell.cellCollider.hasStumbled1);
+            Assert.Equal(PlayerController.playerAction.running, player.currentAction);
         }
 
         [Fact]

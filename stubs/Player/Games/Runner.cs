@@ -73,14 +73,14 @@ namespace Player.Games
                         Lean(Col(), 0.3f, 0.7f, -0.45f, 0.1f); break;
                     case RoadCell.cellType.I_Tile_Half_Both_L: case RoadCell.cellType.I_Tile_Half_Both_R:
                         Lean(Col(), 0.1f, 0.4f, -0.45f, 0f);
-                        c.lean2Active = true; c.lean2Start = 0.6f; c.lean2End = 0.9f; c.lean2Left = 0f; c.lean2Right = 0.45f; c.lean2EdgeWidth = 0.05f; break;
+                        c.lean2Active = true; c.lean2Start = 0.6f; c.lean2End = 0.9f; c.lean2Left = 0f; c.lean2Right = 0.45f; c.lean2EdgeWidth = 0.15f; break;
                 }
             });
         }
 
         static void Lean(CellCollider c, float start, float end, float left, float right)
         {
-            c.lean1Active = true; c.lean1Start = start; c.lean1End = end; c.lean1Left = left; c.lean1Right = right; c.lean1EdgeWidth = 0.05f;
+            c.lean1Active = true; c.lean1Start = start; c.lean1End = end; c.lean1Left = left; c.lean1Right = right; c.lean1EdgeWidth = 0.15f;
         }
 
         static RoadTheme Theme(string name, int index, Color color, bool floor)
