@@ -79,7 +79,7 @@ using TorbeVan;
             );
 
             // Launch into the actual simulation
-            GameController.Instance.LaunchGame(_sessionInfo.Lives);
+            TorbeVan.GameController.Instance.LaunchGame(_sessionInfo.Lives);
         }
 
         #region Session Listeners
@@ -142,7 +142,7 @@ using TorbeVan;
             // The end reason is stored on the result before it is sent, so it must be set first.
             sessionResultData.SetGameEndReason(gameEndReasonType);
             // Sends the current lives as both old and new value.
-            Session.Instance.UpdateField("Lives", GameController.Instance.GetGameLives(), GameController.Instance.GetGameLives());
+            Session.Instance.UpdateField("Lives", TorbeVan.GameController.Instance.GetGameLives(), TorbeVan.GameController.Instance.GetGameLives());
             Debug.Log("BBBB = " + sessionResultData.GameEndReasonType);
 
             // A failed submit is only logged; the game carries on and nothing is retried.

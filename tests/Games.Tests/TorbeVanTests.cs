@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Player;
-using TorbeVan;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -12,6 +11,8 @@ using static CanvasUIController;
 
 namespace Games.Tests
 {
+    using TorbeVan;
+
     public class TorbeVanTests : EngineTest
     {
         static GameController Gc => GameController.Instance;

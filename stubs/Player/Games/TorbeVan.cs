@@ -6,12 +6,13 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using TorbeVan;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace Player.Games
 {
+    using TorbeVan;
+
     public class TorbeVanGame : GameSetup
     {
         public override string Name => "torbevan";
