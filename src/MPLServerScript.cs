@@ -46,7 +46,7 @@ public class BBSessionResult : SessionResult
     /// <summary>
     /// powerUpTableEntries must not be null, because its Length is read.
     /// </summary>
-    public BBSessionResult(string sessionId, long sessionStartTime, long gameEndTime, int score, Session.MPLGameEndReason gameEndReason, int totalBubblesBusted, int numberOfPowerupsProduced, int numberOfPowerupsCollected, long gameplayDuration, BBPowerUpTableEntry[] powerUpTableEntries, int maxGameplayDuration) : base(sessionId, sessionStartTime, gameEndTime, score, gameEndReason)
+    public BBSessionResult(string sessionId, long sessionStartTime, long gameEndTime, int score, Session.DALVORIXGameEndReason gameEndReason, int totalBubblesBusted, int numberOfPowerupsProduced, int numberOfPowerupsCollected, long gameplayDuration, BBPowerUpTableEntry[] powerUpTableEntries, int maxGameplayDuration) : base(sessionId, sessionStartTime, gameEndTime, score, gameEndReason)
     {
         TotalBubblesBusted = totalBubblesBusted;
         NumberOfPowerupsProduced = numberOfPowerupsProduced;
@@ -126,7 +126,7 @@ public class MatchThreeSessionResult : SessionResult
 
     public BBPowerUpTableEntry[] BbPowerUpTableEntry;
 
-    public MatchThreeSessionResult(string sessionId, long startTime, long endTime, int score, Session.MPLGameEndReason gameEndReason, int levelsCompleted, int leftoverTime, int gameplayDuration, BBPowerUpTableEntry[] bbPowerUpTableEntry, int maxGameplayDuration) : base(sessionId, startTime, endTime, score, gameEndReason)
+    public MatchThreeSessionResult(string sessionId, long startTime, long endTime, int score, Session.DALVORIXGameEndReason gameEndReason, int levelsCompleted, int leftoverTime, int gameplayDuration, BBPowerUpTableEntry[] bbPowerUpTableEntry, int maxGameplayDuration) : base(sessionId, startTime, endTime, score, gameEndReason)
     {
         LevelsCompleted = levelsCompleted;
         LeftoverTime = leftoverTime;
@@ -193,14 +193,14 @@ public class MPLServerScript : MonoBehaviour
     {
         Debug.Log("Session Ended");
         actualEndTime = (long)Time.unscaledTime;
-        SubmitScore(Session.MPLGameEndReason.OUT_OF_TIME, _sessionInfo);
+        SubmitScore(Session.DALVORIXGameEndReason.OUT_OF_TIME, _sessionInfo);
     }
 
     /// <summary>
     /// si must not be null. Only SubmitResult is inside the try, so exceptions from building the
     /// result propagate, while submit failures are just logged.
     /// </summary>
-    private void SubmitScore(Session.MPLGameEndReason gameEndReason, MatchThreeSessionInfo si)
+    private void SubmitScore(Session.DALVORIXGameEndReason gameEndReason, MatchThreeSessionInfo si)
     {
         MatchThreeSessionResult matchThreeSessionResult = new MatchThreeSessionResult(si.SessionId, actualStartTime, actualEndTime,
             score, gameEndReason, levelsCompleted, leftoverTime, gameplayDuration, si.PowerUpTableEntries, si.MaxGameplayDuration);
@@ -214,7 +214,7 @@ public class MPLServerScript : MonoBehaviour
             Debug.LogError(exception);
         }
     }
-    private void SubmitScore2(Session.MPLGameEndReason gameEndReason, BBSessionResult si)
+    private void SubmitScore2(Session.DALVORIXGameEndReason gameEndReason, BBSessionResult si)
     {
         // Constructing BBSessionResult runs FraudCheck against the session's
         // MatchThreeSessionInfo.

@@ -14,7 +14,7 @@ public class NumberBallsManager : MonoBehaviour
 
     private void Start()
     {
-        if (LevelManager.GameType.Equals(GameType.Moves_Limit))
+        if (LevelManager.GameType.Equals(LevelManager.GameTypes.Moves_Limit))
         {
             ballsText.text = string.Empty;
         }
