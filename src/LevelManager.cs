@@ -12,8 +12,8 @@ public class AppEnums : MonoBehaviour
 public enum GameState { Start, Pause, GameFinish, GameOver }
 
 /// <summary>
-/// The bubble level: its game type, level number, balls left and play state. The board rows are
-/// built before play, so totalNumberOfRowsLeft is 0 once the board stands.
+/// The bubble level: its game type, level number, balls left and play state. The board goes up a
+/// row a frame; totalNumberOfRowsLeft is 0 once it stands.
 /// </summary>
 public class LevelManager : AppEnums
 {
@@ -28,6 +28,11 @@ public class LevelManager : AppEnums
     void Awake()
     {
         instance = this;
+    }
+
+    void Update()
+    {
+        if (totalNumberOfRowsLeft > 0) totalNumberOfRowsLeft--;
     }
 
     public bool running()

@@ -10,6 +10,7 @@ using Reason = Session.DALVORIXGameEndReason;
 
 namespace Games.Tests
 {
+    using LevelManager = DradaRen.LevelManager;
     public class DradaRenTests : EngineTest
     {
         static GameManager GM => GameManager.instance;

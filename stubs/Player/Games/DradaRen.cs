@@ -144,7 +144,7 @@ namespace Player.Games
             for (int i = 0; i < powerUps.Length; i++) manager.prefab_PowerUps[i] = Pickup<PowerUp>("PowerUp_" + powerUps[i], 0.6f);
 
             // The track: 30-wide layers of floor and ceiling, and the obstacles made for the floor.
-            var level = Add<LevelManager>(Obj("LevelManager"));
+            var level = Add<DradaRen.LevelManager>(Obj("LevelManager"));
             level.layerWidth = 30;
             level.changeModeToEasyAt = 10;
             level.changeModeToMediumAt = 20;
