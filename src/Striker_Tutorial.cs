@@ -46,7 +46,7 @@ public class PlayingObjectGeneration : MonoBehaviour
 
     public void DisableHighlights()
     {
-        foreach (Transform bubble in transform) bubble.GetComponentInChildren<SpriteRenderer>().color = Color.white;
+        foreach (Transform bubble in transform) bubble.GetComponentInChildren<SpriteRenderer>(true).color = Color.white;
     }
 }
 
@@ -136,7 +136,7 @@ public class Striker_Tutorial : MonoBehaviour
             yield return null;
         }
         foreach (Transform bubble in InGameScriptRefrences_Tutorial.playingObjectGeneration.transform)
-            if (bubble.GetComponentInChildren<SpriteRenderer>().color == Color.yellow) bubble.gameObject.SetActive(false);
+            if (bubble.gameObject.activeSelf && bubble.GetComponentInChildren<SpriteRenderer>().color == Color.yellow) bubble.gameObject.SetActive(false);
         Destroy(ball);
         InGameScriptRefrences_Tutorial.strikerManager.GenerateStriker();
         isBusy = false;
