@@ -171,6 +171,7 @@ public class MPLServerScript : MonoBehaviour
 
     public void SessionStart(int timeInSec)
     {
+        _sessionInfo = Session.Instance.GetSessionInfo<MatchThreeSessionInfo>();
         StartCoroutine(StartTimmer(timeInSec));
     }
 
