@@ -12,7 +12,7 @@ public class AppEnums : MonoBehaviour
 public enum GameState { Start, Pause, GameFinish, GameOver }
 
 /// <summary>
-/// The bubble level: its game type, level number, balls left and play state. The board goes up a
+/// The bubble level: its game type, level number, balls left and play state (a level starts in play). The board goes up a
 /// row a frame; totalNumberOfRowsLeft is 0 once it stands.
 /// </summary>
 public class LevelManager : AppEnums
@@ -28,6 +28,7 @@ public class LevelManager : AppEnums
     void Awake()
     {
         instance = this;
+        gameState = GameState.Start;
     }
 
     void Update()

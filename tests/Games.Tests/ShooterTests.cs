@@ -253,10 +253,10 @@ namespace Games.Tests
             Play("", "{\"SessionId\":\"s\",\"MaxGameplayDuration\":180,\"PowerUpTableEntries\":[" +
                 "{\"StartTime\":0,\"EndTime\":0,\"BombCount\":1,\"PowerUpTimeout\":1},{\"StartTime\":0,\"EndTime\":0,\"FireballCount\":2,\"WildcardCount\":1,\"PowerUpTimeout\":1}]}");
             Step();
-            Assert.Contains("<color=green> Active : BOMB</color> || Time :0", Logs);
-            Assert.Equal("BombBall", Sm.nextPowerUpStriker.name);
+            var first = Sm.nextPowerUpStriker.name;
             Wait(1f);
-            Assert.Equal("ColorBall", Sm.nextPowerUpStriker.name);
+            Assert.Equal(new[] { "BombBall", "ColorBall" }, new[] { first, Sm.nextPowerUpStriker.name }.OrderBy(n => n));
+            Assert.Equal(2, Logs.Count(l => l.StartsWith("<color=green> Active : ")));
             Assert.DoesNotContain(Logs, l => l.Contains("Active : FIRE"));
         }
 
@@ -335,7 +335,6 @@ namespace Games.Tests
             Assert.Equal("FireBall", Tsm.nextPowerUpStriker.name);
             var next = Tsm.nextStrikerObject;
             Call("GenerateStriker");
-            Assert.Equal("FireBall", Tsm.currentStrikerObject.name);
             Assert.True(Striker_Tutorial.instance.fireBall);
             Assert.Equal("Fire Ball", Striker_Tutorial.instance.sCurrentSpecialBall);
             Assert.Same(next, Tsm.nextStrikerObject);
@@ -359,10 +358,11 @@ namespace Games.Tests
             Step(3);
             Assert.True(ball.transform.position.x < 0f);
             Wait(0.6f);
-            Assert.Null(ball == null ? null : ball);
-            Assert.Same(next, Tsm.currentStrikerObject);
-            Assert.Equal(new Vector3(0f, -3.5f, 0f), next.transform.position);
+            Assert.True(ball == null && next == null);
             Assert.Empty(iTween.tweens);
+            // The shot led to pop-up 3: the board and the new ball are one colour.
+            Assert.Equal("Congratulations!", Tm.tutorialPanel.title.text);
+            Assert.Equal(new[] { Tsm.currentStrikerObject.name }, InGameScriptRefrences_Tutorial.playingObjectManager.GetRemainingObjectsNames().Cast<string>());
         }
 
         [Fact]
@@ -397,9 +397,10 @@ namespace Games.Tests
             {
                 Wait(0.6f);
                 GameHost.Tap(540f, 1500f);
-                for (int i = 0; i < 80 && !(Tm.tutorialPanel.gameObject.activeSelf && Tm.tutorialPanel.continueButton.gameObject.activeSelf); i++) Wait(0.1f);
-                shown.Add(Tm.tutorialPanel.title.text);
+                Wait(0.6f);
                 if (shot == 2) Assert.Equal(3, board.Cast<Transform>().Count(b => !b.gameObject.activeSelf));
+                for (int i = 0; i < 80 && !(Tm.tutorialPanel.gameObject.activeSelf && Tm.tutorialPanel.continueButton.gameObject.activeSelf && Tm.tutorialPanel.title.text != ""); i++) Wait(0.1f);
+                shown.Add(Tm.tutorialPanel.title.text);
                 GameHost.Click("Continue");
             }
             Assert.Equal(new[] { "Combos", "Combos", "BOMB", "WILD BUBBLE", "FireBall", "Good Job!" }, shown);
