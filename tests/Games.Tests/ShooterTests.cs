@@ -98,6 +98,20 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void TimerZoomsInTheLastMinuteAndTurnsRedInTheLast20Seconds()
+        {
+            Play("62");
+            Assert.False(Demo.timeRemaining.GetComponent<TweenScale>().enabled);
+            Play("22");
+            Assert.True(Demo.timeRemaining.GetComponent<TweenScale>().enabled);
+            Assert.NotEqual(Color.red, Demo.timeRemaining.color);
+            Play("21");
+            Assert.Equal(Color.red, Demo.timeRemaining.color);
+            Assert.Single(Logs, "Change Color");
+            Assert.Equal("0:20", Demo.timeRemaining.text);
+        }
+
+        [Fact]
         public void PauseFreezesTheClockAndResumeExtendsTheDeadline()
         {
             Play();
@@ -107,7 +121,7 @@ namespace Games.Tests
             Assert.False(Sm.inputScript.enabled);
             Wait(2f);
             Assert.Equal(58, Session.Instance.remainingPauseTime);
-            Thread.Sleep(1300);
+            Thread.Sleep(1100);
             Assert.Equal(179, SessionManager.Get.GetTotalSecondRemaining());
             GameHost.Click("Pause");
             Assert.Equal(1, Session.Record.PauseCount);
