@@ -12,8 +12,8 @@ public class AppEnums : MonoBehaviour
 public enum GameState { Start, Pause, GameFinish, GameOver }
 
 /// <summary>
-/// The bubble level: its game type, level number, balls left and play state (a level starts in play). The board goes up a
-/// row a frame; totalNumberOfRowsLeft is 0 once it stands.
+/// The bubble level: its game type, level number, balls left and play state (a level starts in
+/// play). The board goes up a row a frame; totalNumberOfRowsLeft is 0 once it stands.
 /// </summary>
 public class LevelManager : AppEnums
 {
