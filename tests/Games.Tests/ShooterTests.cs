@@ -121,6 +121,7 @@ namespace Games.Tests
             Assert.False(Sm.inputScript.enabled);
             Wait(2f);
             Assert.Equal(58, Session.Instance.remainingPauseTime);
+            Assert.Equal("0:58", Demo.pauseTimeRemaining.text);
             Thread.Sleep(1100);
             Assert.Equal(179, SessionManager.Get.GetTotalSecondRemaining());
             GameHost.Click("Pause");

@@ -68,8 +68,6 @@ namespace Player.Games
             var demo = new GameObject("SessionDemo").AddComponent<SessionDemo>();
             demo.timeRemaining = Text("TimeRemaining", null);
             demo.timeRemaining.gameObject.AddComponent<TweenScale>().enabled = false;
-            demo.timerText = Text("TimerText", null);
-            demo.scoreText = Text("Score", null);
             demo.pausePopupRecTrans = Popup("PausePopup");
             demo.pauseTimeRemaining = Text("PauseTimeRemaining", demo.pausePopupRecTrans.gameObject);
             Button("Pause", null).onClick.AddListener(demo.PasueGame);
