@@ -1,6 +1,5 @@
 // DradaRen (Flipster) flip runner, loaded through the Player's set-up.
 using System.Linq;
-using DradaRen;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -10,6 +9,8 @@ using Reason = Session.DALVORIXGameEndReason;
 
 namespace Games.Tests
 {
+    using DradaRen;
+
     using LevelManager = DradaRen.LevelManager;
     public class DradaRenTests : EngineTest
     {

@@ -1,7 +1,6 @@
 // Match3: the round as the Player joins it, driven by drags between pieces.
 using System.Collections.Generic;
 using System.Linq;
-using Match3;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -10,6 +9,8 @@ using ItemType = Match3.ItemData.ItemType;
 
 namespace Games.Tests
 {
+    using Match3;
+
     public class Match3Tests : EngineTest
     {
         const ItemType A = ItemType.Item6, D = ItemType.Item5;

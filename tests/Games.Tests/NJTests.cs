@@ -1,13 +1,14 @@
 // NJ tower jumper (cluster NJ): the jobs through the Player's set-up, then the rules they rest on.
 using System.Linq;
 using Player;
-using TORRORIX;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 namespace Games.Tests
 {
+    using TORRORIX;
+
     public class NJTests : EngineTest
     {
         static NJPlayerManager P => NJPlayerManager.Instance;

@@ -3,13 +3,14 @@
 using System;
 using System.IO;
 using System.Reflection;
-using DradaRen;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Player.Games
 {
+    using DradaRen;
+
     public class DradaRenGame : GameSetup
     {
         public override string Name => "dradaren";

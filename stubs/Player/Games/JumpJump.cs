@@ -1,11 +1,12 @@
 // JumpJump's scenes, as its Unity scene files would hold them: scene 0 the tutorial (its Play button
 // loads the game), scene 1 the game. Art is left out; platforms and the player are boxes.
-using EZObjectPools;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace Player.Games
 {
+    using EZObjectPools;
+
     public class JumpJump : GameSetup
     {
         public const int PlatformLayer = 8;

@@ -1,13 +1,14 @@
 // Match3's scene set-up: the camera, the game, level, audio managers and the toast and loader, with
 // blank pieces, cells and effects as prefabs. The round starts once the session config is loaded.
 using System.Reflection;
-using DigitalRuby.LightningBolt;
-using Match3;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace Player.Games
 {
+    using DigitalRuby.LightningBolt;
+    using Match3;
+
     public class Match3Game : GameSetup
     {
         public override string Name => "match3";

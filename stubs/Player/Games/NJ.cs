@@ -2,12 +2,13 @@
 // floors, walls, spikes, pick-ups and the runner are boxes. Objects are made in the order the scripts' Start methods need:
 // the game manager (it clears the game state), the runner, the floors, the platform manager (it lays the floors out), the HUD
 // (it freezes the runner for the countdown).
-using TORRORIX;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace Player.Games
 {
+    using TORRORIX;
+
     public class NJ : GameSetup
     {
         public const int PlatformLayer = 8, WallLayer = 9, PickupLayer = 10, ObstacleLayer = 27;
