@@ -38,9 +38,9 @@ namespace FruitSalad.Gameplay
 
         public void Ready()
         {
+            gameObject.Activate();
             _rigidBody.velocity = Vector2.zero;
             transform.position = _restPosition;
-            gameObject.Activate();
         }
 
         public void Shoot(Vector2 force, Vector2 pos)
@@ -49,6 +49,7 @@ namespace FruitSalad.Gameplay
             transform.position = new Vector3(pos.x, pos.y, _restPosition.z);
             gameObject.Activate();
             _rigidBody.velocity = force;
+            Debug.Log(name + " thrown from " + pos);
         }
 
         public void Stop()
@@ -77,6 +78,7 @@ namespace FruitSalad.Gameplay
             if (!IsLocked) return;
             var spawnable = other.GetComponent<FS_Spawnables>();
             if (spawnable == null) return;
+            Debug.Log(name + " hit " + spawnable.name);
 
             if (spawnable is FS_Fruit) FS_AudioManager.Instance.Play(FS_SFX.FruitChop);
             else if (spawnable is FS_PowerUp) FS_AudioManager.Instance.Play(FS_SFX.PowerUpHit);

@@ -48,6 +48,7 @@ namespace FruitSalad.Managers
         private Coroutine _pauseRoutine;
         private int _oldPauseTime;
         private int _oldGameTimer;
+        private int _pauseAllowanceAtStart;
         [HideInInspector] public PowerUpType CurrentPowerUp;
 
         [SerializeField] private FS_BackgroundController _bgController;
@@ -134,6 +135,7 @@ namespace FruitSalad.Managers
 
             ScoreData.SessionID = SessionConfig.SessionId;
             ScoreData.StartTime = DateTime.Now;
+            _pauseAllowanceAtStart = Session.Instance.remainingPauseTime;
 
             OnUpdateGameTimer.SafeInvoke(_gameplayTime);
             OnGameStart.SafeInvoke();
@@ -454,7 +456,7 @@ namespace FruitSalad.Managers
                 Convert.ToInt64(ScoreData.EndTime.ToUnixTimeDouble()),
                 ScoreData.GameScore,
                 Convert.ToInt64(ScoreData.PlayDuration.TotalMilliseconds -
-                                TimeSpan.FromSeconds(Session.Instance.remainingPauseTime).TotalMilliseconds),
+                                TimeSpan.FromSeconds(_pauseAllowanceAtStart - Session.Instance.remainingPauseTime).TotalMilliseconds),
                 fsSession.BombDropTableEntries,
                 fsSession.ElementsTableEntries,
                 fsSession.ElementsCombinationsTableEntries,
