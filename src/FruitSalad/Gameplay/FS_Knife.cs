@@ -25,6 +25,7 @@ namespace FruitSalad.Gameplay
         private Rigidbody2D _rigidBody;
         private SpriteRenderer _spriteRenderer;
         private Vector3 _restPosition;
+        private Vector2 _velocity;
         private float _topLimit;
 
         private void Awake()
@@ -39,7 +40,7 @@ namespace FruitSalad.Gameplay
         public void Ready()
         {
             gameObject.Activate();
-            _rigidBody.velocity = Vector2.zero;
+            _velocity = Vector2.zero;
             transform.position = _restPosition;
         }
 
@@ -48,14 +49,14 @@ namespace FruitSalad.Gameplay
             IsLocked = true;
             transform.position = new Vector3(pos.x, pos.y, _restPosition.z);
             gameObject.Activate();
-            _rigidBody.velocity = force;
+            _velocity = force;
             Debug.Log(name + " thrown from " + pos);
         }
 
         public void Stop()
         {
             if (_spriteRenderer) DOTween.Kill(_spriteRenderer);
-            _rigidBody.velocity = Vector2.zero;
+            _velocity = Vector2.zero;
             IsLocked = false;
             gameObject.Deactivate();
         }
@@ -68,9 +69,12 @@ namespace FruitSalad.Gameplay
             if (_spriteRenderer) _spriteRenderer.DOFade(0.3f, 0.3f).SetLoops(-1, LoopType.Yoyo);
         }
 
+        // A thrown knife flies at its force in units a second, holding still while the game is paused.
         private void FixedUpdate()
         {
-            if (IsLocked && transform.position.y > _topLimit) Stop();
+            if (!IsLocked || FS_GameManager.Instance.IsGamePaused) return;
+            _rigidBody.position += _velocity * Time.fixedDeltaTime;
+            if (transform.position.y > _topLimit) Stop();
         }
 
         private void OnTriggerEnter2D(Collider2D other)

@@ -91,6 +91,12 @@ namespace FruitSalad.Managers
             Session.Instance.GameEnd += SubmitScoreOnDALVORIXGameEnd;
         }
 
+        // A restart reloads the scene; the manager it replaces must stop answering game-end notices.
+        private void OnDestroy()
+        {
+            Session.Instance.GameEnd -= SubmitScoreOnDALVORIXGameEnd;
+        }
+
 
         private void GetSessionConfig()
         {

@@ -142,7 +142,7 @@ namespace FruitSalad.UI.HUD
             // "1:15"; under a minute only the padded seconds show, e.g. 9 gives "09".
             int mins = time / 60;
             int sec = time % 60;
-            string gameTime = mins <= 0 ? "Time: " : "TIme: "+ mins + ":";
+            string gameTime = mins <= 0 ? "Time: " : "Time: "+ mins + ":";
             gameTime += sec.ToString("00");
             _gameTimeText.text = gameTime;
             _gameTimeText.transform.DOPunchScale(new Vector2(0.1f, 0.1f), 0.2f);
@@ -200,6 +200,7 @@ namespace FruitSalad.UI.HUD
                         .SetEase(Ease.OutBounce);
                     pauseInfoCharacter.Activate();
                     break;
+                case FS_GameOverCondition.TimeUp:
                 case FS_GameOverCondition.PlayTimeExceeds:
                     _infoText.GetComponent<Text>().SetText(string.IsNullOrEmpty(message)
                         ? "Game Play Time Ended"
