@@ -55,7 +55,12 @@ namespace FruitSalad.Gameplay
 
         public void Stop()
         {
-            if (_spriteRenderer) DOTween.Kill(_spriteRenderer);
+            if (_spriteRenderer)
+            {
+                // Ends a ghost blink and shows the knife whole again.
+                DOTween.Kill(_spriteRenderer);
+                _spriteRenderer.color = Color.white;
+            }
             _velocity = Vector2.zero;
             IsLocked = false;
             gameObject.Deactivate();
