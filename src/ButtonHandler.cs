@@ -102,7 +102,7 @@ public class ButtonHandler : MonoBehaviour {
 	public void LevelLoad()
 	{
 		// The start level goes into a static field so it survives the scene load below.
-		CommonClass._LevelSelectedButton = MPLLevelHandler.mInstance._StartLevel;	
+		CommonClass._LevelSelectedButton = DALVORIXLevelHandler.mInstance._StartLevel;	
 		_screenMag.LoadScreen("GuiCurrentRank");
 		MenuHandler._instance.SetPage(0,0);
 		LoadDelay();

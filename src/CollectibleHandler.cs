@@ -126,7 +126,7 @@ public class CollectibleHandler : MonoBehaviour
                 {
                     tPowerUpRef = mgBall_Acid;
                     miAcidCount++;
-                    MPLLevelHandler.mInstance.UpdateData(eDataSaveType.mNoOgPowerUpProduced);
+                    DALVORIXLevelHandler.mInstance.UpdateData(eDataSaveType.mNoOgPowerUpProduced);
                 }
                 else
                 {
@@ -165,17 +165,17 @@ public class CollectibleHandler : MonoBehaviour
 
             case eCollectiblesState.Collectibles_Ball_Contract:
                 tPowerUpRef = mgBall_Contract;
-                MPLLevelHandler.mInstance.UpdateData(eDataSaveType.mNoOgPowerUpProduced);
+                DALVORIXLevelHandler.mInstance.UpdateData(eDataSaveType.mNoOgPowerUpProduced);
                 break;
 
             case eCollectiblesState.Collectibles_Ball_Fast:
                 tPowerUpRef = mgBall_Fast;
-                MPLLevelHandler.mInstance.UpdateData(eDataSaveType.mNoOgPowerUpProduced);
+                DALVORIXLevelHandler.mInstance.UpdateData(eDataSaveType.mNoOgPowerUpProduced);
                 break;
 
             case eCollectiblesState.Collectibles_Ball_Heavy:
                 tPowerUpRef = mgBall_Heavy;
-                MPLLevelHandler.mInstance.UpdateData(eDataSaveType.mNoOgPowerUpProduced);
+                DALVORIXLevelHandler.mInstance.UpdateData(eDataSaveType.mNoOgPowerUpProduced);
                 break;
 
             case eCollectiblesState.Collectibles_Ball_Multiple:
@@ -188,7 +188,7 @@ public class CollectibleHandler : MonoBehaviour
 
                 if (miMultiCount <= 2)
                 {
-                    MPLLevelHandler.mInstance.UpdateData(eDataSaveType.mNoOgPowerUpProduced);
+                    DALVORIXLevelHandler.mInstance.UpdateData(eDataSaveType.mNoOgPowerUpProduced);
                 }
 
                 if (miMultiCount > 2)
@@ -221,7 +221,7 @@ public class CollectibleHandler : MonoBehaviour
 
             case eCollectiblesState.Collectibles_Ball_Slow:
                 tPowerUpRef = mgBall_Slow;
-                MPLLevelHandler.mInstance.UpdateData(eDataSaveType.mNoOgPowerUpProduced);
+                DALVORIXLevelHandler.mInstance.UpdateData(eDataSaveType.mNoOgPowerUpProduced);
                 break;
 
             case eCollectiblesState.Collectibles_Candy:
@@ -254,18 +254,18 @@ public class CollectibleHandler : MonoBehaviour
 
             case eCollectiblesState.Collectibles_Danger:
                 //freeze ..!!
-                MPLLevelHandler.mInstance.UpdateData(eDataSaveType.mNoOgPowerUpProduced);
+                DALVORIXLevelHandler.mInstance.UpdateData(eDataSaveType.mNoOgPowerUpProduced);
                 tPowerUpRef = mgDanger;
                 break;
 
             case eCollectiblesState.Collectibles_Paddle_Expand:
-                MPLLevelHandler.mInstance.UpdateData(eDataSaveType.mNoOgPowerUpProduced);
+                DALVORIXLevelHandler.mInstance.UpdateData(eDataSaveType.mNoOgPowerUpProduced);
                 tPowerUpRef = mgPaddle_Expand;
                 break;
 
             case eCollectiblesState.Collectibles_Paddle_Contract:
                 tPowerUpRef = mgPaddle_Contract;
-                MPLLevelHandler.mInstance.UpdateData(eDataSaveType.mNoOgPowerUpProduced);
+                DALVORIXLevelHandler.mInstance.UpdateData(eDataSaveType.mNoOgPowerUpProduced);
                 break;
         }
 
@@ -430,7 +430,7 @@ public class CollectibleHandler : MonoBehaviour
                     break;
             }
 
-            MPLLevelHandler.mInstance.UpdateData(eDataSaveType.mNoOgPowerUpProduced);
+            DALVORIXLevelHandler.mInstance.UpdateData(eDataSaveType.mNoOgPowerUpProduced);
             // tPowerUpRef is null when _ePowerUpType matches no case, and ActivePowerUpOnTime then
             // reads Length on null.
             ActivePowerUpOnTime(tPowerUpRef, tPosition);

@@ -15,6 +15,10 @@ public enum eCollectiblesState
     Collectibles_SantaHat = 10,
     Collectibles_SantaSocks = 11,
     Collectibles_fallingObjects = 12,
+    // Outside the values level data and the prefab table use.
+    Collectibles_Ball_Normal = 20,
+    Collectibles_null = 21,
+    Collectibles_Paddle_Freeze = 22,
 };
 
 /// <summary>

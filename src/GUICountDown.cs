@@ -74,7 +74,7 @@ public class GUICountDown : GUIItemsManager
 		GUIHandler._instance.SetPaddleBallInputs(false);
 		_screenManager.LoadScreen("GUIPause");
 		Time.timeScale = 0f;
-		MPLLevelHandler.mInstance._eGameStates = MPLLevelHandler.eGameStates.Pause;
+		DALVORIXLevelHandler.mInstance._eGameStates = DALVORIXLevelHandler.eGameStates.Pause;
 		Session.Instance.PauseSession();
 	}
 }

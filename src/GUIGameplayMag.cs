@@ -38,7 +38,7 @@ public class GUIGameplayMag : GUIItemsManager
 				_screenManager.LoadScreen("GUIPause");
 				// timeScale 0 stops scaled time; the countdown screen sets it back to 1.
 				Time.timeScale = 0f;
-				MPLLevelHandler.mInstance._eGameStates = MPLLevelHandler.eGameStates.Pause;
+				DALVORIXLevelHandler.mInstance._eGameStates = DALVORIXLevelHandler.eGameStates.Pause;
 				Session.Instance.PauseSession();
 			}
 		}
@@ -56,7 +56,7 @@ public class GUIGameplayMag : GUIItemsManager
 		GUIHandler._instance.SetPaddleBallInputs(false);
 		_screenManager.LoadScreen("GUIPause");
 		Time.timeScale = 0f;
-		MPLLevelHandler.mInstance._eGameStates = MPLLevelHandler.eGameStates.Pause;
+		DALVORIXLevelHandler.mInstance._eGameStates = DALVORIXLevelHandler.eGameStates.Pause;
 		Session.Instance.PauseSession();
 	}
 
@@ -67,7 +67,7 @@ public class GUIGameplayMag : GUIItemsManager
 			GUIHandler._instance.SetPaddleBallInputs(false);
 			_screenManager.LoadScreen("GUIPause");
 			Time.timeScale = 0f;
-			MPLLevelHandler.mInstance._eGameStates = MPLLevelHandler.eGameStates.Pause;
+			DALVORIXLevelHandler.mInstance._eGameStates = DALVORIXLevelHandler.eGameStates.Pause;
 			Session.Instance.PauseSession();
 		}
 	}
@@ -77,6 +77,6 @@ public class GUIGameplayMag : GUIItemsManager
 		GUIHandler._instance.SetPaddleBallInputs(false);
 		_screenManager.LoadScreen("GUIPause");
 		Time.timeScale = 0f;
-		MPLLevelHandler.mInstance._eGameStates = MPLLevelHandler.eGameStates.Pause;
+		DALVORIXLevelHandler.mInstance._eGameStates = DALVORIXLevelHandler.eGameStates.Pause;
 	}
 }

@@ -139,7 +139,7 @@ public class GUIHandler : MonoBehaviour
 
     public void CallBack(string strResult, eONLINE_REQ_TYPE eRequestType, IList<UserData> data = null)
     {
-        if (eRequestType == eONLINE_REQ_TYPE.eLOGIN)
+        if (eRequestType == eONLINE_REQ_TYPE.LOGIN)
         {
             // A successful login shows the loading overlay and returns, so the main-menu callback
             // runs only on other results.

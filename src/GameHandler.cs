@@ -6,7 +6,7 @@ using DALVORIXNotification;
 public class GameHandler : MonoBehaviour {
     public static GameHandler mInstance;
 	public ScreenManager _MainScreen,_SecondryScreen;
-	public eGameStates _eGameStates=eGameStates.None;
+	public DALVORIXLevelHandler.eGameStates _eGameStates=DALVORIXLevelHandler.eGameStates.None;
     public GameObject _DataDetails;
     public GameObject _CurrentPage;
     public string _GameOverText;

@@ -63,15 +63,15 @@ public class LevelCompletsMag : GUIItemsManager
 	private void Awake()
 	{
 		GameTimerHandler.mInstance._GameOverTime = Time.realtimeSinceStartup;
-		MPLLevelHandler.mInstance._eGameStates = MPLLevelHandler.eGameStates.AllLevelCompleted;
-		MPLLevelHandler.mInstance.UpdateData(eDataSaveType.mGameEndTime);
-		MPLLevelHandler.mInstance.UpdateData(eDataSaveType.mTotalGameDurationOfGame);
+		DALVORIXLevelHandler.mInstance._eGameStates = DALVORIXLevelHandler.eGameStates.AllLevelCompleted;
+		DALVORIXLevelHandler.mInstance.UpdateData(eDataSaveType.mGameEndTime);
+		DALVORIXLevelHandler.mInstance.UpdateData(eDataSaveType.mTotalGameDurationOfGame);
 		this.mTime = Time.realtimeSinceStartup;
 		GameTimerHandler.mInstance._NoInternetTime = 0f;
 		// Levels are shown 1-based within the session. For example, with start 5, current 7 and
 		// end 9 the label reads "3/5".
-		this.mCurrectLevel = MPLLevelHandler.mInstance._CurrentLevel - MPLLevelHandler.mInstance._StartLevel + 1;
-		this.mTotalLevel = MPLLevelHandler.mInstance._Endlevel - MPLLevelHandler.mInstance._StartLevel + 1;
+		this.mCurrectLevel = DALVORIXLevelHandler.mInstance._CurrentLevel - DALVORIXLevelHandler.mInstance._StartLevel + 1;
+		this.mTotalLevel = DALVORIXLevelHandler.mInstance._Endlevel - DALVORIXLevelHandler.mInstance._StartLevel + 1;
 		this._LevelText.text = this.mCurrectLevel + "/" + this.mTotalLevel;
 	}
 
@@ -107,7 +107,7 @@ public class LevelCompletsMag : GUIItemsManager
 		// If this is not the session's last level, the screen's children are hidden and play goes
 		// straight into the next level's countdown. On the last level, the session is submitted
 		// and torn down instead.
-		if (MPLLevelHandler.mInstance._Endlevel != MPLLevelHandler.mInstance._CurrentLevel)
+		if (DALVORIXLevelHandler.mInstance._Endlevel != DALVORIXLevelHandler.mInstance._CurrentLevel)
 		{
 			this._AllLevelCompleted = false;
 			this.TextureStates();
@@ -116,8 +116,8 @@ public class LevelCompletsMag : GUIItemsManager
 		else
 		{
 			this._AllLevelCompleted = true;
-			MplHandler.mInstance.SubmitData(Session.MPLGameEndReason.ALL_LEVELS_COMPLETED);
-			MplHandler.mInstance.DeInitSession();
+			DalvorixHandler.mInstance.SubmitData(Session.DALVORIXGameEndReason.ALL_LEVELS_COMPLETED);
+			DalvorixHandler.mInstance.DeInitSession();
 		}
 	}
 
@@ -147,7 +147,7 @@ public class LevelCompletsMag : GUIItemsManager
 		}
 		CommonClass._LevelSelectedButton++;
 		GUIHandler._instance.SetLevel();
-		MPLLevelHandler.mInstance._eGameStates = MPLLevelHandler.eGameStates.None;
+		DALVORIXLevelHandler.mInstance._eGameStates = DALVORIXLevelHandler.eGameStates.None;
 		GameHandler.mInstance._SecondryScreen.LoadScreen("CountDown 3");
 	}
 

@@ -74,33 +74,33 @@ public class LevelFailedMag : GUIItemsManager
 
 	private int gameplayDuration;
 
-	private MPLNotificationEventArgs MPLEventText;
+	private DALVORIXNotificationEventArgs MPLEventText;
 
 	private void Awake()
 	{
 		GameTimerHandler.mInstance._GameOverTime = Time.realtimeSinceStartup;
-		MPLLevelHandler.mInstance._eGameStates = MPLLevelHandler.eGameStates.LevelFailed;
-		MPLLevelHandler.mInstance.UpdateData(eDataSaveType.mGameEndTime);
-		MPLLevelHandler.mInstance.UpdateData(eDataSaveType.mTotalGameDurationOfGame);
+		DALVORIXLevelHandler.mInstance._eGameStates = DALVORIXLevelHandler.eGameStates.LevelFailed;
+		DALVORIXLevelHandler.mInstance.UpdateData(eDataSaveType.mGameEndTime);
+		DALVORIXLevelHandler.mInstance.UpdateData(eDataSaveType.mTotalGameDurationOfGame);
 		this.mTime = Time.realtimeSinceStartup;
 		// Levels are shown 1-based within the session. For example, with start 5, current 7 and
 		// end 9 the label reads "3/5".
-		this.mCurrectLevel = MPLLevelHandler.mInstance._CurrentLevel - MPLLevelHandler.mInstance._StartLevel + 1;
-		this.mTotalLevel = MPLLevelHandler.mInstance._Endlevel - MPLLevelHandler.mInstance._StartLevel + 1;
+		this.mCurrectLevel = DALVORIXLevelHandler.mInstance._CurrentLevel - DALVORIXLevelHandler.mInstance._StartLevel + 1;
+		this.mTotalLevel = DALVORIXLevelHandler.mInstance._Endlevel - DALVORIXLevelHandler.mInstance._StartLevel + 1;
 		this._LevelText.text = this.mCurrectLevel + "/" + this.mTotalLevel;
-		Session.MPLGameEndReason mplGameEndReason = MplHandler.mInstance.mplGameEndReason;
+		Session.DALVORIXGameEndReason mplGameEndReason = DalvorixHandler.mInstance.dalvorixGameEndReason;
 		// Running out of time takes priority over running out of lives. If neither applies, the
-		// end reason already stored on MplHandler is kept.
+		// end reason already stored on DalvorixHandler is kept.
 		if (GameTimerHandler.mInstance._TotalRemainningTime <= 0f)
 		{
-			mplGameEndReason = Session.MPLGameEndReason.OUT_OF_TIME;
+			mplGameEndReason = Session.DALVORIXGameEndReason.OUT_OF_TIME;
 		}
 		else if (Paddle.instance._GameOver)
 		{
-			mplGameEndReason = Session.MPLGameEndReason.OUT_OF_LIVES;
+			mplGameEndReason = Session.DALVORIXGameEndReason.OUT_OF_LIVES;
 		}
-		MplHandler.mInstance.SubmitData(mplGameEndReason);
-		MplHandler.mInstance.DeInitSession();
+		DalvorixHandler.mInstance.SubmitData(mplGameEndReason);
+		DalvorixHandler.mInstance.DeInitSession();
 	}
 
 	private void Start()

@@ -55,7 +55,7 @@ public class MainMenuMag : GUIItemsManager
     /// </summary>
     void Test()
     {
-        MPLLevelHandler.mInstance.UpdateData(eDataSaveType.mStart);
+        DALVORIXLevelHandler.mInstance.UpdateData(eDataSaveType.mStart);
         _screenManager.LoadScreen("GuiLevelSelection");
         MenuHandler._instance.SetPage(0, 1);
         _ButtonHandler.LevelLoad();
@@ -100,7 +100,7 @@ public class MainMenuMag : GUIItemsManager
             SoundManager.Instance.PlaySFX("Click");
             if (item.name == "Play")
             {
-                MPLLevelHandler.mInstance.UpdateData(eDataSaveType.mStart);
+                DALVORIXLevelHandler.mInstance.UpdateData(eDataSaveType.mStart);
 
                 _screenManager.LoadScreen("GuiLevelSelection");
                 MenuHandler._instance.SetPage(0, 1);

@@ -356,7 +356,7 @@ public class MenuHandler : MonoBehaviour
                         // The current screen's name is kept so the store knows which screen to
                         // return to.
                         _screenMag.userdata = _screenMag.mcurGUIItemsManager.gameObject.name;
-                        if (_screenMag.mcurGUIItemsManager.meState != eGUI_ITEMS_MANAGER_STATE.Exiting && !_screenMag.mcurGUIItemsManager.gameObject.name.Contains("GuiStore"))
+                        if (_screenMag.mcurGUIItemsManager.meState != GUIItemsManager.eGUI_ITEMS_MANAGER_STATE.Exiting && !_screenMag.mcurGUIItemsManager.gameObject.name.Contains("GuiStore"))
                         {
                             _screenMag.LoadScreen("GuiStore");
                         }

@@ -25,7 +25,7 @@ public class PauseMag : GUIItemsManager
         SoundManager.Instance.GamePaused();
         // Asks for the top 5 ranks stored under "PSCLevelScore" plus the selected level; the reply
         // arrives in ScoreSavedCallBack.
-        OnlineInterfaceHandler.Instance.SendRequest(OnlineInterfaceHandler.eONLINE_REQ_TYPE.GET_TOP_N_RANKING_LIST, "5", new OnlineInterfaceHandler.ReceivedCallBack(this.ScoreSavedCallBack), "PSCLevelScore" + CommonClass._LevelSelectedButton);
+        OnlineInterfaceHandler.Instance.SendRequest(eONLINE_REQ_TYPE.GET_TOP_N_RANKING_LIST, "5", new OnlineInterfaceHandler.ReceivedCallBack(this.ScoreSavedCallBack), "PSCLevelScore" + CommonClass._LevelSelectedButton);
         this.mTestRemainningValue = Session.Instance.remainingPauseTime;
     }
 
@@ -74,7 +74,7 @@ public class PauseMag : GUIItemsManager
             CommonClass._backFromPause = true;
             // Resume goes through the GUICountDown screen, and the session resumes afterwards.
             this._screenManager.LoadScreen("GUICountDown");
-            MPLLevelHandler.mInstance._eGameStates = MPLLevelHandler.eGameStates.Running;
+            DALVORIXLevelHandler.mInstance._eGameStates = DALVORIXLevelHandler.eGameStates.Running;
             GameTimerHandler.mInstance.UpdateExtraTimeValue(3f);
             Session.Instance.ResumeSession();
         }
@@ -150,14 +150,14 @@ public class PauseMag : GUIItemsManager
     }
 
     // Token: 0x06001229 RID: 4649 RVA: 0x0008BFFC File Offset: 0x0008A1FC
-    private void CallBack(string strResult, OnlineInterfaceHandler.eONLINE_REQ_TYPE eRequestType, IList<UserData> data = null)
+    private void CallBack(string strResult, eONLINE_REQ_TYPE eRequestType, IList<UserData> data = null)
     {
     }
 
     // Token: 0x0600122A RID: 4650 RVA: 0x0008C06C File Offset: 0x0008A26C
-    private void ScoreSavedCallBack(string strResult, OnlineInterfaceHandler.eONLINE_REQ_TYPE eRequestType, IList<UserData> data = null)
+    private void ScoreSavedCallBack(string strResult, eONLINE_REQ_TYPE eRequestType, IList<UserData> data = null)
     {
-        if (eRequestType == OnlineInterfaceHandler.eONLINE_REQ_TYPE.GET_TOP_RANKING_LIST || eRequestType == OnlineInterfaceHandler.eONLINE_REQ_TYPE.GET_TOP_N_RANKING_LIST)
+        if (eRequestType == eONLINE_REQ_TYPE.GET_TOP_RANKING_LIST || eRequestType == eONLINE_REQ_TYPE.GET_TOP_N_RANKING_LIST)
         {
             // Only a completed score fetch is used, and only while no button has been pressed.
             if (strResult == "GetScoreCompleted" && !this.mbButtonClicked)
@@ -192,7 +192,7 @@ public class PauseMag : GUIItemsManager
                 }
             }
         }
-        if (eRequestType == OnlineInterfaceHandler.eONLINE_REQ_TYPE.NO_INTERNET_CONNECTION && strResult != null)
+        if (eRequestType == eONLINE_REQ_TYPE.NO_INTERNET_CONNECTION && strResult != null)
         {
             // Only these two result strings show the no-internet markers.
             if (strResult == "UpdateNotConnected" || strResult == "GetTopNRankNotConnected")
@@ -261,7 +261,7 @@ public class PauseMag : GUIItemsManager
             }
             this.mbButtonClicked = true;
             CommonClass._backFromPause = true;
-            MPLLevelHandler.mInstance._eGameStates = MPLLevelHandler.eGameStates.LevelFailed;
+            DALVORIXLevelHandler.mInstance._eGameStates = DALVORIXLevelHandler.eGameStates.LevelFailed;
         }
     }
 

@@ -59,7 +59,7 @@ public class XmlReader : MonoBehaviour {
         pPowerUpIndex = 0;
         ParsingXML(leveNum - 1);
         UpdateLevelData(leveNum - 1);
-        MPLLevelHandler.mInstance._CurrentLevel = leveNum;
+        DALVORIXLevelHandler.mInstance._CurrentLevel = leveNum;
     }
 
     public void UpdateLevelData(int pValue) {
@@ -89,7 +89,7 @@ public class XmlReader : MonoBehaviour {
 
     public bool PowerUpStatus() {
         levelNum = CommonClass._LevelSelectedButton;
-        MPLLevelHandler.mInstance._CurrentLevel = levelNum;
+        DALVORIXLevelHandler.mInstance._CurrentLevel = levelNum;
         if (PowerUpHandler.mInstance._PowerUP[levelNum - 1]._PowerUpDetails.Count > 0) {
             // A power-up is granted when the pattern's child count drops below the next threshold;
             // each grant removes that entry, so it cannot be drawn again.
