@@ -10,6 +10,7 @@ public class GUIItem : MonoBehaviour
 public class GUIItemButton : GUIItem, IPointerClickHandler
 {
 	public bool mbDisabled;
+	public bool mbTab;
 
 	public void setDisabled(bool pDisabled)
 	{

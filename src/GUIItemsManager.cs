@@ -67,6 +67,11 @@ public class GUIItemsManager : MonoBehaviour
 	{
 		foreach (MenuItemExitAnim anim in GetComponentsInChildren<MenuItemExitAnim>())
 		{
+			GUIItemButton button = anim.GetComponent<GUIItemButton>();
+			if (button != null && button.mbTab)
+			{
+				continue;
+			}
 			anim.beginAnimationWithCallBack(null);
 		}
 	}
@@ -113,12 +118,15 @@ public class GUIItemsManager : MonoBehaviour
 		}
 	}
 
-	/// <summary>Marks the named button as the selected tab: it alone is disabled.</summary>
+	/// <summary>Marks the named button as a tab: it stays in place when the screen exits.</summary>
 	public void setAsTabButton(string pName)
 	{
 		foreach (GUIItemButton button in GetComponentsInChildren<GUIItemButton>(true))
 		{
-			button.setDisabled(button.name == pName);
+			if (button.name == pName)
+			{
+				button.mbTab = true;
+			}
 		}
 	}
 }

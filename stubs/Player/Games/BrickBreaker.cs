@@ -1,0 +1,351 @@
+// The Christmas brick breaker's scenes, as its Unity scene files would hold them: the gameplay scene "GamePlay"
+// (paddle, ball, level builder, screens) for the selected level. Art is left out; blocks, paddle and ball are boxes and spheres.
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Player.Games
+{
+    public class BrickBreaker : GameSetup
+    {
+        public const int Levels = 3;
+
+        static readonly string[] Clips = "Click|GamePlay|MenuBG|PaddleExpand|acidBallCollecting|acidBallWallHit|ball on paddle 2|bigBallCollect|collectMultiple balls|collection 1|collection 2|collection 3|collection 4|collection 5|fast ball power up|gift collection|leavesFlowersHit|level cleard|level failed|levelcomplete|metalobjects|obstecle first hit|paddleContract|paddleshakes|plasticObjects|star1|star2|star3|stoneHit|stoneIce".Split('|');
+
+        public override string Name => "brickbreaker";
+        public override string FirstScene => "GamePlay";
+
+        public override void Register()
+        {
+            Host.SetScreen(768, 1024);
+            Host.RegisterScene("GamePlay", 2, BuildGamePlay);
+            // Sounds are named clips the SoundManager loads through Resources: blank ones.
+            foreach (var clip in Clips) Host.RegisterResource(clip, AudioClip.Create(clip, 22050, 1, 44100, false));
+        }
+
+        // ---- the gameplay scene ----
+        static void BuildGamePlay()
+        {
+            var cam = new GameObject("Main Camera") { tag = "MainCamera" };
+            var camera = cam.AddComponent<Camera>();
+            camera.orthographic = true;
+            camera.orthographicSize = 8f;
+            cam.transform.position = new Vector3(0f, 0f, -10f);
+            var bgCam = new GameObject("BG Camera");
+
+            var music = new GameObject("MusicBox");
+            music.AddComponent<AudioSource>();
+            music.AddComponent<MusicPlayer>();
+            var sfx = new GameObject("SoundFXBox");
+            sfx.AddComponent<AudioSource>();
+            sfx.AddComponent<SoundPlayer>();
+
+            var levelHandler = new GameObject("DALVORIXLevelHandler").AddComponent<DALVORIXLevelHandler>();
+            new GameObject("DalvorixHandler").AddComponent<DalvorixHandler>();
+            new GameObject("LevelScoreData").AddComponent<LevelScoreData>()._LevelTotalScore = new int[40];
+            var powerUps = new GameObject("PowerUpHandler").AddComponent<PowerUpHandler>();
+            powerUps._PowerUP = Enumerable.Range(0, Levels).Select(i => new PowerUP { _PowerUpDetails = new System.Collections.Generic.List<PowerUpDetails>(), _PowerUpPercentage = new System.Collections.Generic.List<int>(), _LevelCount = i + 1, _TotalObsticles = 12 }).ToArray();
+            powerUps._PowerUpPoint = new System.Collections.Generic.List<int>();
+
+            // Screens: the main screen manager for the game's GUI, the secondary one for the countdown.
+            var main = new GameObject("MainScreen").AddComponent<ScreenManager>();
+            main._FirstScreen = "Empty";
+            main._Screens = GameplayScreens();
+            var secondary = new GameObject("SecondryScreen").AddComponent<ScreenManager>();
+            secondary._FirstScreen = "CountDown 3";
+            secondary._Screens = new[] { CountDownScreen("CountDown 3", ""), Screen<GuiEmpty>("Empty") };
+            var game = new GameObject("GameHandler").AddComponent<GameHandler>();
+            game._MainScreen = main;
+            game._SecondryScreen = secondary;
+            Fill(game);
+
+            // The level root: LevelMag on the root so blocks reach it through transform.root.
+            var levelRoot = new GameObject("LevelManager");
+            var levelMag = levelRoot.AddComponent<LevelMag>();
+            var pattern = Child(levelRoot, "Pattern");
+            pattern.AddComponent<Pattern>();
+            var staticPattern = Child(levelRoot, "StaticPattern");
+            levelMag._CurPattern = pattern.transform;
+            levelMag._StaticPattern = staticPattern.transform;
+            levelMag._screenMag = main;
+            levelMag._ScoreMesh = Child(levelRoot, "Score").AddComponent<TextMesh>();
+            levelMag._LevelCompleteChopPref = Host.Prefab("Chop", go =>
+            {
+                go.AddComponent<Chop>();
+                go.GetComponent<Chop>()._LevelUpdate = Child(go, "LevelUpdate").AddComponent<TextMesh>();
+                go.GetComponent<Chop>()._TotalLevelCount = Child(go, "TotalLevelCount").AddComponent<TextMesh>();
+            });
+            var blasts = new GameObject("BlastManager").AddComponent<BlastManager>();
+            blasts._BlastPrefabs = new[] { BlastPrefab("Blast0"), BlastPrefab("Blast1") };
+            levelMag._BlastManager = blasts;
+
+            // Walls at the screen's sides and top keep the ball in; the bottom is open.
+            Wall("LeftWall", new Vector3(-6.25f, 0f, 0f), new Vector3(0.5f, 20f, 2f));
+            Wall("RightWall", new Vector3(6.25f, 0f, 0f), new Vector3(0.5f, 20f, 2f));
+            var top = Wall("TopWall", new Vector3(0f, 8.25f, 0f), new Vector3(13f, 0.5f, 2f));
+
+            // The paddle and the balls.
+            var paddleGo = new GameObject("Paddle") { tag = "paddle" };
+            paddleGo.transform.position = new Vector3(0f, -6f, 0f);
+            var capsule = paddleGo.AddComponent<CapsuleCollider>();
+            capsule.direction = 0; capsule.height = 2.53f; capsule.radius = 0.25f;
+            var paddleBody = paddleGo.AddComponent<Rigidbody>();
+            paddleBody.isKinematic = true; paddleBody.useGravity = false;
+            paddleGo.AddComponent<Animation>();
+            var ballManager = new GameObject("BallManager").AddComponent<BallManager>();
+            ballManager._Paddle = paddleGo;
+            ballManager._LevelOpener = levelMag;
+            ballManager._BallArray = new GameObject[0];
+            ballManager._BallPrefabArray = new[] { BallPrefab() };
+            ballManager._DiffTexture = new Material[0];
+            var touch = new GameObject("TouchIndicator").AddComponent<TouchIndicatorScript>();
+            touch._Paddle = paddleGo.transform;
+            var paddle = paddleGo.AddComponent<Paddle>();
+            paddle._BallManager = ballManager;
+            paddle._TouchIndicator = touch;
+            paddle._BgCam = bgCam.transform;
+            paddle._MainCam = cam.transform;
+            paddle._screenMag = main;
+            paddle._LevelMag = levelMag;
+            paddle._Life = Child(paddleGo, "Lives").AddComponent<TextMesh>();
+            paddle._BallHitEffect = Child(paddleGo, "BallHitEffect");
+            var paddlePowerUps = paddleGo.AddComponent<PaddlePowerUps>();
+            paddlePowerUps._BallMag = ballManager.gameObject;
+            paddlePowerUps._LevelMag = levelMag;
+            levelMag._Paddle = paddleGo;
+
+            // Pickups: pooled by CollectibleHandler from the prefab table indexed by eCollectiblesState.
+            var collectibles = new GameObject("CollectibleHandler").AddComponent<CollectibleHandler>();
+            collectibles._CollectiblePrefs = Enumerable.Range(0, 14).Select(i => PickupPrefab(i)).ToArray();
+            collectibles._BallManager = ballManager;
+            collectibles._TopBoundryCollider = top.transform;
+            collectibles._Paddle = paddleGo.transform;
+            collectibles._levelComplete = levelMag;
+            collectibles._LevelMag = levelMag;
+            collectibles._screenMag = main;
+            paddle._CollectibleHandler = collectibles;
+            levelMag._CollectibleHandler = collectibles.gameObject;
+
+            var patternHandler = new GameObject("PatternHandler").AddComponent<PatternHandler>();
+            patternHandler._Paddle = paddleGo;
+            patternHandler._CollectibleHandler = collectibles.gameObject;
+            patternHandler._Pattern = pattern.transform;
+            patternHandler._StaticPattern = staticPattern.transform;
+
+            var builder = new GameObject("LevelHandler").AddComponent<LevelHandler>();
+            builder._Player = paddleGo.transform;
+            builder._LevelMag = levelMag;
+            builder._Pattern = pattern;
+            builder._StaticPattern = staticPattern;
+            builder._PatterHandler = patternHandler;
+            builder._ObsPrefabs = new[] { BlockPrefab("Block", 1, 1, 10), BlockPrefab("HardBlock", 2, 2, 20), BulbPrefab(), BlockPrefab("Coin", 4, 1, 10) };
+
+            var xml = new GameObject("XmlReader").AddComponent<XmlReader>();
+            xml._levelHandler = builder;
+            xml._LevelMag = levelMag;
+            xml.levelNum = 1;
+            xml.xmlDefinition = Enumerable.Range(1, Levels).Select(i => Resources.Load<TextAsset>("Levels/Level" + i)).ToArray();
+            collectibles._XmlReader = xml;
+
+            var scoring = new GameObject("ScoringHandler").AddComponent<ScoringHandler>();
+            scoring._ScorePopUp = Host.Prefab("ScorePopUp", go => go.AddComponent<TextMesh>()).transform;
+            scoring._SessionScorePopUp = Host.Prefab("SessionScorePopUp", go => go.AddComponent<ScorePopUp>()).transform;
+            scoring._ScorePopUpEventBox = new GameObject("ScorePopUpEventBox").AddComponent<ScorePopUpEventBox>();
+            scoring._ScorePopUP = new System.Collections.Generic.List<Transform>();
+
+            var timer = new GameObject("GameTimerHandler").AddComponent<GameTimerHandler>();
+            timer._ScoreObject = Child(timer.gameObject, "Timer").AddComponent<TextMesh>().transform;
+            timer._LevelMag = levelMag;
+            timer._Paddle = paddle;
+
+            var gui = new GameObject("GUIHandler").AddComponent<GUIHandler>();
+            gui._Paddle = paddleGo;
+            gui._XmlReader = xml;
+            gui._LevelOpener = levelMag;
+            gui._screenMag = main;
+            gui.BGs = new[] { Child(gui.gameObject, "BG1"), Child(gui.gameObject, "BG2") };
+            gui._LoadgScreen = Child(gui.gameObject, "Loading", false);
+            gui._CollectibleHandler = collectibles;
+            gui._FbLoadngPrefabs = Host.Prefab("FbLoading");
+        }
+
+        static GameObject[] GameplayScreens() => new[]
+        {
+            Screen<GuiEmpty>("Empty"),
+            Screen<GUIGameplayMag>("GUIGameplay", "Pause"),
+            Screen<PauseMag>("GUIPause", "Resume", "Restart", "LevelPage", "QuitGame"),
+            CountDownItems(Screen<GUICountDown>("GUICountDown")),
+            Screen<GUIContinue>("GUIContinue"),
+            Screen<LevelFailedMag>("GUILevelFailed", "Restart", "LevelPage", "MainMenu"),
+            Screen<LevelCompletsMag>("GUILevelCompletes", go => go.AddComponent<WaitForBonus>(), "Home", "Restart", "MainMenu"),
+            Screen<GUIGameOver>("GUIGameOver"),
+            Screen<GUITutorialGA1>("GUITutorialGA1"),
+            CountDownScreen("CountDown 3", ""),
+        };
+
+        // The round's 3-2-1: three items that enter one second apart; the screen settles when the last has entered.
+        static GameObject CountDownScreen(string name, string next) => Screen<CountDown>(name, go =>
+        {
+            go.GetComponent<CountDown>()._NextPage = next;
+            for (int i = 0; i < 3; i++)
+            {
+                var item = Child(go, (3 - i).ToString());
+                item.AddComponent<GUIItemText>();
+                item.AddComponent<GUIText>().text = (3 - i).ToString();
+                var entry = item.AddComponent<MenuItemEntryAnim>();
+                entry._Delay = i; entry._Duration = 1f;
+                item.AddComponent<MenuItemExitAnim>();
+            }
+        });
+
+        static GameObject CountDownItems(GameObject screen)
+        {
+            var countDown = screen.GetComponent<GUICountDown>();
+            countDown._itemsCount = Enumerable.Range(0, 3).Select(i =>
+            {
+                var item = Child(screen, "Count" + (3 - i));
+                var entry = item.AddComponent<MenuItemEntryAnim>();
+                entry._PlayOnInit = false; entry._Duration = 1f;
+                item.AddComponent<MenuItemExitAnim>();
+                return (GUIItem)item.AddComponent<GUIItemText>();
+            }).ToArray();
+            return screen;
+        }
+
+        // ---- screens ----
+        static GameObject Screen<T>(string name, params string[] buttons) where T : GUIItemsManager => Screen<T>(name, null, buttons);
+
+        static GameObject Screen<T>(string name, Action<GameObject> build, params string[] buttons) where T : GUIItemsManager => Host.Prefab(name, go =>
+        {
+            var screen = go.AddComponent<T>();
+            build?.Invoke(go);
+            foreach (var b in buttons) Item<GUIItemButton>(go, b);
+            Fill(screen);
+        });
+
+        // A screen item: the engine's text holder plus its entry and exit animations (played by the screen).
+        static T Item<T>(GameObject parent, string name) where T : Component
+        {
+            var go = Child(parent, name);
+            go.AddComponent<GUIText>();
+            go.AddComponent<MenuItemEntryAnim>()._PlayOnInit = false;
+            go.AddComponent<MenuItemExitAnim>();
+            if (typeof(T) == typeof(GUIItemText)) go.AddComponent<PostEntryCountUp>();
+            return go.AddComponent<T>();
+        }
+
+        static string ButtonName(string field)
+        {
+            var n = field.TrimStart('_');
+            if (n == "CancelButton") return "NoButton";
+            if (n == "FreeCoins") return "FreeCoinButton";
+            return n.EndsWith("Button") ? n : n + "Button";
+        }
+
+        // Gives every unset reference of a component that a scene file would have wired (items, texts, images, objects) a plain child.
+        public static void Fill(Component c)
+        {
+            foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.DeclaringType != typeof(GUIItemsManager) && f.DeclaringType.Assembly == typeof(GUIItemsManager).Assembly))
+            {
+                var t = f.FieldType;
+                var v = f.GetValue(c);
+                if (t.IsArray && v is Array arr)
+                {
+                    for (int i = 0; i < arr.Length; i++)
+                        if (arr.GetValue(i) == null || arr.GetValue(i).Equals(null)) arr.SetValue(Make(c.gameObject, t.GetElementType(), f.Name + i), i);
+                    continue;
+                }
+                if (v != null && !v.Equals(null)) continue;
+                var made = Make(c.gameObject, t, f.Name);
+                if (made != null) f.SetValue(c, made);
+            }
+        }
+
+        static object Make(GameObject parent, Type t, string field)
+        {
+            if (t == typeof(GUIItemButton)) return Item<GUIItemButton>(parent, ButtonName(field));
+            if (t == typeof(GUIItemText)) return Item<GUIItemText>(parent, field.TrimStart('_'));
+            if (t == typeof(GUIItemImage)) return Item<GUIItemImage>(parent, field.TrimStart('_'));
+            if (t == typeof(GUIItem)) return Item<GUIItem>(parent, field.TrimStart('_'));
+            if (t == typeof(GameObject)) return Item<GUIItem>(parent, field.TrimStart('_')).gameObject;
+            if (t == typeof(GUIText)) return Child(parent, field.TrimStart('_')).AddComponent<GUIText>();
+            if (t == typeof(TextMesh)) return Child(parent, field.TrimStart('_')).AddComponent<TextMesh>();
+            if (t == typeof(Image)) return Child(parent, field.TrimStart('_')).AddComponent<Image>();
+            if (t == typeof(Transform)) return Child(parent, field.TrimStart('_')).transform;
+            return null;
+        }
+
+        // ---- prefabs and helpers ----
+        static GameObject BallPrefab() => Host.Prefab("Ball", go =>
+        {
+            go.tag = "ball";
+            go.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
+            var col = go.AddComponent<SphereCollider>();
+            col.sharedMaterial = new PhysicMaterial { name = "Bouncy", bounciness = 1f, bounceCombine = PhysicMaterialCombine.Maximum };
+            var body = go.AddComponent<Rigidbody>();
+            body.useGravity = false; body.isKinematic = true;
+            body.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
+            go.AddComponent<BallBonusScoreHandler>();
+            var ball = go.AddComponent<Ball>();
+            ball._OffsetFromPaddle = new Vector3(0f, 0.6f, 0f);
+            ball._Speed = 10f;
+            ball._ScaleUpCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+            ball._ScaleDownCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+        });
+
+        static GameObject BlockPrefab(string name, int type, int life, int score) => Host.Prefab(name, go =>
+        {
+            go.tag = "block";
+            go.AddComponent<BoxCollider>();
+            go.AddComponent<MeshRenderer>();
+            var block = go.AddComponent<Block>();
+            block._Type = type; block._Life = life; block._Score = score; block._SoundType = 1;
+            block._powerUpId = eCollectiblesState.Collectibles_null;
+            if (type == 4) { block._powerUpId = eCollectiblesState.Collectibles_fallingObjects; block._FallObjectID = "coin"; }
+        });
+
+        static GameObject BulbPrefab() => Host.Prefab("Bulb", go =>
+        {
+            go.AddComponent<BoxCollider>();
+            go.AddComponent<MeshRenderer>();
+            go.AddComponent<Bulb>()._bulbMat = Enumerable.Range(0, 3).Select(i => new Material(Shader.Find("Standard")) { name = "Bulb" + i }).ToArray();
+        });
+
+        static GameObject PickupPrefab(int state) => Host.Prefab("Pickup" + state, go =>
+        {
+            go.tag = "collectibles";
+            go.AddComponent<BoxCollider>().isTrigger = true;
+            go.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionZ;
+            var pickup = go.AddComponent<Collectibles>();
+            pickup.collectibleID = (eCollectiblesState)Math.Min(state, (int)eCollectiblesState.Collectibles_SantaSocks);
+            pickup._FinalScale = Vector3.one;
+            pickup._Curve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+            pickup._name = pickup.collectibleID.ToString();
+        });
+
+        static GameObject BlastPrefab(string name) => Host.Prefab(name, go =>
+        {
+            go.AddComponent<MeshRenderer>();
+            var blast = go.AddComponent<Blast>();
+            blast._Curve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+        });
+
+        static GameObject Wall(string name, Vector3 position, Vector3 size)
+        {
+            var go = new GameObject(name);
+            go.transform.position = position;
+            go.AddComponent<BoxCollider>().size = size;
+            return go;
+        }
+
+        public static GameObject Child(GameObject parent, string name, bool active = true)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            go.SetActive(active);
+            return go;
+        }
+    }
+}
