@@ -1,5 +1,6 @@
-// The Christmas brick breaker's scenes, as its Unity scene files would hold them: the gameplay scene "GamePlay"
-// (paddle, ball, level builder, screens) for the selected level. Art is left out; blocks, paddle and ball are boxes and spheres.
+// The Christmas brick breaker's scenes, as its Unity scene files would hold them: the menu scene (build index 1:
+// the session's level handler, menu pages and screens), which goes on to the gameplay scene "GamePlay" (paddle, ball,
+// level builder, screens) for the selected level. Art is left out; blocks, paddle and ball are boxes and spheres.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -15,39 +16,97 @@ namespace Player.Games
         static readonly string[] Clips = "Click|GamePlay|MenuBG|PaddleExpand|acidBallCollecting|acidBallWallHit|ball on paddle 2|bigBallCollect|collectMultiple balls|collection 1|collection 2|collection 3|collection 4|collection 5|fast ball power up|gift collection|leavesFlowersHit|level cleard|level failed|levelcomplete|metalobjects|obstecle first hit|paddleContract|paddleshakes|plasticObjects|star1|star2|star3|stoneHit|stoneIce".Split('|');
 
         public override string Name => "brickbreaker";
-        public override string FirstScene => "GamePlay";
+        public override string FirstScene => "MainMenu";
 
         public override void Register()
         {
             Host.SetScreen(768, 1024);
+            Host.RegisterScene("MainMenu", 1, BuildMenu);
             Host.RegisterScene("GamePlay", 2, BuildGamePlay);
             // Sounds are named clips the SoundManager loads through Resources: blank ones.
             foreach (var clip in Clips) Host.RegisterResource(clip, AudioClip.Create(clip, 22050, 1, 44100, false));
         }
 
-        // ---- the gameplay scene ----
-        static void BuildGamePlay()
+        // Camera, sound boxes, the session bridge and the power-up table: in both scenes.
+        static Transform Common()
         {
             var cam = new GameObject("Main Camera") { tag = "MainCamera" };
             var camera = cam.AddComponent<Camera>();
             camera.orthographic = true;
             camera.orthographicSize = 8f;
             cam.transform.position = new Vector3(0f, 0f, -10f);
-            var bgCam = new GameObject("BG Camera");
-
             var music = new GameObject("MusicBox");
             music.AddComponent<AudioSource>();
             music.AddComponent<MusicPlayer>();
             var sfx = new GameObject("SoundFXBox");
             sfx.AddComponent<AudioSource>();
             sfx.AddComponent<SoundPlayer>();
-
-            var levelHandler = new GameObject("DALVORIXLevelHandler").AddComponent<DALVORIXLevelHandler>();
             new GameObject("DalvorixHandler").AddComponent<DalvorixHandler>();
             new GameObject("LevelScoreData").AddComponent<LevelScoreData>()._LevelTotalScore = new int[40];
             var powerUps = new GameObject("PowerUpHandler").AddComponent<PowerUpHandler>();
             powerUps._PowerUP = Enumerable.Range(0, Levels).Select(i => new PowerUP { _PowerUpDetails = new System.Collections.Generic.List<PowerUpDetails>(), _PowerUpPercentage = new System.Collections.Generic.List<int>(), _LevelCount = i + 1, _TotalObsticles = 12 }).ToArray();
             powerUps._PowerUpPoint = new System.Collections.Generic.List<int>();
+            return cam.transform;
+        }
+
+        // ---- the menu scene ----
+        static void BuildMenu()
+        {
+            // The level handler is kept across loads and carries the session's settings into the gameplay scene.
+            new GameObject("DALVORIXLevelHandler").AddComponent<DALVORIXLevelHandler>()._TotalGamePlayTime = 180;
+            Common();
+            var screens = new GameObject("ScreenManager").AddComponent<ScreenManager>();
+            screens._Screens = new[]
+            {
+                Screen<MainMenuMag>("GuiMainMenu", "Play"),
+                Screen<LevelSelectionGuiMag>("GuiLevelSelection", "UnlockLevel20", "UnlockLevel40", "FreeCoins", "Home"),
+                Screen<LSAfter>("GuiCurrentRank", go => go.GetComponent<LSAfter>()._PlayerData = Enumerable.Range(1, 6).Select(i =>
+                {
+                    var row = Child(go, "Row" + i).AddComponent<LevelSelectPlayerData>();
+                    Fill(row);
+                    return row;
+                }).ToArray(), "Play", "Home"),
+                Screen<GUITutorial1>("GUITutorial1"),
+                Screen<GUITutorial2>("GUITutorial2"),
+                Screen<GuiStore>("GuiStore", "Home"),
+                Screen<GuiAreuSure>("GuiAreusure", "Yes", "No"),
+                Screen<GuiFreeCoins>("GuiFreeCoins", "Back", "Login", "like"),
+                Screen<GuiGift>("GuiGift", go => Child(go, "GiftBox").AddComponent<GiftBoxRandomGift>(), "Play", "FbShare"),
+                Screen<GUISpeedUpDelivery>("GUIDeliverySpeedUp"),
+                Screen<GUIUnlockPerticularLevel>("GUIUnlockPerLevel"),
+                Screen<GuiEmpty>("GuiEmpty"),
+            };
+            screens._Screens.First(x => x.name == "GuiGift").GetComponent<GuiGift>()._GiftBox = screens._Screens.First(x => x.name == "GuiGift").transform.Find("GiftBox").gameObject;
+            var buttons = new GameObject("LevelButtonHandler").AddComponent<ButtonHandler>();
+            buttons._screenMag = screens;
+            buttons._ButtonInstance = Host.Prefab("Icon", go => { go.tag = "Icon"; go.AddComponent<BoxCollider>(); go.AddComponent<Icon>()._Lock = Child(go, "Lock"); });
+            var timer = new GameObject("TimeCountDown");
+            var wait = timer.AddComponent<WaitForBonus>();
+            var bonus = timer.AddComponent<BonusTimer>();
+            Fill(bonus);
+            var tree = new GameObject("Tree") { tag = "alaram" };
+            tree.AddComponent<BoxCollider>();
+            var gift = tree.AddComponent<gift>();
+            gift._screenManager = screens;
+            var title = new GameObject("Title").AddComponent<title>();
+            title._letters = new Transform[0];
+            var menu = new GameObject("MenuHandler").AddComponent<MenuHandler>();
+            menu._screenMag = screens;
+            menu._ButtonHandler = buttons.gameObject;
+            menu._WaitForBonus = wait;
+            menu._treeGift = gift;
+            menu._title = title;
+            menu._Indicator = new GameObject("PagingIndicator").AddComponent<CPagingIndicator>();
+            menu._FbLoadngPrefabs = Host.Prefab("FbLoading");
+            Fill(menu);
+            menu._LoadngScreen.SetActive(false);
+        }
+
+        // ---- the gameplay scene ----
+        static void BuildGamePlay()
+        {
+            var cam = Common().gameObject;
+            var bgCam = new GameObject("BG Camera");
 
             // Screens: the main screen manager for the game's GUI, the secondary one for the countdown.
             var main = new GameObject("MainScreen").AddComponent<ScreenManager>();

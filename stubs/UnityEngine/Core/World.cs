@@ -245,7 +245,10 @@ namespace UnityEngine
             {
                 foreach (var ch in go.transformComponent.children.ToArray()) DestroyNow(ch.gameObject);
                 bool active = go.activeInHierarchy;
-                foreach (var c in go.components.ToArray()) DestroyComponent(c, active);
+                // As in the engine, every component's OnDestroy runs while the others are still there.
+                var comps = go.components.ToArray();
+                foreach (var c in comps) DestroyComponent(c, active, false);
+                foreach (var c in comps) MarkDestroyed(c);
                 go.destroyed = true;
                 go.transformComponent.parentValue?.children.Remove(go.transformComponent);
                 objects.Remove(go);
@@ -255,11 +258,17 @@ namespace UnityEngine
             else obj.destroyed = true;
         }
 
-        static void DestroyComponent(Component c, bool active)
+        static void DestroyComponent(Component c, bool active, bool mark = true)
         {
             if (c.destroyed) return;
             if (c.awoken && active && (!(c is Behaviour b) || b.enabled)) Send(c, "OnDisable");
             if (c.awoken) Send(c, "OnDestroy");
+            if (mark) MarkDestroyed(c);
+        }
+
+        static void MarkDestroyed(Component c)
+        {
+            if (c.destroyed) return;
             c.destroyed = true;
             if (c is MonoBehaviour mb) { StopCoroutines(mb, x => true); CancelInvoke(mb, null); }
         }
@@ -327,10 +336,11 @@ namespace UnityEngine
                 var copy = CloneTree(srcGo, map);
                 copy.name = srcGo.name + "(Clone)";
                 var t = copy.transform; var st = srcGo.transform;
+                foreach (var pair in map) if (pair.Value is Component c) Serializer.CopyFields(pair.Key, c, map);
+                // After the fields, so that the copied transform state does not undo the place asked for.
                 if (parent != null) t.SetParent(parent, false);
                 if (position.HasValue) { t.position = position.Value; t.rotation = rotation.Value; }
                 else if (parent != null && worldSpace) { t.position = st.position; t.rotation = st.rotation; }
-                foreach (var pair in map) if (pair.Value is Component c) Serializer.CopyFields(pair.Key, c, map);
             }
             finally { EndDefer(); }
             return map[original];
