@@ -145,5 +145,184 @@ namespace Games.Tests
             Assert.True(WaitUntil(() => bulb.GetComponent<Renderer>().material.name.StartsWith("Bulb"), 1));
             Assert.Equal("Bulb1", bulb.GetComponent<Renderer>().material.name);
         }
+    
+        static void Drop(eCollectiblesState pickup) => Level.SetPowerUp(pickup, new Vector3(Pad.transform.position.x, -4f, 0f));
+        static string Reason => ((BrickBusterSessionResult)Session.Record.LastResult)?.GameEndReasonType.ToString();
+
+        [Fact]
+        public void PickupsCaughtByThePaddleApplyTheirPowerUpsForTheirTime()
+        {
+            Round();
+            var ball = Balls.Single();
+            Drop(eCollectiblesState.Collectibles_Ball_Slow);
+            Assert.True(WaitUntil(() => Time.timeScale == 0.6f, 2));
+            Assert.Equal(5f, ball._Speed);
+            Drop(eCollectiblesState.Collectibles_Ball_Heavy);
+            Assert.True(WaitUntil(() => ball.GetHeavyBall(), 2));
+            Wait(2f);
+            Assert.Equal(0.75f, ball.transform.localScale.x, 2);
+            Drop(eCollectiblesState.Collectibles_Paddle_Expand);
+            Assert.True(WaitUntil(() => Pad.GetComponent<CapsuleCollider>().height == 3.45f, 2));
+            Assert.Equal(3, MPScoreManagement._TotalNoOfPowerUpUsed);
+            Assert.True(WaitUntil(() => Time.timeScale == 1f, 20));
+            Step();
+            Assert.Equal(10f, ball._Speed);
+            Assert.True(WaitUntil(() => Pad.GetComponent<CapsuleCollider>().height == 2.53f, 12));
+            Assert.Equal(0.5f, ball.transform.localScale.x, 3);
+            Launch();
+            Drop(eCollectiblesState.Collectibles_Ball_Multiple);
+            Assert.True(WaitUntil(() => Balls.Length == 3, 2));
+        }
+
+        [Fact]
+        public void HitsBlastAndPopUpTheirScore()
+        {
+            Round();
+            Launch();
+            Assert.True(WaitUntil(() => Session.Record.LastScore == 1, 2));
+            Step();
+            Assert.Contains(Object.FindObjectsOfType<TextMesh>(), t => t.name == "ScorePopUp(Clone)" && t.text == "+1");
+            Assert.Contains(Object.FindObjectsOfType<Blast>(), b => b.transform.position.x < 50f);
+        }
+
+        [Fact]
+        public void EnemyFireHitsThePaddleAndShakesIt()
+        {
+            Round();
+            var fire = new GameObject("Fire") { tag = "fireBlast" };
+            fire.AddComponent<BoxCollider>().isTrigger = true;
+            fire.transform.SetParent(Level.transform);
+            var drop = fire.AddComponent<FireDrop>();
+            drop._FireType[0] = true;
+            drop._Speed = 8f;
+            drop.StartFire(new Vector3(0f, -3f, 0f));
+            Assert.True(WaitUntil(() => fire == null, 1));
+            var xs = Enumerable.Range(0, 20).Select(_ => { Step(); return Pad.transform.position.x; }).ToArray();
+            Assert.True(xs.Max() - xs.Min() > 0.3f);
+        }
+
+        [Fact]
+        public void ClearingTheLevelCountsItSavesTheNextAndGoesOn()
+        {
+            Round();
+            foreach (var b in Blocks) b.ImideteDestroyGameObject(0);
+            Assert.True(WaitUntil(() => Object.FindObjectOfType<Chop>() != null, 2));
+            var chop = Object.FindObjectOfType<Chop>();
+            Step();
+            Assert.Equal(("1", "3"), (chop._LevelUpdate.text, chop._TotalLevelCount.text));
+            Assert.True(WaitUntil(() => CommonClass._LevelSelectedButton == 2, 10));
+            Assert.Equal(1, PlayerPrefs.GetInt("levelStatus2"));
+            Assert.Equal("CountDown 3", GameHandler.mInstance._SecondryScreen.mcurGUIItemsManager.name);
+            Assert.NotNull(Level._CurPattern.GetComponentInChildren<Rotate>());
+            Assert.True(WaitUntil(() => Handler._eGameStates == DALVORIXLevelHandler.eGameStates.Running, 4));
+            Assert.Empty(Session.Record.SubmittedResults);
+        }
+
+        [Fact]
+        public void ClearingTheLastLevelSubmitsAllLevelsCompleted()
+        {
+            Round();
+            CommonClass._LevelSelectedButton = 3;
+            GUIHandler._instance.SetLevel();
+            Step();
+            foreach (var b in Blocks) b.ImideteDestroyGameObject(0);
+            Assert.True(WaitUntil(() => Session.Record.SubmittedResults.Count > 0, 10));
+            Assert.Equal("ALL_LEVELS_COMPLETED", Reason);
+            Assert.Equal("GUILevelCompletes", MainScreen);
+            Assert.Equal(3, PlayerPrefs.GetInt("StarCount3"));
+        }
+
+        [Fact]
+        public void LosingTheLastBallCostsALifeAndWithNoneLeftTheLevelFails()
+        {
+            Round();
+            for (int life = 2; life >= 0; life--)
+            {
+                Balls.Single().transform.position = new Vector3(0f, -9f, 0f);
+                Step(2);
+                Assert.Equal(life, Pad.miLife);
+                Assert.Equal(life, Session.Record.Fields["Lives"]);
+                Assert.True(Balls.Single().isAttachedToPaddle());
+            }
+            Balls.Single().transform.position = new Vector3(0f, -9f, 0f);
+            Step(3);
+            Assert.True(Pad._GameOver);
+            Assert.Equal("GUILevelFailed", MainScreen);
+            Wait(2);
+            Assert.Single(Session.Record.SubmittedResults);
+            Assert.Equal("OUT_OF_LIVES", Reason);
+            Assert.Equal(1, PlayerPrefs.GetInt("ContinueCount"));
+        }
+
+        [Fact]
+        public void TheTimerCountsDownColoursAndFailsTheLevelAtZero()
+        {
+            Round();
+            var timer = GameTimerHandler.mInstance;
+            var text = timer._ScoreObject.GetComponent<TextMesh>();
+            Wait(1);
+            Assert.InRange(Session.Record.Fields["Timer"], 177, 179);
+            Assert.StartsWith("02:5", text.text);
+            timer._TotalRemainningTime = 50;
+            Step(2);
+            Assert.Equal(Color.yellow, text.color);
+            timer._TotalRemainningTime = 15;
+            Step(2);
+            Assert.Equal(Color.red, text.color);
+            timer._TotalRemainningTime = 0.5f;
+            Wait(1);
+            Assert.Equal("GUILevelFailed", MainScreen);
+            Assert.Single(Session.Record.SubmittedResults);
+            Assert.Equal("OUT_OF_TIME", Reason);
+        }
+
+        [Fact]
+        public void PauseButtonPausesAndResumeCountsBackIn()
+        {
+            Round();
+            Assert.True(GameHost.Click("Pause"));
+            Assert.Equal(("GUIPause", 0f, 1), (MainScreen, Time.timeScale, Session.Record.PauseCount));
+            Assert.Equal(DALVORIXLevelHandler.eGameStates.Pause, Handler._eGameStates);
+            var remaining = GameTimerHandler.mInstance._TotalRemainningTime;
+            Wait(1);
+            Assert.Equal(remaining, GameTimerHandler.mInstance._TotalRemainningTime);
+            Assert.True(GameHost.Click("Resume"));
+            Assert.Equal(("GUICountDown", 1), (MainScreen, Session.Record.ResumeCount));
+            Assert.True(WaitUntil(() => MainScreen == "GUIGameplay", 4));
+            Assert.Equal(1f, Time.timeScale);
+            GameHost.Pause();
+            Assert.Equal(("GUIPause", 0f), (MainScreen, Time.timeScale));
+        }
+
+        [Fact]
+        public void ContinueIsPricedByLevelAndCountFirstEverForTenAtMostThree()
+        {
+            Round();
+            string Offer()
+            {
+                Main.LoadScreen("GUIContinue");
+                var text = ((GUIContinue)Main.mcurGUIItemsManager)._TextItem.GetComponent<GUIText>();
+                Step();
+                return text.text;
+            }
+            Assert.StartsWith("Oh on!!!", Offer());
+            PlayerPrefs.SetInt("ContinueCount", 2);
+            CommonClass._LevelSelectedButton = 3;
+            Assert.EndsWith(" 300", Offer());
+            PlayerPrefs.SetInt("ContinueCount", 4);
+            Assert.StartsWith("Oops!! You can't", Offer());
+        }
+
+        [Fact]
+        public void ThePlatformsEndFailsTheLevelAndSubmits()
+        {
+            Round();
+            GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament over");
+            Step(2);
+            Assert.Equal("GUILevelFailed", MainScreen);
+            Assert.Equal("Tournament over", GameHandler.mInstance._GameOverText);
+            Assert.Single(Session.Record.SubmittedResults);
+            Assert.Equal("TOURNAMENT_ENDED", Reason);
+        }
     }
 }

@@ -158,7 +158,7 @@ namespace Player.Games
             ballManager._LevelOpener = levelMag;
             ballManager._BallArray = new GameObject[0];
             ballManager._BallPrefabArray = new[] { BallPrefab() };
-            ballManager._DiffTexture = new Material[0];
+            ballManager._DiffTexture = Enumerable.Range(0, 5).Select(i => new Material(Shader.Find("Standard")) { name = "Ball" + i }).ToArray();
             var touch = new GameObject("TouchIndicator").AddComponent<TouchIndicatorScript>();
             touch._Paddle = paddleGo.transform;
             var paddle = paddleGo.AddComponent<Paddle>();
@@ -341,6 +341,7 @@ namespace Player.Games
         {
             go.tag = "ball";
             go.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
+            go.AddComponent<MeshRenderer>();
             var col = go.AddComponent<SphereCollider>();
             col.sharedMaterial = new PhysicMaterial { name = "Bouncy", bounciness = 1f, bounceCombine = PhysicMaterialCombine.Maximum };
             var body = go.AddComponent<Rigidbody>();
