@@ -210,7 +210,13 @@ namespace Player.Games
 
             var scoring = new GameObject("ScoringHandler").AddComponent<ScoringHandler>();
             scoring._ScorePopUp = Host.Prefab("ScorePopUp", go => go.AddComponent<TextMesh>()).transform;
-            scoring._SessionScorePopUp = Host.Prefab("SessionScorePopUp", go => go.AddComponent<ScorePopUp>()).transform;
+            scoring._SessionScorePopUp = Host.Prefab("SessionScorePopUp", go =>
+            {
+                var popUp = go.AddComponent<ScorePopUp>();
+                popUp._UpdatedScore3 = Child(go, "BonusValue").AddComponent<Text>();
+                popUp.BounusValuas = popUp._UpdatedScore3.transform;
+                popUp.BounusImag = Child(go, "BonusImage").AddComponent<Image>().transform;
+            }).transform;
             scoring._ScorePopUpEventBox = new GameObject("ScorePopUpEventBox").AddComponent<ScorePopUpEventBox>();
             scoring._ScorePopUP = new System.Collections.Generic.List<Transform>();
 
