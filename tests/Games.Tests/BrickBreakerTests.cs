@@ -324,5 +324,100 @@ namespace Games.Tests
             Assert.Single(Session.Record.SubmittedResults);
             Assert.Equal("TOURNAMENT_ENDED", Reason);
         }
+    
+        [Fact]
+        public void GameOverSummaryShowsTheScoreAndKeepsTheHighScore()
+        {
+            Round();
+            PlayerPrefs.SetInt("levelScore1", 40);
+            CommonClass._CurrentLevelScore = 30;
+            Main.LoadScreen("GameOver");
+            var over = (GameOverMag)Main.mcurGUIItemsManager;
+            Step();
+            Assert.Equal(("30", "40"), (over._Score.text, over._HighScore.text));
+            Assert.False(over._NewHighScore.activeSelf);
+            Assert.EndsWith("1", over._LevlNum.text);
+        }
+
+        // ---- the menu scene, reached back from the pause screen's level page (its main menu plays on by itself) ----
+        static ScreenManager Menu()
+        {
+            Round();
+            return BackToMenu();
+        }
+
+        static ScreenManager BackToMenu()
+        {
+            GameHost.Click("Pause");
+            GameHost.Click("LevelPage");
+            Step();
+            MenuHandler._instance.SetPage(1, 0);
+            return Object.FindObjectOfType<ScreenManager>();
+        }
+
+        static void Show(ScreenManager screens, string name) { screens.LoadScreen(name); Step(2); }
+
+        [Fact]
+        public void UnlockingTwentyLevelsCosts4500CandiesOrOpensTheStore()
+        {
+            var screens = Menu();
+            Assert.Equal("GuiLevelSelection", screens.mcurGUIItemsManager.name);
+            CurrencyHandler.Instance.AddCurrency(4499);
+            GameHost.Click("UnlockLevel20");
+            Step();
+            Assert.Equal("GuiStore", screens.mcurGUIItemsManager.name);
+            Assert.Equal(new[] { "$0.99", "$1.99", "$2.99", "$3.99", "$4.99", "$9.99" }, ((GuiStore)screens.mcurGUIItemsManager)._MoneyValuse.Select(m => m.text));
+            CurrencyHandler.Instance.AddCurrency(1);
+            Show(screens, "GuiLevelSelection");
+            GameHost.Click("UnlockLevel20");
+            Step();
+            Assert.Equal("GuiAreusure", screens.mcurGUIItemsManager.name);
+            GameHost.Click("Yes");
+            Assert.Equal((0, 1, 1, 0), (CurrencyHandler.Instance.Currency, PlayerPrefs.GetInt("unlock20Levels"), PlayerPrefs.GetInt("levelStatus20"), PlayerPrefs.GetInt("levelStatus21")));
+            Assert.Equal("GuiLevelSelection", screens.mcurGUIItemsManager.name);
+        }
+
+        [Fact]
+        public void TheHourlyGiftIsCollectedPaidAndSpedUpForTenCoinsAMinute()
+        {
+            var screens = Menu();
+            var timerText = Object.FindObjectOfType<BonusTimer>()._TextMesh;
+            Assert.Equal("COLLECT", timerText.text);
+            GameHost.Tap(384, 512);
+            Step();
+            Assert.Equal("GuiGift", screens.mcurGUIItemsManager.name);
+            Step();
+            GameHost.Click("Play");
+            int paid = CurrencyHandler.Instance.Currency;
+            Assert.Contains(paid, new[] { 50, 100, 150, 200 });
+            Assert.True(WaitUntil(() => Handler._eGameStates == DALVORIXLevelHandler.eGameStates.Running, 6));
+            Step(2);
+            screens = BackToMenu();
+            timerText = Object.FindObjectOfType<BonusTimer>()._TextMesh;
+            Wait(1.1f);
+            Assert.Matches("^59 : 5[0-9]$", timerText.text);
+            GameHost.Tap(384, 512);
+            Step(2);
+            Assert.Equal("GUIDeliverySpeedUp", screens.mcurGUIItemsManager.name);
+            var offer = ((GUISpeedUpDelivery)screens.mcurGUIItemsManager)._TextItem.GetComponent<GUIText>();
+            Assert.EndsWith("now for 590 coins", offer.text);
+            CurrencyHandler.Instance.AddCurrency(590 - CurrencyHandler.Instance.Currency);
+            GameHost.Click("OkButton");
+            Assert.Equal(0, CurrencyHandler.Instance.Currency);
+            Assert.Equal("COLLECT", timerText.text);
+        }
+
+        [Fact]
+        public void FreeCoinsLikePaysFiveHundredOnce()
+        {
+            var screens = Menu();
+            Show(screens, "GuiFreeCoins");
+            GameHost.Click("like");
+            Assert.Equal(500, CurrencyHandler.Instance.Currency);
+            Assert.Equal(1, PlayerPrefs.GetInt("firstlike"));
+            Show(screens, "GuiFreeCoins");
+            GameHost.Click("like");
+            Assert.Equal(500, CurrencyHandler.Instance.Currency);
+        }
     }
 }

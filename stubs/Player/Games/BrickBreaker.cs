@@ -70,7 +70,7 @@ namespace Player.Games
                 Screen<GUITutorial2>("GUITutorial2"),
                 Screen<GuiStore>("GuiStore", "Home"),
                 Screen<GuiAreuSure>("GuiAreusure", "Yes", "No"),
-                Screen<GuiFreeCoins>("GuiFreeCoins", "Back", "Login", "like"),
+                Screen<GuiFreeCoins>("GuiFreeCoins", go => go.GetComponent<GuiFreeCoins>()._like = Item<GUIItemButton>(go, "like").gameObject, "Back", "Login"),
                 Screen<GuiGift>("GuiGift", go => Child(go, "GiftBox").AddComponent<GiftBoxRandomGift>(), "Play", "FbShare"),
                 Screen<GUISpeedUpDelivery>("GUIDeliverySpeedUp"),
                 Screen<GUIUnlockPerticularLevel>("GUIUnlockPerLevel"),
@@ -247,6 +247,7 @@ namespace Player.Games
             Screen<LevelCompletsMag>("GUILevelCompletes", go => go.AddComponent<WaitForBonus>(), "Home", "Restart", "MainMenu"),
             Screen<GUIGameOver>("GUIGameOver"),
             Screen<GUITutorialGA1>("GUITutorialGA1"),
+            Screen<GameOverMag>("GameOver", "Home", "Restart"),
             CountDownScreen("CountDown 3", ""),
         };
 
@@ -316,6 +317,9 @@ namespace Player.Games
             {
                 var t = f.FieldType;
                 var v = f.GetValue(c);
+                // Lists of texts and objects the scene filled (prices, rows, markers): six of each.
+                if (t.IsArray && (v == null || ((Array)v).Length == 0) && new[] { typeof(GUIText), typeof(GameObject), typeof(GUIItemText) }.Contains(t.GetElementType()))
+                    f.SetValue(c, v = Array.CreateInstance(t.GetElementType(), 6));
                 if (t.IsArray && v is Array arr)
                 {
                     for (int i = 0; i < arr.Length; i++)
