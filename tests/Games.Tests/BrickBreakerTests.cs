@@ -419,5 +419,62 @@ namespace Games.Tests
             GameHost.Click("like");
             Assert.Equal(500, CurrencyHandler.Instance.Currency);
         }
+    
+        [Fact]
+        public void UnlockingOneLevelCosts650UpToLevelTwentyAnd1000Above()
+        {
+            var screens = Menu();
+            CommonClass._LevelSelectedButton = 21;
+            Show(screens, "GUIUnlockPerLevel");
+            var text = ((GUIUnlockPerticularLevel)screens.mcurGUIItemsManager)._TextItem.GetComponent<GUIText>();
+            Assert.Equal("Unlock level 21\nnow for\n1000 coins", text.text);
+            CurrencyHandler.Instance.AddCurrency(999);
+            GameHost.Click("OkButton");
+            Assert.StartsWith("You don't have", text.text);
+            CommonClass._LevelSelectedButton = 20;
+            Show(screens, "GUIUnlockPerLevel");
+            GameHost.Click("OkButton");
+            Assert.Equal(349, CurrencyHandler.Instance.Currency);
+            Assert.Equal("GuiLevelSelection", screens.mcurGUIItemsManager.name);
+        }
+
+        [Fact]
+        public void TutorialStepsOnAndSkipMarksItDone()
+        {
+            var screens = Menu();
+            PlayerPrefs.SetInt("Tutorial", 0);
+            Show(screens, "GUITutorial1");
+            var text = ((GUITutorial1)screens.mcurGUIItemsManager)._TextItem.GetComponent<GUIText>();
+            Assert.StartsWith("Hi There", text.text);
+            GameHost.Click("NextButton");
+            Assert.StartsWith("You look like", text.text);
+            GameHost.Click("SkipButton");
+            Assert.Equal(1, PlayerPrefs.GetInt("Tutorial"));
+            Assert.Equal("GuiMainMenu", screens.mcurGUIItemsManager.name);
+        }
+
+        [Fact]
+        public void TappingAllTwentyTitleLettersGivesTheAchievement()
+        {
+            Menu();
+            for (int i = 0; i < 20; i++)
+            {
+                Assert.False(PlayerPrefs.HasKey("Ach7"));
+                GameHost.Tap(384 + (-4.75f + 0.5f * i) * 64f, 512 + 6f * 64f);
+            }
+            Assert.Equal(1, PlayerPrefs.GetInt("TT20"));
+            Assert.Equal(1, PlayerPrefs.GetInt("Ach7"));
+        }
+
+        [Fact]
+        public void EachLoadingScreenShowsTheNextTip()
+        {
+            Round();
+            Assert.False(PlayerPrefs.HasKey("instructionCount"));
+            var tips = GUIHandler._instance._LoadgScreen.GetComponent<loading>()._Instructions;
+            BackToMenu();
+            Assert.Equal(1, PlayerPrefs.GetInt("instructionCount"));
+            Assert.Equal(new[] { false, true, false }, tips.Select(t => t.activeSelf));
+        }
     }
 }

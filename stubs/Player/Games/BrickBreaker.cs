@@ -66,7 +66,7 @@ namespace Player.Games
                     Fill(row);
                     return row;
                 }).ToArray(), "Play", "Home"),
-                Screen<GUITutorial1>("GUITutorial1"),
+                Screen<GUITutorial1>("GUITutorial1", "SkipButton"),
                 Screen<GUITutorial2>("GUITutorial2"),
                 Screen<GuiStore>("GuiStore", "Home"),
                 Screen<GuiAreuSure>("GuiAreusure", "Yes", "No"),
@@ -88,8 +88,18 @@ namespace Player.Games
             tree.AddComponent<BoxCollider>();
             var gift = tree.AddComponent<gift>();
             gift._screenManager = screens;
+            // The title's 20 letters, each a body the tap pushes.
             var title = new GameObject("Title").AddComponent<title>();
-            title._letters = new Transform[0];
+            title._letters = Enumerable.Range(1, 20).Select(i =>
+            {
+                var letter = Child(title.gameObject, "Letter" + i);
+                letter.tag = "Title";
+                letter.transform.position = new Vector3(-4.75f + 0.5f * (i - 1), 6f, 0f);
+                letter.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.4f, 0.4f);
+                letter.AddComponent<Rigidbody>().isKinematic = true;
+                letter.AddComponent<ID>()._ID = i;
+                return letter.transform;
+            }).ToArray();
             var menu = new GameObject("MenuHandler").AddComponent<MenuHandler>();
             menu._screenMag = screens;
             menu._ButtonHandler = buttons.gameObject;
@@ -98,8 +108,8 @@ namespace Player.Games
             menu._title = title;
             menu._Indicator = new GameObject("PagingIndicator").AddComponent<CPagingIndicator>();
             menu._FbLoadngPrefabs = Host.Prefab("FbLoading");
+            menu._LoadngScreen = LoadingScreen(menu.gameObject);
             Fill(menu);
-            menu._LoadngScreen.SetActive(false);
         }
 
         // ---- the gameplay scene ----
@@ -231,7 +241,7 @@ namespace Player.Games
             gui._LevelOpener = levelMag;
             gui._screenMag = main;
             gui.BGs = new[] { Child(gui.gameObject, "BG1"), Child(gui.gameObject, "BG2") };
-            gui._LoadgScreen = Child(gui.gameObject, "Loading", false);
+            gui._LoadgScreen = LoadingScreen(gui.gameObject);
             gui._CollectibleHandler = collectibles;
             gui._FbLoadngPrefabs = Host.Prefab("FbLoading");
         }
@@ -401,6 +411,14 @@ namespace Player.Games
             var blast = go.AddComponent<Blast>();
             blast._Curve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
         });
+
+        // The loading overlay: shows one of its tips each time it opens.
+        static GameObject LoadingScreen(GameObject parent)
+        {
+            var go = Child(parent, "Loading", false);
+            go.AddComponent<loading>()._Instructions = Enumerable.Range(1, 3).Select(i => Child(go, "Tip" + i)).ToArray();
+            return go;
+        }
 
         static GameObject Wall(string name, Vector3 position, Vector3 size)
         {
