@@ -290,6 +290,12 @@ namespace Games.Tests
             Assert.Equal(("GUICountDown", 1), (MainScreen, Session.Record.ResumeCount));
             Assert.True(WaitUntil(() => MainScreen == "GUIGameplay", 4));
             Assert.Equal(1f, Time.timeScale);
+            Step();
+            GameHost.Key(KeyCode.Escape);
+            Assert.Equal(("GUIPause", 2), (MainScreen, Session.Record.PauseCount));
+            GameHost.Click("Resume");
+            Assert.True(WaitUntil(() => MainScreen == "GUIGameplay", 4));
+            Step();
             GameHost.Pause();
             Assert.Equal(("GUIPause", 0f), (MainScreen, Time.timeScale));
         }
