@@ -147,6 +147,7 @@ namespace Games.Tests
         }
     
         static void Drop(eCollectiblesState pickup) => Level.SetPowerUp(pickup, new Vector3(Pad.transform.position.x, -4f, 0f));
+        static string FailText => ((LevelFailedMag)Main.mcurGUIItemsManager)._GameOverText.text;
         static string Reason => ((BrickBusterSessionResult)Session.Record.LastResult)?.GameEndReasonType.ToString();
 
         [Fact]
@@ -251,6 +252,7 @@ namespace Games.Tests
             Wait(2);
             Assert.Single(Session.Record.SubmittedResults);
             Assert.Equal("OUT_OF_LIVES", Reason);
+            Assert.Equal("NO MORE LIFE", FailText);
             Assert.Equal(1, PlayerPrefs.GetInt("ContinueCount"));
         }
 
@@ -274,6 +276,7 @@ namespace Games.Tests
             Assert.Equal("GUILevelFailed", MainScreen);
             Assert.Single(Session.Record.SubmittedResults);
             Assert.Equal("OUT_OF_TIME", Reason);
+            Assert.Equal("TIME OVER", FailText);
         }
 
         [Fact]
@@ -329,6 +332,7 @@ namespace Games.Tests
             Assert.Equal("Tournament over", GameHandler.mInstance._GameOverText);
             Assert.Single(Session.Record.SubmittedResults);
             Assert.Equal("TOURNAMENT_ENDED", Reason);
+            Assert.Equal("Tournament over", FailText);
         }
     
         [Fact]
