@@ -250,7 +250,10 @@ namespace UnityEngine
             {
                 foreach (var ch in go.transformComponent.children.ToArray()) DestroyNow(ch.gameObject);
                 bool active = go.activeInHierarchy;
-                foreach (var c in go.components.ToArray()) DestroyComponent(c, active);
+                // As in the engine, every component's OnDestroy runs while the others are still there.
+                var comps = go.components.ToArray();
+                foreach (var c in comps) DestroyComponent(c, active, false);
+                foreach (var c in comps) MarkDestroyed(c);
                 go.destroyed = true;
                 go.transformComponent.parentValue?.children.Remove(go.transformComponent);
                 objects.Remove(go);
@@ -260,11 +263,17 @@ namespace UnityEngine
             else obj.destroyed = true;
         }
 
-        static void DestroyComponent(Component c, bool active)
+        static void DestroyComponent(Component c, bool active, bool mark = true)
         {
             if (c.destroyed) return;
             if (c.awoken && active && (!(c is Behaviour b) || b.enabled)) Send(c, "OnDisable");
             if (c.awoken) Send(c, "OnDestroy");
+            if (mark) MarkDestroyed(c);
+        }
+
+        static void MarkDestroyed(Component c)
+        {
+            if (c.destroyed) return;
             c.destroyed = true;
             if (c is MonoBehaviour mb) { StopCoroutines(mb, x => true); CancelInvoke(mb, null); }
         }
