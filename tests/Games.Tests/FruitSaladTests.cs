@@ -3,9 +3,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using FruitSalad.Gameplay;
-using FruitSalad.Gameplay.Spawnables;
-using FruitSalad.Managers;
 using Player;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,6 +10,10 @@ using Xunit;
 
 namespace Games.Tests
 {
+    using FruitSalad.Gameplay;
+    using FruitSalad.Gameplay.Spawnables;
+    using FruitSalad.Managers;
+
     public class FruitSaladTests : EngineTest
     {
         public FruitSaladTests() { GameHost.Start("fruitsalad"); }

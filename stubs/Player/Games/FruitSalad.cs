@@ -4,16 +4,17 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using FruitSalad.Gameplay;
-using FruitSalad.Gameplay.Spawnables;
-using FruitSalad.Managers;
-using FruitSalad.UI.HUD;
-using Support.UIHelperScripts;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace Player.Games
 {
+    using FruitSalad.Gameplay;
+    using FruitSalad.Gameplay.Spawnables;
+    using FruitSalad.Managers;
+    using FruitSalad.UI.HUD;
+    using Support.UIHelperScripts;
+
     public class FruitSaladGame : GameSetup
     {
         public override string Name => "fruitsalad";
