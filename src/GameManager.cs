@@ -58,6 +58,7 @@ public class GameManager : GenericManager<GameManager>
         get { return _playerScore; }
     }
     private int _scoreBonus;
+    private int _pauseAllowanceAtStart;
     [SerializeField]
     private int _baseScore;
     public GameData.ScoreData ScoreData { get; set; }
@@ -99,14 +100,16 @@ public class GameManager : GenericManager<GameManager>
     }
 
     /// <summary>
-    /// Subscribes to the platform's game-end notification and reports an initial miss count of
-    /// zero.
+    /// Subscribes to the platform's game-end notification, reports an initial miss count of
+    /// zero and starts the round.
     /// </summary>
     private void Start()
     {
         GetSessionConfig();
         Session.Instance.GameEnd += SubmitScoreOnMPLGameEnd;
         Session.Instance.UpdateField("Fruit Miss Count", _fruitMissed, _fruitMissed);
+        // No menu here starts the round: it starts once the config is loaded.
+        StartGamePlay();
     }
     private void GetSessionConfig()
     {
@@ -142,6 +145,7 @@ public class GameManager : GenericManager<GameManager>
         IsGameStarted = true;
         ScoreData.SessionID = SessionConfig.SessionId;
         ScoreData.StartTime = DateTime.Now;
+        _pauseAllowanceAtStart = Session.Instance.remainingPauseTime;
         OnGameStart.SafeInvoke();
     }
 
@@ -193,6 +197,7 @@ public class GameManager : GenericManager<GameManager>
         {
             _combo.Count = 1;
             _scoreBonus = _baseScore;
+            _combo.DisplayMinPosition = _combo.DisplayMaxPosition = fruitPosition;
         }
 
         // Only the first fruit opens the window; later fruits do not extend it, so a combo lasts
@@ -241,7 +246,7 @@ public class GameManager : GenericManager<GameManager>
         ScoreData.GameScore = PlayerScore;
         ScoreData.EndTime = DateTime.Now;
         OnGameOver.SafeInvoke(GameOverCondition.Fruit, null, string.Empty);
-        SubmitResultToMPL(Session.MPLGameEndReason.OUT_OF_LIVES, SessionConfig);
+        SubmitResultToMPL(Session.DALVORIXGameEndReason.OUT_OF_LIVES, SessionConfig);
     }
 
     public void GameOverViaBomb(Transform bomb)
@@ -251,7 +256,7 @@ public class GameManager : GenericManager<GameManager>
         ScoreData.GameScore = PlayerScore;
         ScoreData.EndTime = DateTime.Now;
         OnGameOver.SafeInvoke(GameOverCondition.Bomb, bomb, string.Empty);
-        SubmitResultToMPL(Session.MPLGameEndReason.OUT_OF_LIVES, SessionConfig);
+        SubmitResultToMPL(Session.DALVORIXGameEndReason.OUT_OF_LIVES, SessionConfig);
     }
 
     /// <summary>
@@ -268,7 +273,7 @@ public class GameManager : GenericManager<GameManager>
         ScoreData.EndTime = DateTime.Now;
         ScoreData.GameScore = PlayerScore;
         OnGameOver.SafeInvoke(GameOverCondition.PauseTimer, null, string.Empty);
-        SubmitResultToMPL(Session.MPLGameEndReason.PAUSE_TIME_LIMIT_EXCEEDED, SessionConfig);
+        SubmitResultToMPL(Session.DALVORIXGameEndReason.PAUSE_TIME_LIMIT_EXCEEDED, SessionConfig);
         Debug.Log("Submitting score on pause timer quota exceeds");
     }
     public void GameQuit()
@@ -338,8 +343,8 @@ public class GameManager : GenericManager<GameManager>
 
     private void UpdateComboDisplayPosition(Vector2 position)
     {
-        // The else-if only raises the maximum when the minimum did not change. Because both bounds
-        // start at zero after each reset, the zero origin is always included in the box.
+        // The else-if only raises the maximum when the minimum did not change. Both bounds start at
+        // the combo's first fruit, so a point can pass only one of them.
         if (position.x < _combo.DisplayMinPosition.x)
             _combo.DisplayMinPosition.x = position.x;
         else if (position.x > _combo.DisplayMaxPosition.x)
@@ -369,11 +374,9 @@ public class GameManager : GenericManager<GameManager>
     private IEnumerator ShowComboCoroutine()
     {
         yield return new WaitForSeconds(0.2f);
-        // A single fruit gets no popup. The bounds are reset either way, so the next combo
-        // measures from zero.
+        // A single fruit gets no popup. The bounds are reset by the next combo's first fruit.
         if (_combo.Count > 1)
             OnComboEnd.SafeInvoke(CalculateComboDisplayPosition(), _combo.Count, _scoreBonus);
-        _combo.DisplayMinPosition = _combo.DisplayMaxPosition = Vector2.zero;
     }
 
     private Vector3 CalculateComboDisplayPosition()
@@ -391,7 +394,7 @@ public class GameManager : GenericManager<GameManager>
         return _combo.TextColors;
     }
 
-    private void SubmitResultToMPL(Session.MPLGameEndReason gameEndReason, FNSessionInfo fnSession)
+    private void SubmitResultToMPL(Session.DALVORIXGameEndReason gameEndReason, FNSessionInfo fnSession)
     {
         // Sends the final miss count again before submitting the result.
         Session.Instance.UpdateField("Fruit Miss Count", _fruitMissed, _fruitMissed);
@@ -402,7 +405,7 @@ public class GameManager : GenericManager<GameManager>
             Convert.ToInt64(ScoreData.EndTime.ToUnixTimeDouble()),
             ScoreData.GameScore,
             gameEndReason,
-            Convert.ToInt64(ScoreData.PlayDuration.TotalMilliseconds - TimeSpan.FromSeconds(Session.Instance.remainingPauseTime).TotalMilliseconds),
+            Convert.ToInt64(ScoreData.PlayDuration.TotalMilliseconds - TimeSpan.FromSeconds(_pauseAllowanceAtStart - Session.Instance.remainingPauseTime).TotalMilliseconds),
             fnSession.BombDropTableEntries,
             fnSession.ElementsTableEntries,
             fnSession.ElementsCombinationsTableEntries
@@ -418,7 +421,7 @@ public class GameManager : GenericManager<GameManager>
             Debug.LogError(e);
         }
     }
-    private void SubmitScoreOnMPLGameEnd(MPLNotificationEventArgs mplNotification)
+    private void SubmitScoreOnMPLGameEnd(DALVORIXNotificationEventArgs mplNotification)
     {
         IsGameStarted = false;
         IsGameOver = true;
@@ -428,7 +431,7 @@ public class GameManager : GenericManager<GameManager>
         Debug.Log(mplNotification.message);
 
         // This game-end reason skips the main-thread game-over handling below.
-        if (mplNotification.notification == Session.MPLGameEndReason.PAUSE_TIME_LIMIT_EXCEEDED)
+        if (mplNotification.notification == Session.DALVORIXGameEndReason.PAUSE_TIME_LIMIT_EXCEEDED)
             return;
 
         // The notification may come from another thread, so UI and coroutine work is queued to
