@@ -12,7 +12,7 @@ namespace Games.Tests
 {
     public class DradaRenTests : EngineTest
     {
-        static GameManager GM => GameManager.instance;
+        static global::DradaRen.GameManager GM => global::DradaRen.GameManager.instance;
         static DradaRen.Player P => GM.player;
         static LevelManager Level => Object.FindObjectOfType<LevelManager>();
         static Rigidbody2D Body => P.GetComponent<Rigidbody2D>();

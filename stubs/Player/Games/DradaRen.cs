@@ -118,7 +118,7 @@ namespace Player.Games
             Btn("RestorePurchase", settings.transform, menu.restorePurchase);
             Btn("CloseSettingsButton", settings.transform, menu.hideSettingsLayer);
 
-            var manager = Add<GameManager>(Obj("GameManager"));
+            var manager = Add<global::DradaRen.GameManager>(Obj("GameManager"));
 
             // Pause screen and game-over layer, hidden until shown.
             var pauseObj = Inactive(Obj("PauseLayer", canvas.transform));

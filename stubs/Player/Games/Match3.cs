@@ -53,9 +53,9 @@ namespace Player.Games
             var audio = new GameObject("AudioManager");
             new GameObject("BgMusic").AddComponent<AudioSource>().transform.SetParent(audio.transform);
             var clips = new AudioClip[8];
-            for (int i = 0; i < clips.Length; i++) clips[i] = (AudioClip)Host.Placeholder(typeof(AudioClip), ((AudioManager.EAudioFX)i).ToString());
-            typeof(AudioManager).GetField("_audioClips", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(audio.AddComponent<AudioManager>(), clips);
+            for (int i = 0; i < clips.Length; i++) clips[i] = (AudioClip)Host.Placeholder(typeof(AudioClip), ((Match3.AudioManager.EAudioFX)i).ToString());
+            typeof(Match3.AudioManager).GetField("_audioClips", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(audio.AddComponent<Match3.AudioManager>(), clips);
 
             var level = new GameObject("LevelManager").AddComponent<LevelManager>();
             level.ItemContainer = new GameObject("Items");
