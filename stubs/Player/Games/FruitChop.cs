@@ -23,13 +23,17 @@ namespace Player.Games
 
         static void RoundStarted() => Debug.Log("Round started");
 
-        // A child holding count audio sources, each with a blank one-second clip.
+        // A child holding count audio sources, each with a blank one-second clip, silent until played.
         static Transform Bank(GameObject parent, string name, int count)
         {
             var bank = new GameObject(name);
             bank.transform.SetParent(parent.transform);
             for (int i = 0; i < count; i++)
-                bank.AddComponent<AudioSource>().clip = (AudioClip)Host.Placeholder(typeof(AudioClip), name + i);
+            {
+                var source = bank.AddComponent<AudioSource>();
+                source.playOnAwake = false;
+                source.clip = (AudioClip)Host.Placeholder(typeof(AudioClip), name + i);
+            }
             return bank.transform;
         }
 
