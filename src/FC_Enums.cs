@@ -10,16 +10,20 @@ public enum GameOverCondition
     PauseTimer
 }
 
-/// <summary>
-/// What a spawned object is: a fruit or a bomb.
-/// </summary>
-public enum SpawnableTags
+namespace FruitChop
 {
-    Apple,
-    Banana,
-    Orange,
-    Watermelon,
-    Bomb
+    /// <summary>
+    /// What a spawned object is: a fruit or a bomb. In a namespace of its own, so that it does not
+    /// hide FruitSalad's SpawnableTags from the FruitSalad files that import theirs.
+    /// </summary>
+    public enum SpawnableTags
+    {
+        Apple,
+        Banana,
+        Orange,
+        Watermelon,
+        Bomb
+    }
 }
 
 /// <summary>

@@ -1,4 +1,5 @@
 using DG.Tweening;
+using FruitChop;
 using Newtonsoft.Json;
 using System;
 using System.Collections;

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using FruitChop;
 using Player;
 using UnityEngine;
 using Xunit;
