@@ -10,22 +10,6 @@ public enum GameOverCondition
     PauseTimer
 }
 
-namespace FruitChop
-{
-    /// <summary>
-    /// What a spawned object is: a fruit or a bomb. In a namespace of its own, so that it does not
-    /// hide FruitSalad's SpawnableTags from the FruitSalad files that import theirs.
-    /// </summary>
-    public enum SpawnableTags
-    {
-        Apple,
-        Banana,
-        Orange,
-        Watermelon,
-        Bomb
-    }
-}
-
 /// <summary>
 /// The sound effects AudioManager plays.
 /// </summary>

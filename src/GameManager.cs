@@ -1,5 +1,5 @@
 using DG.Tweening;
-using FruitChop;
+using FruitSalad.Gameplay.Spawnables;
 using Newtonsoft.Json;
 using System;
 using System.Collections;

@@ -10,7 +10,7 @@ using Reason = Session.DALVORIXGameEndReason;
 
 namespace Games.Tests
 {
-    using FruitChop;
+    using FruitSalad.Gameplay.Spawnables;
 
     public class FruitChopTests : EngineTest, IDisposable
     {
