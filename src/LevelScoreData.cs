@@ -1,6 +1,6 @@
 using UnityEngine;
 
-/// <summary>The total score each level can give (set by LevelMag when a level is built).</summary>
+/// <summary>The total score each level can give (the scene's table, level 1 first).</summary>
 public class LevelScoreData : MonoBehaviour
 {
 	public static LevelScoreData _instance;

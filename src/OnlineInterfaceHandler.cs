@@ -40,7 +40,7 @@ public class OnlineInterfaceHandler : MonoBehaviour {
 	
 	/// <summary>
 	/// Only one request is tracked at a time. Each call replaces the callback and request type and
-	/// resets the top-N count to 0. Only LOGIN and CANCEL_REQUEST start work here.
+	/// resets the top-N count to 0; a top-N request sets it from str. Only LOGIN and CANCEL_REQUEST start work here.
 	/// </summary>
 	public void SendRequest(eONLINE_REQ_TYPE eRequestType, string str = null, ReceivedCallBack callback = null, string strKeyValue = null)
 	{
@@ -79,6 +79,7 @@ public class OnlineInterfaceHandler : MonoBehaviour {
 		break;
 		
 		case eONLINE_REQ_TYPE.GET_TOP_N_RANKING_LIST        :
+			Max_No_of_User_List = int.Parse(str);
 		break;
 		
 		case eONLINE_REQ_TYPE.CANCEL_REQUEST				:

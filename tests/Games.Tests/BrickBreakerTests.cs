@@ -461,6 +461,87 @@ namespace Games.Tests
             GameHost.Click("SkipButton");
             Assert.Equal(1, PlayerPrefs.GetInt("Tutorial"));
             Assert.Equal("GuiMainMenu", screens.mcurGUIItemsManager.name);
+            PlayerPrefs.SetInt("Tutorial", 0);
+            Show(screens, "GUITutorial1");
+            GameHost.Key(KeyCode.Escape);
+            Assert.Equal(1, PlayerPrefs.GetInt("Tutorial"));
+        }
+
+        [Fact]
+        public void PausesLevelPageReturnsToTheMenusLevelSelectionAndHomePlaysOnFromThere()
+        {
+            Round();
+            GameHost.Click("Pause");
+            Assert.True(GameHost.Click("LevelPage"));
+            Step();
+            Assert.Equal(("MainMenu", 1), (SceneManager.GetActiveScene().name, SceneManager.GetActiveScene().buildIndex));
+            var screens = Object.FindObjectOfType<ScreenManager>();
+            Assert.Equal("GuiLevelSelection", screens.mcurGUIItemsManager.name);
+            Assert.Equal((0, 1f), (CommonClass._OpenGUIScreenMagInt, Time.timeScale));
+            Step(2);
+            Assert.True(GameHost.Click("Home"));
+            Assert.True(WaitUntil(() => SceneManager.GetActiveScene().name == "GamePlay", 1));
+            Assert.True(WaitUntil(() => Handler._eGameStates == DALVORIXLevelHandler.eGameStates.Running, 5));
+            Assert.Equal(1, CommonClass._LevelSelectedButton);
+        }
+
+        [Fact]
+        public void TheLevelsLeaderboardRowsAndStarsComeFromTheSocialReply()
+        {
+            var screens = Menu();
+            var social = OnlineSocialHandler.Instance;
+            // The friends list as the social service gives it: players of the game are "installed".
+            const string friends = "{\"friends\":{\"data\":[" +
+                "{\"id\":\"a\",\"first_name\":\"Ann\",\"installed\":true,\"picture\":{\"data\":{\"url\":\"u\"}}}," +
+                "{\"id\":\"b\",\"first_name\":\"Bob\",\"installed\":true,\"picture\":{\"data\":{\"url\":\"u\"}}}," +
+                "{\"id\":\"c\",\"first_name\":\"Cy\",\"picture\":{\"data\":{\"url\":\"u\"}}}]}}";
+            typeof(OnlineSocialHandler).GetMethod("SetFriendsCategorization", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(social, new object[] { friends });
+            Assert.Equal(("Cy", 2), (social.GetNonAppFriendsData().Single()._UserName, social.GetAppFriendsData().Count));
+            social.Current_User_Data._UserId = "me";
+            social.Current_User_Data._UserName = "Me";
+            screens.LoadScreen("GuiCurrentRank");
+            var rank = (LSAfter)screens.mcurGUIItemsManager;
+            var stars = rank._PlayerData.Select(r => new[] { r._Star1, r._Star2, r._Star3 }.Select(st =>
+            {
+                st.GetComponent<MenuItemEntryAnim>()._Duration = 0;
+                return st.gameObject.AddComponent<Shown>();
+            }).ToArray()).ToArray();
+            // The scores come back in the frame the screen starts (it then goes on to the gameplay); "x" is no friend.
+            string[] names = null, scores = null;
+            MenuHandler._instance.StartCoroutine(Reply());
+            System.Collections.IEnumerator Reply()
+            {
+                yield return null;
+                social.SetSortedListofAppFriends(new[] { ("me", 900), ("a", 600), ("x", 400), ("b", 300) }.Select(x => new ScoreData { _ScoreUserId = x.Item1, _Score = x.Item2 }).ToList());
+                names = rank._PlayerData.Select(r => r._TextName.GetComponent<GUIText>().text).ToArray();
+                scores = rank._PlayerData.Select(r => r._TextScore.GetComponent<GUIText>().text).ToArray();
+            }
+            Step();
+            Assert.Equal(new[] { "1. Me", "2. Ann", "4. Bob", "", "", "" }, names);
+            Assert.Equal(new[] { "900", "600", "300" }, scores.Take(3));
+            // A level's total of 220 gives a star per 275 points, three at most.
+            Assert.Equal(new[] { 3, 2, 1, 0 }, stars.Take(4).Select(r => r.Count(st => st.Done)));
+            Assert.All(rank._NoRank, n => Assert.False(n.activeSelf));
+        }
+
+        class Shown : MonoBehaviour { public bool Done; void OnEntryAnimationDone() => Done = true; }
+
+        [Fact]
+        public void SleighsCrossWithTheirDeerBobbingAndLeave()
+        {
+            Round();
+            var sleigh = Object.FindObjectOfType<SantaRainDeer>();
+            Assert.InRange(System.Math.Abs(sleigh.transform.position.x), 5f, 10f);
+            Assert.True(WaitUntil(() => !sleigh.gameObject.activeSelf, 25));
+            BackToMenu();
+            var menuSleigh = Object.FindObjectOfType<SantaRainDeerMenu>();
+            Assert.Same(Camera.main.transform, menuSleigh.transform.parent);
+            Assert.Equal(5f, System.Math.Abs(menuSleigh.transform.position.x - Camera.main.transform.position.x), 1);
+            var deer = menuSleigh._Deer.Select(d => d.transform.localPosition.y).ToArray();
+            Wait(3);
+            Assert.True((menuSleigh._Deer[0].transform.localPosition.y - deer[0]) * (menuSleigh._Deer[1].transform.localPosition.y - deer[1]) < 0);
+            Wait(4);
+            Assert.True(menuSleigh == null);
         }
 
         [Fact]

@@ -42,7 +42,7 @@ namespace Player.Games
             sfx.AddComponent<AudioSource>();
             sfx.AddComponent<SoundPlayer>();
             new GameObject("DalvorixHandler").AddComponent<DalvorixHandler>();
-            new GameObject("LevelScoreData").AddComponent<LevelScoreData>()._LevelTotalScore = new int[40];
+            new GameObject("LevelScoreData").AddComponent<LevelScoreData>()._LevelTotalScore = new[] { 220, 90, 50 }; // the shipped levels' block scores
             var powerUps = new GameObject("PowerUpHandler").AddComponent<PowerUpHandler>();
             powerUps._PowerUP = Enumerable.Range(0, Levels).Select(i => new PowerUP { _PowerUpDetails = new System.Collections.Generic.List<PowerUpDetails>(), _PowerUpPercentage = new System.Collections.Generic.List<int>(), _LevelCount = i + 1, _TotalObsticles = 12 }).ToArray();
             powerUps._PowerUpPoint = new System.Collections.Generic.List<int>();
@@ -109,6 +109,7 @@ namespace Player.Games
             menu._Indicator = new GameObject("PagingIndicator").AddComponent<CPagingIndicator>();
             menu._FbLoadngPrefabs = Host.Prefab("FbLoading");
             menu._LoadngScreen = LoadingScreen(menu.gameObject);
+            menu._SantaDeer = Sleigh<SantaRainDeerMenu>("SantaDeer").gameObject;
             Fill(menu);
         }
 
@@ -244,6 +245,23 @@ namespace Player.Games
             gui._LoadgScreen = LoadingScreen(gui.gameObject);
             gui._CollectibleHandler = collectibles;
             gui._FbLoadngPrefabs = Host.Prefab("FbLoading");
+            Sleigh<SantaRainDeer>("SantaDeer");
+        }
+
+        // The decorative sleigh: four deer on a rein line; the menu's rides with the camera, the gameplay one crosses the level.
+        static T Sleigh<T>(string name) where T : Component
+        {
+            var go = new GameObject(name);
+            var deer = Enumerable.Range(0, 4).Select(i => { var d = Child(go, "Deer" + i); d.transform.localPosition = new Vector3(1f + i, 0f, 0f); return d; }).ToArray();
+            var sleigh = go.AddComponent<T>();
+            var line = go.AddComponent<LineRenderer>();
+            line.positionCount = 2;
+            var f = typeof(T);
+            f.GetField("_Deer").SetValue(sleigh, deer);
+            f.GetField("_lineRender").SetValue(sleigh, line);
+            f.GetField("_lineRenderPos").SetValue(sleigh, new[] { go.transform, deer[3].transform });
+            f.GetField("_DeerLength").SetValue(sleigh, 0.2f);
+            return sleigh;
         }
 
         static GameObject[] GameplayScreens() => new[]
