@@ -368,7 +368,7 @@ namespace Games.Tests
         static void Show(ScreenManager screens, string name) { screens.LoadScreen(name); Step(2); }
 
         [Fact]
-        public void UnlockingTwentyLevelsCosts4500CandiesOrOpensTheStore()
+        public void UnlockingTwentyOrFortyLevelsCosts4500Or9000CandiesOrOpensTheStore()
         {
             var screens = Menu();
             Assert.Equal("GuiLevelSelection", screens.mcurGUIItemsManager.name);
@@ -385,6 +385,12 @@ namespace Games.Tests
             GameHost.Click("Yes");
             Assert.Equal((0, 1, 1, 0), (CurrencyHandler.Instance.Currency, PlayerPrefs.GetInt("unlock20Levels"), PlayerPrefs.GetInt("levelStatus20"), PlayerPrefs.GetInt("levelStatus21")));
             Assert.Equal("GuiLevelSelection", screens.mcurGUIItemsManager.name);
+            CurrencyHandler.Instance.AddCurrency(9000);
+            Step(2);
+            GameHost.Click("UnlockLevel40");
+            Step();
+            GameHost.Click("Yes");
+            Assert.Equal((0, 1, 1), (CurrencyHandler.Instance.Currency, PlayerPrefs.GetInt("unlock40Levels"), PlayerPrefs.GetInt("levelStatus40")));
         }
 
         [Fact]
