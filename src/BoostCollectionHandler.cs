@@ -1,4 +1,5 @@
 using UnityEngine;
+using MonsterTruck;
 
 /// <summary>
 /// A pickup that spins, snaps to the path below it, and applies its effect when the car's pickup

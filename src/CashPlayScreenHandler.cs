@@ -1,4 +1,5 @@
 using UnityEngine;
+using MonsterTruck;
 
 public class CashPlayScreenHandler : GUIItemsHandler
 {

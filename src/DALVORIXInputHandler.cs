@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+namespace MonsterTruck {
 /// <summary>
 /// One entry per generation step: the count of each type plus the distance to the next step.
 /// </summary>
@@ -12,13 +13,14 @@ public class PowerUpData
     public int _MagnetCount;
     public int _PowerUpGenerationDistance = 150;
 }
+}
 
 /// <summary>
 /// Spawns power-ups ahead of the car whenever the reference point advances _Interval along x.
 /// </summary>
 public class DALVORIXInputHandler : MonoBehaviour
 {
-    public List<PowerUpData> _PowerUpData;
+    public List<MonsterTruck.PowerUpData> _PowerUpData;
     public GameObject _NitroPowerUp;
     public GameObject _HealthPowerUp;
     public GameObject _MagnetPowerUp;

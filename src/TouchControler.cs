@@ -1,4 +1,5 @@
 using UnityEngine;
+using MonsterTruck;
 
 /// <summary>
 /// For each touch it tries this object's GUITexture first, then a ray from the GUI camera. When the

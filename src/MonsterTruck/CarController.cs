@@ -166,7 +166,7 @@ namespace MonsterTruck
         }
         #endregion
 
-        private void SessionEnd(MPLNotificationEventArgs mArg)
+        private void SessionEnd(DALVORIXNotificationEventArgs mArg)
         {
             GameOver();
         }
@@ -176,7 +176,7 @@ namespace MonsterTruck
             // Expects a "Car"-tagged object with BodyCollider/CarCollectable. The magnet power-up
             // resizes that collectable's sphere.
             truck = GameObject.FindGameObjectWithTag("Car").transform.Find("BodyCollider").Find("CarCollectable").gameObject;
-            MPLInputHandler.mInstance.InitPowerUp(mTruck, true);
+            DALVORIXInputHandler.mInstance.InitPowerUp(mTruck, true);
             Session.Instance.GameEnd += SessionEnd;
 
             mlayer.value = mlayer.value = (1 << 10);

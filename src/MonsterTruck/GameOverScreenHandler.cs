@@ -146,7 +146,7 @@ namespace MonsterTruck
             MissionHandler.CheckForCurMission(Missions.ActiveMission1);
             MissionHandler.CheckForCurMission(Missions.ActiveMission2);
             MissionHandler.CheckForCurMission(Missions.ActiveMission3);
-            MPLInputHandler.mInstance.InitPowerUp(null, false);
+            DALVORIXInputHandler.mInstance.InitPowerUp(null, false);
         }
         // Use this for initialization
         IEnumerator Start()
@@ -240,7 +240,7 @@ namespace MonsterTruck
                 switch (item.name)
                 {
                     case "BtnMenu":
-                        MPLInputHandler.mInstance.InitAgain();
+                        DALVORIXInputHandler.mInstance.InitAgain();
                         DataHadler._TotalFuelSet = 0;
                         DisableAllBtn();
                         StartCoroutine(OnRestart());

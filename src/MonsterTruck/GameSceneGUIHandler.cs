@@ -398,7 +398,7 @@ namespace MonsterTruck
         /// The handler removes itself, so each subscription handles a single GameEnd event and
         /// keeps its message as the game-over reason.
         /// </summary>
-        void SessionEnd(MPLNotificationEventArgs args)
+        void SessionEnd(DALVORIXNotificationEventArgs args)
         {
             Debug.Log(args.message);
             _GameOverReason = args.message;
