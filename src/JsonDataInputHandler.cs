@@ -32,6 +32,11 @@ public class JsonDataInputHandler : MonoBehaviour
         Session.Instance.GameEnd += OnGameEnd;
     }
 
+    void Start()
+    {
+        if (DALVORIXInputHandler.mInstance != null) DALVORIXInputHandler.mInstance.UpdateData(this);
+    }
+
     void OnDestroy()
     {
         Session.Instance.GameEnd -= OnGameEnd;

@@ -5,13 +5,14 @@ namespace MonsterTruck
 {
     /// <summary>
     /// The run's scene objects: the truck (tagged "Car", its seven models under TruckContainer),
-    /// the objects shown only in a run, the game sound and the screen effects; and why the run
+    /// the objects shown only in the menu (the truck display) and only in a run, the game sound and the screen effects; and why the run
     /// ended.
     /// </summary>
     public class GameManager : MonoBehaviour
     {
         public static GameManager Instance;
         public GameObject Truck;
+        public GameObject[] _MenuObjects;
         public GameObject[] _GamePlayObjects;
         public AudioSource _GameSound;
         public EffectAnimation _FuelDownCondition;
@@ -39,7 +40,7 @@ namespace MonsterTruck
 
         public void DeActivateObjects()
         {
-            foreach (GameObject o in _GamePlayObjects) if (o != null) o.SetActive(false);
+            foreach (GameObject o in _MenuObjects) if (o != null) o.SetActive(false);
         }
 
         public void ActivateObjects()

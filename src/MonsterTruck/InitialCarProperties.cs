@@ -8,7 +8,7 @@ namespace MonsterTruck
     /// <summary>
     /// Each truck's status ("On" bought or unlocked, "Off" locked) and the levels of its four stats,
     /// kept in PlayerPrefs. A stat is stored as level + 2 × truck index; every stat starts at level 1
-    /// and stops at 5. Only the first truck is unlocked at the start.
+    /// and stops at 5. Only the free truck is unlocked at the start.
     /// </summary>
     public static class InitialCarProperties
     {
@@ -20,7 +20,7 @@ namespace MonsterTruck
             set { PlayerPrefs.SetInt("CarOnScreen", (int)value); }
         }
 
-        public static string GetCurCarStatus(CarType car) { return PlayerPrefs.GetString("CarStatus" + car, car == CarType.AirborneRazer ? "On" : "Off"); }
+        public static string GetCurCarStatus(CarType car) { return PlayerPrefs.GetString("CarStatus" + car, car == CarType.FreeTruck ? "On" : "Off"); }
         public static void SetCurCarStatus(CarType car, string status) { PlayerPrefs.SetString("CarStatus" + car, status); }
 
         public static int GetCurFuelCapacity(CarType car) { return Get("FuelCapacity", car); }

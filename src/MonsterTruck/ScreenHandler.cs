@@ -13,6 +13,8 @@ namespace MonsterTruck
     {
         public Camera _GUICamera;
         public GameObject[] _Screens;
+        /// <summary>The screen shown when the scene starts.</summary>
+        public string _FirstScreen;
         public bool _LoadScreenWithoutAnimation;
         public static bool _shoppingIsDone;
         public Action onExitCompleteCallBack;
@@ -22,6 +24,11 @@ namespace MonsterTruck
         void Awake()
         {
             onExitCompleteCallBack = OnExitComplete;
+        }
+
+        void Start()
+        {
+            if (!string.IsNullOrEmpty(_FirstScreen)) LoadScreen(_FirstScreen);
         }
 
         public void LoadScreen(string pName, bool pCameraTurn = false, float pDelay = 0f)
