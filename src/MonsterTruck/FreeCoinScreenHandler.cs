@@ -39,9 +39,9 @@ namespace MonsterTruck
 
             _coinCollected.text = string.Empty + DataHadler.TotalCoinCollected;
 
-            // Only when arriving from the shop or missions is the screen placed on the camera
+            // Only when arriving from the menu circle (main menu, shop) or missions is the screen placed on the camera
             // circle at slot 2; other sources leave its position unchanged.
-            if (DataHadler.LastSelectedScreen == PrevScreen.ShopScreen || DataHadler.LastSelectedScreen == PrevScreen.Mission)
+            if (DataHadler.LastSelectedScreen == PrevScreen.MainMenu || DataHadler.LastSelectedScreen == PrevScreen.Mission)
             {
                 transform.position = CirclePoint.DefaultPosition(14.5f,2);
                 transform.eulerAngles = new Vector3(0,CirclePoint.DefaultRotation(2),0);
@@ -55,7 +55,7 @@ namespace MonsterTruck
                 DataHadler.AnimationSettled = false;
                 shInstance.PlayAudio (shInstance.bcNormal, true);
 
-                if(DataHadler.LastSelectedScreen == PrevScreen.ShopScreen)
+                if(DataHadler.LastSelectedScreen == PrevScreen.MainMenu)
                 {
                     // The camera rotation direction depends on the source screen: minus 144
                     // degrees back to the main menu, plus 144 to missions. CameraSettled
@@ -114,7 +114,7 @@ namespace MonsterTruck
                     case "BtnBack":
                         DataHadler.AnimationSettled = false;
                         shInstance.PlayAudio (shInstance.bcNormal, true);
-                        if(DataHadler.LastSelectedScreen == PrevScreen.ShopScreen)
+                        if(DataHadler.LastSelectedScreen == PrevScreen.MainMenu)
                         {
                             Animations.Rotate(_Camera.gameObject, _Camera.eulerAngles, _Camera.eulerAngles + new Vector3(0,-144,0),0.8f, 0, EaseEffect.easeOutBack,0,false,false, CameraSettled);
                             _ScreenHandler.LoadScreen("MainMenu",true, 0.1f);
@@ -156,9 +156,9 @@ namespace MonsterTruck
                     case "BtnShop":
                         DataHadler.AnimationSettled = false;
                         shInstance.PlayAudio (shInstance.bcNormal, true);
-                        if(DataHadler.LastSelectedScreen == PrevScreen.ShopScreen || DataHadler.LastSelectedScreen == PrevScreen.Mission)
+                        if(DataHadler.LastSelectedScreen == PrevScreen.MainMenu || DataHadler.LastSelectedScreen == PrevScreen.Mission)
                         {
-                            // From the shop or missions the camera turns 72 degrees to the shop;
+                            // On the menu circle the camera turns 72 degrees back to the shop;
                             // otherwise there is no rotation, so the input flag is restored at
                             // once because no CameraSettled callback will run.
                             Animations.Rotate(_Camera.gameObject, _Camera.eulerAngles, _Camera.eulerAngles + new Vector3(0,-72,0),0.8f, 0, EaseEffect.easeOutBack,0,false,false, CameraSettled);

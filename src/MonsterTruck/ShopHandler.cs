@@ -32,9 +32,9 @@ namespace MonsterTruck
             _coinCollected.text = string.Empty + DataHadler.TotalCoinCollected;
             _Camera = _ScreenHandler._GUICamera.transform;
 
-            // Placed at circle slot 1 only when opened from the main menu (None) or Mission. From
+            // Placed at circle slot 1 only when opened from the main menu (MainMenu) or Mission. From
             // Revive, GameOver or GamePlay it keeps its current position, with no camera turn.
-            if (DataHadler.LastSelectedScreen == PrevScreen.None || DataHadler.LastSelectedScreen == PrevScreen.Mission)
+            if (DataHadler.LastSelectedScreen == PrevScreen.MainMenu || DataHadler.LastSelectedScreen == PrevScreen.Mission)
             {
                 transform.position = CirclePoint.DefaultPosition(14.5f, 1);
                 transform.eulerAngles = new Vector3(0.0f, CirclePoint.DefaultRotation(1), 0.0f);
@@ -106,7 +106,7 @@ namespace MonsterTruck
                         // On the circle layout, the camera turns 72 degrees to the FreeCoins slot.
                         // Otherwise no rotation runs, so AnimationSettled is restored at once
                         // because CameraSettled will never be called.
-                        if (DataHadler.LastSelectedScreen == PrevScreen.None || DataHadler.LastSelectedScreen == PrevScreen.Mission)
+                        if (DataHadler.LastSelectedScreen == PrevScreen.MainMenu || DataHadler.LastSelectedScreen == PrevScreen.Mission)
                         {
                             Animations.Rotate(_Camera.gameObject, _Camera.eulerAngles, _Camera.eulerAngles + new Vector3(0.0f, 72.0f, 0.0f), 0.8f, 0.0f, EaseEffect.easeOutBack,0,false,false,CameraSettled);
                             _ScreenHandler.LoadScreen("FreeCoins", true, 0.8f);
@@ -136,7 +136,7 @@ namespace MonsterTruck
             DataHadler.AnimationSettled = false;
             shInstance.PlayAudio(shInstance.bcNormal);
             _backBtn.SetDisable(true);
-            if (DataHadler.LastSelectedScreen == PrevScreen.None)
+            if (DataHadler.LastSelectedScreen == PrevScreen.MainMenu)
             {
                 // -72 undoes the 72 degree turn that led here from the menu.
                 Animations.Rotate(_Camera.gameObject, _Camera.eulerAngles, _Camera.eulerAngles + new Vector3(0.0f, -72.0f, 0.0f), 0.8f, 0.0f, EaseEffect.easeOutBack,0,false,false,CameraSettled);

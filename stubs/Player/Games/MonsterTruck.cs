@@ -15,6 +15,8 @@ namespace Player
         public override string Name => "monstertruck";
         public override string FirstScene => "GameLoading";
         public const int PathLayer = 10, CrateLayer = 9;
+        // The road lies below the GUI's circle of screens, so that pointer rays through the GUI camera do not reach it.
+        public const float RoadTop = -20f;
 
         public override void Register()
         {
@@ -82,7 +84,7 @@ namespace Player
                 Screen<SettingHandler>("SettingsScreen", null, "BtnBack", "MicBtn", "BtnAdd", "BtnCredit", "BtnControle", "BtnNotification", "BtnSound", "Privacy Policy"),
                 Screen<GUIItemsHandler>("MissionScreen", null),
                 Screen<GUIItemsHandler>("CreditScreen", null),
-                Screen<ShopHandler>("ShopScreen", null, "BtnBuy1", "BtnBuy2", "BtnBuy3", "BtnBuy4", "BtnBuy5", "BtnBuy6", "BtnBuy7", "BtnBuy8", "BtnFreecoins"),
+                Screen<ShopHandler>("ShopScreen", s => s._backBtn = Button("BtnBack", s.transform), "BtnBuy1", "BtnBuy2", "BtnBuy3", "BtnBuy4", "BtnBuy5", "BtnBuy6", "BtnBuy7", "BtnBuy8", "BtnFreecoins"),
                 Screen<FreeCoinScreenHandler>("FreeCoins", null, "BtnCoin1", "BtnCoin3", "BtnBack", "BtnShop"),
                 Screen<LoadingScreenHandler>("LoadingScreen", null),
                 Screen<GameSceneGUIHandler>("GamePlayGUIScreen", BuildHud),
@@ -172,8 +174,9 @@ namespace Player
 
         static void BuildDailyBonus(DailyBonus d)
         {
-            // The crate truck: dragged by its "truck" collider at the screen's middle; the crate lies 3 units to its right.
+            // The crate truck: dragged by its "truck" collider at the screen's middle, in front of the buttons; the crate lies 3 units to its right.
             var crate = Obj("CrateTruck", d.transform);
+            crate.transform.localPosition = new Vector3(0, 0, -1);
             var fake = crate.AddComponent<FakeCarMovement>();
             fake._carBody = crate.transform;
             fake._tapBtn = (NormalGUIButton)d.transform.Find("BtnTap").GetComponent<GUIButton>();
@@ -185,7 +188,7 @@ namespace Player
             Fill(dummy, crate.transform);
             var box = Obj("Crate", d.transform, typeof(BoxCollider), typeof(MeshRenderer));
             box.layer = CrateLayer;
-            box.transform.localPosition = new Vector3(3, 0, 0);
+            box.transform.localPosition = new Vector3(3, 0, -1);
         }
 
         static void BuildHud(GameSceneGUIHandler h)
@@ -223,7 +226,7 @@ namespace Player
             var truck = Obj("Truck", null, typeof(Rigidbody), typeof(AudioSource));
             truck.tag = "Car";
             truck.SetActive(false);
-            truck.transform.position = new Vector3(0, 1.5f, 0);
+            truck.transform.position = new Vector3(0, RoadTop + 1.5f, 0);
             truck.GetComponent<Rigidbody>().isKinematic = true;
             var carBody = Obj("Body", truck.transform, typeof(BoxCollider));
             carBody.tag = "CarBody";
@@ -268,13 +271,13 @@ namespace Player
             for (int i = 1; i <= 7; i++) Obj("Truck" + i, container.transform, typeof(MeshRenderer));
         }
 
-        // A road segment prefab: a flat piece of road (layer 10, tag "Path") 40.96 long, with its obstacles under "Collider".
+        // A road segment prefab: a flat piece of road (layer 10, tag "Path", top at RoadTop) 40.96 long, with its obstacles under "Collider".
         static GameObject Segment(string name, bool withCollider) => Host.Prefab(name, go =>
         {
             var road = Obj("Road", go.transform, typeof(BoxCollider), typeof(MeshRenderer));
             road.layer = PathLayer;
             road.tag = "Path";
-            road.transform.localPosition = new Vector3(20.48f, -0.5f, 0);
+            road.transform.localPosition = new Vector3(20.48f, RoadTop - 0.5f, 0);
             road.GetComponent<BoxCollider>().size = new Vector3(40.96f, 1, 10);
             Obj("Collider", go.transform).AddComponent<Obstacles_Handler>();
         });
@@ -351,12 +354,12 @@ namespace Player
                 || type == typeof(Renderer) || type == typeof(Collider) || type == typeof(Camera) || type == typeof(ParticleSystem) || type == typeof(TrailRenderer)
                 || type == typeof(AudioSource) || type == typeof(UnityEngine.UI.Image) || type == typeof(UnityEngine.UI.Text) || type == typeof(ParticleEmitter))
             {
-                var go = Obj(name, parent, typeof(MeshFilter), typeof(MeshRenderer), typeof(TextMesh), typeof(BoxCollider));
-                if (type == typeof(GUIButton) || type == typeof(NormalGUIButton)) { Obj("New Text", go.transform, typeof(TextMesh)); return go.AddComponent<NormalGUIButton>(); }
+                if (type == typeof(GUIButton) || type == typeof(NormalGUIButton)) return Button(name, parent);
+                var go = Obj(name, parent, typeof(MeshFilter), typeof(MeshRenderer), typeof(TextMesh));
                 if (type == typeof(GameObject)) return go;
                 if (type == typeof(Transform)) return go.transform;
                 if (type == typeof(Renderer)) return go.GetComponent<MeshRenderer>();
-                if (type == typeof(Collider)) return go.GetComponent<BoxCollider>();
+                if (type == typeof(Collider)) return go.AddComponent<BoxCollider>();
                 return go.GetComponent(type) ?? go.AddComponent(type);
             }
             return null;

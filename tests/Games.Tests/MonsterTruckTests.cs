@@ -1,0 +1,195 @@
+// MonsterTruck: boot, menu, screens, settings, daily bonus, missions, and the run.
+using System;
+using System.Linq;
+using MonsterTruck;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Games.Tests
+{
+    public class MonsterTruckTests : EngineTest
+    {
+        // Boots the game (the set-up before the Game scene loads) and waits for the menu to settle.
+        static void Boot(Action setUp = null)
+        {
+            GameHost.Start("monstertruck");
+            setUp?.Invoke();
+            Wait(2.5f);
+        }
+
+        static T Screen<T>() where T : Component => UnityEngine.Object.FindObjectOfType<T>();
+        static void Click(string name, float wait = 1.5f) { Assert.True(GameHost.Click(name), name); Wait(wait); }
+
+        [Fact]
+        public void BootLoadsTheGameSceneOpensTheDoorsAndShowsTheMenu()
+        {
+            Boot();
+            Assert.Null(GameObject.Find("GameLoadingScreen"));
+            Assert.Null(GameObject.Find("LoadingCamera"));
+            Assert.NotNull(Screen<MainMenuHandler>());
+            Assert.True(DataHadler.AnimationSettled);
+        }
+
+        [Fact]
+        public void SwitchingTrucksWrapsBothWays()
+        {
+            Boot();
+            Click("BtnUp");
+            Assert.Equal(CarType.FreeTruck, InitialCarProperties.CarOnScreen);
+            Click("BtnDown");
+            Assert.Equal(CarType.AirborneRazer, InitialCarProperties.CarOnScreen);
+            Click("BtnDown");
+            Assert.Equal(CarType.BluePet, InitialCarProperties.CarOnScreen);
+        }
+
+        [Fact]
+        public void BuyingALockedTruckCostsItsPriceOrSendsToTheShop()
+        {
+            Boot(() => { DataHadler.TotalCoinCollected = 80000; InitialCarProperties.CarOnScreen = CarType.BigRedBeast; });
+            Click("BtnCarBuy");
+            Assert.Equal("On", InitialCarProperties.GetCurCarStatus(CarType.BigRedBeast));
+            Assert.Equal(5000, DataHadler.TotalCoinCollected);
+            Click("BtnDown", 1.5f);
+            Click("BtnDown", 1.5f);
+            Assert.Equal(CarType.GreenNinja, InitialCarProperties.CarOnScreen);
+            Click("BtnCarBuy");
+            Assert.Equal("Off", InitialCarProperties.GetCurCarStatus(CarType.GreenNinja));
+            Assert.Equal(5000, DataHadler.TotalCoinCollected);
+            Assert.NotNull(Screen<ShopHandler>());
+        }
+
+        [Fact]
+        public void UpgradingAStatCostsCoinsAndStopsAtLevelFive()
+        {
+            Boot(() => DataHadler.TotalCoinCollected = 100000);
+            Click("BtnUp");
+            int paid = 0;
+            for (int level = 1; level < 5; level++)
+            {
+                paid += UpgradeCast.CarUpgradeFuelCost(CarType.FreeTruck, level);
+                Click("BtnFuelCast", 0.2f);
+            }
+            Assert.Equal(5 + 12, InitialCarProperties.GetCurFuelCapacity(CarType.FreeTruck));
+            Assert.Equal(100000 - paid, DataHadler.TotalCoinCollected);
+            Click("BtnFuelCast", 0.2f);
+            Assert.Equal(5 + 12, InitialCarProperties.GetCurFuelCapacity(CarType.FreeTruck));
+            Assert.Equal(100000 - paid, DataHadler.TotalCoinCollected);
+        }
+
+        [Theory]
+        [InlineData(13, "On", "Off")]
+        [InlineData(23, "On", "On")]
+        [InlineData(11, "Off", "Off")]
+        public void CompletedMissionsUnlockBluePetAndHammerSlam(int highestMission, string bluePet, string hammerSlam)
+        {
+            Boot(() => PlayerPrefs.SetInt("ActiveMission3", highestMission));
+            Assert.Equal(bluePet, InitialCarProperties.GetCurCarStatus(CarType.BluePet));
+            Assert.Equal(hammerSlam, InitialCarProperties.GetCurCarStatus(CarType.HammerSlam));
+        }
+
+        [Fact]
+        public void TheCameraTurnsToEachScreenAndBack()
+        {
+            Boot();
+            var cam = GameObject.Find("GUICamera").transform;
+            foreach (var (button, screen, angle) in new[] { ("BtnSetting", "SettingsScreen", 216f), ("BtnAdd", "ShopScreen", 72f), ("BtnFreeCoins", "FreeCoins", 144f), ("BtnMission", "MissionScreen", 288f) })
+            {
+                Click(button, 2f);
+                Assert.NotNull(GameObject.Find(screen) ?? GameObject.Find("Settings"));
+                Assert.Equal(angle, cam.eulerAngles.y, 1);
+                Assert.Null(Screen<MainMenuHandler>());
+                if (screen == "MissionScreen") break;
+                Click("BtnBack", 2f);
+                Assert.NotNull(Screen<MainMenuHandler>());
+                Assert.Equal(0f, Mathf.DeltaAngle(0f, cam.eulerAngles.y), 1);
+            }
+        }
+
+        [Fact]
+        public void SettingsToggleControlsSoundNotificationsAndOpenThePrivacyPage()
+        {
+            Boot();
+            Click("BtnSetting", 2f);
+            Click("BtnControle", 0.1f);
+            Assert.Equal(1, DataHadler.Inverted);
+            Click("BtnSound", 0.1f);
+            Assert.Equal(1, DataHadler.MuteSound);
+            Assert.Equal(0f, AudioListener.volume);
+            Click("BtnSound", 0.1f);
+            Assert.Equal(1f, AudioListener.volume);
+            Click("BtnNotification", 0.1f);
+            Assert.Equal(1, NotificationHandler.NotificationStaus);
+            Assert.Equal("OFF", Screen<SettingHandler>()._notificationText.text);
+            Click("Privacy Policy", 0.1f);
+            Assert.Single(Host.OpenedUrls);
+            Click("BtnCredit", 1f);
+            Assert.NotNull(GameObject.Find("CreditScreen"));
+        }
+
+        [Fact]
+        public void TheDailyCrateRollsAndPaysTheDaysBonus()
+        {
+            Boot(() => { DataHadler.EnableDailyBonus = "true"; DailyBonus.BonusCollectedCount = 2; DailyBonus.LastBonusCollectedTime = DateTime.Now.AddHours(-25); DataHadler.TotalCoinCollected = 100; });
+            Click("BtnDailyBonus", 1.5f);
+            Assert.NotNull(Screen<DailyBonus>());
+            Host.PointerDown(512, 384); Step();
+            Host.PointerMove(300, 384); Step();
+            Host.PointerUp(300, 384); Step();
+            Wait(1f);
+            Assert.Equal(700, DataHadler.TotalCoinCollected);
+            Assert.Equal(3, DailyBonus.BonusCollectedCount);
+            Assert.True((DateTime.Now - DailyBonus.LastBonusCollectedTime).TotalMinutes < 1);
+            Wait(5f);
+            Assert.Equal("false", DataHadler.EnableDailyBonus);
+            Assert.NotNull(Screen<MainMenuHandler>());
+        }
+
+        [Fact]
+        public void AShortDragDoesNotLaunchAndALapsedStreakPaysDayOne()
+        {
+            Boot(() => { DataHadler.EnableDailyBonus = "true"; DailyBonus.BonusCollectedCount = 3; DailyBonus.LastBonusCollectedTime = DateTime.Now.AddHours(-49); });
+            Click("BtnDailyBonus", 1.5f);
+            Host.PointerDown(512, 384); Step();
+            Host.PointerUp(480, 384); Step();
+            Wait(1f);
+            Assert.Equal(0, DataHadler.TotalCoinCollected);
+            Host.PointerDown(512, 384); Step();
+            Host.PointerUp(300, 384); Step();
+            Wait(1f);
+            Assert.Equal(150, DataHadler.TotalCoinCollected);
+            Assert.Equal(1, DailyBonus.BonusCollectedCount);
+        }
+
+        [Fact]
+        public void MissionProgressIsCappedAndOnlyTheActiveTierOfAChainCounts()
+        {
+            Boot();
+            Assert.Equal(1, Missions.MissionStaus(MissionData.Mission2));
+            MissionData.Collect30Coins = 45;
+            Assert.Equal(30, MissionData.MissionCompleteValue(1));
+            Assert.Equal(30, MissionData.MissionTotalValue(1));
+            Missions.SetMissionStatus(MissionData.Mission19, 1);
+            MissionData.Collect3000Coins = 10;
+            Assert.Equal(0, MissionData.Collect3000Coins);
+            Missions.SetMissionStatus(MissionData.Mission2, 2);
+            MissionData.Collect3000Coins = 10;
+            Assert.Equal(10, MissionData.Collect3000Coins);
+        }
+
+        [Fact]
+        public void PlayWithAnUnlockedTruckGoesThroughLoadingToTheRun()
+        {
+            Boot();
+            Click("BtnPlay", 2.5f);
+            Assert.Null(Screen<LoadingScreenHandler>());
+            Click("BtnUp");
+            Click("BtnPlay", 0.5f);
+            Assert.NotNull(Screen<LoadingScreenHandler>());
+            Wait(3f);
+            Assert.NotNull(Screen<GameSceneGUIHandler>());
+            Assert.False(GameObject.Find("MenuTruck") != null);
+            Assert.True(CarController.Inctance.transform.position.x > 5f);
+        }
+    }
+}
