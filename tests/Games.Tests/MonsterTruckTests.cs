@@ -191,5 +191,56 @@ namespace Games.Tests
             Assert.False(GameObject.Find("MenuTruck") != null);
             Assert.True(CarController.Inctance.transform.position.x > 5f);
         }
+
+        // ---- the run
+
+        // From the menu: the free truck, play, and the truck on the road after the loading screen.
+        static GameSceneGUIHandler Run(Action setUp = null, float wait = 3f)
+        {
+            Boot(setUp);
+            Click("BtnUp");
+            Click("BtnPlay", wait);
+            return GameSceneGUIHandler._ScrGameSceneGUIHanderInstance;
+        }
+
+        [Fact]
+        public void TheRunStartsTheTruckDrivesAndTheFuelDrainsAfterTheIntro()
+        {
+            Run();
+            var car = CarController.Inctance;
+            Assert.Same(GameManager.Instance.Truck, car.gameObject);
+            Assert.Equal(0f, car._RLWheelCollider.brakeTorque);
+            float x = car.transform.position.x;
+            Wait(1f);
+            Assert.InRange(car.transform.position.x - x, 20f, 40f);
+            Assert.False(DataHadler.StartFuelDraining);
+            Assert.Equal(1f, DataHadler.RemainingFuel);
+            Wait(6f);
+            Assert.True(DataHadler.StartFuelDraining);
+            Assert.True(DataHadler.RemainingFuel < 1f);
+            Assert.True(ScoreHandler.Instance.DistanceTravel > 150f);
+            Assert.Equal(ScoreHandler.Instance.Score, Session.Record.LastScore);
+        }
+
+        [Fact]
+        public void EmptyFuelCountsDownNineSecondsToGameOverAndPostsTheScore()
+        {
+            Run(() => DataHadler.BestScore = 5);
+            Wait(7f);
+            DataHadler.RemainingFuel = 0.001f;
+            Wait(1f);
+            Assert.True(DataHadler.FuelOver);
+            Wait(7f);
+            Assert.Null(Screen<GameOverScreenHandler>());
+            Wait(3f);
+            var over = Screen<GameOverScreenHandler>();
+            Assert.NotNull(over);
+            Assert.Equal("FUEL OVER", GameManager.Instance._GameOverReasonManual);
+            Wait(10f);
+            int total = JsonDataInputHandler.mInstance._TotalScore;
+            Assert.True(total > 5);
+            Assert.Equal(total, DataHadler.BestScore);
+            Assert.Equal(total, Session.Record.SubmittedResults.Single().Score);
+        }
     }
 }

@@ -96,7 +96,7 @@ namespace UnityEngine
                 if (c is IPointerClickHandler h) h.OnPointerClick(data);
                 if (c is IHostClickable b) b.HostClick();
             }
-            if (go.components.Any(c => c is Collider || c is Collider2D))
+            if (go.components.Any(c => c is Collider col && col.enabled || c is Collider2D col2 && col2.enabled))
                 foreach (var m in new[] { "OnMouseDown", "OnMouseUp", "OnMouseUpAsButton" }) go.SendMessage(m, SendMessageOptions.DontRequireReceiver);
             Step();
             EventSystem.current.currentSelectedGameObject = null;
