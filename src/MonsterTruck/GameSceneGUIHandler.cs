@@ -357,6 +357,7 @@ namespace MonsterTruck
 					else
 					{
 						FuelColor(false);
+						mFuelIndicatorCollider.enabled = true;
 					}
                     Animations.Scale(_LowFuel, _LowFuel.transform.localScale, _LowFuel.transform.localScale + new Vector3(0.01f, 0.01f, 0), 0.1f, 0, EaseEffect.linear, -1, false, false, null);
                     enableFuelIndicator = true;

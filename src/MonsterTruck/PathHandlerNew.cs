@@ -570,7 +570,7 @@ namespace MonsterTruck
                 }
 
                 // x is 3 units past the revive piece's origin.
-                truck.transform.position = new Vector3(mRevivePath.transform.position.x, truck.transform.position.z, truck.transform.position.z) + new Vector3(3f, 0f, 0f);
+                truck.transform.position = new Vector3(mRevivePath.transform.position.x, truck.transform.position.y, truck.transform.position.z) + new Vector3(3f, 0f, 0f);
             }
         }
 

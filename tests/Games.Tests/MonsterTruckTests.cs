@@ -242,5 +242,68 @@ namespace Games.Tests
             Assert.Equal(total, DataHadler.BestScore);
             Assert.Equal(total, Session.Record.SubmittedResults.Single().Score);
         }
+
+        [Fact]
+        public void ACrashOffersARevivePaidWithCoinsThatPutsTheTruckBackOnTheRoad()
+        {
+            Run(() => DataHadler.TotalCoinCollected = 1000);
+            Wait(2f);
+            var car = CarController.Inctance.transform;
+            car.eulerAngles = new Vector3(0, 0, 180);
+            Wait(1.5f);
+            Assert.True(DataHadler.TruckDamaged);
+            Assert.NotNull(Screen<ReviveScreenHandler>());
+            float crashX = car.position.x;
+            Click("BtnCoin", 2f);
+            Assert.Equal(500, DataHadler.TotalCoinCollected);
+            Assert.NotNull(Screen<GameSceneGUIHandler>());
+            Assert.False(DataHadler.TruckDamaged);
+            Assert.InRange(car.position.x, crashX - 45f, crashX + 45f);
+            Assert.True(car.position.y > MonsterTruckGame.RoadTop && car.position.y < MonsterTruckGame.RoadTop + 3f);
+        }
+
+        [Fact]
+        public void HudPowerUpsAreBoughtWithCoinsDuringTheIntro()
+        {
+            Run(() => DataHadler.TotalCoinCollected = 1000, 2.5f);
+            Click("BtnBoost", 0.1f);
+            Assert.Equal(950, DataHadler.TotalCoinCollected);
+            Assert.True(DataHadler.StartBoost && BoostHandler.Instance.BoostRemaining > 0.9f);
+            Click("BtnMultipler", 0.1f);
+            Assert.Equal(550, DataHadler.TotalCoinCollected);
+            Assert.Equal(2, DataHadler.CoinDoublerMul);
+            Click("BtnMagnet", 0.1f);
+            Assert.Equal(350, DataHadler.TotalCoinCollected);
+            Assert.Equal(4.5f, GameObject.Find("CarCollectable").GetComponent<SphereCollider>().radius);
+            Click("BtnBoost", 0.1f);
+            Assert.Equal(350, DataHadler.TotalCoinCollected);
+        }
+
+        [Fact]
+        public void TooFewCoinsForABoostPausesTheTruckAndOpensTheShop()
+        {
+            Run(() => DataHadler.TotalCoinCollected = 40, 2.5f);
+            Click("BtnBoost", 1f);
+            Assert.Equal(40, DataHadler.TotalCoinCollected);
+            Assert.NotNull(Screen<ShopHandler>());
+            Assert.True(CarController.Inctance.GetComponent<Rigidbody>().isKinematic);
+        }
+
+        [Fact]
+        public void RefuellingOnLowFuelCostsMoreEachTime()
+        {
+            Run(() => DataHadler.TotalCoinCollected = 2000);
+            Wait(6f);
+            DataHadler.RemainingFuel = 0.1f;
+            Wait(0.2f);
+            Click("BtnFuel", 0.2f);
+            Assert.Equal(1500, DataHadler.TotalCoinCollected);
+            Assert.True(DataHadler.RemainingFuel > 0.99f);
+            DataHadler.RemainingFuel = 0.1f;
+            Wait(0.2f);
+            Click("BtnFuel", 0.2f);
+            Assert.Equal(800, DataHadler.TotalCoinCollected);
+            Assert.Equal(1, DataHadler._TotalFuelSet);
+        }
     }
 }
