@@ -85,7 +85,7 @@ namespace MonsterTruck
     {
         public static CameraFallow _CameraFallow;
         public Transform _Target;
-        public Vector3 _Offset = new Vector3(0f, 2f, -15f);
+        public Vector3 _Offset = new Vector3(5f, 2f, -15f);
         public float MaxDistance;
         public float TakeOffPosition;
         Vector3 mStartPosition;
@@ -99,7 +99,7 @@ namespace MonsterTruck
         void LateUpdate()
         {
             if (_Target == null) return;
-            transform.position = new Vector3(_Target.position.x + _Offset.x, mStartPosition.y + _Offset.y, _Offset.z);
+            transform.position = _Target.position + _Offset;
             MaxDistance = Mathf.Max(MaxDistance, _Target.position.y - TakeOffPosition);
         }
 

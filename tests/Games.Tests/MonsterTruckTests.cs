@@ -305,5 +305,22 @@ namespace Games.Tests
             Assert.Equal(800, DataHadler.TotalCoinCollected);
             Assert.Equal(1, DataHadler._TotalFuelSet);
         }
+
+        [Fact]
+        public void CoinsOnTheRoadAreCollectedDoubledAndEveryHundredHeals()
+        {
+            Run();
+            Wait(2f);
+            int coins = DataHadler.OneGameCoinCollected;
+            Assert.True(coins > 0);
+            Assert.Equal(coins, DataHadler.TotalCoinCollected);
+            DataHadler.CoinDoublerMul = 2;
+            DataHadler.TruckHealth = 0.5f;
+            CarDamageHandler.Instance.CoinCollectedForHealth = 98;
+            int before = DataHadler.OneGameCoinCollected;
+            for (int i = 0; i < 120 && DataHadler.OneGameCoinCollected == before; i++) Step();
+            Assert.Equal(before + 2, DataHadler.OneGameCoinCollected);
+            Assert.Equal(0.51f, DataHadler.TruckHealth, 3);
+        }
     }
 }

@@ -102,7 +102,7 @@ namespace Player
             var input = Obj("InputHandler", null).AddComponent<InputHandler>();
             input._Camera = guiCam.GetComponent<Camera>();
             var runCam = Obj("RunCamera", null, typeof(Camera));
-            runCam.transform.position = new Vector3(0, 2, -15);
+            runCam.transform.position = new Vector3(5, RoadTop + 3.5f, -15);
             runCam.AddComponent<CameraFallow>()._Target = truck.transform;
             runCam.AddComponent<CameraShake>();
             var bg = Obj("Background", null, typeof(MeshRenderer)).AddComponent<BackgroundScroller>();
@@ -271,7 +271,7 @@ namespace Player
             for (int i = 1; i <= 7; i++) Obj("Truck" + i, container.transform, typeof(MeshRenderer));
         }
 
-        // A road segment prefab: a flat piece of road (layer 10, tag "Path", top at RoadTop) 40.96 long, with its obstacles under "Collider".
+        // A road segment prefab: a flat piece of road (layer 10, tag "Path", top at RoadTop) 40.96 long, with its obstacles under "Collider" and five coins.
         static GameObject Segment(string name, bool withCollider) => Host.Prefab(name, go =>
         {
             var road = Obj("Road", go.transform, typeof(BoxCollider), typeof(MeshRenderer));
@@ -280,6 +280,14 @@ namespace Player
             road.transform.localPosition = new Vector3(20.48f, RoadTop - 0.5f, 0);
             road.GetComponent<BoxCollider>().size = new Vector3(40.96f, 1, 10);
             Obj("Collider", go.transform).AddComponent<Obstacles_Handler>();
+            for (int i = 0; i < 5; i++)
+            {
+                var coin = Obj("Coin", go.transform, typeof(MeshRenderer), typeof(TrailRenderer));
+                coin.AddComponent<SphereCollider>().isTrigger = true;
+                coin.transform.localPosition = new Vector3(6 + 7 * i, RoadTop + 1f, 1.25f);
+                coin.layer = 14;
+                coin.AddComponent<CoinCollectionHandler>();
+            }
         });
 
         static EnvironmentBG Scenery(string theme)

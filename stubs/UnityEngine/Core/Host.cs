@@ -32,6 +32,7 @@ namespace UnityEngine
             World.Reset(); Time.Reset(); Input.Reset(); SceneManager.Reset(); Random.InitState(0); EngineHooks.ResetPhysics();
             PlayerPrefs.values.Clear(); PlayerPrefs.file = null; Resources.registered.Clear();
             Application.openedUrls.Clear(); Application.quitRequested = false;
+            Visibility.Reset();
             Screen.width = 1080; Screen.height = 1920;
         }
 

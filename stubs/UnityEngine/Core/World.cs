@@ -294,6 +294,7 @@ namespace UnityEngine
             RunInvokes();
             RunCoroutines("update");
             Broadcast("LateUpdate", true);
+            Visibility.Update();
             RunCoroutines("end");
             RunDestroys(true);
             SceneManagement.SceneManager.ProcessPending();
