@@ -19,6 +19,8 @@ namespace Games.Tests
         }
 
         static T Screen<T>() where T : Component => UnityEngine.Object.FindObjectOfType<T>();
+        // The coins not picked up in this run: what the player had, less what was spent.
+        static int Wallet() => DataHadler.TotalCoinCollected - DataHadler.OneGameCoinCollected;
         static void Click(string name, float wait = 1.5f) { Assert.True(GameHost.Click(name), name); Wait(wait); }
 
         [Fact]
@@ -255,7 +257,7 @@ namespace Games.Tests
             Assert.NotNull(Screen<ReviveScreenHandler>());
             float crashX = car.position.x;
             Click("BtnCoin", 2f);
-            Assert.Equal(500, DataHadler.TotalCoinCollected);
+            Assert.Equal(500, Wallet());
             Assert.NotNull(Screen<GameSceneGUIHandler>());
             Assert.False(DataHadler.TruckDamaged);
             Assert.InRange(car.position.x, crashX - 45f, crashX + 45f);
@@ -267,24 +269,24 @@ namespace Games.Tests
         {
             Run(() => DataHadler.TotalCoinCollected = 1000, 2.5f);
             Click("BtnBoost", 0.1f);
-            Assert.Equal(950, DataHadler.TotalCoinCollected);
+            Assert.Equal(950, Wallet());
             Assert.True(DataHadler.StartBoost && BoostHandler.Instance.BoostRemaining > 0.9f);
             Click("BtnMultipler", 0.1f);
-            Assert.Equal(550, DataHadler.TotalCoinCollected);
+            Assert.Equal(550, Wallet());
             Assert.Equal(2, DataHadler.CoinDoublerMul);
             Click("BtnMagnet", 0.1f);
-            Assert.Equal(350, DataHadler.TotalCoinCollected);
+            Assert.Equal(350, Wallet());
             Assert.Equal(4.5f, GameObject.Find("CarCollectable").GetComponent<SphereCollider>().radius);
             Click("BtnBoost", 0.1f);
-            Assert.Equal(350, DataHadler.TotalCoinCollected);
+            Assert.Equal(350, Wallet());
         }
 
         [Fact]
         public void TooFewCoinsForABoostPausesTheTruckAndOpensTheShop()
         {
-            Run(() => DataHadler.TotalCoinCollected = 40, 2.5f);
+            Run(() => DataHadler.TotalCoinCollected = 10, 2.5f);
             Click("BtnBoost", 1f);
-            Assert.Equal(40, DataHadler.TotalCoinCollected);
+            Assert.Equal(10, Wallet());
             Assert.NotNull(Screen<ShopHandler>());
             Assert.True(CarController.Inctance.GetComponent<Rigidbody>().isKinematic);
         }
@@ -297,12 +299,12 @@ namespace Games.Tests
             DataHadler.RemainingFuel = 0.1f;
             Wait(0.2f);
             Click("BtnFuel", 0.2f);
-            Assert.Equal(1500, DataHadler.TotalCoinCollected);
+            Assert.Equal(1500, Wallet());
             Assert.True(DataHadler.RemainingFuel > 0.99f);
             DataHadler.RemainingFuel = 0.1f;
             Wait(0.2f);
             Click("BtnFuel", 0.2f);
-            Assert.Equal(800, DataHadler.TotalCoinCollected);
+            Assert.Equal(800, Wallet());
             Assert.Equal(1, DataHadler._TotalFuelSet);
         }
 
