@@ -199,7 +199,10 @@ namespace MonsterTruck
         }
     }
 
-    /// <summary>The truck's roof: touching the road with it crashes the truck and offers the revive.</summary>
+    /// <summary>
+    /// The truck's roof: touching the road with it crashes the truck and offers the revive. When
+    /// the platform has ended the session the run is over at once: the game-over screen.
+    /// </summary>
     public class TruckTopCollision : MonoBehaviour
     {
         void OnTriggerEnter(Collider other)
@@ -215,9 +218,11 @@ namespace MonsterTruck
             GameSceneGUIHandler hud = GameSceneGUIHandler._ScrGameSceneGUIHanderInstance;
             if (hud == null) return;
             hud.DisablePauseBtn();
-            BlinkAnimation.Instance.BlinkText("Revive");
+            bool ended = GameManager.Instance != null && GameManager.Instance._MplArgGameOver;
+            BlinkAnimation.Instance.BlinkText(ended ? "GameOver" : "Revive");
             BlinkAnimation.Instance.PlayAnimation(0.3f);
-            hud._ScreenHandler.LoadScreen("ReviveScreen", false, 0.5f);
+            if (ended) DataHadler.GameOver = true;
+            hud._ScreenHandler.LoadScreen(ended ? "GameOver" : "ReviveScreen", false, 0.5f);
         }
     }
 

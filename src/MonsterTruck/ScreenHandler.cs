@@ -5,9 +5,10 @@ namespace MonsterTruck
 {
     /// <summary>
     /// Shows one GUI screen at a time. A screen is a prefab named as LoadScreen names it; the new
-    /// screen is made after the delay and the old one is removed once its exit animation is done.
-    /// With pCameraTurn the old screen stays in view while the camera turns to the new one on the
-    /// circle; otherwise the new screen shows at once, without the item animations.
+    /// screen is made after the delay and the old one is removed once its exit animation is done
+    /// (what its scripts started meanwhile runs on until then). pCameraTurn tells that the caller
+    /// turns the camera to the new screen on the circle. _LoadScreenWithoutAnimation (set in the
+    /// scene) snaps the items to their end places instead of tweening them.
     /// </summary>
     public class ScreenHandler : MonoBehaviour
     {
@@ -41,7 +42,6 @@ namespace MonsterTruck
             if (pDelay > 0f) yield return new WaitForSeconds(pDelay);
             GameObject prefab = Array.Find(_Screens, s => s != null && s.name == pName);
             if (prefab == null) { Debug.LogError("ScreenHandler: no screen named " + pName); yield break; }
-            _LoadScreenWithoutAnimation = !pCameraTurn;
             GUIItemsHandler old = mCurScreen;
             GameObject screen = (GameObject)Instantiate(prefab);
             screen.name = pName;

@@ -324,5 +324,46 @@ namespace Games.Tests
             Assert.Equal(before + 2, DataHadler.OneGameCoinCollected);
             Assert.Equal(0.51f, DataHadler.TruckHealth, 3);
         }
+
+        [Fact]
+        public void PauseButtonEscapeAndApplicationPausePauseTheTruckAndTheSession()
+        {
+            Run();
+            Wait(8f);
+            var body = CarController.Inctance.GetComponent<Rigidbody>();
+            Click("BtnPause", 1f);
+            Assert.NotNull(Screen<GamePauseScreenHandler>());
+            Assert.True(body.isKinematic);
+            Assert.Equal(1, Session.Record.PauseCount);
+            Click("BtnResume", 1f);
+            Assert.NotNull(Screen<GameSceneGUIHandler>());
+            Assert.False(body.isKinematic);
+            Assert.Equal(1, Session.Record.ResumeCount);
+            GameHost.Key(KeyCode.Escape);
+            Wait(1f);
+            Assert.NotNull(Screen<GamePauseScreenHandler>());
+            GameHost.Key(KeyCode.Escape);
+            Wait(1f);
+            Assert.Equal(2, Session.Record.ResumeCount);
+            GameHost.Pause();
+            Wait(1f);
+            Assert.NotNull(Screen<GamePauseScreenHandler>());
+            Assert.Equal(3, Session.Record.PauseCount);
+        }
+
+        [Fact]
+        public void ThePlatformsEndEndsTheRunAndPostsTheScore()
+        {
+            Run();
+            Wait(4f);
+            GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament Ended");
+            Wait(1f);
+            Assert.NotNull(Screen<GameOverScreenHandler>());
+            Assert.Null(Screen<ReviveScreenHandler>());
+            Wait(10f);
+            var result = Session.Record.SubmittedResults.Single();
+            Assert.Equal(JsonDataInputHandler.mInstance._TotalScore, result.Score);
+            Assert.Equal(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, result.GameEndReasonType);
+        }
     }
 }

@@ -148,7 +148,8 @@ namespace Player
                 var item = Obj("Items", go.transform);
                 item.AddComponent<MenuItemEntryAnimation>()._SpawnCombination = SpawnCombination.T;
                 item.GetComponent<MenuItemEntryAnimation>()._Spawn._Duration = 0.3f;
-                item.AddComponent<MenuItemExitAnimation>()._SpawnCombination = SpawnCombination.None;
+                item.AddComponent<MenuItemExitAnimation>()._SpawnCombination = SpawnCombination.T;
+                item.GetComponent<MenuItemExitAnimation>()._Spawn._Duration = 0.5f;
                 foreach (var b in buttons) Button(b, go.transform);
                 var handler = go.AddComponent<T>();
                 build?.Invoke(handler);
@@ -198,7 +199,7 @@ namespace Player
             h._boostButton = Button("BtnBoost", h.transform).gameObject;
             h._magnetButton = Button("BtnMagnet", h.transform).gameObject;
             h._coinMultipierBtn = Button("BtnMultipler", h.transform).gameObject;
-            foreach (var b in new[] { h._boostButton, h._magnetButton, h._coinMultipierBtn }) b.AddComponent<MenuItemEntryAnimation>();
+            foreach (var b in new[] { h._boostButton, h._magnetButton, h._coinMultipierBtn }) { b.AddComponent<MenuItemEntryAnimation>(); b.AddComponent<MenuItemExitAnimation>(); }
             var canvas = Obj("HudCanvas", h.transform, typeof(Canvas));
             h._CanvasParent = canvas;
             h._Image = Obj("Image", canvas.transform, typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>();
