@@ -365,5 +365,24 @@ namespace Games.Tests
             Assert.Equal(JsonDataInputHandler.mInstance._TotalScore, result.Score);
             Assert.Equal(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, result.GameEndReasonType);
         }
+
+        [Fact]
+        public void OnTheGameOverScreenAMissionIsSkippedForCoinsAndRetryStartsANewRun()
+        {
+            Run(() => DataHadler.TotalCoinCollected = 3000);
+            Wait(3f);
+            GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament Ended");
+            Wait(15f);
+            int wallet = Wallet();
+            Click("BtnSkip1", 1f);
+            Assert.Equal(wallet - 2500, Wallet());
+            Assert.Equal(2, Missions.MissionStaus(1));
+            Assert.Equal(4, Missions.GetActiveMission(1));
+            Assert.Equal(1, Missions.MissionStaus(4));
+            Click("BtnRetry", 2f);
+            Assert.NotNull(Screen<GameSceneGUIHandler>());
+            Assert.False(DataHadler.GameOver || DataHadler.TruckDamaged);
+            Assert.True(ScoreHandler.Instance.DistanceTravel < 60f);
+        }
     }
 }
