@@ -384,5 +384,17 @@ namespace Games.Tests
             Assert.False(DataHadler.GameOver || DataHadler.TruckDamaged);
             Assert.True(ScoreHandler.Instance.DistanceTravel < 60f);
         }
+
+        [Fact]
+        public void PickupsArePlacedAlongTheRoadByTheSessionsStepsAndCollected()
+        {
+            Run();
+            DataHadler.TruckHealth = 0.5f;
+            Wait(10f);
+            var power = DALVORIXInputHandler.mInstance;
+            Assert.Equal(new[] { 1, 1, 1 }, new[] { power._NitroGenerated, power._HealthPowerUpGenerated, power._MagnetPowerUpGenerated });
+            Assert.True(power._NitroCollected > 0 && power._HealthPowerUpCollected > 0 && power._MagnetPowerUpCollected > 0);
+            Assert.True(DataHadler.TruckHealth > 0.7f);
+        }
     }
 }

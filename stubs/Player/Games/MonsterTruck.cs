@@ -236,6 +236,9 @@ namespace Player
             var body = Obj("BodyCollider", truck.transform);
             var collect = Obj("CarCollectable", body.transform, typeof(SphereCollider));
             collect.GetComponent<SphereCollider>().isTrigger = true;
+            var pickUp = Obj("CarCollectablePowerUp", truck.transform, typeof(SphereCollider));
+            pickUp.GetComponent<SphereCollider>().isTrigger = true;
+            pickUp.GetComponent<SphereCollider>().radius = 1.5f;
             Obj("CarSound", truck.transform, typeof(AudioSource));
             truck.AddComponent<ScoreHandler>(); truck.AddComponent<FuelHandler>(); truck.AddComponent<BoostHandler>(); truck.AddComponent<CountRotation>();
             var damage = truck.AddComponent<CarDamageHandler>();

@@ -328,10 +328,11 @@ namespace UnityEngine
                 var copy = CloneTree(srcGo, map);
                 copy.name = srcGo.name + "(Clone)";
                 var t = copy.transform; var st = srcGo.transform;
+                foreach (var pair in map) if (pair.Value is Component c) Serializer.CopyFields(pair.Key, c, map);
+                // Placed after the copy of the fields, which would otherwise give the root the original's place again.
                 if (parent != null) t.SetParent(parent, false);
                 if (position.HasValue) { t.position = position.Value; t.rotation = rotation.Value; }
                 else if (parent != null && worldSpace) { t.position = st.position; t.rotation = st.rotation; }
-                foreach (var pair in map) if (pair.Value is Component c) Serializer.CopyFields(pair.Key, c, map);
             }
             finally { EndDefer(); }
             return map[original];
