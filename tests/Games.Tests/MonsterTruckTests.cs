@@ -215,6 +215,7 @@ namespace Games.Tests
             float x = car.transform.position.x;
             Wait(1f);
             Assert.InRange(car.transform.position.x - x, 20f, 40f);
+            Assert.True(car.CarSpeed > 0f);
             Assert.False(DataHadler.StartFuelDraining);
             Assert.Equal(1f, DataHadler.RemainingFuel);
             Wait(6f);
@@ -395,6 +396,22 @@ namespace Games.Tests
             Assert.Equal(new[] { 1, 1, 1 }, new[] { power._NitroGenerated, power._HealthPowerUpGenerated, power._MagnetPowerUpGenerated });
             Assert.True(power._NitroCollected > 0 && power._HealthPowerUpCollected > 0 && power._MagnetPowerUpCollected > 0);
             Assert.True(DataHadler.TruckHealth > 0.7f);
+        }
+
+        [Fact]
+        public void CashPlayHidesPauseAndKeepsTheRunsCoinsOutOfTheTotal()
+        {
+            Boot(() => DataHadler.TotalCoinCollected = 100);
+            Click("BtnUp");
+            Click("BtnPlay", 0.5f);
+            DataHadler.isCashplay = true;
+            Wait(10f);
+            Assert.True(DataHadler.OneGameCoinCollected > 0);
+            Assert.Equal(100, DataHadler.TotalCoinCollected);
+            Assert.False(GameObject.Find("BtnPause").GetComponent<Collider>().enabled);
+            Click("BtnPause", 0.5f);
+            Assert.Null(Screen<GamePauseScreenHandler>());
+            Assert.Equal(0, Session.Record.PauseCount);
         }
     }
 }
