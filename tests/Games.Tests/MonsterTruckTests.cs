@@ -413,5 +413,21 @@ namespace Games.Tests
             Assert.Null(Screen<GamePauseScreenHandler>());
             Assert.Equal(0, Session.Record.PauseCount);
         }
+
+        [Fact]
+        public void InTheAirATouchOnTheRightHalfTurnsTheTruck()
+        {
+            Run();
+            Wait(1f);
+            var car = CarController.Inctance.transform;
+            car.position += new Vector3(0, 8, 0);
+            Step(2);
+            Assert.False(CarController.Inctance.IsGrounded);
+            Host.PointerDown(900, 384);
+            Wait(0.3f);
+            Assert.True(InputHandler.GetInput > 0.3f);
+            Assert.InRange(car.forward.y, -0.95f, -0.3f);
+            Host.PointerUp(900, 384);
+        }
     }
 }

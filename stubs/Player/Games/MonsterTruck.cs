@@ -207,6 +207,11 @@ namespace Player
             h._Text = Obj("CountDownText", canvas.transform, typeof(UnityEngine.UI.Text));
             h._LowFuel = Obj("LowFuel", h.transform, typeof(MeshRenderer));
             Obj("Glow", h._LowFuel.transform); Obj("Arrow", h._LowFuel.transform);
+            // The touch panel: taps on its halves tilt the truck (InputHandler).
+            var tp = Obj("TouchPanel", h.transform, typeof(BoxCollider));
+            tp.tag = "TP";
+            tp.transform.localPosition = new Vector3(0, 0, 1);
+            tp.GetComponent<BoxCollider>().size = new Vector3(20, 10, 0.1f);
             Fill(h, h.transform, ("_CicleFillerObjects", 100));
         }
 

@@ -78,11 +78,13 @@ namespace UnityEngine
             velocity = v;
             transform.position += v * dt;
 
-            var w = angularVelocity * (1f / (1f + dt * angularDrag));
             var c = constraints;
+            // Rotation constraints hold the body's own axes, as in the engine.
+            var w = Quaternion.Inverse(transform.rotation) * (angularVelocity * (1f / (1f + dt * angularDrag)));
             if ((c & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0f;
             if ((c & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0f;
             if ((c & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0f;
+            w = transform.rotation * w;
             if (w.magnitude > maxAngularVelocity) w = w.normalized * maxAngularVelocity;
             angularVelocity = w;
             float speed = w.magnitude;
