@@ -177,7 +177,7 @@ namespace MonsterTruck
         void Update()
         {
             if (CarController.Inctance == null || CarController.Inctance.IsGrounded || DataHadler.GamePause) return;
-            float angle = transform.eulerAngles.z;
+            float angle = Pitch();
             mfTurned += Mathf.DeltaAngle(mfLastAngle, angle);
             mfLastAngle = angle;
             if (Mathf.Abs(mfTurned) >= 360f)
@@ -195,7 +195,13 @@ namespace MonsterTruck
             DataHadler.TotalRotaion = _FlipCount;
             _FlipCount = 0;
             mfTurned = 0f;
-            mfLastAngle = transform.eulerAngles.z;
+            mfLastAngle = Pitch();
+        }
+
+        /// <summary>The truck's nose angle in the side view (the x-y plane).</summary>
+        float Pitch()
+        {
+            return Mathf.Atan2(transform.forward.y, transform.forward.x) * Mathf.Rad2Deg;
         }
     }
 

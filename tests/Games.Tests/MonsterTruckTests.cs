@@ -415,7 +415,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void InTheAirATouchOnTheRightHalfTurnsTheTruck()
+        public void InTheAirATouchOnTheRightHalfTurnsTheTruckAndAFullTurnIsAFlip()
         {
             Run();
             Wait(1f);
@@ -427,7 +427,10 @@ namespace Games.Tests
             Wait(0.3f);
             Assert.True(InputHandler.GetInput > 0.3f);
             Assert.InRange(car.forward.y, -0.95f, -0.3f);
+            Wait(2.2f);
             Host.PointerUp(900, 384);
+            Assert.Equal(1, DataHadler.OneGameFlipCount);
+            Assert.Equal(1, MissionData.RightRotationCount);
         }
     }
 }
