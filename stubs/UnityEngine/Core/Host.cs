@@ -33,6 +33,7 @@ namespace UnityEngine
             World.Reset(); Time.Reset(); Input.Reset(); SceneManager.Reset(); Random.InitState(0); EngineHooks.ResetPhysics();
             PlayerPrefs.values.Clear(); PlayerPrefs.file = null; Resources.registered.Clear();
             Application.openedUrls.Clear(); Application.quitRequested = false;
+            Visibility.Reset();
             Screen.width = 1080; Screen.height = 1920;
         }
 
@@ -97,7 +98,7 @@ namespace UnityEngine
                 if (c is IPointerClickHandler h) h.OnPointerClick(data);
                 if (c is IHostClickable b) b.HostClick();
             }
-            if (go.components.Any(c => c is Collider || c is Collider2D))
+            if (go.components.Any(c => c is Collider col && col.enabled || c is Collider2D col2 && col2.enabled))
                 foreach (var m in new[] { "OnMouseDown", "OnMouseUp", "OnMouseUpAsButton" }) go.SendMessage(m, SendMessageOptions.DontRequireReceiver);
             Step();
             EventSystem.current.currentSelectedGameObject = null;

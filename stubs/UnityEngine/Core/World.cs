@@ -310,6 +310,7 @@ namespace UnityEngine
             Broadcast("LateUpdate", true);
             GUI.labels.Clear();
             Broadcast("OnGUI", true);
+            Visibility.Update();
             RunCoroutines("end");
             RunDestroys(true);
             SceneManagement.SceneManager.ProcessPending();

@@ -1,0 +1,437 @@
+// MonsterTruck: boot, menu, screens, settings, daily bonus, missions, and the run.
+using System;
+using System.Linq;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Games.Tests
+{
+    using MonsterTruck;
+
+    public class MonsterTruckTests : EngineTest
+    {
+        // Boots the game (the set-up before the Game scene loads) and waits for the menu to settle.
+        static void Boot(Action setUp = null)
+        {
+            GameHost.Start("monstertruck");
+            setUp?.Invoke();
+            Wait(2.5f);
+        }
+
+        static T Screen<T>() where T : Component => UnityEngine.Object.FindObjectOfType<T>();
+        // The coins not picked up in this run: what the player had, less what was spent.
+        static int Wallet() => DataHadler.TotalCoinCollected - DataHadler.OneGameCoinCollected;
+        static void Click(string name, float wait = 1.5f) { Assert.True(GameHost.Click(name), name); Wait(wait); }
+
+        [Fact]
+        public void BootLoadsTheGameSceneOpensTheDoorsAndShowsTheMenu()
+        {
+            Boot();
+            Assert.Null(GameObject.Find("GameLoadingScreen"));
+            Assert.Null(GameObject.Find("LoadingCamera"));
+            Assert.NotNull(Screen<MainMenuHandler>());
+            Assert.True(DataHadler.AnimationSettled);
+        }
+
+        [Fact]
+        public void SwitchingTrucksWrapsBothWays()
+        {
+            Boot();
+            Click("BtnUp");
+            Assert.Equal(CarType.FreeTruck, InitialCarProperties.CarOnScreen);
+            Click("BtnDown");
+            Assert.Equal(CarType.AirborneRazer, InitialCarProperties.CarOnScreen);
+            Click("BtnDown");
+            Assert.Equal(CarType.BluePet, InitialCarProperties.CarOnScreen);
+        }
+
+        [Fact]
+        public void BuyingALockedTruckCostsItsPriceOrSendsToTheShop()
+        {
+            Boot(() => { DataHadler.TotalCoinCollected = 80000; InitialCarProperties.CarOnScreen = CarType.BigRedBeast; });
+            Click("BtnCarBuy");
+            Assert.Equal("On", InitialCarProperties.GetCurCarStatus(CarType.BigRedBeast));
+            Assert.Equal(5000, DataHadler.TotalCoinCollected);
+            Click("BtnDown", 1.5f);
+            Click("BtnDown", 1.5f);
+            Assert.Equal(CarType.GreenNinja, InitialCarProperties.CarOnScreen);
+            Click("BtnCarBuy");
+            Assert.Equal("Off", InitialCarProperties.GetCurCarStatus(CarType.GreenNinja));
+            Assert.Equal(5000, DataHadler.TotalCoinCollected);
+            Assert.NotNull(Screen<ShopHandler>());
+        }
+
+        [Fact]
+        public void UpgradingAStatCostsCoinsAndStopsAtLevelFive()
+        {
+            Boot(() => DataHadler.TotalCoinCollected = 100000);
+            Click("BtnUp");
+            int paid = 0;
+            for (int level = 1; level < 5; level++)
+            {
+                paid += UpgradeCast.CarUpgradeFuelCost(CarType.FreeTruck, level);
+                Click("BtnFuelCast", 0.2f);
+            }
+            Assert.Equal(5 + 12, InitialCarProperties.GetCurFuelCapacity(CarType.FreeTruck));
+            Assert.Equal(100000 - paid, DataHadler.TotalCoinCollected);
+            Click("BtnFuelCast", 0.2f);
+            Assert.Equal(5 + 12, InitialCarProperties.GetCurFuelCapacity(CarType.FreeTruck));
+            Assert.Equal(100000 - paid, DataHadler.TotalCoinCollected);
+        }
+
+        [Theory]
+        [InlineData(13, "On", "Off")]
+        [InlineData(23, "On", "On")]
+        [InlineData(11, "Off", "Off")]
+        public void CompletedMissionsUnlockBluePetAndHammerSlam(int highestMission, string bluePet, string hammerSlam)
+        {
+            Boot(() => PlayerPrefs.SetInt("ActiveMission3", highestMission));
+            Assert.Equal(bluePet, InitialCarProperties.GetCurCarStatus(CarType.BluePet));
+            Assert.Equal(hammerSlam, InitialCarProperties.GetCurCarStatus(CarType.HammerSlam));
+        }
+
+        [Fact]
+        public void TheCameraTurnsToEachScreenAndBack()
+        {
+            Boot();
+            var cam = GameObject.Find("GUICamera").transform;
+            foreach (var (button, screen, angle) in new[] { ("BtnSetting", "SettingsScreen", 216f), ("BtnAdd", "ShopScreen", 72f), ("BtnFreeCoins", "FreeCoins", 144f), ("BtnMission", "MissionScreen", 288f) })
+            {
+                Click(button, 2f);
+                Assert.NotNull(GameObject.Find(screen) ?? GameObject.Find("Settings"));
+                Assert.Equal(angle, cam.eulerAngles.y, 1);
+                Assert.Null(Screen<MainMenuHandler>());
+                if (screen == "MissionScreen") break;
+                Click("BtnBack", 2f);
+                Assert.NotNull(Screen<MainMenuHandler>());
+                Assert.Equal(0f, Mathf.DeltaAngle(0f, cam.eulerAngles.y), 1);
+            }
+        }
+
+        [Fact]
+        public void SettingsToggleControlsSoundNotificationsAndOpenThePrivacyPage()
+        {
+            Boot();
+            Click("BtnSetting", 2f);
+            Click("BtnControle", 0.1f);
+            Assert.Equal(1, DataHadler.Inverted);
+            Click("BtnSound", 0.1f);
+            Assert.Equal(1, DataHadler.MuteSound);
+            Assert.Equal(0f, AudioListener.volume);
+            Click("BtnSound", 0.1f);
+            Assert.Equal(1f, AudioListener.volume);
+            Click("BtnNotification", 0.1f);
+            Assert.Equal(1, NotificationHandler.NotificationStaus);
+            Assert.Equal("OFF", Screen<SettingHandler>()._notificationText.text);
+            Click("Privacy Policy", 0.1f);
+            Assert.Single(Host.OpenedUrls);
+            Click("BtnCredit", 1f);
+            Assert.NotNull(GameObject.Find("CreditScreen"));
+        }
+
+        [Fact]
+        public void TheDailyCrateRollsAndPaysTheDaysBonus()
+        {
+            Boot(() => { DataHadler.EnableDailyBonus = "true"; DailyBonus.BonusCollectedCount = 2; DailyBonus.LastBonusCollectedTime = DateTime.Now.AddHours(-25); DataHadler.TotalCoinCollected = 100; });
+            Click("BtnDailyBonus", 1.5f);
+            Assert.NotNull(Screen<DailyBonus>());
+            Host.PointerDown(512, 384); Step();
+            Host.PointerMove(300, 384); Step();
+            Host.PointerUp(300, 384); Step();
+            Wait(1f);
+            Assert.Equal(700, DataHadler.TotalCoinCollected);
+            Assert.Equal(3, DailyBonus.BonusCollectedCount);
+            Assert.True((DateTime.Now - DailyBonus.LastBonusCollectedTime).TotalMinutes < 1);
+            Wait(5f);
+            Assert.Equal("false", DataHadler.EnableDailyBonus);
+            Assert.NotNull(Screen<MainMenuHandler>());
+        }
+
+        [Fact]
+        public void AShortDragDoesNotLaunchAndALapsedStreakPaysDayOne()
+        {
+            Boot(() => { DataHadler.EnableDailyBonus = "true"; DailyBonus.BonusCollectedCount = 3; DailyBonus.LastBonusCollectedTime = DateTime.Now.AddHours(-49); });
+            Click("BtnDailyBonus", 1.5f);
+            Host.PointerDown(512, 384); Step();
+            Host.PointerUp(480, 384); Step();
+            Wait(1f);
+            Assert.Equal(0, DataHadler.TotalCoinCollected);
+            Host.PointerDown(512, 384); Step();
+            Host.PointerUp(300, 384); Step();
+            Wait(1f);
+            Assert.Equal(150, DataHadler.TotalCoinCollected);
+            Assert.Equal(1, DailyBonus.BonusCollectedCount);
+        }
+
+        [Fact]
+        public void MissionProgressIsCappedAndOnlyTheActiveTierOfAChainCounts()
+        {
+            Boot();
+            Assert.Equal(1, Missions.MissionStaus(MissionData.Mission2));
+            MissionData.Collect30Coins = 45;
+            Assert.Equal(30, MissionData.MissionCompleteValue(1));
+            Assert.Equal(30, MissionData.MissionTotalValue(1));
+            Missions.SetMissionStatus(MissionData.Mission19, 1);
+            MissionData.Collect3000Coins = 10;
+            Assert.Equal(0, MissionData.Collect3000Coins);
+            Missions.SetMissionStatus(MissionData.Mission2, 2);
+            MissionData.Collect3000Coins = 10;
+            Assert.Equal(10, MissionData.Collect3000Coins);
+        }
+
+        [Fact]
+        public void PlayWithAnUnlockedTruckGoesThroughLoadingToTheRun()
+        {
+            Boot();
+            Click("BtnPlay", 2.5f);
+            Assert.Null(Screen<LoadingScreenHandler>());
+            Click("BtnUp");
+            Click("BtnPlay", 0.5f);
+            Assert.NotNull(Screen<LoadingScreenHandler>());
+            Wait(3f);
+            Assert.NotNull(Screen<GameSceneGUIHandler>());
+            Assert.False(GameObject.Find("MenuTruck") != null);
+            Assert.True(CarController.Inctance.transform.position.x > 5f);
+        }
+
+        // ---- the run
+
+        // From the menu: the free truck, play, and the truck on the road after the loading screen.
+        static GameSceneGUIHandler Run(Action setUp = null, float wait = 3f)
+        {
+            Boot(setUp);
+            Click("BtnUp");
+            Click("BtnPlay", wait);
+            return GameSceneGUIHandler._ScrGameSceneGUIHanderInstance;
+        }
+
+        [Fact]
+        public void TheRunStartsTheTruckDrivesAndTheFuelDrainsAfterTheIntro()
+        {
+            Run();
+            var car = CarController.Inctance;
+            Assert.Same(GameManager.Instance.Truck, car.gameObject);
+            Assert.Equal(0f, car._RLWheelCollider.brakeTorque);
+            float x = car.transform.position.x;
+            Wait(1f);
+            Assert.InRange(car.transform.position.x - x, 20f, 40f);
+            Assert.True(car.CarSpeed > 0f);
+            Assert.False(DataHadler.StartFuelDraining);
+            Assert.Equal(1f, DataHadler.RemainingFuel);
+            Wait(6f);
+            Assert.True(DataHadler.StartFuelDraining);
+            Assert.True(DataHadler.RemainingFuel < 1f);
+            Assert.True(ScoreHandler.Instance.DistanceTravel > 150f);
+            Assert.Equal(ScoreHandler.Instance.Score, Session.Record.LastScore);
+        }
+
+        [Fact]
+        public void EmptyFuelCountsDownNineSecondsToGameOverAndPostsTheScore()
+        {
+            Run(() => DataHadler.BestScore = 5);
+            Wait(7f);
+            DataHadler.RemainingFuel = 0.001f;
+            Wait(1f);
+            Assert.True(DataHadler.FuelOver);
+            Wait(7f);
+            Assert.Null(Screen<GameOverScreenHandler>());
+            Wait(3f);
+            var over = Screen<GameOverScreenHandler>();
+            Assert.NotNull(over);
+            Assert.Equal("FUEL OVER", GameManager.Instance._GameOverReasonManual);
+            Wait(10f);
+            int total = JsonDataInputHandler.mInstance._TotalScore;
+            Assert.True(total > 5);
+            Assert.Equal(total, DataHadler.BestScore);
+            Assert.Equal(total, Session.Record.SubmittedResults.Single().Score);
+        }
+
+        [Fact]
+        public void ACrashOffersARevivePaidWithCoinsThatPutsTheTruckBackOnTheRoad()
+        {
+            Run(() => DataHadler.TotalCoinCollected = 1000);
+            Wait(2f);
+            var car = CarController.Inctance.transform;
+            car.eulerAngles = new Vector3(0, 0, 180);
+            Wait(1.5f);
+            Assert.True(DataHadler.TruckDamaged);
+            Assert.NotNull(Screen<ReviveScreenHandler>());
+            float crashX = car.position.x;
+            Click("BtnCoin", 2f);
+            Assert.Equal(500, Wallet());
+            Assert.NotNull(Screen<GameSceneGUIHandler>());
+            Assert.False(DataHadler.TruckDamaged);
+            Assert.InRange(car.position.x, crashX - 45f, crashX + 45f);
+            Assert.True(car.position.y > MonsterTruckGame.RoadTop && car.position.y < MonsterTruckGame.RoadTop + 3f);
+        }
+
+        [Fact]
+        public void HudPowerUpsAreBoughtWithCoinsDuringTheIntro()
+        {
+            Run(() => DataHadler.TotalCoinCollected = 1000, 2.5f);
+            Click("BtnBoost", 0.1f);
+            Assert.Equal(950, Wallet());
+            Assert.True(DataHadler.StartBoost && BoostHandler.Instance.BoostRemaining > 0.9f);
+            Click("BtnMultipler", 0.1f);
+            Assert.Equal(550, Wallet());
+            Assert.Equal(2, DataHadler.CoinDoublerMul);
+            Click("BtnMagnet", 0.1f);
+            Assert.Equal(350, Wallet());
+            Assert.Equal(4.5f, GameObject.Find("CarCollectable").GetComponent<SphereCollider>().radius);
+            Click("BtnBoost", 0.1f);
+            Assert.Equal(350, Wallet());
+        }
+
+        [Fact]
+        public void TooFewCoinsForABoostPausesTheTruckAndOpensTheShop()
+        {
+            Run(() => DataHadler.TotalCoinCollected = 10, 2.5f);
+            Click("BtnBoost", 1f);
+            Assert.Equal(10, Wallet());
+            Assert.NotNull(Screen<ShopHandler>());
+            Assert.True(CarController.Inctance.GetComponent<Rigidbody>().isKinematic);
+        }
+
+        [Fact]
+        public void RefuellingOnLowFuelCostsMoreEachTime()
+        {
+            Run(() => DataHadler.TotalCoinCollected = 2000);
+            Wait(6f);
+            DataHadler.RemainingFuel = 0.1f;
+            Wait(0.2f);
+            Click("BtnFuel", 0.2f);
+            Assert.Equal(1500, Wallet());
+            Assert.True(DataHadler.RemainingFuel > 0.99f);
+            DataHadler.RemainingFuel = 0.1f;
+            Wait(0.2f);
+            Click("BtnFuel", 0.2f);
+            Assert.Equal(800, Wallet());
+            Assert.Equal(1, DataHadler._TotalFuelSet);
+        }
+
+        [Fact]
+        public void CoinsOnTheRoadAreCollectedDoubledAndEveryHundredHeals()
+        {
+            Run();
+            Wait(2f);
+            int coins = DataHadler.OneGameCoinCollected;
+            Assert.True(coins > 0);
+            Assert.Equal(coins, DataHadler.TotalCoinCollected);
+            DataHadler.CoinDoublerMul = 2;
+            DataHadler.TruckHealth = 0.5f;
+            CarDamageHandler.Instance.CoinCollectedForHealth = 98;
+            int before = DataHadler.OneGameCoinCollected;
+            for (int i = 0; i < 120 && DataHadler.OneGameCoinCollected == before; i++) Step();
+            Assert.Equal(before + 2, DataHadler.OneGameCoinCollected);
+            Assert.Equal(0.51f, DataHadler.TruckHealth, 3);
+        }
+
+        [Fact]
+        public void PauseButtonEscapeAndApplicationPausePauseTheTruckAndTheSession()
+        {
+            Run();
+            Wait(8f);
+            var body = CarController.Inctance.GetComponent<Rigidbody>();
+            Click("BtnPause", 1f);
+            Assert.NotNull(Screen<GamePauseScreenHandler>());
+            Assert.True(body.isKinematic);
+            Assert.Equal(1, Session.Record.PauseCount);
+            Click("BtnResume", 1f);
+            Assert.NotNull(Screen<GameSceneGUIHandler>());
+            Assert.False(body.isKinematic);
+            Assert.Equal(1, Session.Record.ResumeCount);
+            GameHost.Key(KeyCode.Escape);
+            Wait(1f);
+            Assert.NotNull(Screen<GamePauseScreenHandler>());
+            GameHost.Key(KeyCode.Escape);
+            Wait(1f);
+            Assert.Equal(2, Session.Record.ResumeCount);
+            GameHost.Pause();
+            Wait(1f);
+            Assert.NotNull(Screen<GamePauseScreenHandler>());
+            Assert.Equal(3, Session.Record.PauseCount);
+        }
+
+        [Fact]
+        public void ThePlatformsEndEndsTheRunAndPostsTheScore()
+        {
+            Run();
+            Wait(4f);
+            GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament Ended");
+            Wait(1f);
+            Assert.NotNull(Screen<GameOverScreenHandler>());
+            Assert.Null(Screen<ReviveScreenHandler>());
+            Wait(10f);
+            var result = Session.Record.SubmittedResults.Single();
+            Assert.Equal(JsonDataInputHandler.mInstance._TotalScore, result.Score);
+            Assert.Equal(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, result.GameEndReasonType);
+        }
+
+        [Fact]
+        public void OnTheGameOverScreenAMissionIsSkippedForCoinsAndRetryStartsANewRun()
+        {
+            Run(() => DataHadler.TotalCoinCollected = 3000);
+            Wait(3f);
+            GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament Ended");
+            Wait(15f);
+            int wallet = Wallet();
+            Click("BtnSkip1", 1f);
+            Assert.Equal(wallet - 2500, Wallet());
+            Assert.Equal(2, Missions.MissionStaus(1));
+            Assert.Equal(4, Missions.GetActiveMission(1));
+            Assert.Equal(1, Missions.MissionStaus(4));
+            Click("BtnRetry", 2f);
+            Assert.NotNull(Screen<GameSceneGUIHandler>());
+            Assert.False(DataHadler.GameOver || DataHadler.TruckDamaged);
+            Assert.True(ScoreHandler.Instance.DistanceTravel < 60f);
+        }
+
+        [Fact]
+        public void PickupsArePlacedAlongTheRoadByTheSessionsStepsAndCollected()
+        {
+            Run();
+            DataHadler.TruckHealth = 0.5f;
+            Wait(10f);
+            var power = DALVORIXInputHandler.mInstance;
+            Assert.Equal(new[] { 1, 1, 1 }, new[] { power._NitroGenerated, power._HealthPowerUpGenerated, power._MagnetPowerUpGenerated });
+            Assert.True(power._NitroCollected > 0 && power._HealthPowerUpCollected > 0 && power._MagnetPowerUpCollected > 0);
+            Assert.True(DataHadler.TruckHealth > 0.7f);
+        }
+
+        [Fact]
+        public void CashPlayHidesPauseAndKeepsTheRunsCoinsOutOfTheTotal()
+        {
+            Boot(() => DataHadler.TotalCoinCollected = 100);
+            Click("BtnUp");
+            Click("BtnPlay", 0.5f);
+            DataHadler.isCashplay = true;
+            Wait(10f);
+            Assert.True(DataHadler.OneGameCoinCollected > 0);
+            Assert.Equal(100, DataHadler.TotalCoinCollected);
+            Assert.False(GameObject.Find("BtnPause").GetComponent<Collider>().enabled);
+            Click("BtnPause", 0.5f);
+            Assert.Null(Screen<GamePauseScreenHandler>());
+            Assert.Equal(0, Session.Record.PauseCount);
+        }
+
+        [Fact]
+        public void InTheAirATouchOnTheRightHalfTurnsTheTruckAndAFullTurnIsAFlip()
+        {
+            Run();
+            Wait(1f);
+            var car = CarController.Inctance.transform;
+            car.position += new Vector3(0, 8, 0);
+            Step(2);
+            Assert.False(CarController.Inctance.IsGrounded);
+            Host.PointerDown(900, 384);
+            Wait(0.3f);
+            Assert.True(InputHandler.GetInput > 0.3f);
+            Assert.InRange(car.forward.y, -0.95f, -0.3f);
+            Wait(2.2f);
+            Host.PointerUp(900, 384);
+            Assert.Equal(1, DataHadler.OneGameFlipCount);
+            Assert.Equal(1, MissionData.RightRotationCount);
+        }
+    }
+}
