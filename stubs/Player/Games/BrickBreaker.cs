@@ -445,13 +445,5 @@ namespace Player.Games
             go.AddComponent<BoxCollider>().size = size;
             return go;
         }
-
-        public static GameObject Child(GameObject parent, string name, bool active = true)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
-            go.SetActive(active);
-            return go;
-        }
     }
 }

@@ -193,15 +193,6 @@ namespace Player.Games
         }
 
         // A private [SerializeField], set as the scene file would.
-        static void Set(object target, string field, object value)
-        {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) { f.SetValue(target, value); return; }
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
-        }
 
         static Transform Effect(string name) => Host.Prefab(name, go => { Add<SpriteRenderer>(go); Add<Blast>(go); }).transform;
 

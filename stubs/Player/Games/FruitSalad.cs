@@ -251,18 +251,7 @@ namespace Player.Games
             return list;
         }
 
-        static FieldInfo Field(object target, string field)
-        {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) return f;
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
-        }
-
         // A private [SerializeField] (or a field of a boxed serialized struct), set as the scene file would.
-        static void Set(object target, string field, object value) => Field(target, field).SetValue(target, value);
         static object Get(object target, string field) => Field(target, field).GetValue(target);
     }
 }

@@ -85,14 +85,6 @@ namespace Player.Games
             obstacles.prefab = platform;
         }
 
-        static GameObject Child(GameObject parent, string name, bool active = true)
-        {
-            var go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent.transform, false);
-            go.SetActive(active);
-            return go;
-        }
-
         static Text Text(string name, GameObject parent) => Child(parent, name).AddComponent<Text>();
         static Button Button(string name, GameObject parent) => Child(parent, name).AddComponent<Button>();
     }

@@ -219,14 +219,6 @@ namespace Player.Games
             });
         }
 
-        static GameObject Child(GameObject parent, string name, bool active = true)
-        {
-            var go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent.transform, false);
-            go.SetActive(active);
-            return go;
-        }
-
         static GameObject UI(GameObject parent, string name, bool active = true)
         {
             var go = new GameObject(name, typeof(RectTransform));

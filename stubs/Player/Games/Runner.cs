@@ -17,16 +17,6 @@ namespace Player.Games
 
         public override void Register() => Host.RegisterScene("Game", 0, BuildScene);
 
-        static void Set(object target, string field, object value)
-        {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) { f.SetValue(target, value); return; }
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
-        }
-
         static GameObject Go(string name, Transform parent = null, bool active = true)
         {
             var go = new GameObject(name);

@@ -192,14 +192,6 @@ namespace Player.Games
             }
         });
 
-        static GameObject Child(GameObject parent, string name, bool active = true)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
-            go.SetActive(active);
-            return go;
-        }
-
         static CanvasGroup Group(GameObject parent, string name, bool active) => Child(parent, name, active).AddComponent<CanvasGroup>();
         static Text Text(GameObject parent, string name) => Child(parent, name).AddComponent<Text>();
         static Button Button(GameObject parent, string name) => Child(parent, name).AddComponent<Button>();

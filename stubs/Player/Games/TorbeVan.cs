@@ -41,16 +41,6 @@ namespace Player.Games
             Host.RegisterScene("MainScene", 1, BuildMainScene);
         }
 
-        static void Set(object target, string field, object value)
-        {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) { f.SetValue(target, value); return; }
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
-        }
-
         static GameObject Go(string name, Transform parent = null, bool ui = false, bool active = true)
         {
             var go = ui ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
