@@ -30,11 +30,8 @@ namespace Player.Games
         // Camera, sound boxes, the session bridge and the power-up table: in both scenes.
         static Transform Common()
         {
-            var cam = new GameObject("Main Camera") { tag = "MainCamera" };
-            var camera = cam.AddComponent<Camera>();
-            camera.orthographic = true;
-            camera.orthographicSize = 8f;
-            cam.transform.position = new Vector3(0f, 0f, -10f);
+            var camera = OrthographicCamera(8f);
+            var cam = camera.gameObject;
             var music = new GameObject("MusicBox");
             music.AddComponent<AudioSource>();
             music.AddComponent<MusicPlayer>();

@@ -39,10 +39,7 @@ namespace Player.Games
 
         static void Build()
         {
-            var camera = new GameObject("Main Camera") { tag = "MainCamera" };
-            camera.AddComponent<Camera>().orthographic = true;
-            camera.GetComponent<Camera>().orthographicSize = 5f;
-            camera.transform.position = new Vector3(0, 0, -10);
+            var camera = OrthographicCamera(5f).gameObject;
 
             var gm = new GameObject("GameManager").AddComponent<GameManager>();
             typeof(GameManager).GetField("_baseScore", Private).SetValue(gm, 10);

@@ -28,11 +28,8 @@ namespace Player.Games
 
         static void Build()
         {
-            var camera = new GameObject("Main Camera") { tag = "MainCamera" };
-            var cam = camera.AddComponent<Camera>();
-            cam.orthographic = true;
-            cam.orthographicSize = 5f;
-            camera.transform.position = new Vector3(0, 0, -10);
+            var cam = OrthographicCamera(5f);
+            var camera = cam.gameObject;
 
             var bg = new GameObject("Background").AddComponent<FS_BackgroundController>();
             bg.LeftWindow = Child(bg.transform, "LeftWindow").transform;

@@ -43,11 +43,8 @@ namespace Player.Games
 
         static void Build()
         {
-            var camera = new GameObject("Main Camera") { tag = "MainCamera" };
-            var cam = camera.AddComponent<Camera>();
-            cam.orthographic = true;
-            cam.orthographicSize = 5f;
-            camera.transform.position = new Vector3(0, 0, -10);
+            var cam = OrthographicCamera(5f);
+            var camera = cam.gameObject;
 
             new GameObject("GameManager").AddComponent<Match3.GameManager>();
 

@@ -128,10 +128,7 @@ namespace Player.Games
         // What every scene holds: the camera and the scene's AudioManagar with its sources.
         static void Common()
         {
-            var cam = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-            cam.orthographic = true;
-            cam.orthographicSize = 5f;
-            cam.transform.position = new Vector3(0f, 0f, -10f);
+            var cam = OrthographicCamera(5f);
             var audio = new GameObject("AudioManagar").AddComponent<AudioManagar>();
             audio.startmenuAudioClip = Clip("StartMenu");
             audio.gamePlayAudioClip = Clip("GamePlay");
