@@ -30,8 +30,7 @@ namespace Player.Games
         // Camera, sound boxes, the session bridge and the power-up table: in both scenes.
         static Transform Common()
         {
-            var camera = OrthographicCamera(8f);
-            var cam = camera.gameObject;
+            var cam = OrthographicCamera(8f);
             var music = new GameObject("MusicBox");
             music.AddComponent<AudioSource>();
             music.AddComponent<MusicPlayer>();

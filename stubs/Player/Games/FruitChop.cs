@@ -39,7 +39,7 @@ namespace Player.Games
 
         static void Build()
         {
-            var camera = OrthographicCamera(5f).gameObject;
+            OrthographicCamera(5f);
 
             var gm = new GameObject("GameManager").AddComponent<GameManager>();
             typeof(GameManager).GetField("_baseScore", Private).SetValue(gm, 10);

@@ -28,8 +28,7 @@ namespace Player.Games
 
         static void Build()
         {
-            var cam = OrthographicCamera(5f);
-            var camera = cam.gameObject;
+            var camera = OrthographicCamera(5f);
 
             var bg = new GameObject("Background").AddComponent<FS_BackgroundController>();
             bg.LeftWindow = Child(bg.transform, "LeftWindow").transform;

@@ -43,8 +43,7 @@ namespace Player.Games
 
         static void Build()
         {
-            var cam = OrthographicCamera(5f);
-            var camera = cam.gameObject;
+            OrthographicCamera(5f);
 
             new GameObject("GameManager").AddComponent<Match3.GameManager>();
 

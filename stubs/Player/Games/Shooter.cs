@@ -128,7 +128,7 @@ namespace Player.Games
         // What every scene holds: the camera and the scene's AudioManagar with its sources.
         static void Common()
         {
-            var cam = OrthographicCamera(5f);
+            OrthographicCamera(5f);
             var audio = new GameObject("AudioManagar").AddComponent<AudioManagar>();
             audio.startmenuAudioClip = Clip("StartMenu");
             audio.gamePlayAudioClip = Clip("GamePlay");
