@@ -433,5 +433,20 @@ namespace Games.Tests
             Assert.Equal(1, DataHadler.OneGameFlipCount);
             Assert.Equal(1, MissionData.RightRotationCount);
         }
+
+        [Fact]
+        public void TheRoadIsRecycledAheadOfTheTruckAndTheThemeChangesAtEachThousandMetres()
+        {
+            Run();
+            var car = CarController.Inctance.transform;
+            var path = PathHandlerNew.Instance;
+            var road = UnityEngine.Object.FindObjectsOfType<Obstacles_Handler>().Select(o => o.transform.parent).ToArray();
+            bool msg = false;
+            while (ScoreHandler.Instance.DistanceTravel < 1010f) { DataHadler.RemainingFuel = 1f; Step(); msg |= path.displayMsg; }
+            Assert.True(msg);
+            Assert.False(path.displayMsg);
+            Assert.Contains(road, p => p.position.x > car.position.x + 80f);
+            Assert.InRange(car.position.y, MonsterTruckGame.RoadTop, MonsterTruckGame.RoadTop + 3f);
+        }
     }
 }

@@ -111,6 +111,7 @@ namespace Player
             var path = Obj("PathHandler", null).AddComponent<PathHandlerNew>();
             Fill(path, path.transform, ("_pathTexture", 3), ("_terrainTexture", 3));
             path._Car = truck.transform;
+            path._sHInctance = truck.GetComponent<ScoreHandler>();
             path._environmentPath = new EnvironmentPath
             {
                 _startPath = Segment("Start", true), _revivePath = Segment("Revive", true),
