@@ -448,5 +448,23 @@ namespace Games.Tests
             Assert.Contains(road, p => p.position.x > car.position.x + 80f);
             Assert.InRange(car.position.y, MonsterTruckGame.RoadTop, MonsterTruckGame.RoadTop + 3f);
         }
+
+        [Fact]
+        public void TwoFingersInTheAirSlamTheTruckDownOntoTheRoad()
+        {
+            Run();
+            Wait(1f);
+            var car = CarController.Inctance.transform;
+            car.position += new Vector3(0, 8, 0);
+            Step(2);
+            Host.PointerDown(100, 384);
+            Host.SecondTouch(new Vector2(900, 384));
+            Step(2);
+            Assert.True(InputHandler.instance._DoublePressAngle);
+            // Falling freely, 8 units take over a second; the slam lands the truck in a fifth of one.
+            Wait(0.2f);
+            Host.PointerUp(100, 384); Host.SecondTouch(null);
+            Assert.InRange(car.position.y, MonsterTruckGame.RoadTop, MonsterTruckGame.RoadTop + 3f);
+        }
     }
 }

@@ -79,6 +79,8 @@ namespace UnityEngine
         public static void PointerDown(float x, float y) => Input.SetPointer(new Vector2(x, y), true);
         public static void PointerMove(float x, float y) => Input.MovePointer(new Vector2(x, y));
         public static void PointerUp(float x, float y) => Input.SetPointer(new Vector2(x, y), false);
+        // A second finger held at that point from the next frame (null lifts it).
+        public static void SecondTouch(Vector2? p) => Input.SetSecondTouch(p);
         public static void Tap(float x, float y) { PointerDown(x, y); Step(); PointerUp(x, y); Step(); }
         public static void KeyDown(KeyCode key) => Input.SetKey(key, true);
         public static void KeyUp(KeyCode key) => Input.SetKey(key, false);

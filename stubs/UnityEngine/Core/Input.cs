@@ -1,5 +1,6 @@
 // Engine stand-in: Input holds what the host set for this frame (mouse, one touch mirroring it, keys, acceleration).
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -20,6 +21,7 @@ namespace UnityEngine
         static Vector3 position, nextPosition, lastPosition;
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>(), nextKeys = new HashSet<KeyCode>();
         static Touch[] touchList = new Touch[0];
+        static Vector2? second, nextSecond;
 
         public static Vector3 mousePosition => position;
         public static Vector3 acceleration { get; internal set; }
@@ -34,6 +36,7 @@ namespace UnityEngine
 
         internal static void SetPointer(Vector2 p, bool pressed) { nextPosition = p; nextHeld = pressed; }
         internal static void MovePointer(Vector2 p) => nextPosition = p;
+        internal static void SetSecondTouch(Vector2? p) => nextSecond = p;
         internal static void SetKey(KeyCode key, bool pressed) { if (pressed) nextKeys.Add(key); else nextKeys.Remove(key); }
 
         internal static void BeginFrame()
@@ -52,12 +55,16 @@ namespace UnityEngine
                 touchList = new[] { new Touch { fingerId = 0, position = position, deltaPosition = down ? Vector2.zero : delta, phase = phase } };
             }
             else touchList = new Touch[0];
+            // A second finger held by the host, beside the pointer's touch.
+            if (nextSecond.HasValue)
+                touchList = touchList.Concat(new[] { new Touch { fingerId = 1, position = nextSecond.Value, phase = second.HasValue ? TouchPhase.Stationary : TouchPhase.Began } }).ToArray();
+            second = nextSecond;
         }
         internal static void EndFrame() { }
         internal static void Reset()
         {
             held = down = up = nextHeld = false; position = nextPosition = lastPosition = Vector3.zero; acceleration = Vector3.zero;
-            keys.Clear(); keysDown.Clear(); keysUp.Clear(); nextKeys.Clear(); touchList = new Touch[0];
+            keys.Clear(); keysDown.Clear(); keysUp.Clear(); nextKeys.Clear(); touchList = new Touch[0]; second = nextSecond = null;
         }
     }
 
