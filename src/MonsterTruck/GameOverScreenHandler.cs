@@ -527,7 +527,14 @@ namespace MonsterTruck
 
         void TrophyAnimation()
         {
-            StartTextAnimation();
+            if (PlayerPrefs.GetString("Mission" + Missions.ActiveMission1) == "Done")
+            {
+                TrophyAnimationForMission1();
+            }
+            else
+            {
+                CheckForSecondTwoMissionComplete();
+            }
         }
 
         void TrophyAnimationForMission1()

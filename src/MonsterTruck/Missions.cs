@@ -64,7 +64,7 @@ namespace MonsterTruck
         };
     }
 
-    /// <summary>Marks the active missions whose progress reached the goal and moves each rank on to the next mission.</summary>
+    /// <summary>Marks the active missions whose progress reached the goal as done; the game-over screen's trophy chain then moves each such rank on to the next mission.</summary>
     public static class MissionHandler
     {
         public static void CheckForMissionComplete()
@@ -81,14 +81,7 @@ namespace MonsterTruck
         public static void CheckForCurMission(int pMission)
         {
             if (PlayerPrefs.GetString("Mission" + pMission) != "Done" || Missions.MissionStaus(pMission) != 1) return;
-            for (int rank = 1; rank <= 3; rank++)
-            {
-                if (Missions.GetActiveMission(rank) != pMission) continue;
-                Missions.SetMissionStatus(pMission, 2);
-                int next = Missions.MaxNumber() + 1;
-                Missions.SetActiveMission(rank, (MissionsText)next);
-                Missions.SetMissionStatus(next, 1);
-            }
+            Missions.SetMissionStatus(pMission, 2);
         }
     }
 

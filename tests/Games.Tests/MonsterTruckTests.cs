@@ -466,5 +466,20 @@ namespace Games.Tests
             Host.PointerUp(100, 384); Host.SecondTouch(null);
             Assert.InRange(car.position.y, MonsterTruckGame.RoadTop, MonsterTruckGame.RoadTop + 3f);
         }
+
+        [Fact]
+        public void AMissionDoneInTheRunLightsATrophyAndItsRankMovesOnOnce()
+        {
+            Run();
+            MissionData.Collect30Coins = 30;
+            GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament Ended");
+            Wait(15f);
+            var over = Screen<GameOverScreenHandler>();
+            Assert.Equal(new[] { 4, 2, 3 }, new[] { Missions.GetActiveMission(1), Missions.GetActiveMission(2), Missions.GetActiveMission(3) });
+            Assert.Equal(new[] { 2, 1 }, new[] { Missions.MissionStaus(1), Missions.MissionStaus(4) });
+            Assert.Same(over._enableTrophy, over._disableTrophy[0].GetComponent<MeshFilter>().mesh);
+            Assert.NotSame(over._enableTrophy, over._disableTrophy[1].GetComponent<MeshFilter>().mesh);
+            Assert.Single(Session.Record.SubmittedResults);
+        }
     }
 }
