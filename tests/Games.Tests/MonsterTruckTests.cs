@@ -481,5 +481,20 @@ namespace Games.Tests
             Assert.NotSame(over._enableTrophy, over._disableTrophy[1].GetComponent<MeshFilter>().mesh);
             Assert.Single(Session.Record.SubmittedResults);
         }
+
+        [Fact]
+        public void MenuFromTheGameOverScreenReloadsTheGameSceneWhoseMenuStartsTheUnlockedTruck()
+        {
+            Run();
+            GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament Ended");
+            Wait(15f);
+            var oldTruck = CarController.Inctance;
+            Click("BtnMenu", 4f);
+            Assert.True(oldTruck == null);
+            Assert.Null(Screen<GameOverScreenHandler>());
+            Assert.NotNull(Screen<GameSceneGUIHandler>());
+            Assert.False(DataHadler.GameOver);
+            Assert.InRange(ScoreHandler.Instance.DistanceTravel, 1f, 60f);
+        }
     }
 }
