@@ -496,5 +496,33 @@ namespace Games.Tests
             Assert.False(DataHadler.GameOver);
             Assert.InRange(ScoreHandler.Instance.DistanceTravel, 1f, 60f);
         }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheGameOverScreenOffersTheCheapestUpgradeOrWhenFullyUpgradedTheNextLockedTruck(bool fullyUpgraded)
+        {
+            Run(() =>
+            {
+                DataHadler.TotalCoinCollected = 3000;
+                if (fullyUpgraded) foreach (Action<CarType, int> set in new Action<CarType, int>[] { InitialCarProperties.SetCurFuelCapacity, InitialCarProperties.SetCurDamageResistance, InitialCarProperties.SetCurScoreMultiplier, InitialCarProperties.SetCurStuntMultiplier }) set(CarType.FreeTruck, 17);
+            });
+            GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament Ended");
+            Wait(15f);
+            Assert.Equal(!fullyUpgraded, GameObject.Find("BtnUpgradeBar") != null);
+            Assert.Equal(fullyUpgraded, GameObject.Find("BtnTruckBuy") != null);
+            if (fullyUpgraded)
+            {
+                Click("BtnTruckBuy", 0.5f);
+                Assert.Equal("On", InitialCarProperties.GetCurCarStatus(CarType.AirborneRazer));
+                Assert.Equal(2900, Wallet());
+            }
+            else
+            {
+                Click("BtnUpgradeBar", 0.5f);
+                Assert.Equal(2 + 12, InitialCarProperties.GetCurFuelCapacity(CarType.FreeTruck));
+                Assert.Equal(3000 - UpgradeCast.CarUpgradeFuelCost(CarType.FreeTruck, 1), Wallet());
+            }
+        }
     }
 }

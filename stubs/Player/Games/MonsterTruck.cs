@@ -222,7 +222,8 @@ namespace Player
             g._skipButton = new[] { Button("BtnSkip1", g.transform), Button("BtnSkip2", g.transform), Button("BtnSkip3", g.transform) };
             g._btnshop = Button("BtnShop", g.transform);
             g._btntruckBuy = Button("BtnTruckBuy", g.transform);
-            g._btnupgrade = Button("BtnUpgradeBar2", g.transform);
+            g._btnupgrade = (NormalGUIButton)g.transform.Find("BtnUpgradeBar").GetComponent<GUIButton>();
+            Obj("bar_1", g._btnupgrade.transform);
             foreach (var b in g._skipButton) Obj("bar_1", b.transform);
             Fill(g, g.transform, ("_skipAmount", 3), ("_barMeshes", 5), ("_disableTrophy", 5), ("_smallTruck", 7), ("_missionValue", 3), ("CompleteMissionValue", 3));
         }
