@@ -615,10 +615,10 @@ namespace MonsterTruck
                         shInstance.PlayAudio(shInstance.gpIntroSound, true);
                         CarDamageHandler.Instance.GroundEffectParticle.Play();
                         StartCoroutine(CameraShake._CameraShake.ShakeCamera());
-                        // A perfect landing needs the right axis within about 18 degrees of world
-                        // x (0.95 = cos 18.2°). Only then are the landing count, pop-ups and
-                        // rotation bonus awarded.
-                        if (mTruck.right.x > 0.95)
+                        // A perfect landing needs the nose (forward, as the truck is held at a
+                        // yaw of 90) within about 18 degrees of world x (0.95 = cos 18.2°). Only
+                        // then are the landing count, pop-ups and rotation bonus awarded.
+                        if (mTruck.forward.x > 0.95)
                         {
                             ParticleManager._Instance.ActivateBoost(true, BoostRender);
                             MissionData.PerfectLandingCount++;

@@ -524,5 +524,22 @@ namespace Games.Tests
                 Assert.Equal(3000 - UpgradeCast.CarUpgradeFuelCost(CarType.FreeTruck, 1), Wallet());
             }
         }
+
+        [Theory]
+        [InlineData(0f, 1)]
+        [InlineData(20f, 0)]
+        public void AHighLandingNoseLevelIsAPerfectLanding(float noseDown, int perfect)
+        {
+            Run();
+            Wait(1f);
+            var car = CarController.Inctance.transform;
+            car.GetComponent<Rigidbody>().velocity = new Vector3(25, 12, 0);
+            Step(3);
+            Assert.False(CarController.Inctance.IsGrounded);
+            car.eulerAngles = new Vector3(noseDown, 90, 0);
+            Wait(2.5f);
+            Assert.True(CarController.Inctance.IsGrounded);
+            Assert.Equal(perfect, MissionData.PerfectLandingCount);
+        }
     }
 }

@@ -257,7 +257,8 @@ namespace Player
             var wheels = new[] { "FL", "FR", "RL", "RR" }.Select((n, i) =>
             {
                 var w = Obj(n + "Wheel", truck.transform, typeof(WheelCollider)).GetComponent<WheelCollider>();
-                w.transform.localPosition = new Vector3(i < 2 ? 1.2f : -1.2f, -0.5f, i % 2 == 0 ? 0.6f : -0.6f);
+                // The body rests on the road (wheels are not contacts here); the wheels reach the road from there.
+                w.transform.localPosition = new Vector3(i < 2 ? 1.2f : -1.2f, -0.3f, i % 2 == 0 ? 0.6f : -0.6f);
                 w.radius = 0.5f;
                 return w;
             }).ToArray();
