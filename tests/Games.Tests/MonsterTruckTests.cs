@@ -433,5 +433,113 @@ namespace Games.Tests
             Assert.Equal(1, DataHadler.OneGameFlipCount);
             Assert.Equal(1, MissionData.RightRotationCount);
         }
+
+        [Fact]
+        public void TheRoadIsRecycledAheadOfTheTruckAndTheThemeChangesAtEachThousandMetres()
+        {
+            Run();
+            var car = CarController.Inctance.transform;
+            var path = PathHandlerNew.Instance;
+            var road = UnityEngine.Object.FindObjectsOfType<Obstacles_Handler>().Select(o => o.transform.parent).ToArray();
+            bool msg = false;
+            while (ScoreHandler.Instance.DistanceTravel < 1010f) { DataHadler.RemainingFuel = 1f; Step(); msg |= path.displayMsg; }
+            Assert.True(msg);
+            Assert.False(path.displayMsg);
+            Assert.Contains(road, p => p.position.x > car.position.x + 80f);
+            Assert.InRange(car.position.y, MonsterTruckGame.RoadTop, MonsterTruckGame.RoadTop + 3f);
+        }
+
+        [Fact]
+        public void TwoFingersInTheAirSlamTheTruckDownOntoTheRoad()
+        {
+            Run();
+            Wait(1f);
+            var car = CarController.Inctance.transform;
+            car.position += new Vector3(0, 8, 0);
+            Step(2);
+            Host.PointerDown(100, 384);
+            Host.SecondTouch(new Vector2(900, 384));
+            Step(2);
+            Assert.True(InputHandler.instance._DoublePressAngle);
+            // Falling freely, 8 units take over a second; the slam lands the truck in a fifth of one.
+            Wait(0.2f);
+            Host.PointerUp(100, 384); Host.SecondTouch(null);
+            Assert.InRange(car.position.y, MonsterTruckGame.RoadTop, MonsterTruckGame.RoadTop + 3f);
+        }
+
+        [Fact]
+        public void AMissionDoneInTheRunLightsATrophyAndItsRankMovesOnOnce()
+        {
+            Run();
+            MissionData.Collect30Coins = 30;
+            GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament Ended");
+            Wait(15f);
+            var over = Screen<GameOverScreenHandler>();
+            Assert.Equal(new[] { 4, 2, 3 }, new[] { Missions.GetActiveMission(1), Missions.GetActiveMission(2), Missions.GetActiveMission(3) });
+            Assert.Equal(new[] { 2, 1 }, new[] { Missions.MissionStaus(1), Missions.MissionStaus(4) });
+            Assert.Same(over._enableTrophy, over._disableTrophy[0].GetComponent<MeshFilter>().mesh);
+            Assert.NotSame(over._enableTrophy, over._disableTrophy[1].GetComponent<MeshFilter>().mesh);
+            Assert.Single(Session.Record.SubmittedResults);
+        }
+
+        [Fact]
+        public void MenuFromTheGameOverScreenReloadsTheGameSceneWhoseMenuStartsTheUnlockedTruck()
+        {
+            Run();
+            GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament Ended");
+            Wait(15f);
+            var oldTruck = CarController.Inctance;
+            Click("BtnMenu", 4f);
+            Assert.True(oldTruck == null);
+            Assert.Null(Screen<GameOverScreenHandler>());
+            Assert.NotNull(Screen<GameSceneGUIHandler>());
+            Assert.False(DataHadler.GameOver);
+            Assert.InRange(ScoreHandler.Instance.DistanceTravel, 1f, 60f);
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheGameOverScreenOffersTheCheapestUpgradeOrWhenFullyUpgradedTheNextLockedTruck(bool fullyUpgraded)
+        {
+            Run(() =>
+            {
+                DataHadler.TotalCoinCollected = 3000;
+                if (fullyUpgraded) foreach (Action<CarType, int> set in new Action<CarType, int>[] { InitialCarProperties.SetCurFuelCapacity, InitialCarProperties.SetCurDamageResistance, InitialCarProperties.SetCurScoreMultiplier, InitialCarProperties.SetCurStuntMultiplier }) set(CarType.FreeTruck, 17);
+            });
+            GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament Ended");
+            Wait(15f);
+            Assert.Equal(!fullyUpgraded, GameObject.Find("BtnUpgradeBar") != null);
+            Assert.Equal(fullyUpgraded, GameObject.Find("BtnTruckBuy") != null);
+            if (fullyUpgraded)
+            {
+                Click("BtnTruckBuy", 0.5f);
+                Assert.Equal("On", InitialCarProperties.GetCurCarStatus(CarType.AirborneRazer));
+                Assert.Equal(2900, Wallet());
+            }
+            else
+            {
+                Click("BtnUpgradeBar", 0.5f);
+                Assert.Equal(2 + 12, InitialCarProperties.GetCurFuelCapacity(CarType.FreeTruck));
+                Assert.Equal(3000 - UpgradeCast.CarUpgradeFuelCost(CarType.FreeTruck, 1), Wallet());
+            }
+        }
+
+        [Theory]
+        [InlineData(0f, 1)]
+        [InlineData(20f, 0)]
+        public void AHighLandingNoseLevelIsAPerfectLanding(float noseDown, int perfect)
+        {
+            Run();
+            Wait(1f);
+            var car = CarController.Inctance.transform;
+            car.GetComponent<Rigidbody>().velocity = new Vector3(25, 12, 0);
+            Step(3);
+            Assert.False(CarController.Inctance.IsGrounded);
+            car.eulerAngles = new Vector3(noseDown, 90, 0);
+            Wait(2.5f);
+            Assert.True(CarController.Inctance.IsGrounded);
+            Assert.Equal(perfect, MissionData.PerfectLandingCount);
+        }
     }
 }

@@ -111,6 +111,7 @@ namespace Player
             var path = Obj("PathHandler", null).AddComponent<PathHandlerNew>();
             Fill(path, path.transform, ("_pathTexture", 3), ("_terrainTexture", 3));
             path._Car = truck.transform;
+            path._sHInctance = truck.GetComponent<ScoreHandler>();
             path._environmentPath = new EnvironmentPath
             {
                 _startPath = Segment("Start", true), _revivePath = Segment("Revive", true),
@@ -221,7 +222,8 @@ namespace Player
             g._skipButton = new[] { Button("BtnSkip1", g.transform), Button("BtnSkip2", g.transform), Button("BtnSkip3", g.transform) };
             g._btnshop = Button("BtnShop", g.transform);
             g._btntruckBuy = Button("BtnTruckBuy", g.transform);
-            g._btnupgrade = Button("BtnUpgradeBar2", g.transform);
+            g._btnupgrade = (NormalGUIButton)g.transform.Find("BtnUpgradeBar").GetComponent<GUIButton>();
+            Obj("bar_1", g._btnupgrade.transform);
             foreach (var b in g._skipButton) Obj("bar_1", b.transform);
             Fill(g, g.transform, ("_skipAmount", 3), ("_barMeshes", 5), ("_disableTrophy", 5), ("_smallTruck", 7), ("_missionValue", 3), ("CompleteMissionValue", 3));
         }
@@ -255,7 +257,8 @@ namespace Player
             var wheels = new[] { "FL", "FR", "RL", "RR" }.Select((n, i) =>
             {
                 var w = Obj(n + "Wheel", truck.transform, typeof(WheelCollider)).GetComponent<WheelCollider>();
-                w.transform.localPosition = new Vector3(i < 2 ? 1.2f : -1.2f, -0.5f, i % 2 == 0 ? 0.6f : -0.6f);
+                // The body rests on the road (wheels are not contacts here); the wheels reach the road from there.
+                w.transform.localPosition = new Vector3(i < 2 ? 1.2f : -1.2f, -0.3f, i % 2 == 0 ? 0.6f : -0.6f);
                 w.radius = 0.5f;
                 return w;
             }).ToArray();
