@@ -13,7 +13,7 @@ namespace Player
             {
                 Console.WriteLine("usage: dotnet run --project stubs/Player -- <game>");
                 Console.WriteLine("games: " + (names.Length == 0 ? "(none yet)" : string.Join(", ", names)));
-                Console.WriteLine("commands, one a line: wait <seconds> | tap <x> <y> | down|move|up <x> <y> | key <KeyCode> | click <object name> | pause | resume | end <reason> [message] | quit");
+                Console.WriteLine("commands, one a line: wait <seconds> | tap <x> <y> | down|move|up <x> <y> | key <KeyCode> | click <object name> | touch2 [<x> <y>] | pause | resume | end <reason> [message] | quit");
                 return args.Length == 0 ? 0 : 1;
             }
             GameHost.Start(args[0]);
