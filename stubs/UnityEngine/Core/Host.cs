@@ -70,21 +70,14 @@ namespace UnityEngine
         }
 
         public static void Step(int frames = 1) { for (int i = 0; i < frames && !Application.quitRequested; i++) World.Frame(); }
-        public static void Wait(float seconds)
-        {
-            float end = Time.unscaledTime + seconds - 1e-4f;
-            while (Time.unscaledTime < end && !Application.quitRequested) World.Frame();
-        }
 
         public static void PointerDown(float x, float y) => Input.SetPointer(new Vector2(x, y), true);
         public static void PointerMove(float x, float y) => Input.MovePointer(new Vector2(x, y));
         public static void PointerUp(float x, float y) => Input.SetPointer(new Vector2(x, y), false);
         // A second finger held at that point from the next frame (null lifts it).
         public static void SecondTouch(Vector2? p) => Input.SetSecondTouch(p);
-        public static void Tap(float x, float y) { PointerDown(x, y); Step(); PointerUp(x, y); Step(); }
         public static void KeyDown(KeyCode key) => Input.SetKey(key, true);
         public static void KeyUp(KeyCode key) => Input.SetKey(key, false);
-        public static void Key(KeyCode key) { KeyDown(key); Step(); KeyUp(key); Step(); }
         public static void SetAcceleration(Vector3 a) => Input.acceleration = a;
 
         // Clicks the active object of that name as the engine would deliver it; false when none is there.

@@ -19,7 +19,7 @@ namespace UnityEngine
     {
         static bool held, down, up, nextHeld;
         static Vector3 position, nextPosition, lastPosition;
-        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>(), nextKeys = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), nextKeys = new HashSet<KeyCode>();
         static Touch[] touchList = new Touch[0];
         static Vector2? second, nextSecond;
 
@@ -44,9 +44,8 @@ namespace UnityEngine
             lastPosition = position;
             position = nextPosition;
             down = nextHeld && !held; up = !nextHeld && held; held = nextHeld;
-            keysDown.Clear(); keysUp.Clear();
+            keysDown.Clear();
             foreach (var k in nextKeys) if (!keys.Contains(k)) keysDown.Add(k);
-            foreach (var k in keys) if (!nextKeys.Contains(k)) keysUp.Add(k);
             keys.Clear(); keys.UnionWith(nextKeys);
             if (held || up)
             {
@@ -60,11 +59,10 @@ namespace UnityEngine
                 touchList = touchList.Concat(new[] { new Touch { fingerId = 1, position = nextSecond.Value, phase = second.HasValue ? TouchPhase.Stationary : TouchPhase.Began } }).ToArray();
             second = nextSecond;
         }
-        internal static void EndFrame() { }
         internal static void Reset()
         {
             held = down = up = nextHeld = false; position = nextPosition = lastPosition = Vector3.zero; acceleration = Vector3.zero;
-            keys.Clear(); keysDown.Clear(); keysUp.Clear(); nextKeys.Clear(); touchList = new Touch[0]; second = nextSecond = null;
+            keys.Clear(); keysDown.Clear(); nextKeys.Clear(); touchList = new Touch[0]; second = nextSecond = null;
         }
     }
 

@@ -278,11 +278,11 @@ namespace UnityEngine
             if (c is MonoBehaviour mb) { StopCoroutines(mb, x => true); CancelInvoke(mb, null); }
         }
 
-        static void RunDestroys(bool endOfFrame)
+        static void RunDestroys()
         {
             foreach (var d in destroys.ToArray())
             {
-                if (d.at > Time.time && !(endOfFrame && d.at <= Time.time)) continue;
+                if (d.at > Time.time) continue;
                 destroys.Remove(d);
                 DestroyNow(d.obj);
             }
@@ -312,9 +312,8 @@ namespace UnityEngine
             Broadcast("OnGUI", true);
             Visibility.Update();
             RunCoroutines("end");
-            RunDestroys(true);
+            RunDestroys();
             SceneManagement.SceneManager.ProcessPending();
-            Input.EndFrame();
             Time.EndFrame();
         }
 
