@@ -1,5 +1,6 @@
 using UnityEngine.UI;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using System.Collections;
 
 /// <summary>
@@ -188,6 +189,11 @@ public class SessionDemo : MonoBehaviour
     public void LoadEndScreen(string message)
     {
         ShowGameOver(message);
+    }
+
+    public void LoadEndScene()
+    {
+        SceneManager.LoadScene("EndScene");
     }
 
     void Update()

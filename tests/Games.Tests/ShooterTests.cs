@@ -173,6 +173,16 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void GameOverContinueIsTheMatchUIsWayToTheEndScene()
+        {
+            Play();
+            GameHost.End(Reason.TOURNAMENT_ENDED, "over"); Step();
+            // A scene's button calls a method of a component by its name.
+            Demo.SendMessage("LoadEndScene"); Step();
+            Assert.Equal("EndScene", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
         public void PlatformEndIsHandledNextFrameAndASecondEndOnlyLogs()
         {
             Play();

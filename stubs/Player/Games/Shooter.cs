@@ -2,7 +2,6 @@
 // Tutorial, the match length field), the timed GamePlay, the TutorialScene and the EndScene that
 // shows the stored result. The board and ball physics are not in src: the balls are blank objects.
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 namespace Player.Games
@@ -75,8 +74,7 @@ namespace Player.Games
             demo.gameOverPopUpRecTrans = Popup("GameOverPopup");
             demo.finalScore = Text("FinalScore", demo.gameOverPopUpRecTrans.gameObject);
             demo.gameOverMsg = Text("GameOverMsg", demo.gameOverPopUpRecTrans.gameObject);
-            // The scene's button that takes the finished match to the end scene.
-            Button("Continue", demo.gameOverPopUpRecTrans.gameObject).onClick.AddListener(() => SceneManager.LoadScene("EndScene"));
+            Button("Continue", demo.gameOverPopUpRecTrans.gameObject).onClick.AddListener(demo.LoadEndScene);
 
             var mission = new GameObject("MissionCounter").AddComponent<MissionCounter>();
             mission.imgMission = mission.gameObject.AddComponent<Image>();
