@@ -108,6 +108,7 @@ public class SessionDemo : MonoBehaviour
     void PauseCallBack()
     {
         LevelManager.gameState = GameState.Pause;
+        StopAllCoroutines();
         Debug.Log("GameState : " + LevelManager.gameState);
 
         InGameScriptRefrences.strikerManager.inputScript.OnPause();
@@ -119,8 +120,8 @@ public class SessionDemo : MonoBehaviour
     void ResumeCallBack()
     {
         Debug.Log("ResumeCallBack");
-        // The game goes back to the play state after 0.5 s, unless the match ended during that
-        // delay.
+        // The game goes back to the play state after 0.5 s, unless the match ended or the game
+        // paused again during that delay.
         StartCoroutine(ChangeToPlayStateAfterSomeTime());
         InGameScriptRefrences.strikerManager.inputScript.OnResume();
 

@@ -151,6 +151,20 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void PauseHoldsThroughLosingAndRegainingFocusUntilResume()
+        {
+            Play();
+            GameHost.Click("Pause");
+            GameHost.Pause();
+            GameHost.Resume();
+            Wait(0.6f);
+            Assert.Equal(GameState.Pause, LevelManager.gameState);
+            Assert.Equal(0f, Demo.pausePopupRecTrans.localPosition.y);
+            GameHost.Click("Resume"); Wait(0.6f);
+            Assert.Equal(GameState.Start, LevelManager.gameState);
+        }
+
+        [Fact]
         public void TimeUpEndsTheSessionSubmitsAndTheEndSceneShowsTheResult()
         {
             Play("1");
