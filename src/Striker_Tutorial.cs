@@ -31,8 +31,10 @@ public class PlayingObjectGeneration : MonoBehaviour
     /// </summary>
     public void ResetBubbles(int index)
     {
-        foreach (Transform bubble in transform)
+        int count = transform.childCount;
+        for (int i = 0; i < count; i++)
         {
+            Transform bubble = transform.GetChild(i);
             Instantiate(playingObjectsPrefabs[index], bubble.position, Quaternion.identity, transform);
             Destroy(bubble.gameObject);
         }

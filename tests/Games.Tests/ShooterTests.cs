@@ -405,6 +405,20 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void TutorialBoardIsRemadeBubbleForBubble()
+        {
+            Tutorial();
+            var board = InGameScriptRefrences_Tutorial.playingObjectGeneration.transform;
+            var places = board.Cast<Transform>().Select(b => b.position).ToArray();
+            GameHost.Click("Continue"); Wait(0.6f);
+            // The shot leads to the board's remake, which on the engine never ends if it loops over what it adds.
+            Assert.True(System.Threading.Tasks.Task.Run(() => { GameHost.Tap(540f, 1500f); Wait(0.6f); }).Wait(10000));
+            Assert.Equal("Congratulations!", Tm.tutorialPanel.title.text);
+            Assert.Equal(places, board.Cast<Transform>().Select(b => b.position));
+            Assert.Single(board.Cast<Transform>().Select(b => b.name).Distinct());
+        }
+
+        [Fact]
         public void TutorialPopUpsRunInOrderAndLeadToThePlay()
         {
             Tutorial();
