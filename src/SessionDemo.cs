@@ -1,5 +1,6 @@
 using UnityEngine.UI;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using System.Collections;
 
 /// <summary>
@@ -107,6 +108,7 @@ public class SessionDemo : MonoBehaviour
     void PauseCallBack()
     {
         LevelManager.gameState = GameState.Pause;
+        StopAllCoroutines();
         Debug.Log("GameState : " + LevelManager.gameState);
 
         InGameScriptRefrences.strikerManager.inputScript.OnPause();
@@ -118,8 +120,8 @@ public class SessionDemo : MonoBehaviour
     void ResumeCallBack()
     {
         Debug.Log("ResumeCallBack");
-        // The game goes back to the play state after 0.5 s, unless the match ended during that
-        // delay.
+        // The game goes back to the play state after 0.5 s, unless the match ended or the game
+        // paused again during that delay.
         StartCoroutine(ChangeToPlayStateAfterSomeTime());
         InGameScriptRefrences.strikerManager.inputScript.OnResume();
 
@@ -188,6 +190,11 @@ public class SessionDemo : MonoBehaviour
     public void LoadEndScreen(string message)
     {
         ShowGameOver(message);
+    }
+
+    public void LoadEndScene()
+    {
+        SceneManager.LoadScene("EndScene");
     }
 
     void Update()

@@ -151,6 +151,20 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void PauseHoldsThroughLosingAndRegainingFocusUntilResume()
+        {
+            Play();
+            GameHost.Click("Pause");
+            GameHost.Pause();
+            GameHost.Resume();
+            Wait(0.6f);
+            Assert.Equal(GameState.Pause, LevelManager.gameState);
+            Assert.Equal(0f, Demo.pausePopupRecTrans.localPosition.y);
+            GameHost.Click("Resume"); Wait(0.6f);
+            Assert.Equal(GameState.Start, LevelManager.gameState);
+        }
+
+        [Fact]
         public void TimeUpEndsTheSessionSubmitsAndTheEndSceneShowsTheResult()
         {
             Play("1");
@@ -170,6 +184,16 @@ namespace Games.Tests
             Assert.Equal("EndScene", SceneManager.GetActiveScene().name);
             Assert.Equal(PlayerPrefs.GetString("SessionResult"), Find<EndManagar>().displayResult.text);
             Assert.Equal("EndScreen", Find<AudioManagar>().backGroundAudioSource.clip.name);
+        }
+
+        [Fact]
+        public void GameOverContinueIsTheMatchUIsWayToTheEndScene()
+        {
+            Play();
+            GameHost.End(Reason.TOURNAMENT_ENDED, "over"); Step();
+            // A scene's button calls a method of a component by its name.
+            Demo.SendMessage("LoadEndScene"); Step();
+            Assert.Equal("EndScene", SceneManager.GetActiveScene().name);
         }
 
         [Fact]
@@ -378,6 +402,20 @@ namespace Games.Tests
             // The shot led to pop-up 3: the board and the new ball are one colour.
             Assert.Equal("Congratulations!", Tm.tutorialPanel.title.text);
             Assert.Equal(new[] { Tsm.currentStrikerObject.name }, InGameScriptRefrences_Tutorial.playingObjectManager.GetRemainingObjectsNames().Cast<string>());
+        }
+
+        [Fact]
+        public void TutorialBoardIsRemadeBubbleForBubble()
+        {
+            Tutorial();
+            var board = InGameScriptRefrences_Tutorial.playingObjectGeneration.transform;
+            var places = board.Cast<Transform>().Select(b => b.position).ToArray();
+            GameHost.Click("Continue"); Wait(0.6f);
+            // The shot leads to the board's remake, which on the engine never ends if it loops over what it adds.
+            Assert.True(System.Threading.Tasks.Task.Run(() => { GameHost.Tap(540f, 1500f); Wait(0.6f); }).Wait(10000));
+            Assert.Equal("Congratulations!", Tm.tutorialPanel.title.text);
+            Assert.Equal(places, board.Cast<Transform>().Select(b => b.position));
+            Assert.Single(board.Cast<Transform>().Select(b => b.name).Distinct());
         }
 
         [Fact]
