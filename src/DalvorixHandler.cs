@@ -135,6 +135,7 @@ public class DalvorixHandler : MonoBehaviour
 			AddPowerUpInList (i, FastBall ,ePowerUpType.FastBall);
 			UpdatePowerUpPoint (i);
 		}
+		MPScoreManagement.ValueReset = false;
 
 	}
 

@@ -50,7 +50,7 @@ namespace Games.Tests
             Assert.Equal(3, Session.Record.Fields["Lives"]);
             var level1 = PowerUpHandler.mInstance._PowerUP[0];
             Assert.Equal(new[] { ePowerUpType.MultiBall, ePowerUpType.BigBall, ePowerUpType.IncreaseWedge }, level1._PowerUpDetails.Select(d => d._ePowerUpType));
-            Assert.Equal(new[] { 75, 50, 25, 0 }, level1._PowerUpPercentage);
+            Assert.Equal(new[] { 15, 10, 5, 0 }, level1._PowerUpPercentage); // 75, 50 and 25 percent of the level's 21 blocks
         }
 
         [Fact]
@@ -471,6 +471,26 @@ namespace Games.Tests
             Show(screens, "GUITutorial1");
             GameHost.Key(KeyCode.Escape);
             Assert.Equal(1, PlayerPrefs.GetInt("Tutorial"));
+        }
+
+        [Fact]
+        public void SessionPowerUpsWaitTillTheBlocksThinOutAlsoAfterTheMenu()
+        {
+            Round();
+            BackToMenu();
+            Step(2);
+            GameHost.Click("Home");
+            Assert.True(WaitUntil(() => Handler._eGameStates == DALVORIXLevelHandler.eGameStates.Running, 6));
+            var table = PowerUpHandler.mInstance._PowerUP;
+            Assert.Equal(new[] { 15, 10, 5, 0 }, table[0]._PowerUpPercentage);
+            Launch();
+            Wait(3);
+            Assert.True(Blocks.Length >= 20);
+            Assert.Equal(3, table[0]._PowerUpDetails.Count);
+            CommonClass._LevelSelectedButton = 3;
+            GUIHandler._instance.SetLevel();
+            Step();
+            Assert.Equal(2, table[2]._PowerUpDetails.Count);
         }
 
         [Fact]

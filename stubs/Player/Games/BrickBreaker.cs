@@ -27,7 +27,7 @@ namespace Player.Games
             foreach (var clip in Clips) Host.RegisterResource(clip, AudioClip.Create(clip, 22050, 1, 44100, false));
         }
 
-        // Camera, sound boxes, the session bridge and the power-up table: in both scenes.
+        // Camera, sound boxes and the level score table: in both scenes.
         static Transform Common()
         {
             var cam = OrthographicCamera(8f);
@@ -37,19 +37,21 @@ namespace Player.Games
             var sfx = new GameObject("SoundFXBox");
             sfx.AddComponent<AudioSource>();
             sfx.AddComponent<SoundPlayer>();
-            new GameObject("DalvorixHandler").AddComponent<DalvorixHandler>();
             new GameObject("LevelScoreData").AddComponent<LevelScoreData>()._LevelTotalScore = new[] { 220, 90, 50 }; // the shipped levels' block scores
-            var powerUps = new GameObject("PowerUpHandler").AddComponent<PowerUpHandler>();
-            powerUps._PowerUP = Enumerable.Range(0, Levels).Select(i => new PowerUP { _PowerUpDetails = new System.Collections.Generic.List<PowerUpDetails>(), _PowerUpPercentage = new System.Collections.Generic.List<int>(), _LevelCount = i + 1, _TotalObsticles = 12 }).ToArray();
-            powerUps._PowerUpPoint = new System.Collections.Generic.List<int>();
             return cam.transform;
         }
 
         // ---- the menu scene ----
         static void BuildMenu()
         {
-            // The level handler is kept across loads and carries the session's settings into the gameplay scene.
-            new GameObject("DALVORIXLevelHandler").AddComponent<DALVORIXLevelHandler>()._TotalGamePlayTime = 180;
+            // The level handler is kept across loads and carries the session's settings, its bridge and the power-up table into the gameplay scene.
+            var kept = new GameObject("DALVORIXLevelHandler");
+            kept.AddComponent<DALVORIXLevelHandler>()._TotalGamePlayTime = 180;
+            kept.AddComponent<DalvorixHandler>();
+            var powerUps = kept.AddComponent<PowerUpHandler>();
+            var blocks = new[] { 21, 8, 5 }; // the shipped levels' block counts
+            powerUps._PowerUP = Enumerable.Range(0, Levels).Select(i => new PowerUP { _PowerUpDetails = new System.Collections.Generic.List<PowerUpDetails>(), _PowerUpPercentage = new System.Collections.Generic.List<int>(), _LevelCount = i + 1, _TotalObsticles = blocks[i] }).ToArray();
+            powerUps._PowerUpPoint = new System.Collections.Generic.List<int>();
             Common();
             var screens = new GameObject("ScreenManager").AddComponent<ScreenManager>();
             screens._Screens = new[]
