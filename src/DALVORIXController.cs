@@ -29,6 +29,9 @@ using TorbeVan;
         {
             activityContext = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
             Debug.Log("DALVORIX: Game config: " + gameConfig);
+            // The result wrapper must exist from the session's start, since later code writes into
+            // it.
+            startSession();
 
             // The canvas finds this bridge in its own Start; the pages are shown a frame later.
             yield return null;
@@ -43,9 +46,8 @@ using TorbeVan;
         {
             canvasController.gameObject.SetActive(false);
 
-            // The result wrapper must exist before the game launches, since later code writes into
-            // it.
-            startSession();
+            // Launch into the actual simulation
+            TorbeVan.GameController.Instance.LaunchGame(_sessionInfo.Lives);
             Register_GameEnd();
         }
 
@@ -77,9 +79,6 @@ using TorbeVan;
                 totalInfieldHits: 0,
                 totalOutfieldHits: 0
             );
-
-            // Launch into the actual simulation
-            TorbeVan.GameController.Instance.LaunchGame(_sessionInfo.Lives);
         }
 
         #region Session Listeners

@@ -53,8 +53,10 @@ namespace TorbeVan
                 Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                 RaycastHit rayhit;
                 int layerMask = LayerMask.GetMask("BallTouchArea");
-                // Only a press on the BallTouchArea layer arms a throw.
-                if (Physics.Raycast(ray, out rayhit, Mathf.Infinity, layerMask))
+                // Only a press on the BallTouchArea layer arms a throw, once the round runs (past the
+                // preview pages and the 3-2-1).
+                if (CanvasUIController.Instance.canvasState == CanvasUIController.CanvasState.Playing && !BeforeGameStartTimer.Instance.isTimerRunning
+                    && Physics.Raycast(ray, out rayhit, Mathf.Infinity, layerMask))
                 {
                     isBallTouched = true;
                     initialTouchPos = Input.mousePosition;

@@ -112,6 +112,24 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void AFlickBeforeTheRoundRunsOnAPreviewPageOrInTheCountdownIsNotThrown()
+        {
+            GameHost.Start("torbevan");
+            PlayerPrefs.SetInt("NoOfTimesGamePlayed", 1);
+            Step(5);
+            Assert.NotNull(Result);
+            Flick();
+            Wait(2f);
+            Assert.DoesNotContain(Logs, l => l.StartsWith("Exception"));
+            while (GameHost.Click("NextButton")) Step();
+            Step(4);
+            Flick();
+            Wait(3f);
+            Assert.Equal(0, Result.TotalShots);
+            Assert.DoesNotContain(Session.Record.Calls, c => c.StartsWith("UpdateScore"));
+        }
+
+        [Fact]
         public void WindPushesAThrownBallSideways()
         {
             Launch(lives: 30);
