@@ -741,6 +741,7 @@ namespace TorbeVan
             if (shouldSubmit)
             {
                 DALVORIXController.Instance.SubmitScore(gameEndReasonEnumValue);
+                CanvasUIController.Instance.gameOverMenu.displayStats();
             }
             DALVORIXController.Instance.Unregister_GameEnd();
 

@@ -50,8 +50,6 @@ namespace TorbeVan
             pauseGame();
             score.text = scoreData.ToString();
             gameEndReason.text = GameController.Instance.gameEndReason + "";
-
-            displayStats();
         }
         #endregion
 

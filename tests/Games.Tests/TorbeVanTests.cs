@@ -216,6 +216,19 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void TheGameOverPanelShowsTheSubmittedScoreEndTimeAndReason()
+        {
+            Launch(lives: 1);
+            Gc.HitStumps("MiddleStump");
+            NextTurn();
+            NextTurn();
+            var result = (RunOutSessionResult)Session.Record.LastResult;
+            Assert.Contains("Score : " + Gc.gameScore + "\n", TextOf("StatsText"));
+            Assert.Contains("EndTime : " + result.EndTime + "\n", TextOf("StatsText"));
+            Assert.Contains("GameEndReasonType : OUT_OF_LIVES\n", TextOf("StatsText"));
+        }
+
+        [Fact]
         public void TheTutorialTurnCostsNoLife()
         {
             Launch(lives: 3, tutorial: true);
