@@ -112,6 +112,24 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void AFlickBeforeTheRoundRunsOnAPreviewPageOrInTheCountdownIsNotThrown()
+        {
+            GameHost.Start("torbevan");
+            PlayerPrefs.SetInt("NoOfTimesGamePlayed", 1);
+            Step(5);
+            Assert.NotNull(Result);
+            Flick();
+            Wait(2f);
+            Assert.DoesNotContain(Logs, l => l.StartsWith("Exception"));
+            while (GameHost.Click("NextButton")) Step();
+            Step(4);
+            Flick();
+            Wait(3f);
+            Assert.Equal(0, Result.TotalShots);
+            Assert.DoesNotContain(Session.Record.Calls, c => c.StartsWith("UpdateScore"));
+        }
+
+        [Fact]
         public void WindPushesAThrownBallSideways()
         {
             Launch(lives: 30);
@@ -195,6 +213,19 @@ namespace Games.Tests
             GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "late");
             Step();
             Assert.Single(Session.Record.SubmittedResults);
+        }
+
+        [Fact]
+        public void TheGameOverPanelShowsTheSubmittedScoreEndTimeAndReason()
+        {
+            Launch(lives: 1);
+            Gc.HitStumps("MiddleStump");
+            NextTurn();
+            NextTurn();
+            var result = (RunOutSessionResult)Session.Record.LastResult;
+            Assert.Contains("Score : " + Gc.gameScore + "\n", TextOf("StatsText"));
+            Assert.Contains("EndTime : " + result.EndTime + "\n", TextOf("StatsText"));
+            Assert.Contains("GameEndReasonType : OUT_OF_LIVES\n", TextOf("StatsText"));
         }
 
         [Fact]
