@@ -72,7 +72,7 @@ namespace MonsterTruck
         public static int Inverted
         {
             get { return PlayerPrefs.GetInt("Inverted"); }
-            set { PlayerPrefs.SetInt("Inverted", value); }
+            set { PlayerPrefs.SetInt("Inverted", value); InputHandler.Inverted(); }
         }
 
         public static int MuteSound
@@ -102,6 +102,7 @@ namespace MonsterTruck
         /// <summary>Sets the run's state back for a new run.</summary>
         public static void OnGameRestart()
         {
+            GameSceneGUIHandler.ResetPowerUpStatus();
             GameOver = false;
             GamePause = false;
             TruckDamaged = false;

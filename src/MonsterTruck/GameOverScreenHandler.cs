@@ -79,6 +79,7 @@ namespace MonsterTruck
         string strBtnName;
         int mPrefectLadingCount;
         int mFlipCount;
+        bool mbTallyDone;
         private void Awake()
         {
             GameOverManage();
@@ -421,6 +422,7 @@ namespace MonsterTruck
         void BestScoreAnimation()
         {
             EnableAllBtn();
+            mbTallyDone = true;
             DataHadler.AnimationSettled = true;
             if (selectedMenu != SubMenu.Upgrade)
             {
@@ -695,7 +697,8 @@ namespace MonsterTruck
         }
         public override void OnEntryAnimationComplete()
         {
-            DisableAllBtn();
+            // The buttons wait for the tally, unless it ended first (after the shop it takes no time).
+            if (!mbTallyDone) DisableAllBtn();
 
         }
 

@@ -257,8 +257,17 @@ namespace MonsterTruck
         }
     }
 
-    /// <summary>Keeps the magnet's effect on the truck; it holds no data of its own.</summary>
-    public class OffSetManager : MonoBehaviour { }
+    /// <summary>Keeps the magnet pickup's effect on the truck for its time (the truck's _MagnetPowerUpTime), then takes it off; it holds no data of its own.</summary>
+    public class OffSetManager : MonoBehaviour
+    {
+        void Update()
+        {
+            CarController car = CarController.Inctance;
+            if (car == null || car._MagnetPowerUpTime <= 0f || DataHadler.GamePause) return;
+            car._MagnetPowerUpTime -= Time.deltaTime;
+            if (car._MagnetPowerUpTime <= 0f) car.DeLoadPowerUp();
+        }
+    }
 
     /// <summary>Turns the truck on show in the menu slowly round.</summary>
     public class ObjectRotation : MonoBehaviour

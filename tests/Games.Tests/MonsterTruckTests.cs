@@ -351,6 +351,74 @@ namespace Games.Tests
             Wait(1f);
             Assert.NotNull(Screen<GamePauseScreenHandler>());
             Assert.Equal(3, Session.Record.PauseCount);
+            Assert.DoesNotContain(Logs, l => l.StartsWith("Exception") || l.StartsWith("Error"));
+        }
+
+        // ---- settings, pickups and buttons from one screen or run to the next
+
+        [Fact]
+        public void InvertedControlsSetInTheSettingsSwapTheHalvesInTheRun()
+        {
+            Boot();
+            Click("BtnSetting", 2f);
+            Click("BtnControle", 0.1f);
+            Click("BtnBack", 2f);
+            Click("BtnUp");
+            Click("BtnPlay", 3f);
+            Host.PointerDown(900, 384);
+            Wait(0.3f);
+            Assert.True(InputHandler.GetInput < -0.3f);
+        }
+
+        [Fact]
+        public void RetryStartsTheNextRunWithoutTheLastRunsPowerUps()
+        {
+            Run(() => DataHadler.TotalCoinCollected = 1000, 2.5f);
+            Click("BtnMultipler", 0.1f);
+            GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament Ended");
+            Wait(15f);
+            Click("BtnRetry", 2f);
+            Assert.Equal(1, DataHadler.CoinDoublerMul);
+        }
+
+        [Fact]
+        public void TheMagnetPickupWearsOffAfterTenSeconds()
+        {
+            // The session's steps: one magnet at the first, nothing for 2 km after.
+            Run(() =>
+            {
+                var steps = JsonDataInputHandler.mInstance._PowerUpData;
+                steps.Clear();
+                steps.Add(new PowerUpData { _MagnetCount = 1 });
+                steps.Add(new PowerUpData { _PowerUpGenerationDistance = 2000 });
+            });
+            var reach = GameObject.Find("CarCollectable").GetComponent<SphereCollider>();
+            for (int i = 0; i < 1200 && DALVORIXInputHandler.mInstance._MagnetPowerUpCollected == 0; i++) Step();
+            Assert.Equal(10f, reach.radius);
+            Wait(10.1f);
+            Assert.Equal(1.05f, reach.radius);
+        }
+
+        [Fact]
+        public void AfterAShopDetourTheGameOverButtonsStillAnswer()
+        {
+            Run();
+            GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament Ended");
+            Wait(15f);
+            Click("BtnSkip1", 2f);
+            Assert.NotNull(Screen<ShopHandler>());
+            Click("BtnBack", 3f);
+            var oldTruck = CarController.Inctance;
+            Click("BtnMenu", 4f);
+            Assert.True(oldTruck == null);
+        }
+
+        [Fact]
+        public void AtFullFuelTheRefillButtonDoesNotAnswer()
+        {
+            Run(() => DataHadler.TotalCoinCollected = 2000);
+            Click("BtnFuel", 0.2f);
+            Assert.Equal(2000, Wallet());
         }
 
         [Fact]

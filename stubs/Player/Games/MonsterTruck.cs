@@ -198,10 +198,14 @@ namespace Player
         {
             h._PauseButton = Button("BtnPause", h.transform);
             h._fuelIndicatorBtn = Button("BtnFuel", h.transform);
+            // The refill button is off until the fuel runs low (the handler switches it on).
+            h._fuelIndicatorBtn.GetComponent<Collider>().enabled = false;
             h._boostButton = Button("BtnBoost", h.transform).gameObject;
             h._magnetButton = Button("BtnMagnet", h.transform).gameObject;
             h._coinMultipierBtn = Button("BtnMultipler", h.transform).gameObject;
-            foreach (var b in new[] { h._boostButton, h._magnetButton, h._coinMultipierBtn }) { b.AddComponent<MenuItemEntryAnimation>(); b.AddComponent<MenuItemExitAnimation>(); }
+            // The steering arrows, screen items like the power-up buttons.
+            h._left = Obj("Left", h.transform, typeof(MeshRenderer)); h._rigth = Obj("Right", h.transform, typeof(MeshRenderer));
+            foreach (var b in new[] { h._boostButton, h._magnetButton, h._coinMultipierBtn, h._left, h._rigth }) { b.AddComponent<MenuItemEntryAnimation>(); b.AddComponent<MenuItemExitAnimation>(); }
             var canvas = Obj("HudCanvas", h.transform, typeof(Canvas));
             h._CanvasParent = canvas;
             h._Image = Obj("Image", canvas.transform, typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>();
@@ -267,6 +271,7 @@ namespace Player
             car.DustParticle = dust.GetComponent<ParticleEmitter>();
             car._HealthTest = truck.AddComponent<HealthTest>();
             car._HealthTest._PathLayer = 1 << PathLayer;
+            car._OffsetManger = truck.AddComponent<OffSetManager>();
             var top = Obj("Top", truck.transform, typeof(BoxCollider));
             top.GetComponent<BoxCollider>().isTrigger = true;
             top.transform.localPosition = new Vector3(0, 0.8f, 0);
