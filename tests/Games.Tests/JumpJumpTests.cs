@@ -206,6 +206,16 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void QuitOnThePausePanelQuitsTheSession()
+        {
+            Play();
+            GameHost.Key(KeyCode.Escape);
+            Assert.True(GameHost.Click("Quit"));
+            Assert.Equal(1, Session.Record.QuitCount);
+            Assert.Equal("Quit", Session.Record.Calls.Last());
+        }
+
+        [Fact]
         public void ReplayLoadsTheTutorialAndPlayStartsAFreshGame()
         {
             Play();

@@ -75,6 +75,7 @@ namespace Player.Games
             gm.pausePanel = new GameObject("PausePanel");
             gm.pauseTimerTxt = Text("PauseTimer", gm.pausePanel);
             Button("Resume", gm.pausePanel).onClick.AddListener(gm.ResumeApp);
+            Button("Quit", gm.pausePanel).onClick.AddListener(gm.QuitGame);
             gm.pausePanel.SetActive(false);
 
             var pool = new GameObject("PlatformPool").AddComponent<EZObjectPool>();
