@@ -25,6 +25,7 @@ public class Session
     public static Action<string> Log = Console.WriteLine;
 
     static string sessionJson;
+    static long startTime;
     static readonly Dictionary<Type, SessionInfo> infos = new Dictionary<Type, SessionInfo>();
 
     double pauseLeft = DefaultPauseAllowance;
@@ -49,6 +50,7 @@ public class Session
         if (!infos.TryGetValue(typeof(T), out info))
         {
             info = JsonConvert.DeserializeObject<T>(sessionJson);
+            info.StartTime = startTime;
             infos[typeof(T)] = info;
         }
         return (T)info;
@@ -104,13 +106,15 @@ public class Session
     // ---- Host API ----
 
     // Starts a session from its JSON: the fields of the game's SessionInfo subclass, plus an
-    // optional MaxPauseDuration (seconds) for the pause allowance, 60 when absent.
+    // optional MaxPauseDuration (seconds) for the pause allowance, 60 when absent. The start is
+    // stamped now, in UTC milliseconds since 1970, as SessionInfo.StartTime.
     // Subscribers and the record are kept.
     public static void SetSessionJson(string json)
     {
         JObject obj = JObject.Parse(json);
         JToken max = obj["MaxPauseDuration"];
         sessionJson = json;
+        startTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         infos.Clear();
         Instance.paused = false;
         Instance.pauseLeft = max != null && max.Type == JTokenType.Integer ? (int)max : DefaultPauseAllowance;

@@ -3,5 +3,6 @@
 public class SessionInfo
 {
     public string SessionId;
+    // Stamped by the platform when it starts the session: UTC milliseconds since 1970.
     public long StartTime;
 }

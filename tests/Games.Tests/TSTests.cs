@@ -27,7 +27,7 @@ namespace Games.Tests
             UnityEngine.Random.InitState(seed);
         }
 
-        const string SlowSession = "{\"SessionId\":\"slow\",\"StartTime\":1,\"InitDropSpeed\":1,\"FinalDropSpeed\":1}";
+        const string SlowSession = "{\"SessionId\":\"slow\",\"InitDropSpeed\":1,\"FinalDropSpeed\":1}";
 
         // Waits past the countdown, the menu fade and the spawn delay: the first piece is over the board.
         static void ToFirstPiece() => Wait(5.6f);

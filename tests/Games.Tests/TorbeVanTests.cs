@@ -26,7 +26,7 @@ namespace Games.Tests
         static void Launch(int lives = 3, bool tutorial = false, bool countdown = true)
         {
             GameHost.Start("torbevan");
-            Session.SetSessionJson("{\"SessionId\":\"s1\",\"StartTime\":100,\"Lives\":" + lives + "}");
+            Session.SetSessionJson("{\"SessionId\":\"s1\",\"Lives\":" + lives + "}");
             if (!tutorial) PlayerPrefs.SetInt("NoOfTimesGamePlayed", 1);
             // Through the platform's preview pages: NEXT until PLAY starts the game.
             for (int i = 0; i < 20 && (DALVORIXController.Instance == null || GameHost.Click("NextButton")); i++) Step();
