@@ -257,12 +257,12 @@ public class TSPuzzleManager : MonoBehaviour
 					if (!(_blocks[l, i, j] == null))
 					{
 						GameObject warning = null;
-						// GetWarning may return null; it is retried once per frame until an object
-						// is free.
+						// GetWarning returns null while the board turns the block off its column; it
+						// is retried once per frame until the block is over its warning again.
 						while (warning == null)
 						{
 							warning = TSGameManager.Instance.GetWarning(_blocks[l, i, j].transform.position);
-							warning.SetActive(value: true);
+							if (warning != null) warning.SetActive(value: true);
 							yield return new WaitForEndOfFrame();
 						}
 						if (l == height - 1)

@@ -182,6 +182,24 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void TurningTheBoardWhileTheWarningsAreCheckedShowsTheRestAfterTheTurn()
+        {
+            GameHost.Start("ts");
+            ToFirstPiece();
+            // The blocks of the top three layers, in the order the warning check visits them.
+            GameObject[] Top() => Enumerable.Range(27, 27).Select(k => Puzzle._blocks[k / 9, k / 3 % 3, k % 3]).Where(b => b != null).ToArray();
+            DropUntil(() => Top().Length >= 6);
+            int placed = Puzzle.patternCount;
+            GameHost.Tap(540, 1500);
+            while (Puzzle.patternCount == placed) Step();
+            Swipe(300);
+            Wait(1f);
+            Assert.DoesNotContain(Logs, l => l.Contains("NullReferenceException"));
+            // The check retried through the turn and reached its last block, whose warning shows where the turn left it.
+            Assert.True(TSGameManager.Instance.GetWarning(Top().Last().transform.position).activeSelf);
+        }
+
+        [Fact]
         public void PauseRunsTheResumeCountdown()
         {
             GameHost.Start("ts");
