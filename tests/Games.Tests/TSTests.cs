@@ -27,7 +27,7 @@ namespace Games.Tests
             UnityEngine.Random.InitState(seed);
         }
 
-        const string SlowSession = "{\"SessionId\":\"slow\",\"StartTime\":1,\"InitDropSpeed\":1,\"FinalDropSpeed\":1}";
+        const string SlowSession = "{\"SessionId\":\"slow\",\"InitDropSpeed\":1,\"FinalDropSpeed\":1}";
 
         // Waits past the countdown, the menu fade and the spawn delay: the first piece is over the board.
         static void ToFirstPiece() => Wait(5.6f);
@@ -179,6 +179,24 @@ namespace Games.Tests
             GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "over");
             Step();
             Assert.Single(Session.Record.SubmittedResults);
+        }
+
+        [Fact]
+        public void TurningTheBoardWhileTheWarningsAreCheckedShowsTheRestAfterTheTurn()
+        {
+            GameHost.Start("ts");
+            ToFirstPiece();
+            // The blocks of the top three layers, in the order the warning check visits them.
+            GameObject[] Top() => Enumerable.Range(27, 27).Select(k => Puzzle._blocks[k / 9, k / 3 % 3, k % 3]).Where(b => b != null).ToArray();
+            DropUntil(() => Top().Length >= 6);
+            int placed = Puzzle.patternCount;
+            GameHost.Tap(540, 1500);
+            while (Puzzle.patternCount == placed) Step();
+            Swipe(300);
+            Wait(1f);
+            Assert.DoesNotContain(Logs, l => l.Contains("NullReferenceException"));
+            // The check retried through the turn and reached its last block, whose warning shows where the turn left it.
+            Assert.True(TSGameManager.Instance.GetWarning(Top().Last().transform.position).activeSelf);
         }
 
         [Fact]
