@@ -153,6 +153,15 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void ComboPopUpShowsBetweenItsHits()
+        {
+            Play();
+            foreach (var x in new[] { 1f, 2f }) { Fruit(x); Throw(x); Wait(0.3f); }
+            Vector2 shown = Object.FindObjectsOfType<Text>(true).Single(t => t.name == "Combo2").transform.position;
+            Assert.True(Vector2.Distance(Camera.main.WorldToScreenPoint(new Vector3(1.5f, 4f)), shown) < 1e-3f, shown.ToString());
+        }
+
+        [Fact]
         public void PowerUpsComeOnTheirSchedule()
         {
             Play();

@@ -217,6 +217,7 @@ namespace FruitSalad.Managers
             {
                 _combo.Count = 1;
                 _scoreBonus = _baseScore;
+                _combo.DisplayMinPosition = _combo.DisplayMaxPosition = fruitPosition;
             }
 
             // The combo window starts at the first hit and is not extended by later hits.
@@ -408,12 +409,8 @@ namespace FruitSalad.Managers
             // Wait for all fruits to be cut
             yield return new WaitForSeconds(0.2f);
 
-            // Show the combo score and reset coordinates to show when resetting combo
+            // Show the combo score; the next combo's first hit resets the coordinates
             if (_combo.Count > 1) OnComboEnd.SafeInvoke(CalculateComboDisplayPosition(), _combo.Count, _scoreBonus);
-
-            // Bounds reset to the origin rather than the first hit, so the display centre is
-            // pulled toward world zero.
-            _combo.DisplayMinPosition = _combo.DisplayMaxPosition = Vector2.zero;
         }
 
         private Vector3 CalculateComboDisplayPosition()
