@@ -270,6 +270,19 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void SpawnSpeedUpStandsWhilePaused()
+        {
+            Play();
+            GameHost.Pause();
+            Wait(1f);
+            object Speed() => string.Join(" ", new[] { "_velocityIncreaseRateOverTime", "_spawnDelay" }.Select(f =>
+                typeof(FS_SpawnManager).GetField(f, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(FS_SpawnManager.Instance)));
+            var before = Speed();
+            Wait(15f);
+            Assert.Equal(before, Speed());
+        }
+
+        [Fact]
         public void PauseAllowanceUsedUpEndsTheGame()
         {
             Play();

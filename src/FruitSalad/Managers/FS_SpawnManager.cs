@@ -156,9 +156,9 @@ namespace FruitSalad.Managers
                 }
                 else
                 {
-                    // While paused the timer does not advance, but the wait below still runs each
-                    // loop.
+                    // While paused neither the timer nor the speed-up below advances.
                     yield return null;
+                    continue;
                 }
 
                 //In case of double speed, slow down the spawn rate
