@@ -100,6 +100,8 @@ namespace DradaRen
             isGamePaused = state;
             pauseLayer.SetActive(state);
             player.Pause = state;
+            // The movers run on scaled time: a pause freezes the whole run until resume.
+            Time.timeScale = state ? 0 : 1;
             if (state)
                 mplController.PauseSession();
             else
@@ -207,6 +209,7 @@ namespace DradaRen
                 player.Pause = true;
             isGameOver = true;
             pauseLayer.SetActive(false);
+            Time.timeScale = 1;
             showGameOver();
             gameOverLayer.setMPLReasonAndMessage(message, reasonEnumValue);
             submitResult(reasonEnumValue);

@@ -310,5 +310,29 @@ namespace Games.Tests
             Assert.False(GM.isGamePaused);
             Assert.Equal(1, Session.Record.PauseCount);
         }
+
+        [Fact]
+        public void Pause_FreezesTheRun_AFireballAheadKillsOnlyAfterResume()
+        {
+            Run();
+            PlotAhead(Level.obstacle_FireBall, 6);
+            GH.Pause();
+            GH.Wait(5);
+            Assert.True(P.gameObject.activeSelf);
+            Assert.Empty(Session.Record.SubmittedResults);
+            GH.Click("ResumeButton");
+            GH.Wait(1);
+            Assert.False(P.gameObject.activeSelf);
+            Assert.Equal(Reason.OUT_OF_LIVES, Assert.Single(Session.Record.SubmittedResults).GameEndReasonType);
+
+            // The platform's end during a pause leaves the next run unfrozen.
+            Run();
+            GH.Pause();
+            GH.End(Reason.TOURNAMENT_ENDED, "over");
+            GH.Click("RestartButton");
+            float x = P.transform.position.x;
+            GH.Wait(0.5f);
+            Assert.True(P.transform.position.x > x + 4);
+        }
     }
 }
