@@ -60,7 +60,6 @@ namespace Games.Tests
             Assert.Contains("UpdateField Fruit Miss Count 0 -> 0", Session.Record.Calls);
             Assert.True(GM.IsGameStarted);
             Assert.Equal("fc-session-1", GM.ScoreData.SessionID);
-            Assert.Contains("Round started", Logs);
         }
 
         [Fact]

@@ -1,6 +1,5 @@
 // Fruit chop's scene set-up: the camera, the game manager, the audio manager with its three banks of
-// sources and the pause menu's resume button. The spawner, blade and HUD are not in src; the round
-// starts once the session config is loaded, and the set-up logs that start as the HUD would show it.
+// sources and the pause menu's resume button. The spawner, blade and HUD are not in src.
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,12 +15,8 @@ namespace Player.Games
 
         public override void Register()
         {
-            GameManager.OnGameStart -= RoundStarted;
-            GameManager.OnGameStart += RoundStarted;
             Host.RegisterScene("FruitChop", 0, Build);
         }
-
-        static void RoundStarted() => Debug.Log("Round started");
 
         // A child holding count audio sources, each with a blank one-second clip, silent until played.
         static Transform Bank(GameObject parent, string name, int count)
