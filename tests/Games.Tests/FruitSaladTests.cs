@@ -153,6 +153,15 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void ComboPopUpShowsBetweenItsHits()
+        {
+            Play();
+            foreach (var x in new[] { 1f, 2f }) { Fruit(x); Throw(x); Wait(0.3f); }
+            Vector2 shown = Object.FindObjectsOfType<Text>(true).Single(t => t.name == "Combo2").transform.position;
+            Assert.True(Vector2.Distance(Camera.main.WorldToScreenPoint(new Vector3(1.5f, 4f)), shown) < 1e-3f, shown.ToString());
+        }
+
+        [Fact]
         public void PowerUpsComeOnTheirSchedule()
         {
             Play();
@@ -258,6 +267,19 @@ namespace Games.Tests
             Assert.False(Game.IsGamePaused);
             Throw(1.5f);
             Assert.Equal(10, Game.PlayerScore);
+        }
+
+        [Fact]
+        public void SpawnSpeedUpStandsWhilePaused()
+        {
+            Play();
+            GameHost.Pause();
+            Wait(1f);
+            object Speed() => string.Join(" ", new[] { "_velocityIncreaseRateOverTime", "_spawnDelay" }.Select(f =>
+                typeof(FS_SpawnManager).GetField(f, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(FS_SpawnManager.Instance)));
+            var before = Speed();
+            Wait(15f);
+            Assert.Equal(before, Speed());
         }
 
         [Fact]
