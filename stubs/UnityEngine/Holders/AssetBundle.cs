@@ -17,29 +17,22 @@ namespace UnityEngine
         public bool isStreamedSceneAssetBundle => scenes.Length > 0;
         public string[] GetAllScenePaths() => (string[])scenes.Clone();
         public string[] GetAllAssetNames() => (string[])assets.Clone();
-        public bool Contains(string name) => Find(name) != null;
 
         string Find(string name) => assets.FirstOrDefault(a => string.Equals(a, name, StringComparison.OrdinalIgnoreCase)
             || string.Equals(Path.GetFileNameWithoutExtension(a), name, StringComparison.OrdinalIgnoreCase));
 
         // A named asset comes back as a blank placeholder of the type asked for (the same one each time); a name the bundle lacks gives null.
-        public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
-        public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
-        public Object LoadAsset(string name, Type type)
+        public T LoadAsset<T>(string name) where T : Object
         {
+            var type = typeof(T);
             if (isStreamedSceneAssetBundle) { Debug.LogError("This method cannot be used on a streamed scene AssetBundle."); return null; }
             var full = Find(name);
             if (full == null) return null;
             var key = full + "|" + type.FullName;
             if (!made.TryGetValue(key, out var o) || Object.IsNull(o))
                 made[key] = o = Host.Placeholder(type == typeof(Object) ? typeof(GameObject) : type, Path.GetFileNameWithoutExtension(full));
-            return o;
+            return o as T;
         }
-        public AssetBundleRequest LoadAssetAsync(string name) => LoadAssetAsync(name, typeof(Object));
-        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object => LoadAssetAsync(name, typeof(T));
-        public AssetBundleRequest LoadAssetAsync(string name, Type type) { var r = new AssetBundleRequest { asset = LoadAsset(name, type) }; r.Complete(); return r; }
-        public Object[] LoadAllAssets() => assets.Select(a => LoadAsset(a)).ToArray();
-        public T[] LoadAllAssets<T>() where T : Object => assets.Select(a => LoadAsset<T>(a)).ToArray();
 
         public void Unload(bool unloadAllLoadedObjects)
         {
@@ -48,18 +41,13 @@ namespace UnityEngine
             made.Clear();
             destroyed = true;
         }
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (var b in loaded.ToArray()) b.Unload(unloadAllObjects); }
         public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles() => loaded.ToArray();
 
-        public static AssetBundle LoadFromFile(string path) => LoadFromFile(path, 0u);
-        public static AssetBundle LoadFromFile(string path, uint crc)
+        public static AssetBundle LoadFromFile(string path)
         {
             if (!File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
             return FromBytes(File.ReadAllBytes(path), Path.GetFileName(path));
         }
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) { var r = new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) }; r.Complete(); return r; }
-        public static AssetBundle LoadFromMemory(byte[] binary) => FromBytes(binary, "memory");
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { var r = new AssetBundleCreateRequest { assetBundle = LoadFromMemory(binary) }; r.Complete(); return r; }
 
         internal static AssetBundle FromBytes(byte[] data, string bundleName)
         {
@@ -87,20 +75,13 @@ namespace UnityEngine
 #pragma warning restore CA2255
     }
 
-    public class AssetBundleCreateRequest : AsyncOperation { public AssetBundle assetBundle { get; internal set; } }
-    public class AssetBundleRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
-        public Object[] allAssets => asset != null ? new[] { asset } : new Object[0];
-    }
-
     // Static state of the holders, put back to its start between runs.
     internal static class HolderState
     {
         internal static void Reset()
         {
             AudioListener.Reset(); RenderSettings.Reset();
-            Handheld.vibrations = 0; Social.Reset(); AndroidJavaObject.calls.Clear();
+            Social.calls.Clear();
         }
     }
 }

@@ -1,4 +1,4 @@
-// Engine stand-in: asset holders (Sprite, Texture, Texture2D with a real pixel array, Material, Shader, Font, Mesh, ScriptableObject).
+// Engine stand-in: asset holders (Sprite, Texture, Texture2D with a real pixel array, Material, Shader, Mesh, ScriptableObject).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -7,44 +7,32 @@ using System.IO.Compression;
 namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
 
     public class Texture : Object
     {
         internal int w = 2, h = 2;
         public virtual int width { get => w; set => w = value; }
         public virtual int height { get => h; set => h = value; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; } = 1;
     }
 
     // Holds its pixels, row 0 at the bottom, as the engine's GetPixels gives them. Placeholders are 2x2 white.
     public class Texture2D : Texture
     {
         Color[] pixels;
-        public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
-        public Texture2D() : this(2, 2) { }
+        internal Texture2D() : this(2, 2) { }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain)
         {
-            w = Math.Max(1, width); h = Math.Max(1, height); this.format = format;
+            w = Math.Max(1, width); h = Math.Max(1, height);
             pixels = new Color[w * h];
             for (int i = 0; i < pixels.Length; i++) pixels[i] = Color.white;
         }
         public override int width { get => w; set { } }
         public override int height { get => h; set { } }
 
-        public Color GetPixel(int x, int y) => pixels[Mathf.Clamp(y, 0, h - 1) * w + Mathf.Clamp(x, 0, w - 1)];
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = c; }
         public Color[] GetPixels() => (Color[])pixels.Clone();
-        public void SetPixels(Color[] colors) { if (colors.Length == pixels.Length) Array.Copy(colors, pixels, colors.Length); }
-        public Color GetPixelBilinear(float u, float v) => GetPixel((int)(u * w), (int)(v * h));
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-        public bool Resize(int width, int height) { w = width; h = height; pixels = new Color[w * h]; return true; }
         // Nothing is drawn, so the frame read back is blank (black).
         public void ReadPixels(Rect source, int destX, int destY)
         {
@@ -64,14 +52,6 @@ namespace UnityEngine
             }
             return false;
         }
-        public static Texture2D whiteTexture => new Texture2D(4, 4) { name = "white" };
-        public static Texture2D blackTexture { get { var t = new Texture2D(4, 4) { name = "black" }; t.SetPixels(new Color[16]); return t; } }
-    }
-
-    public sealed class RenderTexture : Texture
-    {
-        public RenderTexture(int width, int height, int depth) { w = width; h = height; }
-        public static RenderTexture active { get; set; }
     }
 
     public sealed class Sprite : Object
@@ -79,107 +59,53 @@ namespace UnityEngine
         Texture2D tex;
         public Texture2D texture { get => tex ??= new Texture2D(100, 100) { name = name }; private set => tex = value; }
         public Rect rect { get; private set; } = new Rect(0, 0, 100, 100);
-        public Rect textureRect => rect;
-        public Vector2 pivot { get; private set; } = new Vector2(50, 50);
         public float pixelsPerUnit { get; private set; } = 100f;
-        public Vector4 border { get; private set; }
-        public Bounds bounds => new Bounds(new Vector3((rect.width / 2f - pivot.x) / pixelsPerUnit, (rect.height / 2f - pivot.y) / pixelsPerUnit, 0f),
-                                           new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f));
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-            => new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
+            => new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
     }
 
     public class Shader : Object
     {
         static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
         public static Shader Find(string name) { if (!shaders.TryGetValue(name, out var s)) shaders[name] = s = new Shader { name = name }; return s; }
-        public static int PropertyToID(string name) => name.GetHashCode();
-        public int renderQueue { get; set; } = 2000;
-        public bool isSupported => true;
     }
 
     // Holds its properties by name; color is "_Color", mainTexture "_MainTex" as in the engine.
     public class Material : Object
     {
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
-        readonly HashSet<string> keywords = new HashSet<string>();
-        public Material(Shader shader) { this.shader = shader; name = shader?.name ?? ""; }
+        public Material(Shader shader) { name = shader?.name ?? ""; }
         public Material(Material source)
         {
-            shader = source.shader; name = source.name; renderQueue = source.renderQueue;
+            name = source.name;
             foreach (var kv in source.props) props[kv.Key] = kv.Value;
-            foreach (var k in source.keywords) keywords.Add(k);
         }
         internal Material() : this(Shader.Find("Standard")) { }
 
-        public Shader shader { get; set; }
-        public int renderQueue { get; set; } = -1;
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
-        public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
+        public Texture mainTexture { get => Get<Texture>("_MainTex", null); set => SetTexture("_MainTex", value); }
+        public Vector2 mainTextureOffset { get => Get("_MainTex_ST.offset", Vector2.zero); set => props["_MainTex_ST.offset"] = value; }
+        public Vector2 mainTextureScale { get => Get("_MainTex_ST.scale", Vector2.one); set => props["_MainTex_ST.scale"] = value; }
 
         T Get<T>(string key, T fallback) => props.TryGetValue(key, out var v) && v is T t ? t : fallback;
-        public bool HasProperty(string name) => props.ContainsKey(name) || name == "_Color" || name == "_MainTex";
         public void SetColor(string name, Color value) => props[name] = value;
         public Color GetColor(string name) => Get(name, Color.white);
-        public void SetFloat(string name, float value) => props[name] = value;
-        public float GetFloat(string name) => Get(name, 0f);
-        public void SetInt(string name, int value) => props[name] = (float)value;
-        public int GetInt(string name) => (int)Get(name, 0f);
-        public void SetVector(string name, Vector4 value) => props[name] = value;
-        public Vector4 GetVector(string name) => Get(name, Vector4.zero);
         public void SetTexture(string name, Texture value) => props[name] = value;
-        public Texture GetTexture(string name) => Get<Texture>(name, null);
-        public void SetTextureOffset(string name, Vector2 value) => props[name + "_ST.offset"] = value;
-        public Vector2 GetTextureOffset(string name) => Get(name + "_ST.offset", Vector2.zero);
-        public void SetTextureScale(string name, Vector2 value) => props[name + "_ST.scale"] = value;
-        public Vector2 GetTextureScale(string name) => Get(name + "_ST.scale", Vector2.one);
-        public void EnableKeyword(string keyword) => keywords.Add(keyword);
-        public void DisableKeyword(string keyword) => keywords.Remove(keyword);
-        public bool IsKeywordEnabled(string keyword) => keywords.Contains(keyword);
-        public void CopyPropertiesFromMaterial(Material mat) { foreach (var kv in mat.props) props[kv.Key] = kv.Value; }
-    }
-
-    public sealed class Font : Object
-    {
-        public Font() { }
-        public Font(string name) { this.name = name; }
-        public int fontSize { get; set; } = 16;
-        public bool dynamic => true;
-        public Material material { get; set; } = new Material();
-        public static Font CreateDynamicFontFromOSFont(string fontname, int size) => new Font(fontname) { fontSize = size };
     }
 
     public sealed class Mesh : Object
     {
         public Vector3[] vertices { get; set; } = new Vector3[0];
-        public Vector3[] normals { get; set; } = new Vector3[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
-        public Color[] colors { get; set; } = new Color[0];
-        public int[] triangles { get; set; } = new int[0];
-        public int vertexCount => vertices.Length;
-        public int subMeshCount { get; set; } = 1;
-        public Bounds bounds { get; set; } = new Bounds(Vector3.zero, Vector3.one);
-        public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
-        public void RecalculateBounds()
-        {
-            if (vertices.Length == 0) { bounds = new Bounds(); return; }
-            var b = new Bounds(vertices[0], Vector3.zero);
-            foreach (var v in vertices) b.Encapsulate(v);
-            bounds = b;
-        }
-        public void RecalculateNormals() { }
     }
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-        public static ScriptableObject CreateInstance(Type type)
+        public static T CreateInstance<T>() where T : ScriptableObject
         {
-            var o = (ScriptableObject)Activator.CreateInstance(type, true);
+            var type = typeof(T);
+            var o = (T)Activator.CreateInstance(type, true);
             Serializer.FillDefaults(o);
             foreach (var m in new[] { "Awake", "OnEnable" })
                 try { World.FindMethod(type, m, null)?.Invoke(o, null); }

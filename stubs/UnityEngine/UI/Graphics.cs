@@ -50,6 +50,5 @@ namespace UnityEngine.UI
     {
         string textValue = "";
         public string text { get => textValue; set => textValue = value ?? ""; }
-        public int fontSize { get; set; } = 14;
     }
 }
