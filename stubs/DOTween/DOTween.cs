@@ -44,7 +44,7 @@ namespace DG.Tweening
             {
                 if (runner == null)
                 {
-                    var go = new GameObject("[DOTween]") { hideFlags = HideFlags.HideInHierarchy };
+                    var go = new GameObject("[DOTween]");
                     UnityEngine.Object.DontDestroyOnLoad(go);
                     runner = go.AddComponent<Runner>();
                 }

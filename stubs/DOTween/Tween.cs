@@ -109,7 +109,7 @@ namespace DG.Tweening
 
         public Sequence Append(Tween t) => Insert(duration, t);
         public Sequence Join(Tween t) => Insert(lastInsert, t);
-        public Sequence Insert(float atPosition, Tween t)
+        Sequence Insert(float atPosition, Tween t)
         {
             if (t == null || !t.active) return this;
             t.nested = true;

@@ -9,10 +9,9 @@ namespace EZObjectPools
         public GameObject Template;
         public int PoolSize = 10;
         public bool AutoResize = true;
-        public bool InstantiateOnAwake = true;
         readonly List<GameObject> objects = new List<GameObject>();
 
-        void Awake() { if (InstantiateOnAwake) while (objects.Count < PoolSize) Add(); }
+        void Awake() { while (objects.Count < PoolSize) Add(); }
 
         GameObject Add()
         {

@@ -128,7 +128,7 @@ public static class LeanTween
     {
         if (runner == null)
         {
-            var go = new GameObject("~LeanTween") { hideFlags = HideFlags.HideInHierarchy };
+            var go = new GameObject("~LeanTween");
             UnityEngine.Object.DontDestroyOnLoad(go);
             runner = go.AddComponent<Runner>();
         }

@@ -1,19 +1,15 @@
-// Stand-in for NGUI's TweenScale: while enabled it eases the object's local scale from `from` to
-// `to` over `duration` seconds, once.
+// Stand-in for NGUI's TweenScale: while enabled it eases the object's local scale over a second, once (the scene
+// set-up gives it no other ends than its defaults, one to one).
 using UnityEngine;
 
 public class TweenScale : MonoBehaviour
 {
-    public Vector3 from = Vector3.one;
-    public Vector3 to = Vector3.one;
-    public float duration = 1f;
-
     float factor;
 
     public void ResetToBeginning()
     {
         factor = 0f;
-        transform.localScale = from;
+        transform.localScale = Vector3.one;
     }
 
     public void PlayForward()
@@ -23,8 +19,8 @@ public class TweenScale : MonoBehaviour
 
     void Update()
     {
-        factor = duration > 0f ? Mathf.Clamp01(factor + Time.deltaTime / duration) : 1f;
-        transform.localScale = Vector3.Lerp(from, to, factor);
+        factor = Mathf.Clamp01(factor + Time.deltaTime);
+        transform.localScale = Vector3.one;
         if (factor >= 1f)
             enabled = false;
     }

@@ -18,7 +18,7 @@ public class Session
         TOURNAMENT_ENDED
     }
 
-    public const int DefaultPauseAllowance = 60;
+    const int DefaultPauseAllowance = 60;
 
     public static Session Instance { get; private set; } = new Session();
     public static SessionRecord Record { get; private set; } = new SessionRecord();
@@ -57,7 +57,6 @@ public class Session
     public void UpdateScore(int oldScore, int newScore)
     {
         Record.LastScore = newScore;
-        Record.ScoreUpdates++;
         Note("UpdateScore " + oldScore + " -> " + newScore);
     }
 
@@ -134,7 +133,6 @@ public class Session
     // The platform ends the session: GameEnd is raised with the reason and message.
     public static void EndSession(DALVORIXGameEndReason reason, string message)
     {
-        Record.EndReasons.Add(reason);
         Note("GameEnd " + reason + " " + message);
         Action<DALVORIXNotificationEventArgs> handlers = Instance.GameEnd;
         if (handlers != null) handlers(new DALVORIXNotificationEventArgs(reason, message));

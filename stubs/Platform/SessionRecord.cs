@@ -7,12 +7,10 @@ public class SessionRecord
 {
     public readonly List<string> Calls = new List<string>();
     public int LastScore;
-    public int ScoreUpdates;
     public readonly Dictionary<string, int> Fields = new Dictionary<string, int>();
     public readonly List<SessionResult> SubmittedResults = new List<SessionResult>();
     // Each result as JSON at the moment it was submitted.
     public readonly List<string> SubmittedJson = new List<string>();
-    public readonly List<Session.DALVORIXGameEndReason> EndReasons = new List<Session.DALVORIXGameEndReason>();
     public int PauseCount;
     public int ResumeCount;
     public int QuitCount;

@@ -17,29 +17,16 @@ namespace UnityEngine
 
         public T GetComponent<T>() => gameObjectValue.GetComponent<T>();
         public Component GetComponent(Type type) => gameObjectValue.GetComponent(type);
-        public Component GetComponent(string type) => gameObjectValue.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => gameObjectValue.TryGetComponent(out component);
         public T[] GetComponents<T>() => gameObjectValue.GetComponents<T>();
-        public Component[] GetComponents(Type type) => gameObjectValue.GetComponents(type);
         public T GetComponentInChildren<T>() => gameObjectValue.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => gameObjectValue.GetComponentInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type type) => gameObjectValue.GetComponentInChildren(type);
         public T[] GetComponentsInChildren<T>() => gameObjectValue.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObjectValue.GetComponentsInChildren<T>(includeInactive);
-        public void GetComponentsInChildren<T>(List<T> results) => gameObjectValue.GetComponentsInChildren(results);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => gameObjectValue.GetComponentsInChildren(includeInactive, results);
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => gameObjectValue.GetComponentsInChildren(type, includeInactive);
         public T GetComponentInParent<T>() => gameObjectValue.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => gameObjectValue.GetComponentsInParent<T>(includeInactive);
 
         public void SendMessage(string methodName) => gameObjectValue.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => gameObjectValue.SendMessage(methodName, value);
         public void SendMessage(string methodName, SendMessageOptions options) => gameObjectValue.SendMessage(methodName, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => gameObjectValue.SendMessage(methodName, value, options);
-        public void BroadcastMessage(string methodName) => gameObjectValue.BroadcastMessage(methodName);
-        public void BroadcastMessage(string methodName, object parameter) => gameObjectValue.BroadcastMessage(methodName, parameter);
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => gameObjectValue.BroadcastMessage(methodName, options);
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => gameObjectValue.BroadcastMessage(methodName, parameter, options);
     }
 
     public class Behaviour : Component
@@ -72,7 +59,6 @@ namespace UnityEngine
             var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
             return World.StartCoroutine(this, routine, methodName);
         }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
         public void StopCoroutine(IEnumerator routine) => World.StopCoroutines(this, c => c.Root == routine);
         public void StopCoroutine(Coroutine routine) => World.StopCoroutines(this, c => c == routine);
         public void StopCoroutine(string methodName) => World.StopCoroutines(this, c => c.MethodName == methodName);
@@ -82,7 +68,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) => World.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => World.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => World.CancelInvoke(this, methodName);
-        public bool IsInvoking() => World.IsInvoking(this, null);
         public bool IsInvoking(string methodName) => World.IsInvoking(this, methodName);
 
         public static void print(object message) => Debug.Log(message);

@@ -31,15 +31,13 @@ namespace UnityEngine
         {
             Resetting?.Invoke();
             World.Reset(); Time.Reset(); Input.Reset(); SceneManager.Reset(); Random.InitState(0); EngineHooks.ResetPhysics();
-            PlayerPrefs.values.Clear(); PlayerPrefs.file = null; Resources.registered.Clear();
+            PlayerPrefs.values.Clear(); Resources.registered.Clear();
             Application.openedUrls.Clear(); Application.quitRequested = false;
             Visibility.Reset();
             Screen.width = 1080; Screen.height = 1920;
         }
 
-        public static void SetFrameRate(int framesPerSecond) => Time.frameStep = 1f / framesPerSecond;
         public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
-        public static void UsePlayerPrefsFile(string path) => PlayerPrefs.Load(path);
 
         public static void RegisterScene(string name, int buildIndex, Action build) => SceneManager.registry.Add((name, buildIndex, build));
         public static void LoadScene(string name) => SceneManager.Load(name, LoadSceneMode.Single);
@@ -85,7 +83,7 @@ namespace UnityEngine
         {
             var go = World.Live().LastOrDefault(g => g.name == objectName && g.activeInHierarchy);
             if (go == null) return false;
-            var data = new PointerEventData(EventSystem.current) { position = Input.mousePosition, pointerPress = go };
+            var data = new PointerEventData();
             EventSystem.current.currentSelectedGameObject = go;
             foreach (var c in go.components.ToArray())
             {

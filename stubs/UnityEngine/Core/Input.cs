@@ -5,13 +5,12 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum KeyCode { None = 0, Space = 32, R = 114, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Escape = 27 }
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3 }
 
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -51,7 +50,7 @@ namespace UnityEngine
             {
                 var delta = (Vector2)(position - lastPosition);
                 var phase = down ? TouchPhase.Began : up ? TouchPhase.Ended : delta.sqrMagnitude > 0f ? TouchPhase.Moved : TouchPhase.Stationary;
-                touchList = new[] { new Touch { fingerId = 0, position = position, deltaPosition = down ? Vector2.zero : delta, phase = phase } };
+                touchList = new[] { new Touch { fingerId = 0, position = position, phase = phase } };
             }
             else touchList = new Touch[0];
             // A second finger held by the host, beside the pointer's touch.
@@ -66,9 +65,9 @@ namespace UnityEngine
         }
     }
 
-    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+    public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3, AutoRotation = 5 }
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
-    public struct Resolution { public int width { get; set; } public int height { get; set; } public int refreshRate { get; set; } }
+    public struct Resolution { public int width { get; set; } public int height { get; set; } }
 
     public static class Screen
     {
@@ -80,6 +79,6 @@ namespace UnityEngine
         public static bool autorotateToLandscapeLeft { get; set; } = true;
         public static bool autorotateToLandscapeRight { get; set; } = true;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
+        public static Resolution currentResolution => new Resolution { width = width, height = height };
     }
 }

@@ -13,9 +13,6 @@ namespace UnityEngine.SceneManagement
         internal int handle;
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool isLoaded => handle != 0;
-        public bool IsValid() => handle != 0;
-        public GameObject[] GetRootGameObjects() { var h = handle; return World.Live().Where(g => g.transform.parent == null && g.sceneValue.handle == h).ToArray(); }
         public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
         public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
         public override bool Equals(object o) => o is Scene s && s.handle == handle;
@@ -30,8 +27,6 @@ namespace UnityEngine.SceneManagement
         static int handles;
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static int sceneCount => 1;
-        public static int sceneCountInBuildSettings => registry.Count;
         public static Scene GetActiveScene() => active;
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
@@ -39,9 +34,7 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName, LoadSceneMode mode) => Queue(Lookup(sceneName, -1), mode);
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => Queue(Lookup(null, sceneBuildIndex), mode);
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => Queue(Lookup(sceneName, -1), mode);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => Queue(Lookup(null, sceneBuildIndex), mode);
 
         static (string name, int index, Action build)? Lookup(string name, int index)
         {
@@ -61,9 +54,8 @@ namespace UnityEngine.SceneManagement
         {
             while (pending.Count > 0)
             {
-                var p = pending.FirstOrDefault(x => x.op.allowSceneActivation);
-                if (p.op == null) return;
-                pending.Remove(p);
+                var p = pending[0];
+                pending.RemoveAt(0);
                 p.op.onComplete = () => Load(p.name, p.mode);
                 p.op.Complete();
             }
@@ -81,7 +73,6 @@ namespace UnityEngine.SceneManagement
             try { s.build(); }
             finally { World.EndDefer(); }
             if (mode == LoadSceneMode.Additive) active = previous;
-            Time.LevelLoaded();
             sceneLoaded?.Invoke(scene, mode);
         }
 

@@ -6,8 +6,7 @@ namespace UnityEngine
         internal static float frameStep = 1f / 60f;
         internal static float fixedTimeValue;
         internal static bool inFixedStep;
-        static float scaledDelta, unscaledDelta, timeValue, unscaledTimeValue, levelLoadTime;
-        static int frames;
+        static float scaledDelta, unscaledDelta, timeValue, unscaledTimeValue;
 
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -15,14 +14,9 @@ namespace UnityEngine
         public static float deltaTime => inFixedStep ? fixedDeltaTime : scaledDelta;
         public static float smoothDeltaTime => scaledDelta;
         public static float unscaledDeltaTime => unscaledDelta;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
         public static float time => inFixedStep ? fixedTimeValue : timeValue;
-        public static float fixedTime => fixedTimeValue;
         public static float unscaledTime => unscaledTimeValue;
         public static float realtimeSinceStartup => unscaledTimeValue;
-        public static float timeSinceLevelLoad => timeValue - levelLoadTime;
-        public static int frameCount => frames;
-        public static int captureFramerate { get; set; }
 
         internal static void BeginFrame()
         {
@@ -31,12 +25,10 @@ namespace UnityEngine
             timeValue += scaledDelta;
             unscaledTimeValue += unscaledDelta;
         }
-        internal static void EndFrame() => frames++;
-        internal static void LevelLoaded() => levelLoadTime = timeValue;
         internal static void Reset()
         {
-            fixedTimeValue = timeValue = unscaledTimeValue = levelLoadTime = scaledDelta = unscaledDelta = 0f;
-            frames = 0; timeScale = 1f; fixedDeltaTime = 0.02f; maximumDeltaTime = 0.3333333f; inFixedStep = false; frameStep = 1f / 60f;
+            fixedTimeValue = timeValue = unscaledTimeValue = scaledDelta = unscaledDelta = 0f;
+            timeScale = 1f; fixedDeltaTime = 0.02f; maximumDeltaTime = 0.3333333f; inFixedStep = false; frameStep = 1f / 60f;
         }
     }
 }

@@ -184,7 +184,7 @@ namespace UnityEngine
                     continue;
                 }
                 var y = top.Current;
-                if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { co.Stack.Push(nested); continue; }
+                if (y is IEnumerator nested) { co.Stack.Push(nested); continue; }
                 co.Waiting = y;
                 if (y is WaitForSeconds w) co.WaitUntilTime = Time.time + w.Seconds;
                 return;
@@ -314,7 +314,6 @@ namespace UnityEngine
             RunCoroutines("end");
             RunDestroys();
             SceneManagement.SceneManager.ProcessPending();
-            Time.EndFrame();
         }
 
         static List<MonoBehaviour> Behaviours()

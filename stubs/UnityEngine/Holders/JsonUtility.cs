@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -21,11 +20,6 @@ namespace UnityEngine
             FromJsonOverwrite(json, obj, ref obj);
             return obj;
         }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (objectToOverwrite == null) throw new ArgumentNullException(nameof(objectToOverwrite));
-            FromJsonOverwrite(json, objectToOverwrite, ref objectToOverwrite);
-        }
         static void FromJsonOverwrite(string json, object target, ref object boxed)
         {
             if (string.IsNullOrEmpty(json)) return;
@@ -37,15 +31,6 @@ namespace UnityEngine
                 if (boxed.GetType().Assembly != typeof(Object).Assembly) Serializer.FillDefaults(boxed);
             }
             catch (JsonException ex) { throw new ArgumentException("JSON parse error: " + ex.Message, ex); }
-        }
-
-        public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            if (obj == null) return "";
-            var sb = new StringBuilder();
-            Write(sb, obj, obj.GetType(), prettyPrint, 0);
-            return sb.ToString();
         }
 
         static IEnumerable<FieldInfo> Fields(Type t)
@@ -107,42 +92,6 @@ namespace UnityEngine
             }
             ReadInto(v, obj);
             return obj;
-        }
-
-        static void Write(StringBuilder sb, object o, Type t, bool pretty, int depth)
-        {
-            if (o == null) { sb.Append(t == typeof(string) ? "\"\"" : t.IsArray || t.IsGenericType ? "[]" : "{}"); return; }
-            switch (o)
-            {
-                case string s: sb.Append(JsonSerializer.Serialize(s)); return;
-                case bool b: sb.Append(b ? "true" : "false"); return;
-                case float f: sb.Append(f.ToString("R", CultureInfo.InvariantCulture)); return;
-                case double d: sb.Append(d.ToString("R", CultureInfo.InvariantCulture)); return;
-                case Enum en: sb.Append(Convert.ToInt64(en, CultureInfo.InvariantCulture)); return;
-                case Object uo: sb.Append("{\"instanceID\":").Append(uo.GetInstanceID()).Append('}'); return;
-            }
-            if (t.IsPrimitive) { sb.Append(Convert.ToString(o, CultureInfo.InvariantCulture)); return; }
-            string nl = pretty ? "\n" + new string(' ', (depth + 1) * 4) : "", end = pretty ? "\n" + new string(' ', depth * 4) : "";
-            if (o is IList list)
-            {
-                var et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
-                sb.Append('[');
-                for (int i = 0; i < list.Count; i++) { if (i > 0) sb.Append(','); sb.Append(nl); Write(sb, list[i], et, pretty, depth + 1); }
-                if (list.Count > 0) sb.Append(end);
-                sb.Append(']');
-                return;
-            }
-            var fields = t.IsValueType && t.Assembly == typeof(Object).Assembly ? t.GetFields(BindingFlags.Instance | BindingFlags.Public) : Fields(t).ToArray();
-            sb.Append('{');
-            bool first = true;
-            foreach (var f in fields)
-            {
-                if (!first) sb.Append(','); first = false;
-                sb.Append(nl).Append('"').Append(f.Name).Append(pretty ? "\": " : "\":");
-                Write(sb, f.GetValue(o), f.FieldType, pretty, depth + 1);
-            }
-            if (!first) sb.Append(end);
-            sb.Append('}');
         }
     }
 }

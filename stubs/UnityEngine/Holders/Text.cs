@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
+    public enum TextAnchor { MiddleLeft = 3 }
 
     // The legacy screen-space element: placed by its transform in viewport units (0..1).
     public class GUIElement : Behaviour
@@ -63,12 +63,10 @@ namespace UnityEngine
         public static void Label(Rect position, string text) => labels.Add(text);
     }
 
-    public sealed class GUILayoutOption { }
-
     public static class GUILayout
     {
-        public static void BeginVertical(params GUILayoutOption[] options) { }
+        public static void BeginVertical() { }
         public static void EndVertical() { }
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) => GUI.labels.Add(text);
+        public static void Label(string text, GUIStyle style) => GUI.labels.Add(text);
     }
 }

@@ -15,11 +15,11 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public struct Keyframe
+    internal struct Keyframe
     {
-        public float time, value, inTangent, outTangent;
+        internal float time, value, inTangent, outTangent;
 
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
+        internal Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
             this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
@@ -32,22 +32,13 @@ namespace UnityEngine
         List<Keyframe> m_Keys = new List<Keyframe>();
 
         public AnimationCurve() { }
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-        public WrapMode preWrapMode { get; set; } = WrapMode.ClampForever;
-        public WrapMode postWrapMode { get; set; } = WrapMode.ClampForever;
-
-        public Keyframe[] keys
+        AnimationCurve(params Keyframe[] keys)
         {
-            get => m_Keys.ToArray();
-            set
-            {
-                m_Keys = new List<Keyframe>(value ?? new Keyframe[0]);
-                m_Keys.Sort((a, b) => a.time.CompareTo(b.time));
-            }
+            m_Keys = new List<Keyframe>(keys ?? new Keyframe[0]);
+            m_Keys.Sort((a, b) => a.time.CompareTo(b.time));
         }
+
         public int length => m_Keys.Count;
-        public Keyframe this[int index] => m_Keys[index];
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
@@ -55,44 +46,13 @@ namespace UnityEngine
             float t = (valueEnd - valueStart) / (timeEnd - timeStart);
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, t), new Keyframe(timeEnd, valueEnd, t, 0f));
         }
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-        }
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value) => Linear(timeStart, value, timeEnd, value);
-
-        // Adds a key with smooth tangents; returns its index, or -1 when a key already has that time.
-        public int AddKey(float time, float value)
-        {
-            int i = AddKey(new Keyframe(time, value));
-            if (i < 0) return i;
-            float slope = 0f;
-            if (i > 0 && i < m_Keys.Count - 1) slope = Slope(m_Keys[i - 1], m_Keys[i + 1]);
-            else if (i > 0) slope = Slope(m_Keys[i - 1], m_Keys[i]);
-            else if (i < m_Keys.Count - 1) slope = Slope(m_Keys[i], m_Keys[i + 1]);
-            m_Keys[i] = new Keyframe(time, value, slope, slope);
-            return i;
-        }
-        public int AddKey(Keyframe key)
-        {
-            int i = 0;
-            while (i < m_Keys.Count && m_Keys[i].time < key.time) i++;
-            if (i < m_Keys.Count && m_Keys[i].time == key.time) return -1;
-            m_Keys.Insert(i, key);
-            return i;
-        }
-        public void RemoveKey(int index) => m_Keys.RemoveAt(index);
-        static float Slope(Keyframe a, Keyframe b) => b.time != a.time ? (b.value - a.value) / (b.time - a.time) : 0f;
 
         public float Evaluate(float time)
         {
             int n = m_Keys.Count;
             if (n == 0) return 0f;
             if (n == 1) return m_Keys[0].value;
-            float start = m_Keys[0].time, end = m_Keys[n - 1].time, span = end - start;
-            if (time < start) time = Wrap(time, start, span, preWrapMode);
-            else if (time > end) time = Wrap(time, start, span, postWrapMode);
+            float start = m_Keys[0].time, end = m_Keys[n - 1].time;
             if (time <= start) return m_Keys[0].value;
             if (time >= end) return m_Keys[n - 1].value;
             int i = 1;
@@ -105,14 +65,6 @@ namespace UnityEngine
             float s = (time - k0.time) / dt, s2 = s * s, s3 = s2 * s;
             float h00 = 2f * s3 - 3f * s2 + 1f, h10 = s3 - 2f * s2 + s, h01 = -2f * s3 + 3f * s2, h11 = s3 - s2;
             return h00 * k0.value + h10 * dt * k0.outTangent + h01 * k1.value + h11 * dt * k1.inTangent;
-        }
-
-        static float Wrap(float time, float start, float span, WrapMode mode)
-        {
-            if (span <= 0f) return start;
-            if (mode == WrapMode.Loop) return start + Mathf.Repeat(time - start, span);
-            if (mode == WrapMode.PingPong) return start + Mathf.PingPong(time - start, span);
-            return time; // clamped by the caller
         }
     }
 }

@@ -19,8 +19,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
 
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? s_Names[layer] ?? "" : "";
-
         public static int NameToLayer(string layerName)
         {
             if (string.IsNullOrEmpty(layerName)) return -1;
@@ -41,7 +39,5 @@ namespace UnityEngine
             return mask;
         }
 
-        // For the host's scene set-up: name a layer at a given index (as the project's tag manager would).
-        public static void DefineLayer(int layer, string layerName) { s_Names[layer] = layerName; }
     }
 }

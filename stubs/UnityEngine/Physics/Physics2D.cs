@@ -1,35 +1,29 @@
-// Engine stand-in: 2D physics: Rigidbody2D, the 2D colliders, PlatformEffector2D, PhysicsMaterial2D, Physics2D queries and the collision records.
+// Engine stand-in: 2D physics: Rigidbody2D, the 2D colliders, PlatformEffector2D, Physics2D queries and the collision records.
 using System;
 using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force = 0, Impulse = 1 }
     public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
     [Flags] public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
 
     public class Rigidbody2D : Component, IPhysicsBody
     {
         [field: NonSerialized] public Vector2 velocity { get; set; }
-        [field: NonSerialized] public float angularVelocity { get; set; }
         public RigidbodyType2D bodyType { get; set; }
         public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public bool simulated { get; set; } = true;
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
         public float gravityScale { get; set; } = 1f;
         public RigidbodyConstraints2D constraints { get; set; }
         [NonSerialized] internal Vector2 pendingForce;
 
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
 
-        public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
-        public void AddForce(Vector2 force, ForceMode2D mode)
+        public void AddForce(Vector2 force)
         {
-            if (bodyType != RigidbodyType2D.Dynamic) return;
-            if (mode == ForceMode2D.Force) pendingForce += force;
-            else velocity += force / mass;
+            if (bodyType == RigidbodyType2D.Dynamic) pendingForce += force;
         }
 
         // ---- what the simulation uses ----
@@ -52,32 +46,21 @@ namespace UnityEngine
             pendingForce = Vector2.zero;
             if (!simulated || bodyType == RigidbodyType2D.Static) return;
             var v = velocity;
-            float w = angularVelocity;
             if (bodyType == RigidbodyType2D.Dynamic)
             {
                 v += (force / mass + Physics2D.gravity * gravityScale) * dt;
                 v *= 1f / (1f + dt * drag);
-                w *= 1f / (1f + dt * angularDrag);
             }
             v = Mask(v);
-            if ((constraints & RigidbodyConstraints2D.FreezeRotation) != 0) w = 0f;
             velocity = v;
-            angularVelocity = w;
             transform.position += (Vector3)(v * dt);
-            if (w != 0f) transform.rotation = Quaternion.AngleAxis(w * dt, Vector3.forward) * transform.rotation;
         }
-    }
-
-    public class PhysicsMaterial2D : Object
-    {
-        public float bounciness { get; set; }
     }
 
     public class Collider2D : Behaviour
     {
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
-        public PhysicsMaterial2D sharedMaterial { get; set; }
         public bool usedByEffector { get; set; }
         public Rigidbody2D attachedRigidbody => gameObject.GetComponentInParent<Rigidbody2D>();
         public Bounds bounds => Shape.bounds;
@@ -96,11 +79,9 @@ namespace UnityEngine
         internal override PhysicsShape Shape => PhysicsShape.Round(transform, offset, radius, 2);
     }
 
-    public class Effector2D : Behaviour { }
-
     // A one-way platform for the colliders of its object that are usedByEffector: a contact counts only from within
     // surfaceArc around the object's up; a body that came in from outside it passes through until they part.
-    public class PlatformEffector2D : Effector2D
+    public class PlatformEffector2D : Behaviour
     {
         public bool useOneWay { get; set; } = true;
         public float surfaceArc { get; set; } = 180f;
@@ -112,8 +93,6 @@ namespace UnityEngine
         public Vector2 point { get; set; }
         public Vector2 normal { get; set; }
         public float distance { get; set; }
-        public Transform transform => collider?.transform;
-        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
@@ -130,9 +109,7 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
         public GameObject gameObject => collider?.gameObject;
-        public Transform transform => collider?.transform;
         public ContactPoint2D[] contacts { get; internal set; } = new ContactPoint2D[0];
     }
 

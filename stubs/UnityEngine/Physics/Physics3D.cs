@@ -3,8 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-    public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
+    public enum ForceMode { Force = 0, Impulse = 1 }
     public enum PhysicMaterialCombine { Average = 0, Minimum = 2, Multiply = 1, Maximum = 3 }
 
     [Flags]
@@ -20,30 +19,24 @@ namespace UnityEngine
         [field: NonSerialized] public Vector3 angularVelocity { get; set; }
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
+        const float angularDrag = 0.05f;
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
         public RigidbodyConstraints constraints { get; set; }
         public Vector3 centerOfMass { get; set; }
         public float maxAngularVelocity { get; set; } = 7f;
-        [NonSerialized] internal Vector3 pendingForce, pendingAcceleration;
+        [NonSerialized] internal Vector3 pendingForce;
 
         public Vector3 position { get => transform.position; set => transform.position = value; }
 
         public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-        public void AddForce(Vector3 force, ForceMode mode)
+        void AddForce(Vector3 force, ForceMode mode)
         {
             if (isKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Force: pendingForce += force; break;
-                case ForceMode.Acceleration: pendingAcceleration += force; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
+            if (mode == ForceMode.Force) pendingForce += force;
+            else velocity += force / mass;
         }
-        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(force), mode);
-        public void AddRelativeForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddRelativeForce(new Vector3(x, y, z), mode);
+        public void AddRelativeForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(new Vector3(x, y, z)), mode);
         // The linear part only: no spin response.
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) => AddForce(force, mode);
 
@@ -69,10 +62,10 @@ namespace UnityEngine
 
         void IPhysicsBody.Integrate(float dt)
         {
-            if (isKinematic) { pendingForce = pendingAcceleration = Vector3.zero; return; }
-            var v = velocity + (pendingForce / mass + pendingAcceleration) * dt;
+            if (isKinematic) { pendingForce = Vector3.zero; return; }
+            var v = velocity + pendingForce / mass * dt;
             if (useGravity) v += Physics.gravity * dt;
-            pendingForce = pendingAcceleration = Vector3.zero;
+            pendingForce = Vector3.zero;
             v *= 1f / (1f + dt * drag);
             v = Mask(v);
             velocity = v;
@@ -103,9 +96,7 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
         public PhysicMaterial sharedMaterial { get; set; }
-        public PhysicMaterial material { get => sharedMaterial; set => sharedMaterial = value; }
         public Rigidbody attachedRigidbody => gameObject.GetComponentInParent<Rigidbody>();
-        public Bounds bounds => Shape.bounds;
         internal virtual PhysicsShape Shape => PhysicsShape.Box(transform, Vector3.zero, Vector3.zero, 3);
     }
 
@@ -118,15 +109,13 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
-        internal override PhysicsShape Shape => PhysicsShape.Round(transform, center, radius, 3);
+        internal override PhysicsShape Shape => PhysicsShape.Round(transform, Vector3.zero, radius, 3);
     }
 
     // Taken by its box: the radius across, the height along its direction axis (0 = X, 1 = Y, 2 = Z).
     public class CapsuleCollider : Collider
     {
-        public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
         public int direction { get; set; } = 1;
@@ -136,7 +125,7 @@ namespace UnityEngine
             {
                 var size = new Vector3(radius * 2f, radius * 2f, radius * 2f);
                 size[Mathf.Clamp(direction, 0, 2)] = Mathf.Max(height, radius * 2f);
-                return PhysicsShape.Box(transform, center, size, 3);
+                return PhysicsShape.Box(transform, Vector3.zero, size, 3);
             }
         }
     }
@@ -217,9 +206,7 @@ namespace UnityEngine
     public class Collision
     {
         public Collider collider { get; internal set; }
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
         public GameObject gameObject => collider?.gameObject;
-        public Transform transform => collider?.transform;
         public ContactPoint[] contacts { get; internal set; } = new ContactPoint[0];
     }
 

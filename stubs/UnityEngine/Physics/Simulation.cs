@@ -382,7 +382,7 @@ namespace UnityEngine
 
         static float Bounciness(Col a, Col b)
         {
-            if (a.is2D) return Math.Max(((Collider2D)a.c).sharedMaterial?.bounciness ?? 0f, ((Collider2D)b.c).sharedMaterial?.bounciness ?? 0f);
+            if (a.is2D) return 0f;
             PhysicMaterial ma = ((Collider)a.c).sharedMaterial, mb = ((Collider)b.c).sharedMaterial;
             float ea = ma?.bounciness ?? 0f, eb = mb?.bounciness ?? 0f;
             PhysicMaterialCombine ca = ma?.bounceCombine ?? 0, cb = mb?.bounceCombine ?? 0;

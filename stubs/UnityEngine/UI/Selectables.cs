@@ -9,12 +9,8 @@ namespace UnityEngine.UI
     {
         Graphic target;
         public bool interactable { get; set; } = true;
-        // Unset, it is the Graphic on the same object, as the editor sets it when the control is made.
-        public Graphic targetGraphic { get => target != null ? target : (target = GetComponent<Graphic>()); set => target = value; }
-        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
-
-        // False when this control or any CanvasGroup above it is not interactable.
-        public bool IsInteractable() => interactable && GroupsAllow(g => g.interactable);
+        // Unset, the target graphic is the Graphic on the same object, as the editor sets it when the control is made.
+        public Image image { get => (target != null ? target : (target = GetComponent<Graphic>())) as Image; set => target = value; }
 
         internal bool GroupsAllow(Func<CanvasGroup, bool> allows)
         {
@@ -23,22 +19,20 @@ namespace UnityEngine.UI
                     if (g.enabled && !allows(g)) return false;
             return true;
         }
-        // What a pointer press reaches: an active, enabled, interactable control whose CanvasGroups let raycasts through.
-        internal bool Pressable => isActiveAndEnabled && IsInteractable() && GroupsAllow(g => g.blocksRaycasts);
+        // What a pointer press reaches: an active, enabled, interactable control whose CanvasGroups are interactable and let raycasts through.
+        internal bool Pressable => isActiveAndEnabled && interactable && GroupsAllow(g => g.interactable) && GroupsAllow(g => g.blocksRaycasts);
     }
 
     public class Button : Selectable, IHostClickable
     {
-        [Serializable] public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public UnityEvent onClick { get; set; } = new UnityEvent();
         void IHostClickable.HostClick() { if (Pressable) onClick.Invoke(); }
     }
 
     public class Toggle : Selectable, IHostClickable
     {
-        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         bool on;
-        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+        public UnityEvent<bool> onValueChanged { get; set; } = new UnityEvent<bool>();
         // Setting a new value raises onValueChanged, as the engine does.
         public bool isOn { get => on; set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
         void IHostClickable.HostClick() { if (Pressable) isOn = !isOn; }
