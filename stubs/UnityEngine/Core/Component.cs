@@ -25,7 +25,6 @@ namespace UnityEngine
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => gameObjectValue.GetComponentsInChildren(type, includeInactive);
         public T GetComponentInParent<T>() => gameObjectValue.GetComponentInParent<T>();
 
-        public void SendMessage(string methodName) => gameObjectValue.SendMessage(methodName);
         public void SendMessage(string methodName, SendMessageOptions options) => gameObjectValue.SendMessage(methodName, options);
     }
 

@@ -109,7 +109,6 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
-        public GameObject gameObject => collider?.gameObject;
         public ContactPoint2D[] contacts { get; internal set; } = new ContactPoint2D[0];
     }
 
