@@ -8,7 +8,6 @@ namespace EZObjectPools
     {
         public GameObject Template;
         public int PoolSize = 10;
-        public bool AutoResize = true;
         readonly List<GameObject> objects = new List<GameObject>();
 
         void Awake() { while (objects.Count < PoolSize) Add(); }
@@ -22,12 +21,11 @@ namespace EZObjectPools
             return obj;
         }
 
-        // Activates a free object at the given place; false when all are in use and the pool may not grow.
+        // Activates a free object at the given place; the pool grows when all are in use.
         public bool TryGetNextObject(Vector3 pos, Quaternion rot, out GameObject obj)
         {
             obj = objects.Find(o => o != null && !o.activeSelf);
-            if (obj == null && (AutoResize || objects.Count < PoolSize)) obj = Add();
-            if (obj == null) return false;
+            if (obj == null) obj = Add();
             obj.transform.position = pos;
             obj.transform.rotation = rot;
             obj.SetActive(true);

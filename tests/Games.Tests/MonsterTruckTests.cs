@@ -11,9 +11,13 @@ namespace Games.Tests
 
     public class MonsterTruckTests : EngineTest
     {
+        static readonly Type[] GameTypes = typeof(DataHadler).Assembly.GetTypes().Where(t => t.Namespace == "MonsterTruck" && !t.IsGenericTypeDefinition)
+            .Concat(new[] { typeof(JsonDataInputHandler), typeof(DALVORIXInputHandler), typeof(CashPlayHandler) }).ToArray();
+
         // Boots the game (the set-up before the Game scene loads) and waits for the menu to settle.
         static void Boot(Action setUp = null)
         {
+            ResetStatics(GameTypes);
             GameHost.Start("monstertruck");
             setUp?.Invoke();
             Wait(2.5f);

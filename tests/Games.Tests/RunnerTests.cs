@@ -22,19 +22,8 @@ namespace Games.Tests
         static object Call(object target, string method, params object[] args) => target.GetType().GetMethod(method, Any).Invoke(target, args);
         static T Get<T>(object target, string field) => (T)target.GetType().GetField(field, Any).GetValue(target);
 
-        // The game's static events outlive a test's world; start each game with none, as a fresh process would.
-        static void ClearStaticState()
-        {
-            foreach (var t in new[] { typeof(GameController), typeof(PlayerController), typeof(RoadController), typeof(CoinController), typeof(CoinsController),
-                typeof(PowerupsController), typeof(InputController), typeof(RoadTutorialController), typeof(PlayerData), typeof(GlobalSettings) })
-                foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
-            RoadTutorialController.LatestTutorialTriggered = 0;
-            UIHandler.canSpawnJumpTile = UIHandler.canSpawnDuckTile = false;
-            UIHandler.isWaitingForSwipeUp = UIHandler.isWaitingForSwipeDown = UIHandler.isWaitingForTiltLeft = UIHandler.isWaitingForTiltRight = false;
-            PlayerController.isTiltedLeft = PlayerController.isTiltedRight = PlayerController.isSwipedUp = PlayerController.isSwipedDown = false;
-            typeof(UIHandler).GetField("instance", Any).SetValue(null, null);
-        }
+        static readonly Type[] GameTypes = { typeof(GameController), typeof(PlayerController), typeof(RoadController), typeof(CoinController), typeof(CoinsController),
+            typeof(PowerupsController), typeof(InputController), typeof(RoadTutorialController), typeof(PlayerData), typeof(GlobalSettings), typeof(UIHandler) };
 
         // What RoadController.Start does after initRoads' check.
         void BehindIntegrityCheck()
@@ -46,7 +35,7 @@ namespace Games.Tests
         // Loads the game (the tutorial off unless asked), goes on behind the check and waits for the countdown to start the run.
         void StartRun(bool tutorial = false)
         {
-            ClearStaticState();
+            ResetStatics(GameTypes);
             GameHost.Start("runner");
             UIHandler.Instance.tutorialEnabled = road.tutorialEnabled = tutorial;
             BehindIntegrityCheck();
@@ -79,7 +68,7 @@ namespace Games.Tests
         [Fact]
         public void Start_ShowsCountdownAndStopsAtIntegrityCheck()
         {
-            ClearStaticState();
+            ResetStatics(GameTypes);
             GameHost.Start("runner");
             Wait(6f);
             Assert.Contains(Logs, l => l.StartsWith("Exception") && l.Contains("NullReferenceException"));

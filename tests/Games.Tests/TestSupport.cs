@@ -1,6 +1,9 @@
 // Test support: one static engine world, reset before each test; xunit's parallel runs are off.
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -28,6 +31,23 @@ namespace Games.Tests
             T c = null;
             Host.Build(() => { c = new GameObject(name ?? typeof(T).Name).AddComponent<T>(); setUp?.Invoke(c); });
             return c;
+        }
+
+        // The static fields of a game's classes as the process began (each taken the first time), put back before a test
+        // starts that game: the Player starts one game a process, the tests many.
+        static readonly Dictionary<FieldInfo, object> initialStatics = new Dictionary<FieldInfo, object>();
+        protected static void ResetStatics(IEnumerable<Type> types)
+        {
+            foreach (var t in types)
+            {
+                RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    if (f.IsLiteral || f.IsInitOnly) continue;
+                    if (!initialStatics.TryGetValue(f, out var v)) initialStatics[f] = v = f.GetValue(null);
+                    f.SetValue(null, v is IList && !(v is Array) ? Activator.CreateInstance(v.GetType()) : v);
+                }
+            }
         }
 
         protected static void Step(int frames = 1) => Player.GameHost.Step(frames);

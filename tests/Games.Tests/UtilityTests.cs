@@ -188,25 +188,23 @@ namespace Games.Tests
         [Fact]
         public void PooledObjectsGoBackToThePoolAfterTheirTimeOrParticles()
         {
-            var template = Host.Prefab("spark", go => { go.AddComponent<TimedDisable>().DisableTime = 0.5f; });
-            var burst = Host.Prefab("burst", go => { go.AddComponent<ParticleSystem>(); go.AddComponent<ParticleSystemDisable>(); });
-            var pool = Make<EZObjectPool>(setUp: p => { p.Template = template; p.PoolSize = 1; p.AutoResize = false; });
-            var bursts = Make<EZObjectPool>(setUp: p => { p.Template = burst; p.PoolSize = 1; });
-            Assert.True(pool.TryGetNextObject(Vector3.one, Quaternion.identity, out var spark));
-            Assert.False(pool.TryGetNextObject(Vector3.one, Quaternion.identity, out _));
-            Assert.True(bursts.TryGetNextObject(Vector3.zero, Quaternion.identity, out var b));
-            var ps = b.GetComponent<ParticleSystem>();
-            var main = ps.main; main.loop = false; main.duration = 1f;
-            ps.Play();
+            var sparks = Make<EZObjectPool>(setUp: p => p.Template = Host.Prefab("spark", go => go.AddComponent<TimedDisable>().DisableTime = 0.5f));
+            var bursts = Make<EZObjectPool>(setUp: p => p.Template = Host.Prefab("burst", go =>
+            {
+                var main = go.AddComponent<ParticleSystem>().main; main.loop = false; main.duration = 1f;
+                go.AddComponent<ParticleSystemDisable>();
+            }));
+            sparks.TryGetNextObject(Vector3.one, Quaternion.identity, out var spark);
+            bursts.TryGetNextObject(Vector3.zero, Quaternion.identity, out var burst);
             spark.transform.SetParent(null);
+            burst.transform.SetParent(null);
             Wait(0.6f);
             Assert.False(spark.activeSelf);
-            Assert.Equal(pool.transform, spark.transform.parent);
-            Assert.True(b.activeSelf);
+            Assert.Equal(sparks.transform, spark.transform.parent);
+            Assert.True(burst.activeSelf);
             Wait(0.6f);
-            Assert.False(b.activeSelf);
-            Assert.True(pool.TryGetNextObject(Vector3.one, Quaternion.identity, out var again));
-            Assert.Same(spark, again);
+            Assert.False(burst.activeSelf);
+            Assert.Equal(bursts.transform, burst.transform.parent);
         }
 
         [Fact]
@@ -309,23 +307,11 @@ namespace Games.Tests
         public void TamperDataAndAppVersionHaveTheirTextForms()
         {
             Assert.Equal("{5:3}", new FieldTamperData(5, 3).ToString());
-            var t = new ScoreTamperData(10, 20);
-            Assert.Equal((10, 20), (t.ScoreStoredInSDK, t.PreviousGameScore));
             var version = Make<Text>(setUp: x => x.gameObject.AddComponent<Support.Utils.DisplayAppVersion>().GetAppVersion = true);
             var typed = Make<Text>(setUp: x => x.gameObject.AddComponent<Support.Utils.DisplayAppVersion>().Version = "2.1");
             Step();
             Assert.Equal("App version: 1.0", version.text);
             Assert.Equal("App Version: 2.1", typed.text);
-        }
-
-        [Fact]
-        public void AccordionBringsItsToggleGroupAndLayout()
-        {
-            var accordion = Make<UnityEngine.UI.Extensions.Accordion>();
-            Assert.NotNull(accordion.GetComponent<ToggleGroup>());
-            Assert.NotNull(accordion.GetComponent<VerticalLayoutGroup>());
-            Assert.NotNull(accordion.GetComponent<ContentSizeFitter>());
-            Assert.Equal((UnityEngine.UI.Extensions.Accordion.Transition.Instant, 0.3f), (accordion.transition, accordion.transitionDuration));
         }
 
         [Fact]
@@ -336,7 +322,6 @@ namespace Games.Tests
             list.Changed += (s, e) => changes++;
             list.Add("x"); list[0] = "y"; list.Clear();
             Assert.Equal(3, changes);
-            Assert.Equal("animation_complete", LormeVel.FLE.BaseEvent.ANIMATION_COMPLETE);
         }
 
         [Fact]

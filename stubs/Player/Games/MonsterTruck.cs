@@ -21,30 +21,9 @@ namespace Player
 
         public override void Register()
         {
-            ResetStatics();
             Host.SetScreen(1024, 768);
             Host.RegisterScene("GameLoading", 0, BuildBoot);
             Host.RegisterScene("Game", 1, BuildGame);
-        }
-
-        // A fresh start of the game: the static state of its classes as the program began (taken on the first start).
-        static List<(FieldInfo field, object value)> initial;
-        static void ResetStatics()
-        {
-            var types = typeof(DataHadler).Assembly.GetTypes().Where(t => t.Namespace == "MonsterTruck" && !t.IsGenericTypeDefinition)
-                .Concat(new[] { typeof(JsonDataInputHandler), typeof(DALVORIXInputHandler), typeof(CashPlayHandler) });
-            if (initial == null)
-            {
-                initial = new List<(FieldInfo, object)>();
-                foreach (var t in types)
-                {
-                    System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
-                    foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                        if (!f.IsLiteral && !f.IsInitOnly) initial.Add((f, f.GetValue(null)));
-                }
-            }
-            foreach (var (f, v) in initial)
-                f.SetValue(null, v is System.Collections.IList list && !(v is Array) ? Activator.CreateInstance(v.GetType()) : v);
         }
 
         static void BuildBoot()
