@@ -192,7 +192,7 @@ namespace Games.Tests
             Play();
             GameHost.End(Reason.TOURNAMENT_ENDED, "over"); Step();
             // A scene's button calls a method of a component by its name.
-            Demo.SendMessage("LoadEndScene"); Step();
+            Demo.SendMessage("LoadEndScene", SendMessageOptions.RequireReceiver); Step();
             Assert.Equal("EndScene", SceneManager.GetActiveScene().name);
         }
 
