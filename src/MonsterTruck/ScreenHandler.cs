@@ -51,16 +51,17 @@ namespace MonsterTruck
             {
                 // Items that report no exit animation leave nothing to wait for.
                 if (old.GetComponentsInChildren<MenuItemExitAnimation>().Length == 0) Destroy(old.gameObject);
-                else { mExiting = old; old.State = ObjectAnimationState.Exiting; }
+                else { mExiting.Add(old); old.State = ObjectAnimationState.Exiting; }
             }
         }
 
-        GUIItemsHandler mExiting;
+        // The screens still leaving; the one whose exit has ended reports its state Exit.
+        System.Collections.Generic.List<GUIItemsHandler> mExiting = new System.Collections.Generic.List<GUIItemsHandler>();
 
         void OnExitComplete()
         {
-            if (mExiting != null) Destroy(mExiting.gameObject);
-            mExiting = null;
+            GUIItemsHandler done = mExiting.Find(s => s != null && s.State == ObjectAnimationState.Exit);
+            if (done != null) { mExiting.Remove(done); Destroy(done.gameObject); }
         }
     }
 

@@ -541,5 +541,17 @@ namespace Games.Tests
             Assert.True(CarController.Inctance.IsGrounded);
             Assert.Equal(perfect, MissionData.PerfectLandingCount);
         }
+
+        // ---- issue 23: mission counters, skips, perfect-landing stunt bonus, leaving screens, wheel drive
+
+        [Fact]
+        public void AScreenReplacedWhileTheLastStillLeavesIsRemovedWhenItsOwnExitEnds()
+        {
+            Run(() => DataHadler.TotalCoinCollected = 10, 2.6f);
+            Click("BtnBoost", 10f);
+            Assert.NotNull(Screen<ShopHandler>());
+            Assert.Null(Screen<LoadingScreenHandler>());
+            Assert.Null(Screen<GameSceneGUIHandler>());
+        }
     }
 }
