@@ -327,6 +327,7 @@ namespace MonsterTruck
                 shInstance.PlayAudio(shInstance.bcSuccessfulPurchase);
                 DataHadler.TotalCoinCollected -= amount;
                 Missions.SetMissionStatus(Missions.GetActiveMission(rank), 2);
+                Missions.SkipedMission++;
                 int b = Missions.MaxNumber();
                 Missions.SetActiveMission(rank, (MissionsText)b + 1);
                 SkipMission(rank, Missions.GetActiveMission(rank));

@@ -15,7 +15,12 @@ namespace MonsterTruck
     {
         public static int ActiveMission1, ActiveMission2, ActiveMission3;
         public static int MissionComplete;
-        public static int SkipedMission;
+        /// <summary>Missions skipped for coins: they leave the ranks but are not completed missions.</summary>
+        public static int SkipedMission
+        {
+            get { return PlayerPrefs.GetInt("SkipedMission"); }
+            set { PlayerPrefs.SetInt("SkipedMission", value); }
+        }
 
         /// <summary>The highest mission reached; the first three are active from the start.</summary>
         public static int CompleteMission { get { return MaxNumber(); } }

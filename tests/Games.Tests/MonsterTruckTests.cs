@@ -553,5 +553,18 @@ namespace Games.Tests
             Assert.Null(Screen<LoadingScreenHandler>());
             Assert.Null(Screen<GameSceneGUIHandler>());
         }
+
+        [Fact]
+        public void APaidSkipIsKeptAsASkipAndUnlocksNoTruck()
+        {
+            Run(() => { DataHadler.TotalCoinCollected = 3000; PlayerPrefs.SetInt("ActiveMission3", 12); });
+            GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament Ended");
+            Wait(15f);
+            Click("BtnSkip1", 1f);
+            Assert.Equal(10, Missions.MissionComplete);
+            Assert.Equal(1, PlayerPrefs.GetInt("SkipedMission"));
+            Click("BtnMenu", 4f);
+            Assert.Equal("Off", InitialCarProperties.GetCurCarStatus(CarType.BluePet));
+        }
     }
 }
