@@ -622,6 +622,14 @@ namespace MonsterTruck
                         {
                             ParticleManager._Instance.ActivateBoost(true, BoostRender);
                             MissionData.PerfectLandingCount++;
+                            // The stunt bonus counts perfect landings by the flips of the jump: none
+                            // earns 0 % extra, one 20 %, two 50 %, three 80 %, more 100 %.
+                            int flips = mScrCountRotation._FlipCount;
+                            if (flips == 0) DataHadler._PerfectLadingCount0++;
+                            else if (flips == 1) DataHadler._PerfectLadingCount20++;
+                            else if (flips == 2) DataHadler._PerfectLadingCount50++;
+                            else if (flips == 3) DataHadler._PerfectLadingCount80++;
+                            else DataHadler._PerfectLadingCount100++;
                             GameSceneGUIHandler._ScrGameSceneGUIHanderInstance.PefectLandingPopUp();
                             GameSceneGUIHandler._ScrGameSceneGUIHanderInstance.ShowBonusPopUp(DataHadler.TotalRotaion);
                         }

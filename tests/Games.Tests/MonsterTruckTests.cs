@@ -566,5 +566,26 @@ namespace Games.Tests
             Click("BtnMenu", 4f);
             Assert.Equal("Off", InitialCarProperties.GetCurCarStatus(CarType.BluePet));
         }
+
+        [Fact]
+        public void APerfectLandingAfterAFlipAddsItsShareToTheStuntBonus()
+        {
+            Run();
+            Wait(1f);
+            var car = CarController.Inctance.transform;
+            car.GetComponent<Rigidbody>().velocity = new Vector3(25, 12, 0);
+            Wait(1.1f);
+            Host.PointerDown(900, 384);
+            while (DataHadler.OneGameFlipCount == 0) Step();
+            Host.PointerUp(900, 384);
+            Wait(0.4f);
+            car.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
+            car.eulerAngles = new Vector3(0, 90, 0);
+            Wait(2f);
+            Assert.Equal(1, DataHadler._PerfectLadingCount20);
+            GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament Ended");
+            Wait(15f);
+            Assert.Equal("160", Screen<GameOverScreenHandler>()._stuntBonusText.text);
+        }
     }
 }
