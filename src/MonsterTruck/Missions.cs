@@ -50,37 +50,111 @@ namespace MonsterTruck
             return Mathf.Max(GetActiveMission(1), Mathf.Max(GetActiveMission(2), GetActiveMission(3)));
         }
 
-        /// <summary>Index = mission number (MissionData.MissionN holds N-1); goals as in MissionData.MissionTotalValue.</summary>
+        /// <summary>Index = mission number (MissionData.MissionN holds N-1, the index its counter's setter checks); goals as in MissionData.MissionTotalValue.</summary>
         public static string[] MissionName = new string[]
         {
             "Start the engine", "Collect 30 coins in a run", "Do 2 front flips in a run", "Play 5 games", "Do 2 back flips in a run",
-            "Drive without fuel refill", "Travel 1000 m in total", "Beat your best score 2 times", "Spend 5000 coins on upgrades", "Do 15 front flips in total",
-            "Make 5 perfect landings", "Do 25 back flips in total", "Play 15 games", "Crash 6 times", "Land on two wheels",
-            "Do 50 front flips in total", "Use a power up", "Refuel for the first time", "Collect 3000 coins in total", "Die between 400 and 500 m",
+            "Use a head start", "Travel 1000 m in total", "Beat your best score 2 times", "Spend 5000 coins on upgrades", "Do 15 front flips in total",
+            "Make 5 perfect landings", "Do 25 back flips in total", "Play 15 games", "Crash 6 times", "Use the magnet",
+            "Do 50 front flips in total", "Get free coins", "Refuel for the first time", "Collect 3000 coins in total", "Die between 400 and 500 m",
             "Use the coin doubler", "Spend 25000 coins on upgrades", "Make 35 perfect landings", "Crash 25 times", "Play 4 games with Blue Pet",
             "Revive 3 times", "Spend 15000 coins on upgrades", "Travel 10000 m in total", "Play 7 games in a row", "Use the magnet 15 times",
-            "Collect the daily bonus", "Die after fuel ends", "Do 3 back flips in a run", "Do 10 front flips in a run", "Refuel 10 times",
-            "Use the coin doubler 15 times", "Travel 100000 m in total", "Use head start 15 times", "Die before 2000 m 5 times", "Use all power ups at once",
-            "Crash 12 times", "Get free coins", "Play 5 games with Big Red Beast", "Play 15 games in a row", "Collect the daily bonus 5 days",
-            "Use the magnet 30 times", "Collect 5000 coins in total", "Crash 40 times", "Hit the truck 10 times", "Visit the credits",
-            "Collect 7000 coins in total", "Crash upside down 20 times", "Play 8 games with Hammer Slam", "Play 10 games with White Rhino", "Die before 5000 m 2 times",
-            "Use the coin doubler 25 times", "Play 15 games with Green Ninja", "Die between 700 and 800 m", "Refuel 30 times", "Travel 10000 m in a run",
+            "Collect the daily bonus", "Use all power ups at once", "Die after fuel ends", "Do 10 front flips in a run", "Refuel 10 times",
+            "Use the coin doubler 15 times", "Travel 100000 m in total", "Use head start 15 times", "Die before 2000 m 5 times", "Die between 200 and 300 m",
+            "Crash 12 times", "Do 3 back flips in a run", "Play 5 games with Big Red Beast", "Play 15 games in a row", "Collect the daily bonus 5 days",
+            "Use the magnet 30 times", "Collect 5000 coins in a run", "Crash 40 times", "Hit the truck 10 times", "Die between 700 and 800 m",
+            "Collect 7000 coins in a run", "Crash upside down 20 times", "Play 8 games with Hammer Slam", "Play 10 games with White Rhino", "Die before 5000 m 2 times",
+            "Use the coin doubler 25 times", "Play 15 games with Green Ninja", "Visit the credits", "Refuel 30 times", "Travel 10000 m in a run",
             "Revive 3 times in a run", "Beat your best score 3 times", "All missions done", "All missions done", "All missions done"
         };
     }
 
-    /// <summary>Marks the active missions whose progress reached the goal as done; the game-over screen's trophy chain then moves each such rank on to the next mission.</summary>
+    /// <summary>
+    /// At game over adds the run to the missions' counters (each setter keeps only what its active
+    /// mission counts; back from the shop the run is counted already), then marks the active
+    /// missions whose progress reached the goal, or whose one-off event (goal 0) happened, as done;
+    /// the game-over screen's trophy chain then moves each such rank on to the next mission.
+    /// </summary>
     public static class MissionHandler
     {
         public static void CheckForMissionComplete()
         {
+            if (DataHadler.LastSelectedScreen != PrevScreen.ShopScreen) CountRun();
             for (int rank = 1; rank <= 3; rank++)
             {
                 int mission = Missions.GetActiveMission(rank);
                 int goal = MissionData.MissionTotalValue(mission);
-                if (goal > 0 && MissionData.MissionCompleteValue(mission) >= goal)
+                if (goal > 0 ? MissionData.MissionCompleteValue(mission) >= goal : OneOffDone(mission))
                     PlayerPrefs.SetString("Mission" + mission, "Done");
             }
+        }
+
+        /// <summary>The run's coins, flips (front: turned nose down), distance, perfect landings, refuels, hits and truck; every run is one game more and one death more.</summary>
+        static void CountRun()
+        {
+            int coins = DataHadler.OneGameCoinCollected, front = MissionData.RightRotationCount, back = MissionData.LeftRotationCount;
+            float distance = ScoreHandler.Instance.DistanceTravel;
+            CarType truck = InitialCarProperties.CarOnScreen;
+            MissionData.Collect30Coins += coins;
+            MissionData.Collect3000Coins += coins;
+            MissionData.Collect5000Coins += coins;
+            MissionData.Collect7000Coins += coins;
+            MissionData.FrontFlip2Count += front;
+            MissionData.FrontFlip10Count += front;
+            MissionData.FrontFlipCount15Total += front;
+            MissionData.FrontFlipCount50Total += front;
+            MissionData.BackFlip2Count += back;
+            MissionData.BackFlipCount25Total += back;
+            if (back >= 3) MissionData.BackFlip3Count = "true";
+            MissionData.DistanceTravel10000 += distance;
+            MissionData.DistanceTravel1000Total += distance;
+            MissionData.DistanceTravel10000Total += distance;
+            MissionData.DistanceTravel100000Total += distance;
+            MissionData.Die45 += distance >= 400f && distance <= 500f ? 1 : 0;
+            MissionData.Die32 += distance >= 200f && distance <= 300f ? 1 : 0;
+            MissionData.Die72 += distance >= 700f && distance <= 800f ? 1 : 0;
+            MissionData.DieBeforCount2000 += distance < 2000f ? 1 : 0;
+            MissionData.DieBeforCount5000 += distance < 5000f ? 1 : 0;
+            MissionData.PerfectLandingCount5Total += MissionData.PerfectLandingCount;
+            MissionData.PerfectLandingCount35Total += MissionData.PerfectLandingCount;
+            MissionData.RefuelCountTotal10 += DataHadler.FuelRefillCount;
+            MissionData.RefuelCountTotal30 += DataHadler.FuelRefillCount;
+            MissionData.TruckHit10Count += MissionData.TruckDamageCount;
+            MissionData.PlayerDieCount6 += 1;
+            MissionData.PlayerDieCount25 += 1;
+            MissionData.PlayerDieCount12 += 1;
+            MissionData.PlayerDieCount40 += 1;
+            MissionData.GamePlayCount5 += 1;
+            MissionData.GamePlayCount15 += 1;
+            MissionData.Continuos7Gameplay += 1;
+            MissionData.Continuos15Gameplay += 1;
+            MissionData.GamePlayBluePet += truck == CarType.BluePet ? 1 : 0;
+            MissionData.GamePlayBigRedBeast += truck == CarType.BigRedBeast ? 1 : 0;
+            MissionData.GamePlayCountHammer += truck == CarType.HammerSlam ? 1 : 0;
+            MissionData.GamePlayCountNinja += truck == CarType.GreenNinja ? 1 : 0;
+            MissionData.GamePlayCountRihno += truck == CarType.WhiteRhino ? 1 : 0;
+        }
+
+        /// <summary>Whether the event of a one-off mission (goal 0) happened: the flag its MissionN gates.</summary>
+        static bool OneOffDone(int pMission)
+        {
+            switch (pMission)
+            {
+                case 5: return MissionData.HeadStartUsed;
+                case 14: return MissionData.MagnetUsed;
+                case 16: return MissionData.FreeCoinCollected == "true";
+                case 17: return MissionData.RefuelFirstTime;
+                case 19: return MissionData.Die45 > 0;
+                case 20: return MissionData.CoinDoublerUsed;
+                case 30: return MissionData.CollectDailyBonus;
+                case 31: return MissionData.AllPowerUpAtOnce == "true";
+                case 32: return MissionData.FuelEndDie;
+                case 39: return MissionData.Die32 > 0;
+                case 41: return MissionData.BackFlip3Count == "true";
+                case 49: return MissionData.Die72 > 0;
+                case 57: return MissionData.CreditVisit == "true";
+            }
+            return false;
         }
 
         public static void CheckForCurMission(int pMission)

@@ -378,9 +378,10 @@ namespace Games.Tests
             int wallet = Wallet();
             Click("BtnSkip1", 1f);
             Assert.Equal(wallet - 2500, Wallet());
-            Assert.Equal(2, Missions.MissionStaus(1));
-            Assert.Equal(4, Missions.GetActiveMission(1));
-            Assert.Equal(1, Missions.MissionStaus(4));
+            // The run's coins did mission 1, so rank 1 held mission 4 when skipped.
+            Assert.Equal(2, Missions.MissionStaus(4));
+            Assert.Equal(5, Missions.GetActiveMission(1));
+            Assert.Equal(1, Missions.MissionStaus(5));
             Click("BtnRetry", 2f);
             Assert.NotNull(Screen<GameSceneGUIHandler>());
             Assert.False(DataHadler.GameOver || DataHadler.TruckDamaged);
@@ -586,6 +587,18 @@ namespace Games.Tests
             GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament Ended");
             Wait(15f);
             Assert.Equal("160", Screen<GameOverScreenHandler>()._stuntBonusText.text);
+        }
+
+        [Fact]
+        public void TheRunIsCountedForTheMissionsAndACoinMissionDoneInItMovesItsRankOn()
+        {
+            Run();
+            Wait(12f);
+            Assert.True(DataHadler.OneGameCoinCollected >= 30);
+            GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament Ended");
+            Wait(15f);
+            Assert.Equal(new[] { 4, 2, 3 }, new[] { Missions.GetActiveMission(1), Missions.GetActiveMission(2), Missions.GetActiveMission(3) });
+            Assert.Equal(1, MissionData.GamePlayCount5);
         }
     }
 }
