@@ -393,8 +393,9 @@ namespace Games.Tests
         {
             Run();
             DataHadler.TruckHealth = 0.5f;
-            Wait(10f);
             var power = DALVORIXInputHandler.mInstance;
+            // The first step lays a nitro, a health and a magnet, in that order; the nitro's boost speeds the truck on to the rest.
+            for (int i = 0; i < 600 && power._MagnetPowerUpCollected == 0; i++) Step();
             Assert.Equal(new[] { 1, 1, 1 }, new[] { power._NitroGenerated, power._HealthPowerUpGenerated, power._MagnetPowerUpGenerated });
             Assert.True(power._NitroCollected > 0 && power._HealthPowerUpCollected > 0 && power._MagnetPowerUpCollected > 0);
             Assert.True(DataHadler.TruckHealth > 0.7f);
@@ -599,6 +600,21 @@ namespace Games.Tests
             Wait(15f);
             Assert.Equal(new[] { 4, 2, 3 }, new[] { Missions.GetActiveMission(1), Missions.GetActiveMission(2), Missions.GetActiveMission(3) });
             Assert.Equal(1, MissionData.GamePlayCount5);
+        }
+
+        [Fact]
+        public void TheWheelsDriveTheTruckFasterInABoostAndBrakeItToAStopWhenTheFuelIsOut()
+        {
+            Run(() => DataHadler.TotalCoinCollected = 1000, 2.6f);
+            var car = CarController.Inctance.transform;
+            Click("BtnBoost", 2f);
+            Assert.True(car.GetComponent<Rigidbody>().velocity.x > 50f);
+            Wait(6f);
+            DataHadler.RemainingFuel = 0.001f;
+            Wait(10f);
+            float x = car.position.x;
+            Wait(1f);
+            Assert.Equal(x, car.position.x, 1);
         }
     }
 }

@@ -156,8 +156,9 @@ namespace UnityEngine
         public Vector3 point { get; internal set; }
     }
 
-    // A holder of the drive values; it touches nothing (no suspension or tyre model). Grounded when a solid collider lies
-    // within its radius and suspension below its centre; rpm follows the body's speed along the wheel's forward axis.
+    // No suspension or tyre model. Grounded when a solid collider lies within its radius and suspension below its centre;
+    // then each physics step it pushes its body along its forward by motorTorque / radius and its brake takes up to
+    // brakeTorque / radius off the body's momentum that way. rpm follows the body's speed along the wheel's forward axis.
     public class WheelCollider : Collider
     {
         public Vector3 center { get; set; }
@@ -191,6 +192,15 @@ namespace UnityEngine
                 return true;
             }
             return false;
+        }
+        internal void Drive(float dt)
+        {
+            var rb = attachedRigidbody;
+            if (rb == null || rb.isKinematic || radius <= 0f || !GroundHit(out _)) return;
+            var f = transform.forward;
+            rb.AddForce(f * (motorTorque / radius));
+            float v = Vector3.Dot(rb.velocity, f);
+            rb.velocity -= f * (Math.Sign(v) * Math.Min(Math.Abs(v), brakeTorque / radius / rb.mass * dt));
         }
         internal override PhysicsShape Shape => PhysicsShape.Round(transform, center, radius, 3);
     }

@@ -267,6 +267,7 @@ namespace UnityEngine
         {
             var bodies = new List<IPhysicsBody>();
             var cols = new List<Col>();
+            var wheels = new List<WheelCollider>();
             foreach (var go in World.objects.ToArray())
             {
                 if (go.destroyed || !go.activeInHierarchy) continue;
@@ -274,12 +275,14 @@ namespace UnityEngine
                 {
                     if (c.destroyed) continue;
                     if (c is IPhysicsBody b) bodies.Add(b);
+                    else if (c is WheelCollider w) wheels.Add(w);
                     else if ((c is Collider || c is Collider2D) && Enabled(c)) cols.Add(new Col { c = c, is2D = c is Collider2D });
                 }
             }
             if (bodies.Count == 0 && contacts.Count == 0) return;
 
             float dt = Time.fixedDeltaTime;
+            foreach (var w in wheels) w.Drive(dt);
             foreach (var b in bodies) b.Integrate(dt);
 
             var live = new List<Col>();
