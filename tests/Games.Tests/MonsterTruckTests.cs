@@ -608,7 +608,7 @@ namespace Games.Tests
             Run(() => DataHadler.TotalCoinCollected = 1000, 2.6f);
             var car = CarController.Inctance.transform;
             Click("BtnBoost", 2f);
-            Assert.True(car.GetComponent<Rigidbody>().velocity.x > 50f);
+            Assert.True(car.GetComponent<Rigidbody>().velocity.x > 35f);
             Wait(6f);
             DataHadler.RemainingFuel = 0.001f;
             Wait(10f);

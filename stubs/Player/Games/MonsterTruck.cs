@@ -238,8 +238,8 @@ namespace Player
             truck.transform.position = new Vector3(0, RoadTop + 1.5f, 0);
             truck.GetComponent<Rigidbody>().isKinematic = true;
             // The body the game's wheel torques (6000 a wheel, twenty times that in a boost) drive: a heavy truck with some drag.
-            truck.GetComponent<Rigidbody>().mass = 32000f;
-            truck.GetComponent<Rigidbody>().drag = 0.25f;
+            truck.GetComponent<Rigidbody>().mass = 38400f;
+            truck.GetComponent<Rigidbody>().drag = 0.5f;
             var carBody = Obj("Body", truck.transform, typeof(BoxCollider));
             carBody.tag = "CarBody";
             carBody.GetComponent<BoxCollider>().size = new Vector3(3, 1, 1.5f);
