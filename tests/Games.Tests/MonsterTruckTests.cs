@@ -450,9 +450,10 @@ namespace Games.Tests
             int wallet = Wallet();
             Click("BtnSkip1", 1f);
             Assert.Equal(wallet - 2500, Wallet());
-            Assert.Equal(2, Missions.MissionStaus(1));
-            Assert.Equal(4, Missions.GetActiveMission(1));
-            Assert.Equal(1, Missions.MissionStaus(4));
+            // The run's coins did mission 1, so rank 1 held mission 4 when skipped.
+            Assert.Equal(2, Missions.MissionStaus(4));
+            Assert.Equal(5, Missions.GetActiveMission(1));
+            Assert.Equal(1, Missions.MissionStaus(5));
             Click("BtnRetry", 2f);
             Assert.NotNull(Screen<GameSceneGUIHandler>());
             Assert.False(DataHadler.GameOver || DataHadler.TruckDamaged);
@@ -464,8 +465,9 @@ namespace Games.Tests
         {
             Run();
             DataHadler.TruckHealth = 0.5f;
-            Wait(10f);
             var power = DALVORIXInputHandler.mInstance;
+            // The first step lays a nitro, a health and a magnet, in that order; the nitro's boost speeds the truck on to the rest.
+            for (int i = 0; i < 600 && power._MagnetPowerUpCollected == 0; i++) Step();
             Assert.Equal(new[] { 1, 1, 1 }, new[] { power._NitroGenerated, power._HealthPowerUpGenerated, power._MagnetPowerUpGenerated });
             Assert.True(power._NitroCollected > 0 && power._HealthPowerUpCollected > 0 && power._MagnetPowerUpCollected > 0);
             Assert.True(DataHadler.TruckHealth > 0.7f);
@@ -612,6 +614,79 @@ namespace Games.Tests
             Wait(2.5f);
             Assert.True(CarController.Inctance.IsGrounded);
             Assert.Equal(perfect, MissionData.PerfectLandingCount);
+        }
+
+        // ---- issue 23: mission counters, skips, perfect-landing stunt bonus, leaving screens, wheel drive
+
+        [Fact]
+        public void AScreenReplacedWhileTheLastStillLeavesIsRemovedWhenItsOwnExitEnds()
+        {
+            Run(() => DataHadler.TotalCoinCollected = 10, 2.6f);
+            Click("BtnBoost", 10f);
+            Assert.NotNull(Screen<ShopHandler>());
+            Assert.Null(Screen<LoadingScreenHandler>());
+            Assert.Null(Screen<GameSceneGUIHandler>());
+        }
+
+        [Fact]
+        public void APaidSkipIsKeptAsASkipAndUnlocksNoTruck()
+        {
+            Run(() => { DataHadler.TotalCoinCollected = 3000; PlayerPrefs.SetInt("ActiveMission3", 12); });
+            GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament Ended");
+            Wait(15f);
+            Click("BtnSkip1", 1f);
+            Assert.Equal(10, Missions.MissionComplete);
+            Assert.Equal(1, PlayerPrefs.GetInt("SkipedMission"));
+            Click("BtnMenu", 4f);
+            Assert.Equal("Off", InitialCarProperties.GetCurCarStatus(CarType.BluePet));
+        }
+
+        [Fact]
+        public void APerfectLandingAfterAFlipAddsItsShareToTheStuntBonus()
+        {
+            Run();
+            Wait(1f);
+            var car = CarController.Inctance.transform;
+            car.GetComponent<Rigidbody>().velocity = new Vector3(25, 12, 0);
+            Wait(1.1f);
+            Host.PointerDown(900, 384);
+            while (DataHadler.OneGameFlipCount == 0) Step();
+            Host.PointerUp(900, 384);
+            Wait(0.4f);
+            car.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
+            car.eulerAngles = new Vector3(0, 90, 0);
+            Wait(2f);
+            Assert.Equal(1, DataHadler._PerfectLadingCount20);
+            GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament Ended");
+            Wait(15f);
+            Assert.Equal("160", Screen<GameOverScreenHandler>()._stuntBonusText.text);
+        }
+
+        [Fact]
+        public void TheRunIsCountedForTheMissionsAndACoinMissionDoneInItMovesItsRankOn()
+        {
+            Run();
+            Wait(12f);
+            Assert.True(DataHadler.OneGameCoinCollected >= 30);
+            GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament Ended");
+            Wait(15f);
+            Assert.Equal(new[] { 4, 2, 3 }, new[] { Missions.GetActiveMission(1), Missions.GetActiveMission(2), Missions.GetActiveMission(3) });
+            Assert.Equal(1, MissionData.GamePlayCount5);
+        }
+
+        [Fact]
+        public void TheWheelsDriveTheTruckFasterInABoostAndBrakeItToAStopWhenTheFuelIsOut()
+        {
+            Run(() => DataHadler.TotalCoinCollected = 1000, 2.6f);
+            var car = CarController.Inctance.transform;
+            Click("BtnBoost", 2f);
+            Assert.True(car.GetComponent<Rigidbody>().velocity.x > 35f);
+            Wait(6f);
+            DataHadler.RemainingFuel = 0.001f;
+            Wait(10f);
+            float x = car.position.x;
+            Wait(1f);
+            Assert.Equal(x, car.position.x, 1);
         }
     }
 }
