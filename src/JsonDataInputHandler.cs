@@ -66,6 +66,6 @@ public class JsonDataInputHandler : MonoBehaviour
         if (mbPosted) return;
         mbPosted = true;
         long start = mInfo != null && mInfo.StartTime != 0 ? mInfo.StartTime : _ActualGameStartTime;
-        Session.Instance.SubmitResult(new SessionResult(mInfo != null ? mInfo.SessionId : null, start, DateTime.Now.Ticks, _TotalScore, mEndReason));
+        Session.Instance.SubmitResult(new SessionResult(mInfo != null ? mInfo.SessionId : null, start, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), _TotalScore, mEndReason));
     }
 }

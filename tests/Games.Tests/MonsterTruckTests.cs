@@ -438,6 +438,7 @@ namespace Games.Tests
             var result = Session.Record.SubmittedResults.Single();
             Assert.Equal(JsonDataInputHandler.mInstance._TotalScore, result.Score);
             Assert.Equal(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, result.GameEndReasonType);
+            Assert.InRange(result.EndTime - result.StartTime, 0, 60000); // both in the platform's milliseconds
         }
 
         [Fact]
