@@ -288,6 +288,16 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void AHudButtonClickedOnTheFrameTheHudAppearsFindsItStarted()
+        {
+            Run(() => DataHadler.TotalCoinCollected = 1000, 0f);
+            while (Screen<GameSceneGUIHandler>() == null) Step();
+            Click("BtnMagnet", 0.1f);
+            Assert.Equal(800, Wallet());
+            Assert.DoesNotContain(Logs, l => l.StartsWith("Exception"));
+        }
+
+        [Fact]
         public void TooFewCoinsForABoostPausesTheTruckAndOpensTheShop()
         {
             Run(() => DataHadler.TotalCoinCollected = 10, 2.5f);

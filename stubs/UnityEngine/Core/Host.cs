@@ -83,6 +83,8 @@ namespace UnityEngine
         {
             var go = World.Live().LastOrDefault(g => g.name == objectName && g.activeInHierarchy);
             if (go == null) return false;
+            // The engine delivers input in a frame whose Start calls have run.
+            World.RunStarts();
             var data = new PointerEventData();
             EventSystem.current.currentSelectedGameObject = go;
             foreach (var c in go.components.ToArray())

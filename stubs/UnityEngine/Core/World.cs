@@ -303,7 +303,7 @@ namespace UnityEngine
                 Time.inFixedStep = false;
             }
             EngineHooks.BeforeUpdate();
-            foreach (var mb in Behaviours()) if (!mb.started && mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) { mb.started = true; Send(mb, "Start"); }
+            RunStarts();
             Broadcast("Update", true);
             RunInvokes();
             RunCoroutines("update");
@@ -314,6 +314,12 @@ namespace UnityEngine
             RunCoroutines("end");
             RunDestroys();
             SceneManagement.SceneManager.ProcessPending();
+        }
+
+        // Start, before the first update, for each live behaviour that has not had it.
+        internal static void RunStarts()
+        {
+            foreach (var mb in Behaviours()) if (!mb.started && mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) { mb.started = true; Send(mb, "Start"); }
         }
 
         static List<MonoBehaviour> Behaviours()
