@@ -36,7 +36,8 @@ public class TSInputManager : MonoBehaviour
         Vector3 delta = Input.mousePosition - downPosition;
         if (Mathf.Abs(delta.x) >= swipeDistance && Mathf.Abs(delta.x) > Mathf.Abs(delta.y)) {
             // The front of the board follows the finger: a swipe to the right turns it by -90.
-            if (!TSPuzzleManager.Instance.isRotating)
+            // A dropped piece lands on the board as it stands.
+            if (!TSPuzzleManager.Instance.isRotating && !isFalling)
                 TSPuzzleManager.Instance.Rotate(delta.x > 0 ? -90f : 90f);
         }
         else if (delta.magnitude < swipeDistance && !isFalling) {

@@ -105,9 +105,17 @@ namespace Games.Tests
             GameHost.Tap(540, 1500);
             Assert.True(TSInputManager.Instance.isFalling);
             Assert.Equal(Puzzle.dropSpeed, Puzzle.currentFallingSpeed);
+            // A swipe while the dropped piece falls leaves the board as it stands.
+            Wait(0.05f);
+            Swipe(300);
+            Assert.False(Puzzle.isRotating);
             Wait(0.6f);
             Assert.Equal(1, Puzzle.patternCount);
             Assert.False(TSInputManager.Instance.isFalling);
+            Assert.Equal(0f, Mathf.DeltaAngle(0f, TSGameManager.Instance.Plane.eulerAngles.y), 0.01f);
+            Wait(1f);
+            Assert.Equal(2, TSHelper.piecesSpawned);
+            Assert.NotNull(Puzzle.currentPattern);
         }
 
         [Fact]
@@ -147,6 +155,26 @@ namespace Games.Tests
                 Assert.Contains(Enumerable.Range(0, 9), i => Puzzle._blocks[l, i / 3, i % 3] == null);
             foreach (Transform p in TSGameManager.Instance.Patterns)
                 Assert.All(p.GetComponent<TSPattern>()._cubes, c => Assert.Equal(1, Mathf.RoundToInt(c.position.y) % 2));
+        }
+
+        [Fact]
+        public void TurningTheBoardAsTheLayersAboveABlastSettleKeepsEveryCubeOnTheBoard()
+        {
+            Launch(seed: 25);
+            ToFirstPiece();
+            while (TSHelper.blastCount == 0 && !TSHelper.isGameOver)
+            {
+                GameHost.Tap(540, 1500);
+                for (int f = 0; f < 90 && TSHelper.blastCount == 0; f++) Step();
+            }
+            int pieces = TSHelper.piecesSpawned;
+            Swipe(300);
+            Wait(2f);
+            Assert.DoesNotContain(Logs, l => l.Contains("Exception"));
+            foreach (Transform p in TSGameManager.Instance.Patterns)
+                Assert.All(p.GetComponent<TSPattern>()._cubes, c => Assert.True(Mathf.Abs(c.position.x) <= 2.01f && Mathf.Abs(c.position.z) <= 2.01f));
+            // The layers settled on whole cells and the next piece came.
+            Assert.Equal(pieces + 1, TSHelper.piecesSpawned);
         }
 
         [Fact]

@@ -16,12 +16,14 @@ namespace UnityEngine
         void Integrate(float dt);
     }
 
-    // A collider in world space: an axis-aligned box (a rotated box by its bounds) or a sphere/circle. 2D shapes use x and y only.
+    // A collider in world space: an axis-aligned box (a rotated box by its bounds, or in its own frame against a box turned
+    // alike) or a sphere/circle. 2D shapes use x and y only.
     internal struct PhysicsShape
     {
         const float Touch = 1e-4f;
         public bool round;
-        public Vector3 center, extents;
+        public Vector3 center, extents, half;
+        public Quaternion rotation;
         public float radius;
         public int dims;
 
@@ -31,11 +33,16 @@ namespace UnityEngine
         {
             var s = t.lossyScale;
             var half = new Vector3(Math.Abs(s.x * size.x), Math.Abs(s.y * size.y), Math.Abs(s.z * size.z)) * 0.5f;
-            var r = t.rotation;
-            Vector3 ax = r * new Vector3(half.x, 0f, 0f), ay = r * new Vector3(0f, half.y, 0f), az = r * new Vector3(0f, 0f, half.z);
-            var e = new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x), Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y), Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
+            var e = Spread(t.rotation, half);
             if (dims == 2) e.z = 0f;
-            return new PhysicsShape { center = t.TransformPoint(center), extents = e, dims = dims };
+            return new PhysicsShape { center = t.TransformPoint(center), extents = e, half = half, rotation = t.rotation, dims = dims };
+        }
+
+        // The half-size along the axes of a box of half-size h turned by r.
+        static Vector3 Spread(Quaternion r, Vector3 h)
+        {
+            Vector3 ax = r * new Vector3(h.x, 0f, 0f), ay = r * new Vector3(0f, h.y, 0f), az = r * new Vector3(0f, 0f, h.z);
+            return new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x), Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y), Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
         }
 
         public static PhysicsShape Round(Transform t, Vector3 center, float radius, int dims)
@@ -96,15 +103,23 @@ namespace UnityEngine
             var d = a.Flat(a.center - b.center);
             if (!a.round && !b.round)
             {
+                // Two 3D boxes whose axes lie along each other's (turned alike, or by quarter turns) meet as oriented boxes
+                // do, in a's frame.
+                var toA = Quaternion.Inverse(a.rotation);
+                var inA = Spread(toA * b.rotation, b.half);
+                bool alike = a.dims == 3 && inA.x + inA.y + inA.z <= (b.half.x + b.half.y + b.half.z) * 1.0001f;
+                Vector3 ea = alike ? a.half : a.extents, eb = alike ? inA : b.extents;
+                if (alike) d = toA * d;
                 depth = float.PositiveInfinity;
                 int axis = 1;
                 for (int i = 0; i < a.dims; i++)
                 {
-                    float o = a.extents[i] + b.extents[i] - Math.Abs(d[i]);
+                    float o = ea[i] + eb[i] - Math.Abs(d[i]);
                     if (o < depth) { depth = o; axis = i; }
                 }
                 normal = Vector3.zero;
                 normal[axis] = d[axis] >= 0f ? 1f : -1f;
+                if (alike) normal = a.rotation * normal;
             }
             else if (a.round && b.round)
             {
