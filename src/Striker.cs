@@ -42,7 +42,8 @@ public class StrikerManager : MonoBehaviour
 }
 
 /// <summary>
-/// Swaps the ball to fire with the next one.
+/// Swaps the ball to fire with the next one. The ball to fire is shown; the next slot stays
+/// hidden while a power-up ball waits there.
 /// </summary>
 public class Striker : MonoBehaviour
 {
@@ -60,6 +61,8 @@ public class Striker : MonoBehaviour
         Vector3 currentPosition = current.transform.position;
         current.transform.position = manager.nextStrikerObject.transform.position;
         manager.nextStrikerObject.transform.position = currentPosition;
+        current.SetActive(manager.nextStrikerObject.activeSelf);
+        manager.nextStrikerObject.SetActive(true);
         manager.currentStrikerObject = manager.nextStrikerObject;
         manager.nextStrikerObject = current;
     }

@@ -279,6 +279,19 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void SwapWhileABoosterBallWaitsShowsBothBallsWhenTheBoosterEnds()
+        {
+            Play();
+            GameObject current = Sm.currentStrikerObject, next = Sm.nextStrikerObject;
+            GameHost.Click("ColorBooster");
+            GameHost.Click("Swap");
+            Assert.True(next.activeSelf);
+            Assert.False(current.activeSelf);
+            Wait(4.1f);
+            Assert.True(current.activeSelf && next.activeSelf);
+        }
+
+        [Fact]
         public void PowerUpScheduleFromTheSessionTable()
         {
             Play();
