@@ -31,7 +31,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] data;
-        internal TextAsset() : this(new byte[0]) { }
         internal TextAsset(byte[] bytes) { data = bytes; }
         public string text => System.Text.Encoding.UTF8.GetString(data).TrimStart('\uFEFF');
         public override string ToString() => text;

@@ -9,9 +9,7 @@ namespace UnityEngine
         Once = 1,
         Loop = 2,
         PingPong = 4,
-        Default = 0,
         ClampForever = 8,
-        Clamp = 1,
     }
 
     [Serializable]
