@@ -2,7 +2,7 @@
 using System;
 using UnityEngine;
 
-public enum LeanTweenType { linear, easeInQuad, easeOutCubic, easeInOutSine, easeOutBack, easeOutElastic }
+public enum LeanTweenType { easeInQuad, easeOutCubic, easeInOutSine, easeOutBack, easeOutElastic }
 
 public class LTDescr
 {
