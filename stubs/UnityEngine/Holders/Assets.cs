@@ -8,16 +8,12 @@ namespace UnityEngine
 {
     public enum TextureFormat { RGB24 = 3 }
 
-    public class Texture : Object
-    {
-        internal int w = 2, h = 2;
-        public virtual int width { get => w; set => w = value; }
-        public virtual int height { get => h; set => h = value; }
-    }
+    public class Texture : Object { }
 
     // Holds its pixels, row 0 at the bottom, as the engine's GetPixels gives them. Placeholders are 2x2 white.
     public class Texture2D : Texture
     {
+        int w, h;
         Color[] pixels;
         internal Texture2D() : this(2, 2) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
@@ -27,8 +23,8 @@ namespace UnityEngine
             pixels = new Color[w * h];
             for (int i = 0; i < pixels.Length; i++) pixels[i] = Color.white;
         }
-        public override int width { get => w; set { } }
-        public override int height { get => h; set { } }
+        public int width { get => w; set { } }
+        public int height { get => h; set { } }
 
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = c; }
         public Color[] GetPixels() => (Color[])pixels.Clone();
