@@ -1,12 +1,12 @@
 // Engine stand-in: platform services as plain holders: Social (no one signs in; its UI calls recorded), Handheld,
-// AndroidJavaObject/AndroidJavaClass (default values returned), Profiler, Playables, SystemInfo.
+// AndroidJavaObject/AndroidJavaClass (default values returned), SystemInfo; and the namespaces src imports but calls nothing in.
 using System.Collections.Generic;
 
 // src imports these namespaces and calls nothing in them: each holds one empty type, so that it exists.
-namespace UnityEngine.SocialPlatforms { static class Local { } }
-namespace UnityEngine.SocialPlatforms.GameCenter { static class GameCenterPlatform { } }
-namespace UnityEngine.Profiling { static class Profiler { } }
-namespace UnityEngine.Playables { static class PlayableDirector { } }
+namespace UnityEngine.SocialPlatforms { internal class Placeholder { } }
+namespace UnityEngine.SocialPlatforms.GameCenter { internal class Placeholder { } }
+namespace UnityEngine.Profiling { internal class Placeholder { } }
+namespace UnityEngine.Playables { internal class Placeholder { } }
 
 namespace UnityEngine
 {
