@@ -59,7 +59,7 @@ using TorbeVan;
 
         public void startSession()
         {
-            // Get Session Info and Launch Simulation
+            // Reads the session info and starts an empty result for it; the game itself starts in StartGame
             _sessionInfo = Session.Instance.GetSessionInfo<RunOutSessionInfo>();
             Debug.Log("Session ID: " + _sessionInfo.SessionId);
 
