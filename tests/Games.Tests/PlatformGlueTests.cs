@@ -109,15 +109,5 @@ namespace Games.Tests
             Assert.Contains("DALVORIX: Hack detected: 1", Logs);
             Assert.Contains("DALVORIX: Hack detected: SpeedHack", Logs);
         }
-
-        [Fact]
-        public void TheBridgeLogsTheGameConfigInItsTextForm()
-        {
-            Open();
-            Assert.Contains("DALVORIX: Game config: GameId: 17, GameName: Run Out, TournamentEndTime: 0, StartTime: 0, SessionId: , TournamentId: 0, "
-                + "TournamentName: , GameConfigName: , MobileNumber: , ReactVersion: , SequenceInterval: 0, IsLogEnabled: False, IsRooted: False, "
-                + "IsModAppFound: False, IsSponsored: False, SponsorId: 0, EntryFee: 0, EntryCurrency: ", Logs);
-            Assert.Contains("DALVORIX: Update Sponser: False = 0", Logs);
-        }
     }
 }

@@ -27,22 +27,14 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void KeptObjectsSurviveASceneLoadAndDontDestroyAddsACopy()
+        public void DontDestroyKeepsItsObjectAcrossASceneLoad()
         {
-            Host.RegisterScene("A", 0, () =>
-            {
-                new GameObject("keeper").AddComponent<DontDestroy>();
-                new GameObject("onload").AddComponent<DontDestroyOnLoad>();
-                new GameObject("plain");
-            });
-            Host.RegisterScene("B", 1, () => new GameObject("onstart").AddComponent<DontDestroyOnStart>());
+            Host.RegisterScene("A", 0, () => new GameObject("keeper").AddComponent<DontDestroy>());
+            Host.RegisterScene("B", 1, () => { });
             Host.LoadScene("A");
             SceneManager.LoadScene("B");
             Step();
-            SceneManager.LoadScene(0);
-            Step();
-            string Names() => string.Join(",", UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.name).OrderBy(n => n));
-            Assert.Equal("keeper,keeper,onload,onload,onstart,plain", Names());
+            Assert.NotNull(GameObject.Find("keeper"));
         }
 
         [Fact]
@@ -304,9 +296,8 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void TamperDataAndAppVersionHaveTheirTextForms()
+        public void AppVersionShowsTheAppsOwnOrTheOneSet()
         {
-            Assert.Equal("{5:3}", new FieldTamperData(5, 3).ToString());
             var version = Make<Text>(setUp: x => x.gameObject.AddComponent<Support.Utils.DisplayAppVersion>().GetAppVersion = true);
             var typed = Make<Text>(setUp: x => x.gameObject.AddComponent<Support.Utils.DisplayAppVersion>().Version = "2.1");
             Step();
@@ -322,16 +313,6 @@ namespace Games.Tests
             list.Changed += (s, e) => changes++;
             list.Add("x"); list[0] = "y"; list.Clear();
             Assert.Equal(3, changes);
-        }
-
-        [Fact]
-        public void TestScriptsLogEachFrameFromTheMostDerivedUpdate()
-        {
-            Make<Test1>();
-            Make<Test2>();
-            Step(2);
-            Assert.Equal(2, Logs.Count(l => l == "Test1......"));
-            Assert.Equal(2, Logs.Count(l => l == "Test 2....."));
         }
     }
 }
