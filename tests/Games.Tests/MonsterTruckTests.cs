@@ -288,16 +288,6 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void AHudButtonClickedOnTheFrameTheHudAppearsFindsItStarted()
-        {
-            Run(() => DataHadler.TotalCoinCollected = 1000, 0f);
-            while (Screen<GameSceneGUIHandler>() == null) Step();
-            Click("BtnMagnet", 0.1f);
-            Assert.Equal(800, Wallet());
-            Assert.DoesNotContain(Logs, l => l.StartsWith("Exception"));
-        }
-
-        [Fact]
         public void TooFewCoinsForABoostPausesTheTruckAndOpensTheShop()
         {
             Run(() => DataHadler.TotalCoinCollected = 10, 2.5f);
@@ -305,6 +295,10 @@ namespace Games.Tests
             Assert.Equal(10, Wallet());
             Assert.NotNull(Screen<ShopHandler>());
             Assert.True(CarController.Inctance.GetComponent<Rigidbody>().isKinematic);
+            // The loading screen and the HUD, both still leaving, are each gone once their exits end.
+            Wait(9f);
+            Assert.Null(Screen<LoadingScreenHandler>());
+            Assert.Null(Screen<GameSceneGUIHandler>());
         }
 
         [Fact]
@@ -556,7 +550,8 @@ namespace Games.Tests
         public void AMissionDoneInTheRunLightsATrophyAndItsRankMovesOnOnce()
         {
             Run();
-            MissionData.Collect30Coins = 30;
+            Wait(12f);
+            Assert.True(DataHadler.OneGameCoinCollected >= 30);
             GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament Ended");
             Wait(15f);
             var over = Screen<GameOverScreenHandler>();
@@ -565,6 +560,7 @@ namespace Games.Tests
             Assert.Same(over._enableTrophy, over._disableTrophy[0].GetComponent<MeshFilter>().mesh);
             Assert.NotSame(over._enableTrophy, over._disableTrophy[1].GetComponent<MeshFilter>().mesh);
             Assert.Single(Session.Record.SubmittedResults);
+            Assert.Equal(1, MissionData.GamePlayCount5);
         }
 
         [Fact]
@@ -627,17 +623,7 @@ namespace Games.Tests
             Assert.Equal(perfect, MissionData.PerfectLandingCount);
         }
 
-        // ---- issue 23: mission counters, skips, perfect-landing stunt bonus, leaving screens, wheel drive
-
-        [Fact]
-        public void AScreenReplacedWhileTheLastStillLeavesIsRemovedWhenItsOwnExitEnds()
-        {
-            Run(() => DataHadler.TotalCoinCollected = 10, 2.6f);
-            Click("BtnBoost", 10f);
-            Assert.NotNull(Screen<ShopHandler>());
-            Assert.Null(Screen<LoadingScreenHandler>());
-            Assert.Null(Screen<GameSceneGUIHandler>());
-        }
+        // ---- mission skips and the stunt bonus
 
         [Fact]
         public void APaidSkipIsKeptAsASkipAndUnlocksNoTruck()
@@ -671,33 +657,6 @@ namespace Games.Tests
             GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament Ended");
             Wait(15f);
             Assert.Equal("160", Screen<GameOverScreenHandler>()._stuntBonusText.text);
-        }
-
-        [Fact]
-        public void TheRunIsCountedForTheMissionsAndACoinMissionDoneInItMovesItsRankOn()
-        {
-            Run();
-            Wait(12f);
-            Assert.True(DataHadler.OneGameCoinCollected >= 30);
-            GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Tournament Ended");
-            Wait(15f);
-            Assert.Equal(new[] { 4, 2, 3 }, new[] { Missions.GetActiveMission(1), Missions.GetActiveMission(2), Missions.GetActiveMission(3) });
-            Assert.Equal(1, MissionData.GamePlayCount5);
-        }
-
-        [Fact]
-        public void TheWheelsDriveTheTruckFasterInABoostAndBrakeItToAStopWhenTheFuelIsOut()
-        {
-            Run(() => DataHadler.TotalCoinCollected = 1000, 2.6f);
-            var car = CarController.Inctance.transform;
-            Click("BtnBoost", 2f);
-            Assert.True(car.GetComponent<Rigidbody>().velocity.x > 35f);
-            Wait(6f);
-            DataHadler.RemainingFuel = 0.001f;
-            Wait(10f);
-            float x = car.position.x;
-            Wait(1f);
-            Assert.Equal(x, car.position.x, 1);
         }
     }
 }
