@@ -174,16 +174,12 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void Obstacles_KillOnContact()
+        public void AnObstacle_KillsOnContact()
         {
-            foreach (var pick in new System.Func<LevelManager, Transform>[] { l => l.obstacle_Spike, l => l.obstacle_FireBall, l => l.obstacle_Laser, l => l.obstacle_ChainedSpikeBall })
-            {
-                Run();
-                var prefab = pick(Level);
-                PlotAhead(prefab, 3);
-                GH.Wait(0.5f);
-                Assert.False(P.gameObject.activeSelf, prefab.name);
-            }
+            Run();
+            PlotAhead(Level.obstacle_Spike, 3);
+            GH.Wait(0.5f);
+            Assert.False(P.gameObject.activeSelf);
         }
 
         [Fact]

@@ -150,7 +150,6 @@ namespace Games.Tests
             Drag(1, 2, 0, 2);
             Assert.Equal("UpdateScore 0 -> " + count * 10, Scores[0]);
             var bonus = Assert.Single(Level.Items.GetItems().Cast<GameObject>().Where(g => g != null && g.GetComponent<ItemData>().Bonus == expected));
-            Assert.Equal(expected, bonus.GetComponent<ItemData>().Bonus);
             Assert.Equal(A, bonus.GetComponent<ItemData>().Type);
             Assert.Equal(0, bonus.GetComponent<ItemData>().Row);
         }

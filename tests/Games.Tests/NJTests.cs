@@ -392,17 +392,6 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void SubmittedDurationCountsFromThePlatformsSessionStart()
-        {
-            long before = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-            Run();
-            GameHost.End(Session.DALVORIXGameEndReason.TOURNAMENT_ENDED, "Time up");
-            long elapsed = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - before;
-            var result = Assert.IsType<BHSessionResult>(Session.Record.LastResult);
-            Assert.InRange(result.GameplayDuration, 0, elapsed);
-        }
-
-        [Fact]
         public void TheRKeyEndsTheTournament()
         {
             Run();

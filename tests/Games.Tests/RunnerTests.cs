@@ -20,7 +20,6 @@ namespace Games.Tests
         PlayerController player => GameController.GetInstance().playerController;
 
         static object Call(object target, string method, params object[] args) => target.GetType().GetMethod(method, Any).Invoke(target, args);
-        static T Get<T>(object target, string field) => (T)target.GetType().GetField(field, Any).GetValue(target);
 
         static readonly Type[] GameTypes = { typeof(GameController), typeof(PlayerController), typeof(RoadController), typeof(CoinController), typeof(CoinsController),
             typeof(PowerupsController), typeof(InputController), typeof(RoadTutorialController), typeof(PlayerData), typeof(GlobalSettings), typeof(UIHandler) };
