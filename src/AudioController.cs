@@ -125,9 +125,10 @@ public class AudioController : MonoBehaviour {
         if (!_isFadingOutMusic)
             return;
 
-        // The clip is swapped only once volume has dropped to 0.1 or below; volume itself is left
-        // unchanged here.
+        // The clip is swapped only once volume has dropped to 0.1 or below; until then volume is
+        // lowered toward zero each frame.
         if (GetComponent<AudioSource>().volume > .1f){
+            GetComponent<AudioSource>().volume = Mathf.Lerp(GetComponent<AudioSource>().volume, 0.0f, Time.deltaTime*_musicLerp);
         }
         else {
             // With no next clip queued the fade simply ends and the current clip keeps playing.
@@ -150,6 +151,7 @@ public class AudioController : MonoBehaviour {
         float v= PlayerData.settingsMusicVolume;
         // Fade-in ends once volume is within 0.01 of the music volume setting.
         if (GetComponent<AudioSource>().volume <= v-.01f) {
+            GetComponent<AudioSource>().volume = Mathf.Lerp(GetComponent<AudioSource>().volume, v, Time.deltaTime*_musicLerp);
         }
         else {
             _isFadingInMusic = false;
@@ -159,10 +161,11 @@ public class AudioController : MonoBehaviour {
 
     private void onPrepareRun()
     {
-        // A new run cancels any pending fades and resets pitch, so the first theme's music starts
-        // at normal speed.
+        // A new run cancels any pending fades, puts the music volume back and resets pitch, so the
+        // first theme's music starts at full volume and normal speed.
         _isFadingInMusic = false;
         _isFadingOutMusic = false;
+        GetComponent<AudioSource>().volume = PlayerData.settingsMusicVolume;
         GetComponent<AudioSource>().pitch = 1.0f;
         goalPitch = 1.0f;
         progress = 0;
