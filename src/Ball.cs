@@ -619,6 +619,7 @@ public class Ball : MonoBehaviour {
 
 		tCloneBall.GetComponent<Ball>().GetCloneBallFunc (mvInitSize, _InitSpeed, mbHeavyBall, mfHeavyCount, mbContractFlag, mfContractCount, mbFastBallFlag, mfFastCount, mfSlowBallFlag, mfSlowCount);
 
+		tCloneBall.GetComponent<Ball>().mTime = mTime;
 		tCloneBall.GetComponent<Ball>()._ScorePoint = 1;
 		tCloneBall.GetComponent<BallBonusScoreHandler>()._TotalPoint = 0;
 
