@@ -31,6 +31,12 @@ public class BombController : MonoBehaviour
     }
 
 
+    void OnDestroy()
+    {
+        PlayerController.PlayerEvent -= playerEvent;
+    }
+
+
     public void playerEvent(PlayerController.playerEventType eventType, PlayerController player)
     {
 
