@@ -106,8 +106,8 @@ public class BoostCollectionHandler : MonoBehaviour {
         {
             case ePowerType.Nitro:
                 DALVORIXInputHandler.mInstance._NitroCollected++;
-                // Replaces the remaining boost with its complement, so 0.3 becomes 0.7.
-                BoostHandler.Instance.BoostRemaining = 1 - BoostHandler.Instance.BoostRemaining;
+                // Refills the remaining boost to full.
+                BoostHandler.Instance.BoostRemaining = 1;
                 BoostHandler.Instance.StartBoost();
                 Destroy(gameObject);
                 break;
