@@ -70,9 +70,10 @@ public class ButtonHandler : MonoBehaviour {
 	/// </summary>
 	public bool CheckLevelUnlocked(int min , int max)
 	{
-		for(int i=min-1;i<max;i++)
+		foreach (Transform child in transform)
 		{
-			if(!mgIcons[i].GetComponent<Icon>().isIconActive())
+			Icon lIcon = child.GetComponent<Icon>();
+			if(lIcon.GetId() >= min && lIcon.GetId() <= max && !lIcon.isIconActive())
 			{
 				return true;
 			}
