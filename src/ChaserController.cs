@@ -36,6 +36,10 @@ public class ChaserController : MonoBehaviour {
 		PlayerController.PlayerEvent += new PlayerController.PlayerEventHandler(playerEvent);
 	}
 
+	void OnDestroy () {
+		PlayerController.PlayerEvent -= new PlayerController.PlayerEventHandler(playerEvent);
+	}
+
 	// Update is called once per frame
 	void Update () {
 		if (gameController != null) {
