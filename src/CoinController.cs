@@ -43,6 +43,10 @@ public class CoinController : MonoBehaviour
 	private void OnDisable(){
 		PlayerController.PlayerEvent -= new PlayerController.PlayerEventHandler(playerEvent);
 	}
+
+	private void OnDestroy(){
+		CoinsController.CoinControllerEvent -= new CoinsController.CoinControllerEventHandler(CoinControllerEvent);
+	}
 	
 	// Update is called once per frame
 	void Update () {
@@ -134,9 +138,9 @@ public class CoinController : MonoBehaviour
 
 					dist = Vector3.SqrMagnitude(transform.position - playerCenter);
 
-					// dist is a squared distance but is compared against the unsquared attract
-					// distance, so the effective radius is the square root of that setting.
-					if (player.magnetActive && dist < GlobalSettings.GetInstance().coinMagnetAttractDistance && !attracted) {
+					// dist is a squared distance, so it is compared against the squared attract
+					// distance.
+					if (player.magnetActive && dist < GlobalSettings.GetInstance().coinMagnetAttractDistance * GlobalSettings.GetInstance().coinMagnetAttractDistance && !attracted) {
 						attracted = true;
 						currentVelocity = 0;
 					}
