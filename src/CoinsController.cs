@@ -363,6 +363,12 @@ public class CoinsController : MonoBehaviour
     {
     }
 
+    private void OnDestroy ()
+    {
+        CoinController.CoinEvent -= new CoinController.CoinEventHandler(coinEvent);
+        PlayerData.OnSoundVolumeChanged -= onSoundVolumeChanged;
+    }
+
     /// <summary>
     /// Resets the pitch once, on the frame the countdown crosses zero, and does nothing more until
     /// the next coin.
