@@ -443,10 +443,6 @@ public class CollectibleHandler : MonoBehaviour
     {
         if (mbStartFallingCandies == true)
         {
-            // The flag is cleared right after, so this block runs for only one frame per
-            // SetAfterLevelCompleteFallingCandy call and the level-complete page is started once.
-            StartCoroutine(ShowLevelCompletePage(0.0f));
-            mbStartFallingCandies = false;
             mfCandyFallgDCount += Time.deltaTime;
 
             // mfDelayTime is 0 on the first pass, so this test always passes then.
@@ -465,6 +461,9 @@ public class CollectibleHandler : MonoBehaviour
                     miGotCandies = 0;
                     miCandyCount = 0;
                     mfDelayTime = 0.0f;
+                    // The level-complete page clears the pickups, so it is started once the shower
+                    // is over.
+                    StartCoroutine(ShowLevelCompletePage(0.0f));
 
                     if (_screenMag.mcurGUIItemsManager.gameObject.name.Contains("GUIGameplay"))
                     {
