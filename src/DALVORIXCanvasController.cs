@@ -193,7 +193,7 @@ public class DALVORIXCanvasController : MonoBehaviour
         tutorialScrollRect.content.GetComponent<RectTransform>().sizeDelta = tutorialContentSizeDelta;
 
         // Snap points split 0..1 evenly: 4 pages give 0, 1/3, 2/3 and 1.
-        float fraction = 1f / (screens.Count - 1);
+        float fraction = screens.Count > 1 ? 1f / (screens.Count - 1) : 0f;
 
         for (int i = 0; i < screens.Count; i++)
         {
