@@ -90,6 +90,7 @@ public class DALVORIXInputHandler : MonoBehaviour
         // Resets the spacing origin and the data entry index.
         mStartPosition = mStartFixedPosition;
         _Count = 0;
+        mIntervalCount = 0;
     }
 
     void FixedUpdate()
