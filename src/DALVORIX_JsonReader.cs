@@ -108,9 +108,8 @@ public class BrickBusterSessionResult : SessionResult
 
         for (int i = 0; i < sessionLevelConfigs.Length; i++)
         {
-            // Equals is not overridden on BrickBusterLevelConfig, so this compares references, and
-            // the shallow copy keeps them the same.
-            if (!sessionLevelConfigs[i].Equals(LevelConfigs[i]))
+            // Compares the serialized field values, since the shallow copy keeps the references the same.
+            if (JsonConvert.SerializeObject(sessionLevelConfigs[i]) != JsonConvert.SerializeObject(LevelConfigs[i]))
             {
                 SetConfigsMismatch();
 
