@@ -546,7 +546,8 @@ namespace DradaRen
                 ren.enabled = true;
                 yield return new WaitForSeconds(blinkInterval);
             }
-            isInvicible = false;
+            if (!IsInvoking("endInvincibility"))
+                isInvicible = false;
         }
 
         void speedBoostAudio(bool start)
