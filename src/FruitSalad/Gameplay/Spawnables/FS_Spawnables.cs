@@ -143,6 +143,10 @@ namespace FruitSalad.Gameplay.Spawnables
         {
             State = ObjectState.IsFree;
             transform.eulerAngles = Vector3.zero;
+            _eulerAngles = Vector3.zero;
+            _rotationVel = Vector3.zero;
+            _velocity = Vector2.zero;
+            _gravity = 0;
             IsCut = false;
         }
 
