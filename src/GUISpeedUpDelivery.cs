@@ -29,8 +29,7 @@ public class GUISpeedUpDelivery : GUIItemsManager
 		_OkButton.setDisabled (false);
 		_CancelButton.setDisabled (false);
 
-		// Without the countdown object the price is never updated and Ok would call DeliverGift on
-		// a null timer.
+		// Without the countdown object the price is never updated and Ok delivers nothing.
 		GameObject lGObject = GameObject.Find ("TimeCountDown");
 
 		if(lGObject != null)
@@ -59,7 +58,7 @@ public class GUISpeedUpDelivery : GUIItemsManager
 					_NextButton.setDisabled (false);
 					_OkButton.setDisabled (true);
 					_CancelButton.setDisabled (false);
-				} else {
+				} else if (mTimer != null) {
 
 					CurrencyHandler.Instance.DeductCurrency (miCurrencyRequired);
 					mTimer.DeliverGift ();
