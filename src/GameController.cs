@@ -148,7 +148,7 @@ public class GameController : MonoBehaviour
 	/// Picked once per instance in [100, 1000); it only offsets lastScoreSent and is undone on
 	/// comparison, so its value never reaches the score itself.
 	/// </summary>
-	private int randomAdder = UnityEngine.Random.Range(100, 1000);
+	private int randomAdder;
 
 	private int _CurrentCoins
     {
@@ -338,6 +338,7 @@ public class GameController : MonoBehaviour
     void Awake()
 	{
 		sessionStartTime = DateTime.UtcNow.Ticks;
+		randomAdder = UnityEngine.Random.Range(100, 1000);
 		// A later instance replaces the reference; the earlier one stays subscribed to the
 		// controller events until it is destroyed.
 		_Instance = this;
@@ -352,6 +353,7 @@ public class GameController : MonoBehaviour
 	void OnDestroy ()
 	{
 		removeListener ();
+		PlayerController.PlayerEvent -= playerEvent;
 	}
 
 	void Start()
