@@ -128,7 +128,7 @@ public class GameManager : GenericManager<GameManager>
     /// </summary>
     private void OnApplicationFocus(bool hasFocus)
     {
-        if (IsGameOver)
+        if (IsGameOver || !IsGameStarted)
             return;
 
         if (hasFocus)
