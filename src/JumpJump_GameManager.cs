@@ -246,6 +246,7 @@ public class JumpJump_GameManager : MonoBehaviour
     {
         canOver = false;
         gameover = false;
+        Time.timeScale = 1;
         // Reloads build index 0. Statics are not reset by reloading, hence the explicit flags.
         SceneManager.LoadScene(0);
     }
