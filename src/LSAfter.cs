@@ -60,17 +60,6 @@ public class LSAfter : GUIItemsManager
         // The reply arrives in ScoreSavedCallBack.
         OnlineInterfaceHandler.Instance.SendRequest(eONLINE_REQ_TYPE.GET_TOP_N_RANKING_LIST, "6", this.ScoreSavedCallBack, "PSCLevelScore" + CommonClass._LevelSelectedButton);
         Init();
-        // Start ends with the same steps as the Play button: it counts toward the rate-game
-        // prompt, hides the rows and goes to gameplay.
-        CommonClass._CountForRateGame++;
-
-        for (int num1 = 0; num1 < _PlayerData.Length; num1++)
-        {
-            _PlayerData[num1].HideAll();
-        }
-        _screenManager.closeScreenManager();
-
-        MenuHandler._instance.GoToGamePlay();
     }
 
     public void OnSubScreenSelectedEvent(GUIItem item)
