@@ -289,7 +289,7 @@ public class LevelCompletsMag : GUIItemsManager
 		}
 		else if (eRequestType == eONLINE_REQ_TYPE.GET_TOP_RANKING_LIST || eRequestType == eONLINE_REQ_TYPE.GET_TOP_N_RANKING_LIST)
 		{
-			if (!this.mbButtonClicked)
+			if (!this.mbButtonClicked && data != null)
 			{
 				if (this.mTableview != null)
 				{
@@ -316,7 +316,10 @@ public class LevelCompletsMag : GUIItemsManager
 					jSONObject2.AddField("Installed", true);
 					jSONObject.list.Add(jSONObject2);
 				}
-				this.mTableview.GetComponent<FBTableViewDelegate>().FillTableViewWithData(jSONObject.print(), 0);
+				if (this.mTableview != null)
+				{
+					this.mTableview.GetComponent<FBTableViewDelegate>().FillTableViewWithData(jSONObject.print(), 0);
+				}
 			}
 		}
 	}
