@@ -210,7 +210,9 @@ public class LevelMag : MonoBehaviour
 	{
 			int indexOfScore = LevelScoreData._instance.GetlevelTotalScore(CommonClass._LevelSelectedButton);
 			
-			miStar = 3;
+			// A star per 1.25 times the level's total score, as the level leaderboard (LSAfter) rates
+			// scores; with no total for the level, three.
+			miStar = indexOfScore > 0 ? levelScore / (int)(indexOfScore * 1.25f) : 3;
 
 			if(miStar > 3)
 			{
