@@ -55,6 +55,7 @@ namespace Match3
 
         Coroutine _pauseCountCoroutine;
         Coroutine _gameTimerCoroutine;
+        Coroutine _resumeCoroutine;
 
         public int TotalObstacleThisLevel = 0;
 
@@ -164,6 +165,7 @@ namespace Match3
             {
                 OnGamePaused.SafeInvoke(true);
                 IsGamePaused = true;
+                StopResumeCountdown();
                 // Only one pause countdown may run. A second SetPause(true) keeps the running one,
                 // so the allowance is not restarted.
                 if (_pauseCountCoroutine == null)
@@ -187,8 +189,9 @@ namespace Match3
                     // The resume runs after a countdown of resumeCD seconds. Each tick sends the
                     // current value and then lowers it, so with resumeCD 3 the ticks send 3, 2, 1
                     // before the game unpauses.
-                    this.InvokeAfter(() =>
+                    _resumeCoroutine = this.InvokeAfter(() =>
                     {
+                        _resumeCoroutine = null;
                         OnGamePaused.SafeInvoke(false);
                         IsGamePaused = false;
                     }, resumeCD, () =>
@@ -335,8 +338,18 @@ namespace Match3
             }
         }
 
+        private void StopResumeCountdown()
+        {
+            if (_resumeCoroutine != null)
+            {
+                StopCoroutine(_resumeCoroutine);
+                _resumeCoroutine = null;
+            }
+        }
+
         private void StopPauseCountdown()
         {
+            StopResumeCountdown();
             if (_pauseCountCoroutine != null)
             {
                 StopCoroutine(_pauseCountCoroutine);
