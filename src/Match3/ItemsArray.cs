@@ -67,12 +67,11 @@ namespace Match3
             var itemTypeObj = inObj.GetComponent<ItemData>(); //Object type of the first object in the iteration. This will be used for comparison later on.
             var wildCardComparisonList = new List<GameObject>();
 
-            // inObj is added twice here. Callers see it once only because MatchedItems applies
-            // Distinct.
+            // inObj is added twice here. Distinct below returns it once.
             if (returnSelf)
             {
                 finalHorizontalMatches.Add(inObj);
-                return finalHorizontalMatches;
+                return finalHorizontalMatches.Distinct();
             }
 
             //Evaluate left side
@@ -182,7 +181,7 @@ namespace Match3
             if(returnSelf)
             {
                 finalVerticalMatches.Add(inObj);
-                return finalVerticalMatches;
+                return finalVerticalMatches.Distinct();
             }
 
             //Evaluate Top Side
