@@ -224,7 +224,10 @@ namespace MonsterTruck
                 CarAirRotationControl();
             }
 
-            UpdateSound();
+            if (!DataHadler.GamePause && !switchScene)
+            {
+                UpdateSound();
+            }
         }
 
         private void UpdateSound()
