@@ -8,6 +8,7 @@ namespace MonsterTruck{
 		public ScreenHandler _ScreenHandler;
 		public int _NoOfActiveObject;	
 		private int SettledObjectCount 		= 0;
+		private bool[] countedOnEntry;
 	
         private actionComplete onEnterCompleteCallBack;
         private actionComplete onExitCompleteCallBack;
@@ -93,6 +94,7 @@ namespace MonsterTruck{
 			case ObjectAnimationState.Enter:
 			if(_ScreenItems != null)
 			{
+				countedOnEntry = new bool[_ScreenItems.Length];
 				for(int i = 0; i < _ScreenItems.Length; i++)
 				{
 					GameObject item = _ScreenItems[i];
@@ -103,6 +105,7 @@ namespace MonsterTruck{
                         // Only active items with an entry component are counted, because only they
                         // will report back.
                         _NoOfActiveObject++;
+                        countedOnEntry[i] = true;
 						itemGUIAnimation.OnCompleteObjectAnimation = CheckForEntryAnimationStatus;					
 					
 
@@ -140,10 +143,11 @@ namespace MonsterTruck{
 					if(itemGUIAnimation != null)
 					{
 						// An inactive item cannot run its animation, so it is counted down
-						// immediately.
+						// immediately if it was counted on entry.
 						if(item.activeSelf == false)
 						{
-							CheckForExitAnimationStatus();
+							if(countedOnEntry != null && i < countedOnEntry.Length && countedOnEntry[i])
+								CheckForExitAnimationStatus();
 						}else{
 							itemGUIAnimation.OnCompleteObjectAnimation = CheckForExitAnimationStatus;				
 						
