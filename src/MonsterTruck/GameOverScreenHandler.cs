@@ -497,7 +497,6 @@ namespace MonsterTruck
         {
             tksInstance.PlayTickerSound((int)ScoreHandler.Instance.DistanceTravel, playSound);
             Animations.IntValueUpdater(_distanceTravel.gameObject, 0, (int)ScoreHandler.Instance.DistanceTravel, 1f * mfTextAnimationTime, 0.0f, EaseEffect.linear, false, BestScoreTextAnimation);
-            Animations.IntValueUpdater(_distanceTravel.gameObject, 0, (int)ScoreHandler.Instance.DistanceTravel, 1f * mfTextAnimationTime, 0.0f, EaseEffect.linear, false, BestScoreTextAnimation);
         }
 
         void BonusTextAnimation()
