@@ -523,6 +523,8 @@ namespace MonsterTruck
 
 			    case "BtnMagnet":
 				    DataHadler.AnimationSettled = true;
+				    if (DataHadler.TotalCoinCollected >= 200)
+				    {
 				    DataHadler.SendToGA("Power Up", "Magnet", string.Empty, "200");
                     shInstance.PlayAudio(shInstance.gpPowerUpActivation, true);
 				    // This uses the same 0-to-1 guard as the boost, so MagnetCOunt ends at 0 at
@@ -543,12 +545,21 @@ namespace MonsterTruck
 				    SphereCollider collider = truck.GetComponent<SphereCollider>();
 				    collider.radius = 4.5f;
 				    _magnetButton.GetComponent<Collider>().enabled = false;
-				    // Unlike the boost and the doubler, the 200 is taken here without a balance
-				    // check or a shop fallback.
+				    // Like the boost and the doubler, the 200 is taken only after the balance
+				    // check above.
 				    DataHadler.TotalCoinCollected -= 200;
                     // Five seconds later TestMagnate clears only the MagnetUsed flag. The particle
                     // effect and the 4.5 radius set above are left unchanged.
                     Invoke("TestMagnate", 5f);
+				    }
+				    else
+				    {
+                        GameManager.Instance.SoundControle(0.5f);
+                        shInstance.PlayAudio(shInstance.bcInsufficientCoins, true);
+                        DataHadler.LastSelectedScreen = PrevScreen.Other;
+                        CarController.Inctance.Pause();
+                        _ScreenHandler.LoadScreen("ShopScreen", true, 0);
+				    }
 				    break;
 
 			    case "BtnMultipler":
@@ -591,6 +602,8 @@ namespace MonsterTruck
                     // The current FuelRefillAmount is charged first and then raised by 200, so
                     // each refill costs 200 more than the one before. For example, refills priced
                     // 300 and then 500.
+                    if (DataHadler.TotalCoinCollected >= DataHadler.FuelRefillAmount)
+                    {
                     DataHadler.TotalCoinCollected -= DataHadler.FuelRefillAmount;
                     GameManager.Instance._FuelDownCondition.ResetAnimation();
                     DataHadler.FuelRefillCount++;
@@ -608,6 +621,11 @@ namespace MonsterTruck
                     DataHadler.FuelOverPopUp = false;
                     if (Missions.MissionStaus(MissionData.Mission18) == 1)
                         MissionData.RefuelFirstTime = true;
+                    }
+                    else
+                    {
+                        shInstance.PlayAudio(shInstance.bcInsufficientCoins, true);
+                    }
 				    break;
 			}
 		}
@@ -1121,11 +1139,12 @@ namespace MonsterTruck
         }
 
         /// <summary>
-        /// pause is not read, so this opens the pause screen both when the app is suspended and
-        /// when it resumes.
+        /// This opens the pause screen only when the app is suspended during a running game.
         /// </summary>
         void OnApplicationPause(bool pause)
         {
+            if (!pause || DataHadler.GameOver)
+                return;
 			DataHadler.AnimationSettled = false;
 		    _PauseButton.SetDisable(true);
 		    BlinkAnimation.Instance.BlinkText("GamePause");
