@@ -148,9 +148,9 @@ namespace MonsterTruck
             {
                 val1 = 0;
                 val2 = 0;
-                // With no input the value eases toward 0.3 rather than 0, at 2 per second, so from
-                // -1 it takes 0.65 s.
-                mfTouchValue = Mathf.MoveTowards(mfTouchValue, 0.3f, 2 * Time.deltaTime);
+                // With no input the value eases toward 0 at 2 per second, so from
+                // -1 it takes 0.5 s.
+                mfTouchValue = Mathf.MoveTowards(mfTouchValue, 0f, 2 * Time.deltaTime);
                 mEvent = false;
             }
         }
