@@ -156,7 +156,7 @@ namespace MonsterTruck{
 			InvokeRepeating("SideBtnAnimation", 1.0f, 4.50f);
 			BtnAnimation();
 			GiftizBtn();
-			PlayButton();
+			SetPlayBtnStatus();
 		}
 
 		void Update(){
@@ -337,8 +337,8 @@ namespace MonsterTruck{
 		}
 
 		/// <summary>
-		/// Called from Start, so the menu goes straight to the loading screen when the truck on
-		/// screen is already unlocked.
+		/// Goes to the loading screen when the truck on screen is unlocked; a locked truck shows
+		/// the pop-up instead.
 		/// </summary>
 		void PlayButton(){
 			DataHadler.isCashplay=false;
