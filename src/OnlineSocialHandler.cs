@@ -474,6 +474,12 @@ public class OnlineSocialHandler : MonoBehaviour {
                 yield return null;
             }
 
+            if (timeTaken <= maxTime)
+            {
+                Debug.Log("--InterNet--");
+                CallFBInit();
+                break;
+            }
             if (!thereIsConnection)
             {
                 CallNoInternetConnection("LoginNotConnected");
@@ -588,8 +594,7 @@ public class OnlineSocialHandler : MonoBehaviour {
 						tUserData._UserScore =  Sorted_List_of_Friends[i]._Score;  
 						tUserData._UserName = Current_User_Data._UserName;
 						tUserData._UserRank = i+1;
-						// Set_List_of_N_Users relies on this value. If the current user is absent
-						// from the scores, the previous rank is kept.
+						// If the current user is absent from the scores, the previous rank is kept.
 						Current_User_Data._UserRank = i+1;
 						Sorted_List_of_Friends_Data.Add(tUserData);
 			}
@@ -609,13 +614,18 @@ public class OnlineSocialHandler : MonoBehaviour {
 	/// <param name="Sorted_List_of_Friends">Sorted_ lis t_o f_ friends.</param>
 	void Set_List_of_N_Users(int N,IList<UserData> Sorted_List_of_Friends)
 	{	
-		// The player's rank is used as an index, so this relies on rank r sitting at position r-1,
-		// meaning every scored id was matched.
+		// The player's position in the list is looked up by id, since ranks may have gaps.
 		Debug.Log("N == " + N);
 		IList<UserData> Sorted_List_of_N_Users = new List<UserData>();
+		int userIndex = -1;
+		for(int k = 0; k < Sorted_List_of_Friends.Count; ++k)
+		{
+			if(Sorted_List_of_Friends[k]._UserId == Current_User_Data._UserId)
+				userIndex = k;
+		}
 		
-		// Ranks up to N-1 fit inside a plain top N.
-		if(Current_User_Data._UserRank <= N-1)
+		// Positions up to N-2 fit inside a plain top N.
+		if(userIndex <= N-2)
 		{
 			for(int i = 0; (i < N )&& ( i < Sorted_List_of_Friends.Count) ; ++i)
 			{
@@ -630,10 +640,10 @@ public class OnlineSocialHandler : MonoBehaviour {
 			{
 				Sorted_List_of_N_Users.Add(Sorted_List_of_Friends[i]);
 			}
-			Sorted_List_of_N_Users.Add(Sorted_List_of_Friends[Current_User_Data._UserRank-2]);
-			Sorted_List_of_N_Users.Add(Sorted_List_of_Friends[Current_User_Data._UserRank -1]);
-			if(Sorted_List_of_Friends.Count > Current_User_Data._UserRank)
-				Sorted_List_of_N_Users.Add(Sorted_List_of_Friends[Current_User_Data._UserRank]);
+			Sorted_List_of_N_Users.Add(Sorted_List_of_Friends[userIndex-1]);
+			Sorted_List_of_N_Users.Add(Sorted_List_of_Friends[userIndex]);
+			if(Sorted_List_of_Friends.Count > userIndex+1)
+				Sorted_List_of_N_Users.Add(Sorted_List_of_Friends[userIndex+1]);
 
 		}
 		
