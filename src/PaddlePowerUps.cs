@@ -150,6 +150,13 @@ public class PaddlePowerUps : MonoBehaviour
                     checkAlreadyAssign = true;
                     SoundManager.Instance.PlaySFX("paddleshakes");
                     SetPaddleCollectible(state);
+                    DALVORIXLevelHandler.mInstance.UpdateData(eDataSaveType.mNoOfPowerUpUsed);
+                    break;
+
+                case eCollectiblesState.Collectibles_Paddle_Freeze:
+                    checkAlreadyAssign = true;
+                    SetPaddleCollectible(state);
+                    DALVORIXLevelHandler.mInstance.UpdateData(eDataSaveType.mNoOfPowerUpUsed);
                     break;
 
                 case eCollectiblesState.Collectibles_Paddle_Contract:
