@@ -86,7 +86,7 @@ public class PlatformSpawner
 
             if(i == 0 && previousLaserCount == 2)
             {
-                numLasers = 2;
+                numLasers = Mathf.Min(2, remainingLasers + 1);
             }
             else if (i > 0 && laserCountList[i-1] == 2)
             {
@@ -97,7 +97,7 @@ public class PlatformSpawner
             else
             {
                 // maxLasers + 1 makes maxLasers itself reachable.
-                numLasers = maxLasers + 1;
+                numLasers = Mathf.Min(maxLasers, remainingLasers) + 1;
             }
 
             randomLasers = Random.Range(0, numLasers);
@@ -114,7 +114,8 @@ public class PlatformSpawner
         }
 
         // Whatever is left is handed out one laser at a time to the floors holding the fewest
-        // lasers. A nonzero floor beside a 2-laser floor is skipped.
+        // lasers. A nonzero floor beside a 2-laser floor is skipped; when every lowest floor is
+        // skipped, the rest is left out.
         while (remainingLasers != 0)
         {
             List<int> localMinIndices = laserCountList
@@ -139,6 +140,11 @@ public class PlatformSpawner
                 {
                     i++;
                 }
+            }
+
+            if (localMinIndices.Count == 0)
+            {
+                break;
             }
 
             int rand = Random.Range(0, localMinIndices.Count);
@@ -172,7 +178,7 @@ public class PlatformSpawner
         for (int i = 0; i < totalLevels; i++)
         {
             // The +1 makes levelMaxSpike itself possible.
-            randomSpikes = Random.Range(0, levelMaxSpike + 1);
+            randomSpikes = Random.Range(0, Mathf.Min(levelMaxSpike, remainingSpikes) + 1);
             spikeCountList.Add(randomSpikes);
 
             remainingSpikes = Mathf.Clamp(remainingSpikes - randomSpikes, 0, remainingSpikes);
