@@ -47,9 +47,9 @@ public class PowerUpManager : MonoBehaviour
     /// </summary>
     IEnumerator PowerManager(List<PowerUpData> listOfPowerUpData)
     {
-        if (listOfPowerUpData != null || listOfPowerUpData.Count == 0)
+        if (listOfPowerUpData == null || listOfPowerUpData.Count == 0)
         {
-            yield return (null);
+            yield break;
         }
 
         //copy list
