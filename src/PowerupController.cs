@@ -17,8 +17,8 @@ public class PowerupController : MonoBehaviour {
     {
         // Random yaw so placed pickups do not all face the same way.
         transform.rotation = Quaternion.Euler(0f, Random.Range(0f, 360f), 0f);
-        // Subscribes to static events with no unsubscribe shown, so the events keep a reference to
-        // this object after it is destroyed.
+        // Subscribes to static events; OnDestroy removes these handlers so the events do not keep
+        // a reference to this object after it is destroyed.
         PlayerController.PlayerEvent += playerEvent;
         PlayerData.OnSoundVolumeChanged += onSoundVolumeChanged;
 
@@ -27,6 +27,12 @@ public class PowerupController : MonoBehaviour {
 
     void onSoundVolumeChanged(float v)
     {
+    }
+
+    private void OnDestroy()
+    {
+        PlayerController.PlayerEvent -= playerEvent;
+        PlayerData.OnSoundVolumeChanged -= onSoundVolumeChanged;
     }
 
     // Update is called once per frame
