@@ -225,6 +225,7 @@ public class RoadController : MonoBehaviour
     void removeListeners()
     {
         GameController.OnPrepareRun -= onPrepareRun;
+        GameController.OnGameStateChanged -= onGameStateChanged;
     }
 
     void onPrepareRun()
@@ -482,6 +483,7 @@ public class RoadController : MonoBehaviour
         foreach (var e in _sessionInfo.RunnerPowerUpTableEntries)
         {
             Debug.Log(e);
+            startRange = 1;
             List<PowerupsController.PowerupType> pTs = new List<PowerupsController.PowerupType>();
             if (e.HeartCount > 0)
             {
@@ -1009,10 +1011,13 @@ public class RoadController : MonoBehaviour
                 {
                     if (roadCells[k].isTunnelInterior == true)
                     {
-                        // Tunnel interior tiles come from the separate tunnel pool, not from a
-                        // theme.
+                        // Tunnel interior tiles come from the separate tunnel pool, or from the
+                        // current theme after a switch.
                         IPoolItem item = _tilesTunnelInterior.items.Find(i => i.prefabInstance == roadCells[k].mesh);
-                        _tilesTunnelInterior.release(item);
+                        if (item != null)
+                            _tilesTunnelInterior.release(item);
+                        else if (roadCells[k].mesh != null)
+                            roadThemes[roadThemesIndex].releaseTile(roadCells[k]);
                     }
                     else
                     {
@@ -1541,8 +1546,8 @@ public class RoadController : MonoBehaviour
 
         Vector3 _cellPosition = RoadCell.GetRelativeMeshPosition(_lastCreatedCell);
         _newCell = roadCells.Find(obj => obj.inUse == false);
-        // Interior cells carry theme index -1 because they are returned to the tunnel pool, never
-        // to a theme.
+        // Interior cells carry theme index -1: releaseCells returns them to the tunnel pool, or to
+        // the current theme when they came from its own interior tile.
         _newCell.initialise(_pI.prefabInstance, _cellPosition, _lastCreatedCell.direction, RoadCell.cellType.I_Tile_TunnelInterior, RoadTheme.roadThemeSubSet.A, _lastCreatedCell, -1);
         _newCell.isTunnelInterior = true;
 
