@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Reads a level XML asset with its own tokenizer. The text is normalised, split on space, '=',
@@ -100,17 +101,17 @@ public class SBLevelManager : MonoBehaviour
 							Vector3 rot = Vector3.zero;
 							Vector3 scale = Vector3.zero;
 							
-							pos.x = float.Parse (valueList[0].ToString());
-							pos.y = float.Parse (valueList[1].ToString());
-							pos.z = float.Parse (valueList[2].ToString());
+							pos.x = float.Parse (valueList[0].ToString(), CultureInfo.InvariantCulture);
+							pos.y = float.Parse (valueList[1].ToString(), CultureInfo.InvariantCulture);
+							pos.z = float.Parse (valueList[2].ToString(), CultureInfo.InvariantCulture);
 							
-							rot.x = float.Parse (valueList[3].ToString());
-							rot.y = float.Parse (valueList[4].ToString());
-							rot.z = float.Parse (valueList[5].ToString());
+							rot.x = float.Parse (valueList[3].ToString(), CultureInfo.InvariantCulture);
+							rot.y = float.Parse (valueList[4].ToString(), CultureInfo.InvariantCulture);
+							rot.z = float.Parse (valueList[5].ToString(), CultureInfo.InvariantCulture);
 
-							scale.x = float.Parse (valueList[6].ToString());
-							scale.y = float.Parse (valueList[7].ToString());
-							scale.z = float.Parse (valueList[8].ToString());
+							scale.x = float.Parse (valueList[6].ToString(), CultureInfo.InvariantCulture);
+							scale.y = float.Parse (valueList[7].ToString(), CultureInfo.InvariantCulture);
+							scale.z = float.Parse (valueList[8].ToString(), CultureInfo.InvariantCulture);
 						}
 						
 						valueList.Clear();
