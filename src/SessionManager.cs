@@ -67,10 +67,11 @@ public class SessionManager : MonoBehaviour
     /// <summary>
     /// The offset is picked once per instance, between 100 and 999 inclusive.
     /// </summary>
-    int randomAdder = UnityEngine.Random.Range(100,1000);
+    int randomAdder;
 
 	void Awake() {
 		Get = this;
+        randomAdder = UnityEngine.Random.Range(100,1000);
         totalSecSessionPasued = 0;
         pauseSession = false;
         pauseHappenOnes = false;
