@@ -39,11 +39,11 @@ public class StrikerManager_Tutorial : MonoBehaviour
     private void Start()
     {
         bStartDone = false;
-        StartCoroutine(StartLoader());
 
         currentStrikerPosition = GameObject.Find("Current Striker Position").transform;
         nextStrikerPosition = GameObject.Find("Next Striker Position").transform;
         nextPowerupPosition = GameObject.Find("PowerUp Positions").transform;
+        StartCoroutine(StartLoader());
     }
 
     /// <summary>
@@ -154,8 +154,10 @@ public class StrikerManager_Tutorial : MonoBehaviour
             if (int.TryParse(currentStrikerObject.name.Substring(0, 1), out currentStrikerBallID))
             {
             }
-            else
+            else if (nextStrikerObject != null)
                 currentStrikerBallID = int.Parse(nextStrikerObject.name.Substring(0, 1));
+            else
+                return;
             currentStrikerBallID--;
         }
     }
@@ -317,7 +319,7 @@ public class StrikerManager_Tutorial : MonoBehaviour
         remainingObjects = InGameScriptRefrences_Tutorial.playingObjectManager.GetRemainingObjects();
         if (objectsRemainingNames != null && objectsRemainingNames.Count > 0)
         {
-            if (currentStrikerObject == null || !objectsRemainingNames.Contains(currentStrikerObject.name))
+            if (currentStrikerObject == null || (!currentStrikerObject.GetComponent<PlayingObject_Tutorial>().isBooster && !objectsRemainingNames.Contains(currentStrikerObject.name)))
             {
                 if (currentStrikerObject != null)
                     Destroy(currentStrikerObject);
