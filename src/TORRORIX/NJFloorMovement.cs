@@ -35,12 +35,11 @@ namespace TORRORIX
 
 		public Bounds(BoxCollider2D boxCol)
 		{
-			// Half-extents on each side after the scaled offset is subtracted; bounds.extents
-			// already include the scale. Up and down mirror left and right, so this assumes a
-			// symmetric box.
+			// Each edge from the position: the scaled offset plus or minus the half-extent;
+			// bounds.extents already include the scale.
 			left = new Vector2(-(boxCol.bounds.extents.x - boxCol.offset.x * boxCol.transform.localScale.x), 0 );
-			right = new Vector2(  boxCol.bounds.extents.x - boxCol.offset.x * boxCol.transform.localScale.x, 0 );
-			up = new Vector2( 0 , boxCol.bounds.extents.y - boxCol.offset.y * boxCol.transform.localScale.y );
+			right = new Vector2(  boxCol.bounds.extents.x + boxCol.offset.x * boxCol.transform.localScale.x, 0 );
+			up = new Vector2( 0 , boxCol.bounds.extents.y + boxCol.offset.y * boxCol.transform.localScale.y );
 			down = new Vector2( 0, -(boxCol.bounds.extents.y - boxCol.offset.y * boxCol.transform.localScale.y) );
 		}
 	}
