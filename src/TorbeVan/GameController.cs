@@ -285,7 +285,7 @@ namespace TorbeVan
             {
                 if (CanvasUIController.Instance.canvasState != CanvasState.StartMenu)
                 {
-                    if (CanvasUIController.Instance.canvasState == CanvasState.Playing)
+                    if (CanvasUIController.Instance.canvasState == CanvasState.Playing && DALVORIXController.Instance.GetRemainingPauseTime() > 0)
                     {
                         CanvasUIController.Instance.SetNewState(CanvasState.Pause);
                         Pause();
