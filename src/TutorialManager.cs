@@ -452,6 +452,7 @@ public class TutorialManager : MonoBehaviour {
     public void ShowTutorial9()
     {
         Debug.Log ("Show Tutorial 9");
+        tutorialPanel.continueButton.gameObject.SetActive(false);
         tutorialCanvas.sortingOrder = 2;
         isShootAllowed = false;
         ShowTutorialPopUp(string.Empty, "Now lets learn about Wild bubble");
@@ -488,6 +489,7 @@ public class TutorialManager : MonoBehaviour {
     public void ShowTutorial11()
     {
         Debug.Log ("Show Tutorial 11");
+        tutorialPanel.continueButton.gameObject.SetActive(false);
         tutorialCanvas.sortingOrder = 2;
         isShootAllowed = false;
         ShowTutorialPopUp(string.Empty, "Now lets learn about Fireball.");
