@@ -61,6 +61,7 @@ public class UIHandler : MonoBehaviour {
 	private bool isResumeCounterIsRunning = false;
 	private bool isPauseMode = false;
 	public bool isStartCountDownIsRunning;
+	private bool isStartEventSent = false;
 	#endregion
     [SerializeField] Sprite[] tutorialSprites;
 	private void Awake()
@@ -89,6 +90,7 @@ public class UIHandler : MonoBehaviour {
     public void StartGame()
     {
 		staticTutorialPanel.SetActive (true);
+		isStartCountDownIsRunning = true;
 		Invoke("TapToStart", 5f);
     }
 
@@ -120,6 +122,8 @@ public class UIHandler : MonoBehaviour {
 	IEnumerator GameStartCountDown()
 	{
         countDownPanel.gameObject.SetActive(true);
+        isStartCountDownIsRunning = true;
+        isStartEventSent = false;
         int tempVal = 3;
         GetComponent<AudioSource>().clip = AudioContainer.getAudioClip("Countdown");
         GetComponent<AudioSource>().Play();
@@ -135,6 +139,7 @@ public class UIHandler : MonoBehaviour {
         // The game is told to start on the "0" frame, one second before the countdown panel is
         // hidden.
         GameController.GetInstance().guiEvent(GuiEvents.GuiEventType.TapToStart);
+        isStartEventSent = true;
         yield return new WaitForSeconds(1f);
         // Cleared only after the last image has shown, so a pause up to this point takes the short
         // resume path without a second countdown.
@@ -227,11 +232,14 @@ public class UIHandler : MonoBehaviour {
 
 		Session.Instance.ResumeSession ();
 		// During the start countdown the audio and time scale come back at once, with no 3-2-1
-		// resume count.
+		// resume count. Once the start event is sent the game goes back to its opening, and the
+		// run's preparation sets playing after its resets.
 		if (isStartCountDownIsRunning) {
 			pausePanel.SetActive (false);
 			GetComponent<AudioSource> ().Play ();
 			Time.timeScale = 1;
+			if (isStartEventSent)
+				GameController.GetInstance().changeGameState(GameController.gameState.opening);
 		} else {
 			StartCoroutine ("ResumeCounter");
 
