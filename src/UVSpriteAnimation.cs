@@ -54,8 +54,8 @@ public class UVSpriteAnimation : MonoBehaviour {
 	}
 
     void SetUV() {
-        // When miIndex is a multiple of miLength, playback returns to the start index.
-        if (miIndex % miLength == 0) {
+        // When miIndex falls outside the miLength frames from the start index, playback returns to the start index.
+        if (miIndex < miIndexStartAni || miIndex >= miIndexStartAni + miLength) {
             miIndex = miIndexStartAni;
         }
 
