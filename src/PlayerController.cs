@@ -475,6 +475,11 @@ public class PlayerController : MonoBehaviour
         Session.Instance.GameEnd -= SessionEnd;
     }
 
+    void OnDestroy()
+    {
+        UnHook();
+    }
+
     void raiseEvent(playerEventType eventType, PlayerController player)
     {
         if (PlayerEvent != null)
