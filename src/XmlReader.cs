@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 /// <summary>
 /// Builds a level from its text definition: each tag's values are parsed and passed to LevelHandler
@@ -179,26 +180,26 @@ public class XmlReader : MonoBehaviour {
                         Vector3 scale = Vector3.zero;
                         // A Transform tag has nine values in order: position xyz, rotation xyz,
                         // scale xyz.
-                        pos.x = (float.Parse(valueList[0].ToString()));
-                        pos.y = (float.Parse(valueList[1].ToString()));
-                        pos.z = (float.Parse(valueList[2].ToString()));
-                        rot.x = (float.Parse(valueList[3].ToString()));
-                        rot.y = (float.Parse(valueList[4].ToString()));
-                        rot.z = (float.Parse(valueList[5].ToString()));
-                        scale.x = (float.Parse(valueList[6].ToString()));
-                        scale.y = (float.Parse(valueList[7].ToString()));
-                        scale.z = (float.Parse(valueList[8].ToString()));
+                        pos.x = (float.Parse(valueList[0].ToString(), CultureInfo.InvariantCulture));
+                        pos.y = (float.Parse(valueList[1].ToString(), CultureInfo.InvariantCulture));
+                        pos.z = (float.Parse(valueList[2].ToString(), CultureInfo.InvariantCulture));
+                        rot.x = (float.Parse(valueList[3].ToString(), CultureInfo.InvariantCulture));
+                        rot.y = (float.Parse(valueList[4].ToString(), CultureInfo.InvariantCulture));
+                        rot.z = (float.Parse(valueList[5].ToString(), CultureInfo.InvariantCulture));
+                        scale.x = (float.Parse(valueList[6].ToString(), CultureInfo.InvariantCulture));
+                        scale.y = (float.Parse(valueList[7].ToString(), CultureInfo.InvariantCulture));
+                        scale.z = (float.Parse(valueList[8].ToString(), CultureInfo.InvariantCulture));
                         mPooledObject = _levelHandler.CreateStaticObstacle(miType, miSectionID, msName, pos, rot, scale);
                     }
                     else if (tagParser == "CollisionData") { }
                     else if (tagParser == "RotationalData") {
                         Vector3 pos = Vector3.zero;
                         // Value 0 is skipped; values 1 to 3 are the pivot.
-                        pos.x = float.Parse(valueList[1].ToString());
-                        pos.y = float.Parse(valueList[2].ToString());
-                        pos.z = float.Parse(valueList[3].ToString());
-                        float tfStartAngle = float.Parse(valueList[4].ToString());
-                        float tfSpeed = float.Parse(valueList[5].ToString());
+                        pos.x = float.Parse(valueList[1].ToString(), CultureInfo.InvariantCulture);
+                        pos.y = float.Parse(valueList[2].ToString(), CultureInfo.InvariantCulture);
+                        pos.z = float.Parse(valueList[3].ToString(), CultureInfo.InvariantCulture);
+                        float tfStartAngle = float.Parse(valueList[4].ToString(), CultureInfo.InvariantCulture);
+                        float tfSpeed = float.Parse(valueList[5].ToString(), CultureInfo.InvariantCulture);
                         bool tbRerverseMove = CheckIsBool(valueList[6].ToString());
 
                         _levelHandler.SetRotateAround(mPooledObject, pos, tfStartAngle, tfSpeed, tbRerverseMove);
@@ -219,16 +220,16 @@ public class XmlReader : MonoBehaviour {
                         }
                     }
                     else if (tagParser == "RotateDelayStop") {
-                        float tfAngle = float.Parse(valueList[0].ToString());
-                        float tfSpeed = float.Parse(valueList[1].ToString());
+                        float tfAngle = float.Parse(valueList[0].ToString(), CultureInfo.InvariantCulture);
+                        float tfSpeed = float.Parse(valueList[1].ToString(), CultureInfo.InvariantCulture);
                         bool tbReverseMove = CheckIsBool(valueList[2].ToString());
-                        float tfDelay = float.Parse(valueList[3].ToString());
+                        float tfDelay = float.Parse(valueList[3].ToString(), CultureInfo.InvariantCulture);
 
                         _levelHandler.SetRotateDelayStop(mPooledObject, tfAngle, tfSpeed, tbReverseMove, tfDelay);
 
                     }
                     else if (tagParser == "LinerMovement") {
-                        float tfSpeed = float.Parse(valueList[0].ToString());
+                        float tfSpeed = float.Parse(valueList[0].ToString(), CultureInfo.InvariantCulture);
                         int tiCurve = int.Parse(valueList[1].ToString());
                         bool tbStartFromInitialPos = CheckIsBool(valueList[2].ToString());
                         bool tbPingPong = CheckIsBool(valueList[3].ToString());
@@ -240,44 +241,44 @@ public class XmlReader : MonoBehaviour {
                         int l = 5;
                         for (int i = 0; i < tiWayPoint; i++) {
                             ++l;
-                            float x = float.Parse(valueList[l].ToString());
+                            float x = float.Parse(valueList[l].ToString(), CultureInfo.InvariantCulture);
                             ++l;
-                            float y = float.Parse(valueList[l].ToString());
+                            float y = float.Parse(valueList[l].ToString(), CultureInfo.InvariantCulture);
                             ++l;
-                            float z = float.Parse(valueList[l].ToString());
+                            float z = float.Parse(valueList[l].ToString(), CultureInfo.InvariantCulture);
                             tWayPoints[i] = new Vector3(x, y, z);
                         }
                         _levelHandler.SetLinerMove(mPooledObject, tWayPoints, tfSpeed, tiCurve, tbStartFromInitialPos, tbPingPong, tbLoop);
                     }
                     else if (tagParser == "MoveHalfAngle") {
-                        float tfInitialAngle = float.Parse(valueList[0].ToString());
-                        float tfSpeed = float.Parse(valueList[1].ToString());
-                        float tfPauseAtStart = float.Parse(valueList[2].ToString());
-                        float tfPauseAtHalfAngle = float.Parse(valueList[3].ToString());
-                        float tfPauseAtEndAngle = float.Parse(valueList[4].ToString());
+                        float tfInitialAngle = float.Parse(valueList[0].ToString(), CultureInfo.InvariantCulture);
+                        float tfSpeed = float.Parse(valueList[1].ToString(), CultureInfo.InvariantCulture);
+                        float tfPauseAtStart = float.Parse(valueList[2].ToString(), CultureInfo.InvariantCulture);
+                        float tfPauseAtHalfAngle = float.Parse(valueList[3].ToString(), CultureInfo.InvariantCulture);
+                        float tfPauseAtEndAngle = float.Parse(valueList[4].ToString(), CultureInfo.InvariantCulture);
                         bool tbPingPong = CheckIsBool(valueList[5].ToString());
                         bool tbLoop = CheckIsBool(valueList[6].ToString());
                         _levelHandler.SetMoveHalfAngle(mPooledObject, tfInitialAngle, tfSpeed, tfPauseAtStart, tfPauseAtHalfAngle, tfPauseAtEndAngle, tbPingPong, tbLoop);
                     }
                     else if (tagParser == "SecondaryRotateAround") {
-                        float tfAngle = float.Parse(valueList[0].ToString());
-                        float tfSpeed = float.Parse(valueList[1].ToString());
+                        float tfAngle = float.Parse(valueList[0].ToString(), CultureInfo.InvariantCulture);
+                        float tfSpeed = float.Parse(valueList[1].ToString(), CultureInfo.InvariantCulture);
 
                         _levelHandler.SetSecondaryRotateAround(mPooledObject, tfAngle, tfSpeed);
 
                     }
                     else if (tagParser == "PingPong") {
-                        float tfErrorZone = float.Parse(valueList[0].ToString());
-                        float tfSpeed = float.Parse(valueList[1].ToString());
-                        float tfTimeDelay = float.Parse(valueList[2].ToString());
+                        float tfErrorZone = float.Parse(valueList[0].ToString(), CultureInfo.InvariantCulture);
+                        float tfSpeed = float.Parse(valueList[1].ToString(), CultureInfo.InvariantCulture);
+                        float tfTimeDelay = float.Parse(valueList[2].ToString(), CultureInfo.InvariantCulture);
 
                         _levelHandler.SetPingPong(mPooledObject, tfErrorZone, tfSpeed, tfTimeDelay);
 
                     }
                     else if (tagParser == "SmoothMove") {
-                        float tfErrorZone = float.Parse(valueList[0].ToString());
-                        float tfSpeed = float.Parse(valueList[1].ToString());
-                        float tfTimeDelay = float.Parse(valueList[2].ToString());
+                        float tfErrorZone = float.Parse(valueList[0].ToString(), CultureInfo.InvariantCulture);
+                        float tfSpeed = float.Parse(valueList[1].ToString(), CultureInfo.InvariantCulture);
+                        float tfTimeDelay = float.Parse(valueList[2].ToString(), CultureInfo.InvariantCulture);
                         bool tbAutoMoveX = CheckIsBool(valueList[3].ToString());
                         bool tbAutoMoveY = CheckIsBool(valueList[4].ToString());
                         bool tbAutoMoveZ = CheckIsBool(valueList[5].ToString());
@@ -286,14 +287,14 @@ public class XmlReader : MonoBehaviour {
 
                     } 
                     else if (tagParser == "PositionSamePlace") {
-                        float tfX = float.Parse(valueList[0].ToString());
-                        float tfY = float.Parse(valueList[1].ToString());
+                        float tfX = float.Parse(valueList[0].ToString(), CultureInfo.InvariantCulture);
+                        float tfY = float.Parse(valueList[1].ToString(), CultureInfo.InvariantCulture);
 
                         _levelHandler.SetPosSamePlace(mPooledObject, tfX, tfY);
 
                     }
                     else if (tagParser == "Rotate") {
-                        float tfAngle = float.Parse(valueList[0].ToString());
+                        float tfAngle = float.Parse(valueList[0].ToString(), CultureInfo.InvariantCulture);
                         _levelHandler.SetRotate(mPooledObject, tfAngle);
                     }
                     else if (tagParser == "StaticDestroy") {
@@ -310,11 +311,11 @@ public class XmlReader : MonoBehaviour {
                         int l = 1;
                         for (int i = 0; i < tiLengthWayPointsArr; i++) {
                             ++l;
-                            float x = float.Parse(valueList[l].ToString());
+                            float x = float.Parse(valueList[l].ToString(), CultureInfo.InvariantCulture);
                             ++l;
-                            float y = float.Parse(valueList[l].ToString());
+                            float y = float.Parse(valueList[l].ToString(), CultureInfo.InvariantCulture);
                             ++l;
-                            float z = float.Parse(valueList[l].ToString());
+                            float z = float.Parse(valueList[l].ToString(), CultureInfo.InvariantCulture);
                             tWayPoints[i] = new Vector3(x, y, z);
                         }
                         _levelHandler.SetBugFly(mPooledObject, tWayPoints);
