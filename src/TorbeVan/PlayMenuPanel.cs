@@ -139,6 +139,9 @@ namespace TorbeVan
 
         public void Pause()
         {
+            // As on Escape: with no pause time left GameController.Pause does nothing, so the
+            // pause screen is not shown either.
+            if (DALVORIXController.Instance.GetRemainingPauseTime() <= 0) return;
 
             CanvasUIController.Instance.SetNewState(CanvasUIController.CanvasState.Pause);
             CanvasUIController.Instance.pauseMenu.Pause();
