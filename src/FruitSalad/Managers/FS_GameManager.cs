@@ -46,6 +46,7 @@ namespace FruitSalad.Managers
         [SerializeField] private ComboDetails _combo;
 
         private Coroutine _pauseRoutine;
+        private Coroutine _resumeRoutine;
         private int _oldPauseTime;
         private int _oldGameTimer;
         private int _pauseAllowanceAtStart;
@@ -162,6 +163,8 @@ namespace FruitSalad.Managers
             {
                 OnGamePaused.SafeInvoke(true);
                 IsGamePaused = true;
+                // A pause during the resume countdown cancels it, so the game stays paused.
+                if (_resumeRoutine != null) StopCoroutine(_resumeRoutine);
 
                 // Only one countdown runs at a time; a second pause call keeps the existing one.
                 if (_pauseRoutine == null) StartPauseCountdown();
@@ -176,7 +179,7 @@ namespace FruitSalad.Managers
                 var resumeCD = 3;
 
                 if (!IsGameOver)
-                    this.InvokeAfter(() =>
+                    _resumeRoutine = this.InvokeAfter(() =>
                     {
                         OnGamePaused.SafeInvoke(false);
                         IsGamePaused = false;
