@@ -376,6 +376,7 @@ namespace Games.Tests
             Assert.Equal("FireBall", Tsm.nextPowerUpStriker.name);
             var next = Tsm.nextStrikerObject;
             Call("GenerateStriker");
+            Assert.Equal("FireBall", Tsm.currentStrikerObject.name);
             Assert.True(Striker_Tutorial.instance.fireBall);
             Assert.Equal("Fire Ball", Striker_Tutorial.instance.sCurrentSpecialBall);
             Assert.Same(next, Tsm.nextStrikerObject);
@@ -454,6 +455,8 @@ namespace Games.Tests
                 GameHost.Tap(540f, 1500f);
                 Wait(0.6f);
                 if (shot == 2) Assert.Equal(3, board.Cast<Transform>().Count(b => !b.gameObject.activeSelf));
+                // The untitled pop-ups (4, 7, 9 and 11) close by themselves: a press on Continue there changes nothing.
+                if (Tm.tutorialPanel.title.text == "") GameHost.Click("Continue");
                 for (int i = 0; i < 80 && !(Tm.tutorialPanel.gameObject.activeSelf && Tm.tutorialPanel.continueButton.gameObject.activeSelf && Tm.tutorialPanel.title.text != ""); i++) Wait(0.1f);
                 shown.Add(Tm.tutorialPanel.title.text);
                 GameHost.Click("Continue");
