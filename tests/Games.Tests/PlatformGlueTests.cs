@@ -18,6 +18,11 @@ namespace Games.Tests
         static void Open()
         {
             GameHost.Start("torbevan");
+            Shown();
+        }
+
+        static void Shown()
+        {
             for (int i = 0; i < 20 && (GameObject.Find("Overlay") != null || DALVORIXController.Instance == null); i++) Step();
         }
 
@@ -83,6 +88,18 @@ namespace Games.Tests
             Assert.Null(GameObject.Find("DALVORIXCanvas"));
             Assert.DoesNotContain(AssetBundle.GetAllLoadedAssetBundles(), b => b.name == "preview_assets");
             Assert.Equal(3, TorbeVan.GameController.Instance.GetGameLives());
+        }
+
+        [Fact]
+        public void ABundleWithOneTutorialPageOffersPlayAndStartsTheGame()
+        {
+            GameHost.Start("torbevan");
+            var bundle = System.IO.Path.Combine(Application.streamingAssetsPath, "AssetBundles", "preview_assets");
+            System.IO.File.WriteAllLines(bundle, System.IO.File.ReadAllLines(bundle).Where(a => !a.EndsWith("2.png") && !a.EndsWith("3.png")));
+            Shown();
+            Assert.Equal("PLAY", Next);
+            GameHost.Click("NextButton");
+            Assert.True(Started);
         }
 
         [Fact]
