@@ -1,4 +1,5 @@
 // Brick breaker (clusters BP and BS): the game loaded through the Player's set-up, from the menu scene to the gameplay scene.
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using Player;
@@ -56,7 +57,10 @@ namespace Games.Tests
         [Fact]
         public void LevelOneIsBuiltFromItsXml()
         {
-            Round();
+            // On a device whose locale writes decimals with a comma.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try { Round(); } finally { CultureInfo.CurrentCulture = culture; }
             Assert.Equal(21, Level._CurPattern.childCount);
             Assert.Equal(2, Blocks.Single(b => b.name == "HardBlock")._Life);
             Assert.Equal(eCollectiblesState.Collectibles_Candy, Blocks.First()._powerUpId);
@@ -173,6 +177,8 @@ namespace Games.Tests
             Launch();
             Drop(eCollectiblesState.Collectibles_Ball_Multiple);
             Assert.True(WaitUntil(() => Balls.Length == 3, 2));
+            Drop(eCollectiblesState.Collectibles_Danger); // the session's "Freeze" power-up
+            Assert.True(WaitUntil(() => MPScoreManagement._TotalNoOfPowerUpUsed == 5, 2));
         }
 
         [Fact]
@@ -226,11 +232,17 @@ namespace Games.Tests
             CommonClass._LevelSelectedButton = 3;
             GUIHandler._instance.SetLevel();
             Step();
+            Level.SetScore(130);
             foreach (var b in Blocks) b.ImideteDestroyGameObject(0);
+            var pickups = Object.FindObjectOfType<CollectibleHandler>().transform;
+            Assert.True(WaitUntil(() => pickups.Cast<Transform>().Count(p => p.gameObject.activeSelf) > 5, 3));
             Assert.True(WaitUntil(() => Session.Record.SubmittedResults.Count > 0, 10));
             Assert.Equal("ALL_LEVELS_COMPLETED", Reason);
             Assert.Equal("GUILevelCompletes", MainScreen);
-            Assert.Equal(3, PlayerPrefs.GetInt("StarCount3"));
+            // A level's total of 50 gives a star per 62 points.
+            Assert.Equal(2, PlayerPrefs.GetInt("StarCount3"));
+            Wait(1);
+            Assert.Single(Session.Record.SubmittedResults);
         }
 
         [Fact]
@@ -532,7 +544,7 @@ namespace Games.Tests
                 st.GetComponent<MenuItemEntryAnim>()._Duration = 0;
                 return st.gameObject.AddComponent<Shown>();
             }).ToArray()).ToArray();
-            // The scores come back in the frame the screen starts (it then goes on to the gameplay); "x" is no friend.
+            // The scores come back in the frame the screen starts; "x" is no friend.
             string[] names = null, scores = null;
             MenuHandler._instance.StartCoroutine(Reply());
             System.Collections.IEnumerator Reply()
@@ -543,6 +555,7 @@ namespace Games.Tests
                 scores = rank._PlayerData.Select(r => r._TextScore.GetComponent<GUIText>().text).ToArray();
             }
             Step();
+            Assert.Same(rank, screens.mcurGUIItemsManager);
             Assert.Equal(new[] { "1. Me", "2. Ann", "4. Bob", "", "", "" }, names);
             Assert.Equal(new[] { "900", "600", "300" }, scores.Take(3));
             // A level's total of 220 gives a star per 275 points, three at most.
