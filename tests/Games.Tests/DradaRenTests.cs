@@ -216,6 +216,18 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void Invincibility_PickedWhileTheShieldBreakBlinks_LastsItsTime()
+        {
+            Run();
+            GM.plotPowerUp(null, new Vector3(P.transform.position.x + 1.5f, GM.get_Y_toTheSurfaceOfThePlatform(), 0), PowerUpType.SHIELD);
+            GM.plotPowerUp(null, new Vector3(P.transform.position.x + 15, GM.get_Y_toTheSurfaceOfThePlatform(), 0), PowerUpType.INVINCIBILITY);
+            PlotAhead(Level.obstacle_Spike, 5);
+            PlotAhead(Level.obstacle_Spike, 35);   // met after the blink, inside the invincibility
+            GH.Wait(4);
+            Assert.True(P.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void Hit_DeathSequence_GameOverBreakdown_SubmitsOnce_RestartAndHome()
         {
             Run();
