@@ -263,7 +263,13 @@ namespace Games.Tests
             Wait(1f);
             Assert.Equal("Resuming In...", Text("PauseTimerInfo"));
             Assert.True(Game.IsGamePaused);
+            // A pause during the resume countdown cancels it.
+            GameHost.Pause();
             Wait(2.1f);
+            Assert.True(Game.IsGamePaused);
+            GameHost.Resume();
+            GameHost.Click("Resume");
+            Wait(3.1f);
             Assert.False(Game.IsGamePaused);
             Throw(1.5f);
             Assert.Equal(10, Game.PlayerScore);
