@@ -275,6 +275,12 @@ namespace Games.Tests
             Assert.Empty(Scores);
             Assert.Equal(timer, Session.Record.Fields["gameTimer"]);
             Assert.Empty(Session.Record.SubmittedResults);
+            // A pause during the resume countdown cancels it: the game stays paused.
+            Assert.True(GameHost.Click("Resume"));
+            Wait(1f);
+            GameHost.Pause();
+            Wait(3f);
+            Assert.True(GM.Instance.IsGamePaused);
             Wait(11f);
             Assert.Equal(Session.DALVORIXGameEndReason.PAUSE_TIME_LIMIT_EXCEEDED, Result.GameEndReasonType);
             Assert.True(GM.Instance.IsGameOver);
