@@ -220,6 +220,7 @@ namespace Games.Tests
         {
             Play();
             Hop(0.3f);
+            GameHost.Key(KeyCode.Escape);   // the session ends while paused
             GameHost.End(Session.DALVORIXGameEndReason.OUT_OF_TIME, "Time up");
             Assert.True(GameHost.Click("Replay"));
             Step();
