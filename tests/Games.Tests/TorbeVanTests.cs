@@ -268,6 +268,9 @@ namespace Games.Tests
             Assert.Equal(0, Session.Instance.remainingPauseTime);
             GameHost.Key(KeyCode.Escape);
             Assert.False(Gc.isPause);
+            Assert.Equal(CanvasState.Playing, CanvasUIController.Instance.canvasState);
+            Host.Click("PauseButton");
+            Assert.Equal(CanvasState.Playing, CanvasUIController.Instance.canvasState);
             Assert.Equal(3, Session.Record.PauseCount);
             Assert.Equal(3, Session.Record.ResumeCount);
         }
