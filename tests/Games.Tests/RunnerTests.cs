@@ -445,6 +445,22 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void Pause_InTheCountdownAfterTheStart_ResumesIntoTheOpening()
+        {
+            ResetStatics(GameTypes);
+            GameHost.Start("runner");
+            UIHandler.Instance.tutorialEnabled = road.tutorialEnabled = false;
+            BehindIntegrityCheck();
+            WaitUntil(() => Logs.Contains("tap start"), 8f);
+            GameHost.Pause();
+            Assert.Equal(GameController.gameState.pauseMenu, game.currentGameState);
+            Assert.True(GameHost.Click("Resume"));
+            // Not paused, and not playing before the run is prepared (1.2 s after the start).
+            Assert.Equal(GameController.gameState.opening, game.currentGameState);
+            WaitUntil(() => game.currentGameState == GameController.gameState.playing, 1.2f);
+        }
+
+        [Fact]
         public void Tutorial_ShowsHintsAndMovesOnWhenTheyAreDone()
         {
             StartRun(tutorial: true);
@@ -482,8 +498,10 @@ namespace Games.Tests
             Assert.Equal(Session.DALVORIXGameEndReason.OUT_OF_LIVES, result.GameEndReasonType);
             Assert.Equal("runner-session-1", result.SessionId);
             Assert.Equal(distance, result.Distance);
-            Assert.Equal(1, result.CoinsCollected);
-            Assert.Equal(distance + 1, result.Score);
+            // The coin given and two that the magnet draws from the set on the next cell, 8 ahead; the second comes on the
+            // frame the runner dies, when the score has stopped.
+            Assert.Equal(3, result.CoinsCollected);
+            Assert.Equal(distance + 2, result.Score);
             Assert.Equal(game.numPowerupsProduced, result.NumPowerUpProduced);
             Assert.Equal(1, result.NumPowerUpCollected);
             Assert.Equal(Math.Max(1, road.powerUpTableEntries.Count), result.RunnerPowerUpTableEntries.Length);
