@@ -287,11 +287,13 @@ namespace Games.Tests
             Assert.Equal(350, Wallet());
         }
 
-        [Fact]
-        public void TooFewCoinsForABoostPausesTheTruckAndOpensTheShop()
+        [Theory]
+        [InlineData("BtnBoost")]
+        [InlineData("BtnMagnet")]
+        public void TooFewCoinsForAPowerUpPausesTheTruckAndOpensTheShop(string button)
         {
             Run(() => DataHadler.TotalCoinCollected = 10, 2.5f);
-            Click("BtnBoost", 1f);
+            Click(button, 1f);
             Assert.Equal(10, Wallet());
             Assert.NotNull(Screen<ShopHandler>());
             Assert.True(CarController.Inctance.GetComponent<Rigidbody>().isKinematic);
@@ -316,6 +318,12 @@ namespace Games.Tests
             Click("BtnFuel", 0.2f);
             Assert.Equal(800, Wallet());
             Assert.Equal(1, DataHadler._TotalFuelSet);
+            // The third refill costs 900.
+            DataHadler.RemainingFuel = 0.1f;
+            Wait(0.2f);
+            Click("BtnFuel", 0.2f);
+            Assert.Equal(800, Wallet());
+            Assert.True(DataHadler.RemainingFuel < 0.2f);
         }
 
         [Fact]
@@ -341,13 +349,16 @@ namespace Games.Tests
             Run();
             Wait(8f);
             var body = CarController.Inctance.GetComponent<Rigidbody>();
+            var engine = GameObject.Find("CarSound").GetComponent<AudioSource>();
             Click("BtnPause", 1f);
             Assert.NotNull(Screen<GamePauseScreenHandler>());
             Assert.True(body.isKinematic);
+            Assert.Equal(0f, engine.volume);
             Assert.Equal(1, Session.Record.PauseCount);
             Click("BtnResume", 1f);
             Assert.NotNull(Screen<GameSceneGUIHandler>());
             Assert.False(body.isKinematic);
+            Assert.True(engine.volume > 0f);
             Assert.Equal(1, Session.Record.ResumeCount);
             GameHost.Key(KeyCode.Escape);
             Wait(1f);
@@ -356,9 +367,12 @@ namespace Games.Tests
             Wait(1f);
             Assert.Equal(2, Session.Record.ResumeCount);
             GameHost.Pause();
+            GameHost.Resume();
             Wait(1f);
             Assert.NotNull(Screen<GamePauseScreenHandler>());
             Assert.Equal(3, Session.Record.PauseCount);
+            Click("BtnResume", 1f);
+            Assert.False(body.isKinematic);
             Assert.DoesNotContain(Logs, l => l.StartsWith("Exception") || l.StartsWith("Error"));
         }
 
@@ -573,6 +587,9 @@ namespace Games.Tests
             Click("BtnMenu", 4f);
             Assert.True(oldTruck == null);
             Assert.Null(Screen<GameOverScreenHandler>());
+            Assert.NotNull(Screen<MainMenuHandler>());
+            Assert.Null(Screen<GameSceneGUIHandler>());
+            Click("BtnPlay", 3f);
             Assert.NotNull(Screen<GameSceneGUIHandler>());
             Assert.False(DataHadler.GameOver);
             Assert.InRange(ScoreHandler.Instance.DistanceTravel, 1f, 60f);
