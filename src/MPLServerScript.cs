@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using Newtonsoft.Json;
 using UnityEngine;
 
 /// <summary>
@@ -78,9 +79,8 @@ public class BBSessionResult : SessionResult
 
         for (int i = 0; i < inputPowerUpTableEntries.Length; i++)
         {
-            // BBPowerUpTableEntry does not override Equals, so entries match only when they are
-            // the same object.
-            if (!inputPowerUpTableEntries[i].Equals(PowerUpTableEntries[i]))
+            // Compares the serialized field values, since the copied array keeps the entries the same.
+            if (JsonConvert.SerializeObject(inputPowerUpTableEntries[i]) != JsonConvert.SerializeObject(PowerUpTableEntries[i]))
             {
                 SetConfigsMismatch();
                 Debug.Log("MPL: PowerUpTableEntries mismatch at " + i + ". Input = " + inputPowerUpTableEntries[i] + ", Output = " + PowerUpTableEntries[i]);
