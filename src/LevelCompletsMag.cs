@@ -79,7 +79,7 @@ public class LevelCompletsMag : GUIItemsManager
 	{
 		// The absolute value keeps the candy count non-negative even if the currency dropped below
 		// its level-start value.
-		int num = Mathf.Abs(CurrencyHandler.Instance.Currency - GUIHandler._instance.GetCandiesLevelStarts());
+		int candiesCollected = Mathf.Abs(CurrencyHandler.Instance.Currency - GUIHandler._instance.GetCandiesLevelStarts());
 		GameplayHandler.Instance.OnPopUp();
 		PlayerPrefs.SetInt("ContinueCount", 1);
 		SoundManager.Instance.PlaySFX("levelcomplete");
@@ -87,19 +87,19 @@ public class LevelCompletsMag : GUIItemsManager
 		GUIHandler._instance.SetCollectiblePowerUpCountReset();
 		this._Score.text = MPScoreManagement._TotalScore.ToString();
 		this.Livesvalues.text = Paddle.instance.miLife.ToString();
-		int num2 = PlayerPrefs.GetInt("levelScore" + CommonClass._LevelSelectedButton);
+		int levelScore = PlayerPrefs.GetInt("levelScore" + CommonClass._LevelSelectedButton);
 		this._CandiesCollectedInlevels.text = Mathf.Abs(CurrencyHandler.Instance.Currency - GUIHandler._instance.GetCandiesLevelStarts()).ToString();
-		int num3 = PlayerPrefs.GetInt("StarCount" + CommonClass._LevelSelectedButton);
+		int storedStars = PlayerPrefs.GetInt("StarCount" + CommonClass._LevelSelectedButton);
 		// Only a better star count is saved, so replaying a level never lowers the stored best.
-		if (CommonClass._StarsInlevel > num3)
+		if (CommonClass._StarsInlevel > storedStars)
 		{
 			PlayerPrefs.SetInt("StarCount" + CommonClass._LevelSelectedButton, CommonClass._StarsInlevel);
 		}
-		int num4 = PlayerPrefs.GetInt("levelCompletedCount");
-		num4++;
-		PlayerPrefs.SetInt("levelCompletedCount", num4);
+		int completedCount = PlayerPrefs.GetInt("levelCompletedCount");
+		completedCount++;
+		PlayerPrefs.SetInt("levelCompletedCount", completedCount);
 		// The server callback chains UPDATE_VALUE_TO_SERVER into a top-5 ranking request.
-		OnlineInterfaceHandler.Instance.SendRequest(eONLINE_REQ_TYPE.UPDATE_VALUE_TO_SERVER, num2.ToString(), new OnlineInterfaceHandler.ReceivedCallBack(this.ScoreSavedCallBack), "PSCLevelScore" + CommonClass._LevelSelectedButton);
+		OnlineInterfaceHandler.Instance.SendRequest(eONLINE_REQ_TYPE.UPDATE_VALUE_TO_SERVER, levelScore.ToString(), new OnlineInterfaceHandler.ReceivedCallBack(this.ScoreSavedCallBack), "PSCLevelScore" + CommonClass._LevelSelectedButton);
 		this._CollectGift.SetActive(false);
 		this.Init();
 		base.GetComponent<WaitForBonus>()._WaitCompleteCallBack = new WaitForBonus.WaitComplete(this.BonusReady);
@@ -123,10 +123,9 @@ public class LevelCompletsMag : GUIItemsManager
 
 	private void TextureStates()
 	{
-		foreach (Transform transform in base.transform)
+		foreach (Transform child in base.transform)
 		{
-			Transform transform2 = transform;
-			transform2.gameObject.SetActive(false);
+			child.gameObject.SetActive(false);
 		}
 	}
 
@@ -244,40 +243,30 @@ public class LevelCompletsMag : GUIItemsManager
 
 	private void Invite()
 	{
-		string text = "Invitation";
-		string text2 = "Check out this cool game, Paddle Shock Breakout, I found on the AppStore!";
-		string text3 = "[\"app_non_users\"]";
-		string text4 = string.Empty;
-		string text5 = "10";
-		string text6 = string.Empty;
 		FBKit.JSONObject jSONObject = new FBKit.JSONObject();
-		jSONObject.AddField("message", text2);
-		jSONObject.AddField("filters", text3);
-		jSONObject.AddField("maxRecipients", text5);
-		jSONObject.AddField("title", text);
-		jSONObject.AddField("data", text4);
-		jSONObject.AddField("id", text6);
+		jSONObject.AddField("message", "Check out this cool game, Paddle Shock Breakout, I found on the AppStore!");
+		jSONObject.AddField("filters", "[\"app_non_users\"]");
+		jSONObject.AddField("maxRecipients", "10");
+		jSONObject.AddField("title", "Invitation");
+		jSONObject.AddField("data", string.Empty);
+		jSONObject.AddField("id", string.Empty);
 		OnlineInterfaceHandler.Instance.SendRequest(eONLINE_REQ_TYPE.INVITE_FRIENDS, jSONObject.print(), new OnlineInterfaceHandler.ReceivedCallBack(this.ScoreSavedCallBack), null);
 	}
 
 	private void Share()
 	{
-		string text = "https://itunes.apple.com/us/app/brick-breaker-blitz/idYOUR_APP_ID?ls=1&mt=8";
-		string text2 = "Brick Breaker Blitz";
-		string text3 = "Check out this cool Game on the AppStore!!";
-		string text4 = string.Concat(new object[]
+		FBKit.JSONObject jSONObject = new FBKit.JSONObject();
+		jSONObject.AddField("link", "https://itunes.apple.com/us/app/brick-breaker-blitz/idYOUR_APP_ID?ls=1&mt=8");
+		jSONObject.AddField("linkName", "Brick Breaker Blitz");
+		jSONObject.AddField("linkCaption", "Check out this cool Game on the AppStore!!");
+		jSONObject.AddField("linkDescription", string.Concat(new object[]
 		{
 			"Try to beat my score of ",
 			PlayerPrefs.GetInt("levelScore" + CommonClass._LevelSelectedButton),
 			" pts in Level ",
 			CommonClass._LevelSelectedButton,
 			"!!"
-		});
-		FBKit.JSONObject jSONObject = new FBKit.JSONObject();
-		jSONObject.AddField("link", text);
-		jSONObject.AddField("linkName", text2);
-		jSONObject.AddField("linkCaption", text3);
-		jSONObject.AddField("linkDescription", text4);
+		}));
 		OnlineInterfaceHandler.Instance.SendRequest(eONLINE_REQ_TYPE.SHARE_ON_WALL, jSONObject.print(), new OnlineInterfaceHandler.ReceivedCallBack(this.ScoreSavedCallBack), null);
 	}
 
@@ -305,14 +294,8 @@ public class LevelCompletsMag : GUIItemsManager
 					FBKit.JSONObject jSONObject2 = new FBKit.JSONObject();
 					jSONObject2.AddField("Name", data[k]._UserName);
 					jSONObject2.AddField("Image", data[k]._UserImageURL.ToString());
-					FBKit.JSONObject jSONObject3 = jSONObject2;
-					string fieldName = "Rank";
-					UserData userData = data[k];
-					jSONObject3.AddField(fieldName, userData._UserRank.ToString());
-					FBKit.JSONObject jSONObject4 = jSONObject2;
-					string fieldName2 = "Score";
-					UserData userData2 = data[k];
-					jSONObject4.AddField(fieldName2, userData2._UserScore.ToString());
+					jSONObject2.AddField("Rank", data[k]._UserRank.ToString());
+					jSONObject2.AddField("Score", data[k]._UserScore.ToString());
 					jSONObject2.AddField("Installed", true);
 					jSONObject.list.Add(jSONObject2);
 				}
