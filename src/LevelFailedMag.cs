@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Level-failed screen. In Awake it works out why the session ended, submits it and tears the
-/// session down, then shows the results and a top-5 ranking.
+/// session down, then shows the results and a top-5 jSONObject.
 /// </summary>
 public class LevelFailedMag : GUIItemsManager
 {
@@ -111,10 +111,10 @@ public class LevelFailedMag : GUIItemsManager
 		this._Score.text = MPScoreManagement._TotalScore.ToString();
 		this.LiveValue.text = Paddle.instance.miLife.ToString();
 		// A negative difference is shown as 0 rather than as a loss.
-		int num2 = CurrencyHandler.Instance.Currency - GUIHandler._instance.GetCandiesLevelStarts();
-		if (num2 > 0)
+		int candiesCollected = CurrencyHandler.Instance.Currency - GUIHandler._instance.GetCandiesLevelStarts();
+		if (candiesCollected > 0)
 		{
-			this._CandiesCollectedInlevels.text = num2.ToString();
+			this._CandiesCollectedInlevels.text = candiesCollected.ToString();
 		}
 		else
 		{
@@ -199,19 +199,13 @@ public class LevelFailedMag : GUIItemsManager
 
 	private void Invite()
 	{
-		string text = "Invitation";
-		string text2 = "Check out this cool game, Paddle Shock Breakout, I found on the AppStore!";
-		string text3 = "[\"app_non_users\"]";
-		string text4 = string.Empty;
-		string text5 = "10";
-		string text6 = string.Empty;
 		FBKit.JSONObject jSONObject = new FBKit.JSONObject();
-		jSONObject.AddField("message", text2);
-		jSONObject.AddField("filters", text3);
-		jSONObject.AddField("maxRecipients", text5);
-		jSONObject.AddField("title", text);
-		jSONObject.AddField("data", text4);
-		jSONObject.AddField("id", text6);
+		jSONObject.AddField("message", "Check out this cool game, Paddle Shock Breakout, I found on the AppStore!");
+		jSONObject.AddField("filters", "[\"app_non_users\"]");
+		jSONObject.AddField("maxRecipients", "10");
+		jSONObject.AddField("title", "Invitation");
+		jSONObject.AddField("data", string.Empty);
+		jSONObject.AddField("id", string.Empty);
 		OnlineInterfaceHandler.Instance.SendRequest(eONLINE_REQ_TYPE.INVITE_FRIENDS, jSONObject.print(), new OnlineInterfaceHandler.ReceivedCallBack(this.ScoreSavedCallBack), null);
 	}
 
@@ -243,14 +237,8 @@ public class LevelFailedMag : GUIItemsManager
 						FBKit.JSONObject jSONObject2 = new FBKit.JSONObject();
 						jSONObject2.AddField("Name", data[i]._UserName);
 						jSONObject2.AddField("Image", data[i]._UserImageURL.ToString());
-						FBKit.JSONObject jSONObject3 = jSONObject2;
-						string fieldName = "Rank";
-						UserData userData = data[i];
-						jSONObject3.AddField(fieldName, userData._UserRank.ToString());
-						FBKit.JSONObject jSONObject4 = jSONObject2;
-						string fieldName2 = "Score";
-						UserData userData2 = data[i];
-						jSONObject4.AddField(fieldName2, userData2._UserScore.ToString());
+						jSONObject2.AddField("Rank", data[i]._UserRank.ToString());
+						jSONObject2.AddField("Score", data[i]._UserScore.ToString());
 						jSONObject2.AddField("Installed", true);
 						jSONObject.list.Add(jSONObject2);
 					}
