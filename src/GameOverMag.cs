@@ -273,14 +273,8 @@ public class GameOverMag : GUIItemsManager
 					FBKit.JSONObject jSONObject2 = new FBKit.JSONObject();
 					jSONObject2.AddField("Name", data[k]._UserName);
 					jSONObject2.AddField("Image", data[k]._UserImageURL.ToString());
-					FBKit.JSONObject jSONObject3 = jSONObject2;
-					string str = "Rank";
-					UserData userData = data[k];
-					jSONObject3.AddField(str, userData._UserRank.ToString());
-					FBKit.JSONObject jSONObject4 = jSONObject2;
-					string str2 = "Score";
-					UserData userData2 = data[k];
-					jSONObject4.AddField(str2, userData2._UserScore.ToString());
+					jSONObject2.AddField("Rank", data[k]._UserRank.ToString());
+					jSONObject2.AddField("Score", data[k]._UserScore.ToString());
 					jSONObject2.AddField("Installed", true);
 					jSONObject.list.Add(jSONObject2);
 				}
