@@ -35,7 +35,7 @@ public class LSAfter : GUIItemsManager
         float fWidth = 3;
         float fHeight = 4;
 
-        float fScreenRatio = ((float)((float)Screen.width / (float)Screen.height));
+        float fScreenRatio = (float)Screen.width / Screen.height;
 
         float fRatio = fWidth / fHeight;
         float fScreenAspect = Mathf.Abs(fScreenRatio - fRatio);
@@ -47,9 +47,9 @@ public class LSAfter : GUIItemsManager
 
         // The no-rank placeholders start visible. ScoreSavedCallBack later either changes their
         // text or hides them.
-        for (int num = 0; num < _NoRank.Length; num++)
+        for (int i = 0; i < _NoRank.Length; i++)
         {
-            _NoRank[num].SetActive(true);
+            _NoRank[i].SetActive(true);
 
         }
         // Appends to the label's existing text, so the prefix set on the label stays in front of
@@ -80,9 +80,9 @@ public class LSAfter : GUIItemsManager
                 CommonClass._CountForRateGame++;
 
                 // Rows are hidden before the screen manager closes.
-                for (int num1 = 0; num1 < _PlayerData.Length; num1++)
+                for (int i = 0; i < _PlayerData.Length; i++)
                 {
-                    _PlayerData[num1].HideAll();
+                    _PlayerData[i].HideAll();
                 }
                 _screenManager.closeScreenManager();
 
@@ -92,9 +92,9 @@ public class LSAfter : GUIItemsManager
             {
                 // Home and Back run the same steps: they hide the rows, return to level selection
                 // on page (0, 1) and destroy the table view.
-                for (int num1 = 0; num1 < _PlayerData.Length; num1++)
+                for (int i = 0; i < _PlayerData.Length; i++)
                 {
-                    _PlayerData[num1].HideAll();
+                    _PlayerData[i].HideAll();
                 }
                 _screenManager.LoadScreen("GuiLevelSelection");
                 MenuHandler._instance.SetPage(0, 1);
@@ -143,17 +143,17 @@ public class LSAfter : GUIItemsManager
         string maxRecipients = "10";
         string id = string.Empty; // user to whom you want to invite in string
 
-        JSONObject data1 = new JSONObject();
-        data1.AddField("message", message);
-        data1.AddField("filters", filters);
-        data1.AddField("maxRecipients", maxRecipients);
-        data1.AddField("title", title);
-        data1.AddField("data", data);
-        data1.AddField("id", id);
+        JSONObject invitation = new JSONObject();
+        invitation.AddField("message", message);
+        invitation.AddField("filters", filters);
+        invitation.AddField("maxRecipients", maxRecipients);
+        invitation.AddField("title", title);
+        invitation.AddField("data", data);
+        invitation.AddField("id", id);
 
         // Reuses the ranking callback. There, only the no-internet branch matches invite results,
         // and its invite case does nothing.
-        OnlineInterfaceHandler.Instance.SendRequest(eONLINE_REQ_TYPE.INVITE_FRIENDS, data1.print(), this.ScoreSavedCallBack);
+        OnlineInterfaceHandler.Instance.SendRequest(eONLINE_REQ_TYPE.INVITE_FRIENDS, invitation.print(), this.ScoreSavedCallBack);
     }
 
     public override void OnExitAnimationCompleted()
@@ -198,22 +198,22 @@ public class LSAfter : GUIItemsManager
             // hides them.
             if (strResult == "NoScore")
             {
-                for (int num = 0; num < _NoRank.Length; num++)
+                for (int i = 0; i < _NoRank.Length; i++)
                 {
-                    _NoRank[num].GetComponent<GUIText>().text = "Be the first,Play now!";
+                    _NoRank[i].GetComponent<GUIText>().text = "Be the first,Play now!";
                 }
             }
             else
             {
-                for (int num = 0; num < _NoRank.Length; num++)
+                for (int i = 0; i < _NoRank.Length; i++)
                 {
-                    _NoRank[num].SetActive(false);
+                    _NoRank[i].SetActive(false);
                 }
             }
 
-            for (int num = 0; num < _NoInternet.Length; num++)
+            for (int i = 0; i < _NoInternet.Length; i++)
             {
-                _NoInternet[num].SetActive(false);
+                _NoInternet[i].SetActive(false);
             }
         }
 
@@ -223,13 +223,13 @@ public class LSAfter : GUIItemsManager
             // hides the no-rank placeholders so the two never overlap.
             if (strResult == "GetTopNRankNotConnected")
             {
-                for (int num = 0; num < _NoInternet.Length; num++)
+                for (int i = 0; i < _NoInternet.Length; i++)
                 {
-                    _NoInternet[num].SetActive(true);
+                    _NoInternet[i].SetActive(true);
                 }
-                for (int num = 0; num < _NoRank.Length; num++)
+                for (int i = 0; i < _NoRank.Length; i++)
                 {
-                    _NoRank[num].SetActive(false);
+                    _NoRank[i].SetActive(false);
                 }
             }
             else if (strResult == "LoginNotConnected")
@@ -252,9 +252,9 @@ public class LSAfter : GUIItemsManager
     {
         if (meState == eGUI_ITEMS_MANAGER_STATE.Settled && _screenManager != null)
         {
-            for (int num1 = 0; num1 < _PlayerData.Length; num1++)
+            for (int i = 0; i < _PlayerData.Length; i++)
             {
-                _PlayerData[num1].HideAll();
+                _PlayerData[i].HideAll();
             }
             _screenManager.LoadScreen("GuiLevelSelection");
             MenuHandler._instance.SetPage(0, 1);
