@@ -9,16 +9,16 @@ public class PauseMag : GUIItemsManager
     // Token: 0x06001223 RID: 4643 RVA: 0x0008BC1C File Offset: 0x00089E1C
     private void Awake()
     {
-        int _PauseCount = PlayerPrefs.GetInt("instructionCount");
-        PlayerPrefs.SetInt("instructionCount", _PauseCount);
+        int instructionCount = PlayerPrefs.GetInt("instructionCount");
+        PlayerPrefs.SetInt("instructionCount", instructionCount);
         GameplayHandler.Instance.OnPopUp();
         this.tbIsIpad = false;
         // tbIsIpad is set only when width/height is within 0.01 of 0.75: 768x1024 gives 0.75 and
         // sets it, while 1080x1920 gives 0.5625 and does not.
-        float num = 0.75f;
-        float num2 = (float)Screen.width / (float)Screen.height;
-        float num3 = Mathf.Abs(num2 - num);
-        if ((double)num3 <= 0.01)
+        float iPadRatio = 0.75f;
+        float screenRatio = (float)Screen.width / Screen.height;
+        float ratioDifference = Mathf.Abs(screenRatio - iPadRatio);
+        if (ratioDifference <= 0.01)
         {
             this.tbIsIpad = true;
         }
@@ -252,7 +252,7 @@ public class PauseMag : GUIItemsManager
         this._TimeCircle.fillAmount = this.mRemainningTime / 60f;
         // mResume makes the fail path run once, even though the time stays at or below zero on
         // later frames.
-        if ((double)this.mRemainningTime <= 0.0 && !this.mResume)
+        if (this.mRemainningTime <= 0.0 && !this.mResume)
         {
             this.mResume = true;
             if (this.mTableview != null)
