@@ -28,12 +28,12 @@ public class ScorePopUp : GUIItemsManager
         // _Score must be set before Start runs, because the text is built here.
         this.UpdateImage();
         this.IndexValue = ScoringHandler.mInstance.Jpopcount;
-        RectTransform component = this.BounusImag.GetComponent<RectTransform>();
+        RectTransform imageRect = this.BounusImag.GetComponent<RectTransform>();
         // The image and the value both move up 50 units per Jpopcount; a count of 2 raises them
         // 100.
-        component.position += new Vector3(0f, (float)(50 * this.IndexValue), 0f);
-        RectTransform component2 = this.BounusValuas.GetComponent<RectTransform>();
-        component2.position += new Vector3(0f, (float)(50 * this.IndexValue), 0f);
+        imageRect.position += new Vector3(0f, (float)(50 * this.IndexValue), 0f);
+        RectTransform valueRect = this.BounusValuas.GetComponent<RectTransform>();
+        valueRect.position += new Vector3(0f, (float)(50 * this.IndexValue), 0f);
     }
 
     // Token: 0x06001465 RID: 5221 RVA: 0x000A0C64 File Offset: 0x0009EE64
