@@ -19,7 +19,7 @@ public class WaitForBonus : MonoBehaviour
     /// </summary>
     public int _WaitForSeconds = 3600;
     private bool _TimerActive;
-    private float _RemainingTime = (float)10000;
+    private float _RemainingTime = 10000f;
     private int _PreviousRemainingTime = 10000;
 
     // Use this for initialization
@@ -45,7 +45,7 @@ public class WaitForBonus : MonoBehaviour
             long lTimeBeforeInTicks = long.Parse(lTimeToLoad);
             long lCurrentTimeInTicks = System.DateTime.Now.Ticks;
             long lTimeDifference = (lCurrentTimeInTicks - lTimeBeforeInTicks);
-            long lInSeconds = (int)(lTimeDifference / 10000000);
+            long lInSeconds = (int)(lTimeDifference / System.TimeSpan.TicksPerSecond);
 
             //SaveBeforeInTicks
             PlayerPrefs.SetString("TimeBefore", "" + lCurrentTimeInTicks);
