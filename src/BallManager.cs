@@ -43,7 +43,7 @@ public class BallManager : MonoBehaviour
 		        Ball aBall = _BallPrefabArray[i].GetComponent<Ball>();
 		        // The spawn point is the paddle position plus the offset set on the prefab's own
 		        // Ball component.
-		        GameObject ball = Instantiate(_BallPrefabArray[i], _Paddle.transform.position + aBall._OffsetFromPaddle   , _BallPrefabArray[i].transform.rotation) as GameObject;
+		        GameObject ball = Instantiate(_BallPrefabArray[i], _Paddle.transform.position + aBall._OffsetFromPaddle   , _BallPrefabArray[i].transform.rotation);
                         	   		  
 		        ball.transform.parent = transform;
 		        Ball tBall = ball.GetComponent<Ball>();
@@ -253,18 +253,17 @@ public class BallManager : MonoBehaviour
         { 
 	        if(TotalBallActive() <= 3 )
 	        {
-		        var ball = mgMainBall;
 		        ArrayList  lNewBalls = new ArrayList();
 		        
 		      
 		          
-		          for(int i=0;i<ball.Length;i++){ 
-		           if(ball[i]!=null)
+		          for(int i=0;i<mgMainBall.Length;i++){ 
+		           if(mgMainBall[i]!=null)
 		           {
 			          
 		               for( int ii=0; ii<miMultipleBall;ii++){
-			            var clone = Instantiate(ball[i], ball[i].transform.position, Quaternion.Euler(0, 180, 0));
-				          ball[i].GetComponent<Ball>().SetCloneBall(clone);
+			            var clone = Instantiate(mgMainBall[i], mgMainBall[i].transform.position, Quaternion.Euler(0, 180, 0));
+				          mgMainBall[i].GetComponent<Ball>().SetCloneBall(clone);
 			              // x and y fall in 0..1 and z stays 0, so clones never move in negative x
 			              // or y. For example (0.5, 0.8) × 10 gives a velocity of (5, 8, 0).
 			              mvRandAngle.x =UnityEngine.Random.Range(0f,1f);
