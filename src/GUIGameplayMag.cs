@@ -12,9 +12,9 @@ public class GUIGameplayMag : GUIItemsManager
 	private void Start()
 	{
 		// Inverted to height/width; for example 640x1136 gives 1.775, which is at least 1.5.
-		float num = (float)Screen.width * 1f / ((float)Screen.height * 1f);
-		num = 1f / num;
-		if (num >= 1.5f)
+		float screenRatio = (float)Screen.width / Screen.height;
+		screenRatio = 1f / screenRatio;
+		if (screenRatio >= 1.5f)
 		{
 			mbIsTopBannerAdsDisplay = true;
 		}
