@@ -45,8 +45,8 @@ public class MenuHandler : MonoBehaviour
     Ray rayDown = new Ray(Vector3.zero, Vector3.zero);
     void Awake()
     {
-        // This runs before Start, so the "Tutorial" key always exists there and the tutorial
-        // branches in Start only run when the key was 0 on entry.
+        // This runs before Start, so there the "Tutorial" key always exists and reads 1: the
+        // tutorial branches in Start never run, and Start opens the main menu or level selection.
         PlayerPrefs.SetInt("Tutorial", 1);
        
         Application.targetFrameRate = 60;
