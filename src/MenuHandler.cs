@@ -169,7 +169,7 @@ public class MenuHandler : MonoBehaviour
         {
             Destroy(mgFbLoading);
         }
-        mgFbLoading = Instantiate(_FbLoadngPrefabs) as GameObject;
+        mgFbLoading = Instantiate(_FbLoadngPrefabs);
         _screenMag.DisableInput();
     }
 
@@ -258,7 +258,7 @@ public class MenuHandler : MonoBehaviour
         {
             Destroy(mgFbLoading);
         }
-        mgFbLoading = Instantiate(_FbLoadngPrefabs) as GameObject;
+        mgFbLoading = Instantiate(_FbLoadngPrefabs);
         _screenMag.DisableInput();
         OnlineInterfaceHandler.Instance.SendRequest(eONLINE_REQ_TYPE.LOGOUT, string.Empty, new OnlineInterfaceHandler.ReceivedCallBack(CallBack), null);
     }
@@ -330,7 +330,7 @@ public class MenuHandler : MonoBehaviour
             // A 4:3 screen counts as iPad when width/height is within 0.01 of 0.75; a 768x1024
             // screen gives exactly 0.75.
             float iPadRatio = 3.0f / 4.0f;
-            float deviceratio = (float)Screen.width / (float)Screen.height;
+            float deviceratio = (float)Screen.width / Screen.height;
             float differnce = Mathf.Abs(deviceratio - iPadRatio);
             if (differnce <= 0.01)
             {
