@@ -72,7 +72,6 @@ public class GUIUnlockPerticularLevel : GUIItemsManager
                 }
                 else
                 {
-                    int levelToUnlock = CommonClass._LevelSelectedButton;
                     CurrencyHandler.Instance.DeductCurrency(miCurrencyRequired);
                     mButtonHandler.UnlockSelectedLevel();
                     // LoadScreen gets userdata's value before it is cleared, so the order of these
