@@ -54,7 +54,7 @@ public class ButtonHandler : MonoBehaviour {
 			}
 			
 			
-			GameObject GameIcon = Instantiate(_ButtonInstance  , mvPos , transform.rotation) as GameObject;
+			GameObject GameIcon = Instantiate(_ButtonInstance  , mvPos , transform.rotation);
 			GameIcon.GetComponent<Icon>().SetId(i+1);
 			GameIcon.name = "Icon" + (i+1);
 			GameIcon.transform.parent = transform; 
