@@ -13,7 +13,7 @@ public class GuiEmpty : GUIItemsManager
 	{
 		// HandAnimation2 must be assigned and carry a MenuItemEntryAnim, or Start throws.
 		Init();
-		((Component)HandAnimation2).GetComponent<MenuItemEntryAnim>().beginAnimationWithCallBack(null);
+		HandAnimation2.GetComponent<MenuItemEntryAnim>().beginAnimationWithCallBack(null);
 	}
 
 	public void OnSubScreenSelectedEvent(GUIItem item)
