@@ -329,7 +329,7 @@ public class OnlineSocialHandler : MonoBehaviour {
 			// maxRecipients is parsed only when non-empty. A non-numeric value throws
 			// FormatException, which the catch below logs.
 			if(jsonData.GetField("maxRecipients").str != string.Empty)
-				maxRecipients =(int?) int.Parse(max);
+				maxRecipients = int.Parse(max);
 			string[] img = { image };		
 		}
 		catch(System.Exception e)
