@@ -69,10 +69,10 @@ public class title : MonoBehaviour {
                 {
                     // This needs a Rigidbody and an ID component on every collider tagged "Title".
                     hit.rigidbody.AddForceAtPosition(new Vector3(0.0f, 0.0f, 5.0f), hit.point, ForceMode.Impulse);
-                    string lParticle = hit.collider.gameObject.GetComponent<ID>().GetID().ToString();
+                    string lLetterId = hit.collider.gameObject.GetComponent<ID>().GetID().ToString();
                     if (checkAllClicked)
                     {
-                        PlayerPrefs.SetInt("TT"+lParticle, 1);
+                        PlayerPrefs.SetInt("TT"+lLetterId, 1);
                     }
                     return true;
                 }
