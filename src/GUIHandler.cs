@@ -49,18 +49,18 @@ public class GUIHandler : MonoBehaviour
     {
         // Every 21 selected levels use the next background, and levels beyond the last background
         // keep the last one.
-        int tNum = CommonClass._LevelSelectedButton / 21;
+        int tBGIndex = CommonClass._LevelSelectedButton / 21;
         for (int i = 0; i < BGs.Length; i++)
         {
             BGs[i].SetActive(false);
         }
 
-        if (tNum > BGs.Length-1)
+        if (tBGIndex > BGs.Length-1)
         {
-            tNum = BGs.Length - 1;
+            tBGIndex = BGs.Length - 1;
         }
 
-        BGs[tNum].SetActive(true);
+        BGs[tBGIndex].SetActive(true);
     }
 
     void Start()
@@ -181,7 +181,7 @@ public class GUIHandler : MonoBehaviour
         {
             Destroy(mgFbLoading);
         }
-        mgFbLoading = Instantiate(_FbLoadngPrefabs) as GameObject;
+        mgFbLoading = Instantiate(_FbLoadngPrefabs);
         _screenMag.DisableInput();
     }
 
