@@ -54,7 +54,7 @@ public class BlastManager : MonoBehaviour
 		{
 			// With B = 4, slots 0–3 hold type 0 and slots 4–7 hold type 1.
 			lTypeIndex = i / _BufferSizeEach;
-			mBlastObjectArray[i] = Instantiate(_BlastPrefabs[lTypeIndex], mSpawnPoint, _BlastPrefabs[lTypeIndex].transform.rotation) as GameObject;
+			mBlastObjectArray[i] = Instantiate(_BlastPrefabs[lTypeIndex], mSpawnPoint, _BlastPrefabs[lTypeIndex].transform.rotation);
 			mBlastArray[i] = mBlastObjectArray[i].GetComponent<Blast>();
 		}
 	
