@@ -78,11 +78,11 @@ public class Bug : MonoBehaviour
 		    
             if(mbIsFollowRotate)
             {
-		         Vector3 nTempVal =  transform.position - mvPreviousPos  ;
+		         Vector3 nStep =  transform.position - mvPreviousPos  ;
                  // Atan2(x, y) measures the heading from +Y in degrees; a step straight along +X
                  // gives 90.
-                 float nHolder = Mathf.Atan2( nTempVal.x  ,  nTempVal.y) * 180 / Mathf.PI ;
-                 transform.eulerAngles = new Vector3(0,180,nHolder);  
+                 float nHeading = Mathf.Atan2( nStep.x  ,  nStep.y) * 180 / Mathf.PI ;
+                 transform.eulerAngles = new Vector3(0,180,nHeading);  
             }   
 		}
         }
