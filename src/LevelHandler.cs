@@ -44,7 +44,7 @@ public class LevelHandler : MonoBehaviour
 				}
 				else
 				{
-						lBlock = (GameObject)Instantiate(_ObsPrefabs[piType - 1], pPos, this.transform.rotation);
+						lBlock = Instantiate(_ObsPrefabs[piType - 1], pPos, this.transform.rotation);
 				}
 				
 				if(lBlock != null)
