@@ -147,7 +147,7 @@ public class LevelMag : MonoBehaviour
 			// handed to it.
 			SetStarValues();
 			
-			GameObject ChopLevelComp = (GameObject)Instantiate(_LevelCompleteChopPref);
+			GameObject ChopLevelComp = Instantiate(_LevelCompleteChopPref);
 			ChopLevelComp.GetComponent<Chop>().SetCandyFallgCallBack(_CollectibleHandler.GetComponent<CollectibleHandler>().SetAfterLevelCompleteFallingCandy, miCandyBonus);
 	}
 	//-------------------------------------------------------------------------
@@ -208,11 +208,11 @@ public class LevelMag : MonoBehaviour
 	//-------------------------------------------------------------------------
 	public void SetStarValues()
 	{
-			int indexOfScore = LevelScoreData._instance.GetlevelTotalScore(CommonClass._LevelSelectedButton);
+			int levelTotalScore = LevelScoreData._instance.GetlevelTotalScore(CommonClass._LevelSelectedButton);
 			
 			// A star per 1.25 times the level's total score, as the level leaderboard (LSAfter) rates
 			// scores; with no total for the level, three.
-			miStar = indexOfScore > 0 ? levelScore / (int)(indexOfScore * 1.25f) : 3;
+			miStar = levelTotalScore > 0 ? levelScore / (int)(levelTotalScore * 1.25f) : 3;
 
 			if(miStar > 3)
 			{
@@ -295,7 +295,6 @@ public class LevelMag : MonoBehaviour
 		
 		// Marks the next number as done, e.g. button 4 writes "levelStatus5" = 1.
 		PlayerPrefs.SetInt("levelStatus" + (CommonClass._LevelSelectedButton + 1), 1);
-		int levelStatus = PlayerPrefs.GetInt ("levelStatus" + (CommonClass._LevelSelectedButton + 1));
 		
 		// Stars are copied out before miStar is reset, so the completion screen can read them.
 		CommonClass._StarsInlevel = miStar;
