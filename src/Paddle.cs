@@ -637,11 +637,11 @@ public class Paddle : MonoBehaviour
     /// </summary>
     public bool lifeIsThere()
     {
-        int tempLife = miLife;
+        int previousLife = miLife;
         if (miLife != 0)
         {
             miLife--;
-            Session.Instance.UpdateField("Lives", tempLife, miLife);
+            Session.Instance.UpdateField("Lives", previousLife, miLife);
             _Life.text = " " + miLife;
             return true;
         }
@@ -655,10 +655,10 @@ public class Paddle : MonoBehaviour
     {
         if (_Ball == null)
         {
-            Transform mtransform = _BallManager.checkExistingBall();
-            if (mtransform != null)
+            Transform existingBall = _BallManager.checkExistingBall();
+            if (existingBall != null)
             {
-                _Ball = mtransform;
+                _Ball = existingBall;
             }
             else
             {
