@@ -56,7 +56,7 @@ public class ScoringHandler : MonoBehaviour
     {
         // Shifted one unit along negative z so the text draws in front of the object at the same
         // spot.
-        mScore = (Transform)Instantiate(_ScorePopUp, pPosition - Vector3.forward, Quaternion.identity);
+        mScore = Instantiate(_ScorePopUp, pPosition - Vector3.forward, Quaternion.identity);
         mScore.gameObject.GetComponent<TextMesh>().text = "+" + pScore.ToString();
 
 
@@ -111,9 +111,9 @@ public class ScoringHandler : MonoBehaviour
             if (i >= _ScorePopUP.Count)
             {
                 Jpopcount = i;
-                Transform pObj = (Transform)Instantiate(_SessionScorePopUp, pPopUpPosition, Quaternion.identity);
-                pObj.gameObject.GetComponent<ScorePopUp>()._Score = pValue;
-                _ScorePopUP.Add(pObj);
+                Transform popUp = Instantiate(_SessionScorePopUp, pPopUpPosition, Quaternion.identity);
+                popUp.gameObject.GetComponent<ScorePopUp>()._Score = pValue;
+                _ScorePopUP.Add(popUp);
                 break;
             }
             // A destroyed pop-up compares equal to null in Unity, so its slot is reused and the
@@ -121,7 +121,7 @@ public class ScoringHandler : MonoBehaviour
             if (_ScorePopUP[i] == null)
             {
                 Jpopcount = i;
-                _ScorePopUP[i] = (Transform)Instantiate(_SessionScorePopUp, pPopUpPosition, Quaternion.identity);
+                _ScorePopUP[i] = Instantiate(_SessionScorePopUp, pPopUpPosition, Quaternion.identity);
                 _ScorePopUP[i].gameObject.GetComponent<ScorePopUp>()._Score = pValue;
                 break;
             }
