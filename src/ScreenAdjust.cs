@@ -33,7 +33,7 @@ public class ScreenAdjust : MonoBehaviour {
 		CameraSize = mfMultiplier *8.2f;
 		CameraSize1 = mfMultiplier * 8.5f;
 		
-		float mfScreenRatio = (float) Screen.width / (float) Screen.height;
+		float mfScreenRatio = (float) Screen.width / Screen.height;
 	 	// For example, 1080x1920 gives 0.5625 / 0.75 = 0.75, and 768x1024 gives 1.
 	 	mfMultiplier = mfScreenRatio / mfOriginalScreenRatio;
 	
