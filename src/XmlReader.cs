@@ -82,7 +82,7 @@ public class XmlReader : MonoBehaviour {
 
         MPScoreManagement.ValueReset = true;
 
-        bool tState = PowerUpStatus();
+        PowerUpStatus();
 
         pValue = 0;
 
