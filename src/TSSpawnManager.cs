@@ -84,52 +84,52 @@ public class TSSpawnManager : MonoBehaviour
 
 	public GameObject GetPattern()
 	{
-		int num = 0;
+		int patternIndex = 0;
 		switch (PosType())
 		{
 		case PositionType.Random:
-			num = getRandomIndex();
+			patternIndex = getRandomIndex();
 			break;
 		case PositionType.Best:
-			num = getBestIndex();
+			patternIndex = getBestIndex();
 			break;
 		case PositionType.Perfect:
-			num = getPerfectIndex();
+			patternIndex = getPerfectIndex();
 			break;
 		}
-		return patterns[num];
+		return patterns[patternIndex];
 	}
 
 	private int getPerfectIndex()
 	{
 		// Weights out of 100: indices 0 and 1 25% each, 2 and 3 15%, 4 10%, 5 and 6 5%.
-		int num = UnityEngine.Random.Range(0, 100);
+		int roll = UnityEngine.Random.Range(0, 100);
 		int result = 0;
-		if (num >= 0 && num < 25)
+		if (roll >= 0 && roll < 25)
 		{
 			result = 0;
 		}
-		else if (num >= 25 && num < 50)
+		else if (roll >= 25 && roll < 50)
 		{
 			result = 1;
 		}
-		else if (num >= 50 && num < 65)
+		else if (roll >= 50 && roll < 65)
 		{
 			result = 2;
 		}
-		else if (num >= 65 && num < 80)
+		else if (roll >= 65 && roll < 80)
 		{
 			result = 3;
 		}
-		else if (num >= 80 && num < 90)
+		else if (roll >= 80 && roll < 90)
 		{
 			result = 4;
 		}
-		else if (num >= 90 && num < 95)
+		else if (roll >= 90 && roll < 95)
 		{
 			result = 5;
 		}
-		else if (num >= 95 && num < 100)
+		else if (roll >= 95 && roll < 100)
 		{
 			result = 6;
 		}
@@ -138,33 +138,33 @@ public class TSSpawnManager : MonoBehaviour
 
 	private int getBestIndex()
 	{
-		int num = UnityEngine.Random.Range(0, 100);
+		int roll = UnityEngine.Random.Range(0, 100);
 		int result = 0;
-		if (num >= 0 && num < 25)
+		if (roll >= 0 && roll < 25)
 		{
 			result = 0;
 		}
-		else if (num >= 25 && num < 50)
+		else if (roll >= 25 && roll < 50)
 		{
 			result = 1;
 		}
-		else if (num >= 50 && num < 65)
+		else if (roll >= 50 && roll < 65)
 		{
 			result = 2;
 		}
-		else if (num >= 65 && num < 80)
+		else if (roll >= 65 && roll < 80)
 		{
 			result = 3;
 		}
-		else if (num >= 80 && num < 90)
+		else if (roll >= 80 && roll < 90)
 		{
 			result = 4;
 		}
-		else if (num >= 90 && num < 95)
+		else if (roll >= 90 && roll < 95)
 		{
 			result = 5;
 		}
-		else if (num >= 95 && num < 100)
+		else if (roll >= 95 && roll < 100)
 		{
 			result = 6;
 		}
@@ -174,29 +174,29 @@ public class TSSpawnManager : MonoBehaviour
 	private int getRandomIndex()
 	{
 		// Same weights, except index 4 is never chosen and index 6 gets 10%.
-		int num = UnityEngine.Random.Range(0, 100);
+		int roll = UnityEngine.Random.Range(0, 100);
 		int result = 0;
-		if (num >= 0 && num < 25)
+		if (roll >= 0 && roll < 25)
 		{
 			result = 0;
 		}
-		else if (num >= 25 && num < 50)
+		else if (roll >= 25 && roll < 50)
 		{
 			result = 1;
 		}
-		else if (num >= 50 && num < 65)
+		else if (roll >= 50 && roll < 65)
 		{
 			result = 2;
 		}
-		else if (num >= 65 && num < 80)
+		else if (roll >= 65 && roll < 80)
 		{
 			result = 3;
 		}
-		else if (num >= 80 && num < 90)
+		else if (roll >= 80 && roll < 90)
 		{
 			result = 5;
 		}
-		else if (num >= 90 && num < 100)
+		else if (roll >= 90 && roll < 100)
 		{
 			result = 6;
 		}
