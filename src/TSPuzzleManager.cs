@@ -80,26 +80,26 @@ public class TSPuzzleManager : MonoBehaviour
 		for (int i = 0; i < patterns.childCount; i++)
 		{
 			List<Transform> cubes = patterns.GetChild(i).GetComponent<TSPattern>()._cubes;
-			foreach (Transform transform in cubes)
+			foreach (Transform cube in cubes)
 			{
-				Vector3 position = transform.transform.position;
-				position = new Vector3((float)Mathf.RoundToInt(position.x), (float)Mathf.RoundToInt(position.y), (float)Mathf.RoundToInt(position.z));
+				Vector3 position = cube.position;
+				position = new Vector3(Mathf.RoundToInt(position.x), Mathf.RoundToInt(position.y), Mathf.RoundToInt(position.z));
 				// World x and z on the board are -2, 0 or 2, giving indices 0, 1, 2; e.g. x = -2
 				// gives (int)(-1) + 1 = 0.
-				int num = (int)(position.x * 0.5f) + 1;
-				int num2 = (int)(position.z * 0.5f) + 1;
+				int xIndex = (int)(position.x * 0.5f) + 1;
+				int zIndex = (int)(position.z * 0.5f) + 1;
 				// Layer from world y: cubes sit at odd heights, so y = 1 gives layer 0 and y = 5
 				// gives layer 2.
-				int num3 = (int)((position.y - 1f) * 0.5f);
+				int layer = (int)((position.y - 1f) * 0.5f);
 				// Cubes at or above the limit are left out of the grid but still raise
 				// currentHeight, which is what SetBlock tests for game over.
-				if (num3 < height)
+				if (layer < height)
 				{
-					_blocks[num3, num, num2] = transform.gameObject;
+					_blocks[layer, xIndex, zIndex] = cube.gameObject;
 				}
-				if ((float)num3 > currentHeight)
+				if (layer > currentHeight)
 				{
-					currentHeight = num3;
+					currentHeight = layer;
 				}
 			}
 		}
@@ -158,9 +158,9 @@ public class TSPuzzleManager : MonoBehaviour
 		currentPattern.GetComponent<TSPattern>().UpdateSpawnPos();
 		Color color = palette[UnityEngine.Random.Range(0, palette.Length)];
 		List<Transform> cubes = currentPattern.GetComponent<TSPattern>()._cubes;
-		foreach (Transform transform in cubes)
+		foreach (Transform cube in cubes)
 		{
-			transform.GetComponent<Renderer>().material.color = color;
+			cube.GetComponent<Renderer>().material.color = color;
 		}
 		// Raycasts wait one frame so the new pattern's colliders and parenting are in place.
 		yield return new WaitForEndOfFrame();
@@ -176,12 +176,12 @@ public class TSPuzzleManager : MonoBehaviour
 			TSGameManager.Instance.SetShadowState(isActive: false);
 			// The tween callback uses the pattern captured at rotation start, not whatever
 			// currentPattern is when it finishes.
-			GameObject temp = currentPattern;
+			GameObject rotatingPattern = currentPattern;
 			LeanTween.rotateY(TSGameManager.Instance.Plane.gameObject, TSGameManager.Instance.Plane.eulerAngles.y + value, 0.2f).setEase(LeanTweenType.easeInOutSine).setOnComplete((Action)delegate
 			{
 				isRotating = false;
 				TSRaycastManager.Instance.SetShadow();
-				TSRaycastManager.Instance.SetFallPosition(temp);
+				TSRaycastManager.Instance.SetFallPosition(rotatingPattern);
 			});
 		}
 	}
@@ -224,7 +224,7 @@ public class TSPuzzleManager : MonoBehaviour
 		UpdateBlocks();
 		TSGameManager.Instance.InitJoints(currentPattern.transform);
 		// Reaching layer index height means the stack crossed the top layer.
-		if (currentHeight >= (float)height)
+		if (currentHeight >= height)
 		{
 			TSUIManager.Instance.GameOver(Session.DALVORIXGameEndReason.OUT_OF_LIVES, "MAXIMUM HEIGHT CROSSED");
 			TSSoundManager.Instance.PlaySFX(SFX.gameover);
@@ -289,7 +289,7 @@ public class TSPuzzleManager : MonoBehaviour
 	/// </summary>
 	private void CheckForBlast()
 	{
-		bool flag = false;
+		bool blasted = false;
 		for (int i = 0; i < height; i++)
 		{
 			if (isFloorFilled(i))
@@ -297,12 +297,12 @@ public class TSPuzzleManager : MonoBehaviour
 				TSHelper.isBlasting = true;
 				DestroyBlocks(i);
 				TSSoundManager.Instance.PlaySFX(SFX.blast);
-				flag = true;
+				blasted = true;
 				StartCoroutine(fallTween());
 				break;
 			}
 		}
-		if (!flag)
+		if (!blasted)
 		{
 			TSHelper.isBlasting = false;
 			Spawn();
@@ -317,8 +317,7 @@ public class TSPuzzleManager : MonoBehaviour
 			for (int j = 0; j < 3; j++)
 			{
 				// Blast effects are children laid out row-major, so cell (i, j) uses child i*3+j.
-				int index2 = i * 3 + j;
-				Transform child = blast.GetChild(index2);
+				Transform child = blast.GetChild(i * 3 + j);
 				Color color = _blocks[index, i, j].GetComponent<Renderer>().material.color;
 				color.a = 1f;
 				child.position = _blocks[index, i, j].transform.position;
@@ -412,19 +411,19 @@ public class TSPuzzleManager : MonoBehaviour
 		{
 			return true;
 		}
-		int num = 0;
-		foreach (Transform obj in TSGameManager.Instance.Patterns)
+		int i = 0;
+		foreach (Transform pattern in TSGameManager.Instance.Patterns)
 		{
-			Transform rigidbodies = obj.GetComponent<TSPattern>().rigidbodies;
-			for (num = 0; num < rigidbodies.childCount; num++)
+			Transform rigidbodies = pattern.GetComponent<TSPattern>().rigidbodies;
+			for (i = 0; i < rigidbodies.childCount; i++)
 			{
-				Transform child = rigidbodies.GetChild(num);
+				Transform child = rigidbodies.GetChild(i);
 				if (child.GetComponent<Rigidbody>().velocity.y < -0.02f)
 				{
 					return true;
 				}
 			}
-			obj.GetComponent<TSPattern>().ResetVelocity();
+			pattern.GetComponent<TSPattern>().ResetVelocity();
 		}
 		return false;
 	}
