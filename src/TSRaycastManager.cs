@@ -35,28 +35,28 @@ public class TSRaycastManager : MonoBehaviour
 		{
 			return;
 		}
-		float num = 100f;
-		foreach (Transform item in base.transform)
+		float fallDistance = 100f;
+		foreach (Transform probe in base.transform)
 		{
 			// Casts upward from just below each probe; the smallest distance to the stack is how
 			// far the pattern can drop.
-			ray = new Ray(item.position - Vector3.up * 0.25f, Vector3.up);
+			ray = new Ray(probe.position - Vector3.up * 0.25f, Vector3.up);
 			if (Physics.Raycast(ray, out hit, 100f, defaultMask))
 			{
-				float num2 = hit.point.y - item.position.y;
-				if (num2 < num)
+				float distance = hit.point.y - probe.position.y;
+				if (distance < fallDistance)
 				{
-					num = num2;
+					fallDistance = distance;
 				}
 			}
 		}
 		// A probe already inside geometry gives a negative distance, which is clamped so the
 		// pattern never moves up.
-		if (num < 0f)
+		if (fallDistance < 0f)
 		{
-			num = 0f;
+			fallDistance = 0f;
 		}
-		pattern.GetComponent<TSPattern>().Fall(num);
+		pattern.GetComponent<TSPattern>().Fall(fallDistance);
 	}
 
 	private void Update()
@@ -91,22 +91,22 @@ public class TSRaycastManager : MonoBehaviour
 	public void SetShadow()
 	{
 		TSGameManager.Instance.SetShadowState(isActive: false);
-		float num = 100f;
+		float minDistance = 100f;
 		shadowData = new List<ShadowData>();
 		foreach (Transform item in TSGameManager.Instance.Shadow)
 		{
 			ray = new Ray(item.position, Vector3.up);
-			ShadowData shadowData = default(ShadowData);
+			ShadowData entry = default(ShadowData);
 			if (Physics.Raycast(ray, out hit, 100f, defaultMask))
 			{
-				float num2 = hit.point.y - ray.origin.y;
-				if (num2 < num)
+				float distance = hit.point.y - ray.origin.y;
+				if (distance < minDistance)
 				{
-					num = num2;
+					minDistance = distance;
 				}
-				shadowData.index = item.GetSiblingIndex();
-				shadowData.distance = num2;
-				this.shadowData.Add(shadowData);
+				entry.index = item.GetSiblingIndex();
+				entry.distance = distance;
+				shadowData.Add(entry);
 			}
 		}
 		// Columns whose rounded gap equals the smallest gap are tagged "Fit", meaning the piece
@@ -119,7 +119,7 @@ public class TSRaycastManager : MonoBehaviour
 			child.GetChild(0).localScale = Vector3.one * 2f;
 			child.GetChild(0).localPosition = Vector3.zero;
 			UpdateShadow(child.GetChild(0));
-			if (Mathf.RoundToInt(shadowData[i].distance) == Mathf.RoundToInt(num))
+			if (Mathf.RoundToInt(shadowData[i].distance) == Mathf.RoundToInt(minDistance))
 			{
 				child.tag = "Fit";
 			}
@@ -142,8 +142,7 @@ public class TSRaycastManager : MonoBehaviour
 			// While something blocks the line of sight, the shadow grows by 2 and shifts up by a
 			// quarter of the added length, recursing until visible.
 			shadow.localScale = new Vector3(shadow.localScale.x, shadow.localScale.y + 2f, shadow.localScale.z);
-			float num = (shadow.localScale.y - 2f) * 0.25f;
-			shadow.localPosition = new Vector3(shadow.localPosition.x, num, shadow.localPosition.z);
+			shadow.localPosition = new Vector3(shadow.localPosition.x, (shadow.localScale.y - 2f) * 0.25f, shadow.localPosition.z);
 			UpdateShadow(shadow);
 		}
 	}
