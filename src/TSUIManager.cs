@@ -48,7 +48,7 @@ public class TSUIManager : MonoBehaviour
 		// System.Timers fires on a worker thread; its handler only decrements a counter, and
 		// Update acts on it on the main thread.
 		hudCountdownTimer = new Timer(1000.0);
-		currentHUDCountdownTime = 3;
+		currentHUDCountdownTime = hudCountdownTime;
 		hudCountdownTimer.Elapsed += HandleHUDCountdownTimer;
 		StartCoroutine(BeginCountdown());
 	}
@@ -193,7 +193,7 @@ public class TSUIManager : MonoBehaviour
 		}
 		else
 		{
-			currentHUDCountdownTime = 3;
+			currentHUDCountdownTime = hudCountdownTime;
 			hudCountdownText.gameObject.SetActive(true);
 			hudCountdownTimer.Start();
 		}
@@ -209,7 +209,7 @@ public class TSUIManager : MonoBehaviour
 	private void DeActivateResumeCountdown()
 	{
 		hudCountdownText.gameObject.SetActive(false);
-		currentHUDCountdownTime = 3;
+		currentHUDCountdownTime = hudCountdownTime;
 		hudCountdownTimer.Stop();
 		Resume();
 	}
@@ -222,7 +222,7 @@ public class TSUIManager : MonoBehaviour
 		TSMPLHelper.Instance.PauseSession();
 		pauseMenu.gameObject.SetActive(true);
 		hudCountdownText.gameObject.SetActive(false);
-		currentHUDCountdownTime = 3;
+		currentHUDCountdownTime = hudCountdownTime;
 		hudCountdownTimer.Stop();
 	}
 
