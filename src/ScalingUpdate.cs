@@ -18,7 +18,7 @@ public class ScalingUpdate : MonoBehaviour
         Debug.Log("mNormalRatio " + mNormalRatio);
 
         // Casting before dividing keeps the fraction, so 1080 by 1920 gives 0.5625 instead of 0.
-        mCurrentRatio = (float)Screen.width / (float)Screen.height;
+        mCurrentRatio = (float)Screen.width / Screen.height;
         Debug.Log("mCurrentRatio " + mCurrentRatio);
 
         // At 1080 by 1920 this is 0.75 over 0.75 in reverse, 0.5625 / 0.75 = 0.75.

@@ -26,8 +26,8 @@ public class UVSpriteAnimation : MonoBehaviour {
         mvDiff = Vector2.zero;
 
         // Cell size in UV space; for example, a 4 by 2 sheet gives (0.25, 0.5).
-        mvDiff.x = 1f / (float)_Column;
-        mvDiff.y = 1f / (float)_Row;
+        mvDiff.x = 1f / _Column;
+        mvDiff.y = 1f / _Row;
 
         // Scale equals one cell, so exactly one frame is visible at a time.
         mvScale = mvDiff;
