@@ -23,10 +23,10 @@ public class ByteArray {
 	public byte[] GetAllBytes ()
 	{
 		// Reads from the start, so earlier writes are included whatever the current position.
-		byte[] array = new byte[this.stream.Length];
+		byte[] bytes = new byte[this.stream.Length];
 		this.stream.Position = 0L;
-		this.stream.Read (array, 0, array.Length);
-		return array;
+		this.stream.Read (bytes, 0, bytes.Length);
+		return bytes;
 	}
 	
 	
