@@ -24,14 +24,14 @@ public class JumpJump_ObstacleManager : MonoBehaviour
         // 2 to count them.
         JumpJump_GameManager.isMoveUp = false;
 
-        GameObject obj;
-        platformPool.TryGetNextObject(new Vector3(0f,0f,0f), Quaternion.identity, out obj);
+        GameObject platform;
+        platformPool.TryGetNextObject(new Vector3(0f,0f,0f), Quaternion.identity, out platform);
         
-        JumpJump_GameManager.instance.currentPlatform = obj.transform;
+        JumpJump_GameManager.instance.currentPlatform = platform.transform;
 
 
-        platformPool.TryGetNextObject(new Vector3(2.1f, 0f, 0f), Quaternion.identity, out obj);
-        JumpJump_GameManager.instance.targetPlatform = obj.transform;
+        platformPool.TryGetNextObject(new Vector3(2.1f, 0f, 0f), Quaternion.identity, out platform);
+        JumpJump_GameManager.instance.targetPlatform = platform.transform;
 
         // Resets the distance ceiling, since this component may be enabled again.
         max = 2f;
@@ -83,10 +83,10 @@ public class JumpJump_ObstacleManager : MonoBehaviour
         // Overrides the 5 above, keeping every platform at the previous one's height.
         newPosition.y = lastPos.y;
 
-        GameObject obj;
-        platformPool.TryGetNextObject(newPosition, Quaternion.identity, out obj);
+        GameObject platform;
+        platformPool.TryGetNextObject(newPosition, Quaternion.identity, out platform);
 
-        return obj.transform;     
+        return platform.transform;     
     }
 
    
