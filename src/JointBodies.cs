@@ -98,14 +98,14 @@ public class JointBodies
     /// </summary>
     private Axis isJointConnected(Transform start, Transform end)
     {
-        Vector3 v = new Vector3(Mathf.Round(start.position.x), Mathf.Round(start.position.y), Mathf.Round(start.position.z));
-        Vector3 v2 = new Vector3(Mathf.Round(end.position.x), Mathf.Round(end.position.y), Mathf.Round(end.position.z));
-        if (v + Vector3.right * 2 == v2) return Axis.X;
-        if (v + Vector3.left * 2 == v2) return Axis.X;
-        if (v + Vector3.up * 2 == v2) return Axis.Y;
-        if (v + Vector3.down * 2 == v2) return Axis.Y;
-        if (v + Vector3.forward * 2 == v2) return Axis.Z;
-        if (v + Vector3.back * 2 == v2) return Axis.Z;
+        Vector3 startPos = new Vector3(Mathf.Round(start.position.x), Mathf.Round(start.position.y), Mathf.Round(start.position.z));
+        Vector3 endPos = new Vector3(Mathf.Round(end.position.x), Mathf.Round(end.position.y), Mathf.Round(end.position.z));
+        if (startPos + Vector3.right * 2 == endPos) return Axis.X;
+        if (startPos + Vector3.left * 2 == endPos) return Axis.X;
+        if (startPos + Vector3.up * 2 == endPos) return Axis.Y;
+        if (startPos + Vector3.down * 2 == endPos) return Axis.Y;
+        if (startPos + Vector3.forward * 2 == endPos) return Axis.Z;
+        if (startPos + Vector3.back * 2 == endPos) return Axis.Z;
 
         return Axis.NULL;
     }
