@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class SinMove : MonoBehaviour {
 
-    private float mfDeerMoveCount;
+    private float mfSwayAngle;
 	
 	void Start () {
 	
@@ -13,8 +13,8 @@ public class SinMove : MonoBehaviour {
 	
 	void Update () {
         // Steps one degree per frame, so the sway period depends on frame rate.
-        mfDeerMoveCount++;
-        float amount = Mathf.Sin(mfDeerMoveCount * Mathf.Deg2Rad);
+        mfSwayAngle++;
+        float amount = Mathf.Sin(mfSwayAngle * Mathf.Deg2Rad);
         Vector3 rot = transform.eulerAngles;
 
         // The tilt is limited to 10 degrees per second, so it trails the sine target.
