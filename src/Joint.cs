@@ -29,23 +29,23 @@ public class Joint
     {
         // Sizes are in world units for cubes two units apart: an X joint spans 3 along X and
         // covers both cubes.
-        Vector3 a = Vector3.one * 2;
+        Vector3 size = Vector3.one * 2;
         switch (axis)
         {
             case Axis.NULL:
-                a = new Vector3(1, 2, 1);
+                size = new Vector3(1, 2, 1);
                 break;
             case Axis.X:
-                a = new Vector3(3, 2, 1);
+                size = new Vector3(3, 2, 1);
                 break;
             case Axis.Y:
-                a = new Vector3(1, 4, 1);
+                size = new Vector3(1, 4, 1);
                 break;
             case Axis.Z:
-                a = new Vector3(1, 2, 3);
+                size = new Vector3(1, 2, 3);
                 break;
         }
 
-        return a;
+        return size;
     }
 }
