@@ -73,10 +73,10 @@ public class RotatingPlatformSpawner
     public JSONNode GetRotatingPlatform(string key)
     {
         key = key.Replace("Rotating_", string.Empty);
-        int index = key.IndexOf('_');
-        int difficulty = int.Parse(key.Substring(0,index));
-        int index2 = int.Parse(key.Substring(index+1, key.Length-index-1));
+        int separator = key.IndexOf('_');
+        int difficulty = int.Parse(key.Substring(0,separator));
+        int entryIndex = int.Parse(key.Substring(separator+1, key.Length-separator-1));
 
-        return rotatingPlatformsArray[difficulty][index2];
+        return rotatingPlatformsArray[difficulty][entryIndex];
     }
 }
