@@ -1,4 +1,4 @@
-// Brick breaker (clusters BP and BS): the game loaded through the Player's set-up, from the menu scene to the gameplay scene.
+// Brick breaker: the game loaded through the Player's set-up, from the menu scene to the gameplay scene.
 using System.Globalization;
 using System.Linq;
 using System.Reflection;

@@ -1,4 +1,4 @@
-// JumpJump (cluster JJ): the jobs through the Player's set-up, then the rules they rest on.
+// JumpJump: the jobs through the Player's set-up, then the rules they rest on.
 using System.Linq;
 using Player;
 using UnityEngine;

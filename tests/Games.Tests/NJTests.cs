@@ -1,4 +1,4 @@
-// NJ tower jumper (cluster NJ): the jobs through the Player's set-up, then the rules they rest on.
+// NJ tower jumper: the jobs through the Player's set-up, then the rules they rest on.
 using System.Linq;
 using Player;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Platform glue (cluster PL): the bridge's preview and tutorial pager, swipes, the hack flag and the game config, through TorbeVan's set-up.
+// Platform glue: the bridge's preview and tutorial pager, swipes, the hack flag and the game config, through TorbeVan's set-up.
 using System.Linq;
 using Player;
 using UnityEngine;

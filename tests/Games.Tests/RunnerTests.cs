@@ -1,4 +1,4 @@
-// Tests of the endless road runner (cluster RN), loaded through the Player's set-up. RoadController.Start stops at
+// Tests of the endless road runner, loaded through the Player's set-up. RoadController.Start stops at
 // initRoads' integrity check (Application.genuine is false in the stand-in); every test of the jobs behind it goes on
 // from behind the check the way Start would (the tunnel pool and the first theme's pools), and says so by calling
 // BehindIntegrityCheck.

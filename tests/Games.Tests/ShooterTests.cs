@@ -1,4 +1,4 @@
-// Bubble shooter (cluster SH): the jobs through the Player's set-up, then the rules they rest on.
+// Bubble shooter: the jobs through the Player's set-up, then the rules they rest on.
 // The session's deadline is on the wall clock (System.DateTime), so time-up waits real time.
 using System.Linq;
 using System.Threading;

@@ -1,4 +1,4 @@
-// Cluster U: the stand-alone helpers, each run the way the engine runs it.
+// The stand-alone helpers, each run the way the engine runs it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
