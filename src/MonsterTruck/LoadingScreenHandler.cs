@@ -38,33 +38,33 @@ namespace MonsterTruck
             this.mfLoadFactor = Mathf.MoveTowards(this.mfLoadFactor, 1f, 0.5f*Time.deltaTime);
             // Bounds are strict, so a factor exactly on 0.2, 0.3 or 0.6 leaves the text unchanged
             // that frame.
-            if ((double) this.mfLoadFactor > 0.200000002980232 && (double) this.mfLoadFactor < 0.300000011920929)
+            if (this.mfLoadFactor > 0.200000002980232 && this.mfLoadFactor < 0.300000011920929)
             {
                 this._topText.text = "Loading.";
                 this._bottomText.text = "Loading.";
             }
-            if ((double) this.mfLoadFactor > 0.300000011920929 && (double) this.mfLoadFactor < 0.600000023841858)
+            if (this.mfLoadFactor > 0.300000011920929 && this.mfLoadFactor < 0.600000023841858)
             {
                 this._topText.text = "Loading.";
                 this._bottomText.text = "Loading..";
             }
-            if ((double) this.mfLoadFactor > 0.600000023841858 && (double) this.mfLoadFactor < 1.0)
+            if (this.mfLoadFactor > 0.600000023841858 && this.mfLoadFactor < 1.0)
             {
                 this._topText.text = "Loading...";
                 this._bottomText.text = "Loading.";
             }
             // Animate keeps the door sound, truck creation and slide to a single run.
-            if ((double) this.mfLoadFactor >= 1.0 && !this.Animate)
+            if (this.mfLoadFactor >= 1.0 && !this.Animate)
             {
                 shInstance.PlayAudio(shInstance.tranDoor, true);
                 this.Animate = true;
                 // The coroutine runs on this component, so it stops if this object is disabled or
                 // destroyed.
                 StartCoroutine(GameManager.Instance.CreateTruck());
-                Animations.Move(this._top.gameObject, new Vector3(0f, 0f, this._top.transform.localPosition.z), new Vector3(0f, 3.84f*(float) Screen.height/768f, this._top.transform.localPosition.z), 0.2f, 0.3f, true, EaseEffect.linear, 0, false, false, null);
+                Animations.Move(this._top.gameObject, new Vector3(0f, 0f, this._top.transform.localPosition.z), new Vector3(0f, 3.84f*Screen.height/768f, this._top.transform.localPosition.z), 0.2f, 0.3f, true, EaseEffect.linear, 0, false, false, null);
                 // Only the bottom panel's move carries the callback that opens the gameplay
                 // screen.
-                Animations.Move(this._bottom.gameObject, new Vector3(0f, 0f, this._bottom.transform.localPosition.z), new Vector3(0f, -3.84f*(float) Screen.height/768f, this._bottom.transform.localPosition.z), 0.2f, 0.3f, true, EaseEffect.linear, 0, false, false, new RTS.CallBack(this.LoadGameplay));
+                Animations.Move(this._bottom.gameObject, new Vector3(0f, 0f, this._bottom.transform.localPosition.z), new Vector3(0f, -3.84f*Screen.height/768f, this._bottom.transform.localPosition.z), 0.2f, 0.3f, true, EaseEffect.linear, 0, false, false, new RTS.CallBack(this.LoadGameplay));
             }
         }
 
