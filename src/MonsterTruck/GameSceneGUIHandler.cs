@@ -235,7 +235,7 @@ namespace MonsterTruck
                 _rightUIObject.transform.position = new Vector3(5.1f * (Screen.width / 1024f), _rightUIObject.transform.position.y, _rightUIObject.transform.position.z);
             }
             else
-                ShowInstruction(new Vector3(0, 2.7f * ((float)Screen.height / 650f), 0));
+                ShowInstruction(new Vector3(0, 2.7f * (Screen.height / 650f), 0));
             // MagnetUsed is static, so the magnet effect set here reflects the flag as it was left
             // before this scene started.
             ParticleManager._Instance.ActivateMagnet(MagnetUsed, CarController._ScrCarController.Magnet, CarController._ScrCarController._OffsetManger);
@@ -740,7 +740,7 @@ namespace MonsterTruck
                 _boostButton.SetActive(true);
                 _boostButton.GetComponent<MenuItemEntryAnimation>()._StartPosition.x = 0;
                 _boostButton.GetComponent<MenuItemEntryAnimation>()._EndPosition.x = 0;
-                Animations.Scale(_boostButton, new Vector3(0.667f * (float)Screen.height / 768, 0.667f * (float)Screen.height / 768, 1), new Vector3(0.667f * (float)Screen.height / 768, 0.667f * (float)Screen.height / 768, 1) - new Vector3(0.2f, 0.2f, 0), 1, 0, EaseEffect.linear, -1, false, true,  null);
+                Animations.Scale(_boostButton, new Vector3(0.667f * Screen.height / 768, 0.667f * Screen.height / 768, 1), new Vector3(0.667f * Screen.height / 768, 0.667f * Screen.height / 768, 1) - new Vector3(0.2f, 0.2f, 0), 1, 0, EaseEffect.linear, -1, false, true,  null);
             }
             else if (DataHadler.MisssionBonusCount == 3 && !DataHadler.isCashplay)
             {
@@ -751,17 +751,17 @@ namespace MonsterTruck
 
                 _magnetButton.GetComponent<MenuItemEntryAnimation>()._StartPosition.x = 3.5f;
                 _magnetButton.GetComponent<MenuItemEntryAnimation>()._EndPosition.x = 3.5f;
-                Animations.Scale(_boostButton, new Vector3(0.667f * (float)Screen.height / 768, 0.667f * (float)Screen.height / 768, 1), new Vector3(0.667f * (float)Screen.height / 768, 0.667f * (float)Screen.height / 768, 1) - new Vector3(0.1f, 0.1f, 0), 1, 0, EaseEffect.linear, -1, false, true,  null);
-                Animations.Scale(_magnetButton, new Vector3(0.667f * (float)Screen.height / 768, 0.667f * (float)Screen.height / 768, 1), new Vector3(0.667f * (float)Screen.height / 768, 0.667f * (float)Screen.height / 768, 1) - new Vector3(0.1f, 0.1f, 0), 1, 0, EaseEffect.linear, -1, false, true,  null);
+                Animations.Scale(_boostButton, new Vector3(0.667f * Screen.height / 768, 0.667f * Screen.height / 768, 1), new Vector3(0.667f * Screen.height / 768, 0.667f * Screen.height / 768, 1) - new Vector3(0.1f, 0.1f, 0), 1, 0, EaseEffect.linear, -1, false, true,  null);
+                Animations.Scale(_magnetButton, new Vector3(0.667f * Screen.height / 768, 0.667f * Screen.height / 768, 1), new Vector3(0.667f * Screen.height / 768, 0.667f * Screen.height / 768, 1) - new Vector3(0.1f, 0.1f, 0), 1, 0, EaseEffect.linear, -1, false, true,  null);
             }
             else if (DataHadler.MisssionBonusCount > 3 && !DataHadler.isCashplay)
             {
                 _coinMultipierBtn.SetActive(true);
                 _magnetButton.SetActive(true);
                 _boostButton.SetActive(true);
-                Animations.Scale(_boostButton, new Vector3(0.667f * (float)Screen.height / 768, 0.667f * (float)Screen.height / 768, 1), new Vector3(0.667f * (float)Screen.height / 768, 0.667f * (float)Screen.height / 768, 1) - new Vector3(0.1f, 0.1f, 0), 1, 0, EaseEffect.linear, -1, false, true,  null);
-                Animations.Scale(_magnetButton, new Vector3(0.667f * (float)Screen.height / 768, 0.667f * (float)Screen.height / 768, 1), new Vector3(0.667f * (float)Screen.height / 768, 0.667f * (float)Screen.height / 768, 1) - new Vector3(0.1f, 0.1f, 0), 1, 0, EaseEffect.linear, -1, false, true,  null);
-                Animations.Scale(_coinMultipierBtn, new Vector3(0.667f * (float)Screen.height / 768, 0.667f * (float)Screen.height / 768, 1), new Vector3(0.667f * (float)Screen.height / 768, 0.667f * (float)Screen.height / 768, 1) - new Vector3(0.1f, 0.1f, 0), 1, 0, EaseEffect.linear, -1, false, true,  null);
+                Animations.Scale(_boostButton, new Vector3(0.667f * Screen.height / 768, 0.667f * Screen.height / 768, 1), new Vector3(0.667f * Screen.height / 768, 0.667f * Screen.height / 768, 1) - new Vector3(0.1f, 0.1f, 0), 1, 0, EaseEffect.linear, -1, false, true,  null);
+                Animations.Scale(_magnetButton, new Vector3(0.667f * Screen.height / 768, 0.667f * Screen.height / 768, 1), new Vector3(0.667f * Screen.height / 768, 0.667f * Screen.height / 768, 1) - new Vector3(0.1f, 0.1f, 0), 1, 0, EaseEffect.linear, -1, false, true,  null);
+                Animations.Scale(_coinMultipierBtn, new Vector3(0.667f * Screen.height / 768, 0.667f * Screen.height / 768, 1), new Vector3(0.667f * Screen.height / 768, 0.667f * Screen.height / 768, 1) - new Vector3(0.1f, 0.1f, 0), 1, 0, EaseEffect.linear, -1, false, true,  null);
             }
         }
         /// <summary>
