@@ -131,17 +131,17 @@ public class DALVORIXInputHandler : MonoBehaviour
                 // and the rest get magnets.
                 if (i < _PowerUpData[_Count]._NitroCount)
                 {
-                    mObject = (Instantiate(_NitroPowerUp, Hit.point + mExtraDifference, Quaternion.identity)) as GameObject;
+                    mObject = Instantiate(_NitroPowerUp, Hit.point + mExtraDifference, Quaternion.identity);
                     _NitroGenerated++;
                 }
                 else if (i < (_PowerUpData[_Count]._NitroCount + _PowerUpData[_Count].HealthCount))
                 {
-                    mObject = (Instantiate(_HealthPowerUp, Hit.point + mExtraDifference, Quaternion.identity)) as GameObject;
+                    mObject = Instantiate(_HealthPowerUp, Hit.point + mExtraDifference, Quaternion.identity);
                     _HealthPowerUpGenerated++;
                 }
                 else
                 {
-                    mObject = (Instantiate(_MagnetPowerUp, Hit.point + mExtraDifference, Quaternion.identity)) as GameObject;
+                    mObject = Instantiate(_MagnetPowerUp, Hit.point + mExtraDifference, Quaternion.identity);
                     _MagnetPowerUpGenerated++;
                 }
                 // Grounded spawns are marked placed, so the pickup skips its own ground snap.

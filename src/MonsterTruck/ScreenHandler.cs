@@ -43,7 +43,7 @@ namespace MonsterTruck
             GameObject prefab = Array.Find(_Screens, s => s != null && s.name == pName);
             if (prefab == null) { Debug.LogError("ScreenHandler: no screen named " + pName); yield break; }
             GUIItemsHandler old = mCurScreen;
-            GameObject screen = (GameObject)Instantiate(prefab);
+            GameObject screen = Instantiate(prefab);
             screen.name = pName;
             mCurScreen = screen.GetComponent<GUIItemsHandler>();
             mCurScreen._ScreenHandler = this;
