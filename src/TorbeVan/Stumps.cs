@@ -153,7 +153,7 @@ namespace TorbeVan
                 // differently.
                 Vector3 varied = new Vector3 (bales [i].position.x + Random.Range (-varianceAmount, varianceAmount), bales[i].position.y, bales[i].position.z);
                 // The int overload excludes the maximum, so the force ranges from 10 to 99.
-                bales [i].AddForceAtPosition (Vector3.up * (Random.Range ((int)10, (int)100)), varied);
+                bales [i].AddForceAtPosition (Vector3.up * (Random.Range (10, 100)), varied);
             }
         }
     }
