@@ -116,13 +116,13 @@ namespace MonsterTruck
 
         //DisplayBar function on start
         //This function will help in getting the bar from the bar array related to upgradeAvailableTruck truck quality
-        private static void DisplayBar(CarGetPropertiesDelegate fun, GameObject bar, Mesh[] barArray, GameObject upgradeBtn, GameObject truckBuyBtn, GameObject  shopBtn)
+        private static void DisplayBar(CarGetPropertiesDelegate getProperty, GameObject bar, Mesh[] barArray, GameObject upgradeBtn, GameObject truckBuyBtn, GameObject  shopBtn)
         {
             //Check the upgradeAvailableTruck truck
             int truckIndex = (int)UpgradeAvailableTruck;
 
             //Check for which quality is value 'x' using the delegates passed
-            int propertyValue = fun(UpgradeAvailableTruck) - 2 * truckIndex;//Value of quality
+            int propertyValue = getProperty(UpgradeAvailableTruck) - 2 * truckIndex;//Value of quality
             // The bar mesh is picked by level minus one, so level 1 shows barArray[0] and level 5
             // shows barArray[4]. A level of 0 or below, or one above the array length, throws
             // IndexOutOfRangeException.
@@ -136,7 +136,7 @@ namespace MonsterTruck
         }
 
         //If upgrade btn is clicked on truckShop screen or GamePauseScreen
-        private static void OnPropBtnClick(CarSetPropertiesDelegate fun1, CarGetPropertiesDelegate fun2, int amount, GameObject bar, Mesh[] barArray, NormalGUIButton btn, Mesh fullyUpgrade, TextMesh DisplayText, GameObject upgradeBtn, GameObject truckBuyBtn, GameObject shopBtn, TextMesh totalAmount)
+        private static void OnPropBtnClick(CarSetPropertiesDelegate setProperty, CarGetPropertiesDelegate getProperty, int amount, GameObject bar, Mesh[] barArray, NormalGUIButton btn, Mesh fullyUpgrade, TextMesh DisplayText, GameObject upgradeBtn, GameObject truckBuyBtn, GameObject shopBtn, TextMesh totalAmount)
         {
             //Allow upgradation if enough coins are available       
             if (DataHadler.TotalCoinCollected >= amount)
@@ -149,7 +149,7 @@ namespace MonsterTruck
                     DataHadler.SendToGA("Fully Upgraded", "" + UpgradeAvailableTruck, "GameOver", "" + UpgradeCast.TruckFullyUpgradeCost(UpgradeAvailableTruck));
 
                 //Increase quality 
-                fun1(UpgradeAvailableTruck, fun2(UpgradeAvailableTruck) + 1);
+                setProperty(UpgradeAvailableTruck, getProperty(UpgradeAvailableTruck) + 1);
 
                 
                 //Unlock mission2Obj, some coins has been used in upgrading truck
@@ -161,12 +161,12 @@ namespace MonsterTruck
 
                 
                 //Updates the bar according to the truck
-                DisplayBar(fun2, bar, barArray,upgradeBtn,truckBuyBtn,shopBtn);
+                DisplayBar(getProperty, bar, barArray,upgradeBtn,truckBuyBtn,shopBtn);
               
                 // This is the level after the increment. Reaching 5 turns the button into its
                 // fully upgraded state.
-                int check = fun2(UpgradeAvailableTruck) - 2 * (int)UpgradeAvailableTruck;
-                DisableButton(check, btn, fullyUpgrade,DisplayText);
+                int newLevel = getProperty(UpgradeAvailableTruck) - 2 * (int)UpgradeAvailableTruck;
+                DisableButton(newLevel, btn, fullyUpgrade,DisplayText);
 
                 //Decrease amount
                 DataHadler.TotalCoinCollected -= amount;
@@ -284,7 +284,7 @@ namespace MonsterTruck
 
         private static void CheckForNextLockTruck()
         {
-            bool flag = false;
+            bool lockedTruckFound = false;
             // Indices 2 and 3 are skipped here even when locked. If no other index from 0 to 5 is
             // locked, BigRedBeast and then HammerSlam are checked by name.
             for (int i = 0; i < 6; i++)
@@ -296,12 +296,12 @@ namespace MonsterTruck
                         continue;
                     }
 
-                    flag = true;
+                    lockedTruckFound = true;
                     UpgradeAvailableTruck = (CarType)i;
                     break;
                 }
             }
-            if (!flag )
+            if (!lockedTruckFound )
             {
                 if (InitialCarProperties.GetCurCarStatus(CarType.BigRedBeast) == "Off")
                 {
@@ -397,7 +397,7 @@ namespace MonsterTruck
             // If the truck on screen still has any level below 5, it stays the target. Otherwise
             // the first owned truck by index that is not fully upgraded is chosen, and only when
             // none is left does the search move on to locked trucks.
-            bool flag = false;
+            bool upgradableTruckFound = false;
             if (fuelLevel == 5 && damageLevel == 5 && scoreMulLevel == 5 && stuntMulLevel == 5)// check for truck is fully Upgrade or not
             {
                 for (int i = 0; i < 6; i++) // Check other truck
@@ -414,12 +414,12 @@ namespace MonsterTruck
                             continue;
                         }
 
-                        flag = true;
+                        upgradableTruckFound = true;
                         UpgradeAvailableTruck = (CarType)i;
                         break;
                     }
                 }
-                if (!flag)
+                if (!upgradableTruckFound)
                 {
                     CheckForNextLockTruck();
                 }
