@@ -495,10 +495,10 @@ namespace MonsterTruck{
 
 
 		/// <summary>
-		/// Shared upgrade path: fun1 writes a stat, fun2 reads it, and the arrays give the bar and
+		/// Shared upgrade path: setProperty writes a stat, getProperty reads it, and the arrays give the bar and
 		/// button for each truck.
 		/// </summary>
-		void OnPropBtnClick(CarSetPropertiesDelegate fun1,CarGetPropertiesDelegate fun2,GameObject[] pBarType,NormalGUIButton[] pBtnType) {
+		void OnPropBtnClick(CarSetPropertiesDelegate setProperty,CarGetPropertiesDelegate getProperty,GameObject[] pBarType,NormalGUIButton[] pBtnType) {
 			if(DataHadler.TotalCoinCollected >= UpgradeAmount){
 				shInstance.PlayAudio(shInstance.bcSuccessfulPurchase,true);
 				// Upgrade spending counts toward all three coin-spending missions at once.
@@ -508,9 +508,9 @@ namespace MonsterTruck{
 				int carno=(int)InitialCarProperties.CarOnScreen;
 				// The level is raised first so the new bar mesh and the next cost shown are for
 				// the upgraded level.
-				fun1(InitialCarProperties.CarOnScreen,fun2((CarType)carno)+1);
+				setProperty(InitialCarProperties.CarOnScreen,getProperty((CarType)carno)+1);
 				
-				miBarType=fun2((CarType)carno)-2*carno;
+				miBarType=getProperty((CarType)carno)-2*carno;
 				mMesh=_BarMesh[miBarType-1];
                 SetCarCostValues();
 				pBarType[carno].GetComponent<MeshFilter>().mesh=mMesh;
@@ -533,17 +533,17 @@ namespace MonsterTruck{
 		void SetCarCostValues(){
 			
 			int carno=(int)InitialCarProperties.CarOnScreen;
-			int temp1=InitialCarProperties.GetCurFuelCapacity((CarType)carno)-2*carno;
-			SetCarFuelCostText(carno,temp1);
+			int fuelLevel=InitialCarProperties.GetCurFuelCapacity((CarType)carno)-2*carno;
+			SetCarFuelCostText(carno,fuelLevel);
 			
-			int temp2=InitialCarProperties.GetCurStuntMultiplier((CarType)carno)-2*carno;
-			SetCarBoostCostText(carno,temp2);
+			int stuntLevel=InitialCarProperties.GetCurStuntMultiplier((CarType)carno)-2*carno;
+			SetCarBoostCostText(carno,stuntLevel);
 			
-			int temp3=InitialCarProperties.GetCurDamageResistance((CarType)carno)-2*carno;
-			SetCardamageCostText(carno,temp3);
+			int damageLevel=InitialCarProperties.GetCurDamageResistance((CarType)carno)-2*carno;
+			SetCardamageCostText(carno,damageLevel);
 			
-			int temp4=InitialCarProperties.GetCurScoreMultiplier((CarType)carno)-2*carno;
-			SetCarScoreCostText(carno,temp4);
+			int scoreLevel=InitialCarProperties.GetCurScoreMultiplier((CarType)carno)-2*carno;
+			SetCarScoreCostText(carno,scoreLevel);
 			if(MelvinorGamesConstraints._LogEnable)
 			Debug.Log("Setted Car Cost Value......");
 		}
@@ -595,8 +595,8 @@ namespace MonsterTruck{
 		/// A locked truck gets the disabled mesh for every button state so hover or press never
 		/// looks active.
 		/// </summary>
-		void PlayButtonStatus(string str){
-			if(str=="On"){
+		void PlayButtonStatus(string carStatus){
+			if(carStatus=="On"){
 				_playBtn.GetComponent<MeshFilter>().mesh=_normalState;
 				_playBtn._NormalStateMesh=_normalState;
 				_playBtn._SelectedStateMesh=_selectedState;
