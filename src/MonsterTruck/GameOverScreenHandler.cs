@@ -329,8 +329,8 @@ namespace MonsterTruck
                 DataHadler.TotalCoinCollected -= amount;
                 Missions.SetMissionStatus(Missions.GetActiveMission(rank), 2);
                 Missions.SkipedMission++;
-                int b = Missions.MaxNumber();
-                Missions.SetActiveMission(rank, (MissionsText)b + 1);
+                int highestActiveMission = Missions.MaxNumber();
+                Missions.SetActiveMission(rank, (MissionsText)highestActiveMission + 1);
                 SkipMission(rank, Missions.GetActiveMission(rank));
                 StopAnimation(mission, dummyMission);
                 UpdateMissionString(rank);
@@ -543,13 +543,13 @@ namespace MonsterTruck
         {
             
             Vector3 pos = _trophy1.position;
-            int b = Missions.MaxNumber();
-            Missions.SetActiveMission(1, (MissionsText)b + 1);
+            int highestActiveMission = Missions.MaxNumber();
+            Missions.SetActiveMission(1, (MissionsText)highestActiveMission + 1);
 
-            Vector3 Temppos = _disableTrophy[Mathf.Abs((Missions.CompleteMission - Missions.SkipedMission - 4) % 5)].transform.position - new Vector3(0, 0, 0.5f);
+            Vector3 finalPos = _disableTrophy[Mathf.Abs((Missions.CompleteMission - Missions.SkipedMission - 4) % 5)].transform.position - new Vector3(0, 0, 0.5f);
             Animations.Scale(_trophy1.gameObject, _trophy1.localScale, _trophy1.localScale + new Vector3(0.8f, 0.8f, 0f), 0.55f * mfTrophyAnimationTime, 0.9f * mfTrophyAnimationTime, EaseEffect.easeOutQuad, 0, false, true);
-            Animations.Move(_trophy1.gameObject, pos, Temppos, 1f * mfTrophyAnimationTime, 1f * mfTrophyAnimationTime, false, EaseEffect.spring, 0, false, false,
-                delegate() { ResetTropphy1(pos, Temppos); });
+            Animations.Move(_trophy1.gameObject, pos, finalPos, 1f * mfTrophyAnimationTime, 1f * mfTrophyAnimationTime, false, EaseEffect.spring, 0, false, false,
+                delegate() { ResetTropphy1(pos, finalPos); });
         }
 
         void TrophyAnimationForMission2()
@@ -557,13 +557,13 @@ namespace MonsterTruck
             
             Vector3 pos = _trophy2.position;
 
-            int b = Missions.MaxNumber();
-            Missions.SetActiveMission(2, (MissionsText)b + 1);
+            int highestActiveMission = Missions.MaxNumber();
+            Missions.SetActiveMission(2, (MissionsText)highestActiveMission + 1);
 
-            Vector3 Temppos = _disableTrophy[Mathf.Abs((Missions.CompleteMission - Missions.SkipedMission - 4) % 5)].transform.position - new Vector3(0, 0, 0.5f);
+            Vector3 finalPos = _disableTrophy[Mathf.Abs((Missions.CompleteMission - Missions.SkipedMission - 4) % 5)].transform.position - new Vector3(0, 0, 0.5f);
             Animations.Scale(_trophy2.gameObject, _trophy2.localScale, _trophy2.localScale + new Vector3(0.8f, 0.8f, 0f), 0.55f * mfTrophyAnimationTime, 0.9f * mfTrophyAnimationTime, EaseEffect.easeOutQuad, 0, false, true);
-            Animations.Move(_trophy2.gameObject, pos, Temppos, 1f * mfTrophyAnimationTime, 1f * mfTrophyAnimationTime, false, EaseEffect.spring, 0, false, false,
-                delegate() { ResetTropphy2(pos, Temppos); });
+            Animations.Move(_trophy2.gameObject, pos, finalPos, 1f * mfTrophyAnimationTime, 1f * mfTrophyAnimationTime, false, EaseEffect.spring, 0, false, false,
+                delegate() { ResetTropphy2(pos, finalPos); });
         }
 
         void TrophyAnimationForMission3()
@@ -571,25 +571,25 @@ namespace MonsterTruck
             
             Vector3 pos = _trophy3.position;
 
-            int b = Missions.MaxNumber();
-            Missions.SetActiveMission(3, (MissionsText)b + 1);
+            int highestActiveMission = Missions.MaxNumber();
+            Missions.SetActiveMission(3, (MissionsText)highestActiveMission + 1);
 
-            Vector3 Temppos = _disableTrophy[Mathf.Abs((Missions.CompleteMission - Missions.SkipedMission - 4) % 5)].transform.position - new Vector3(0, 0, 0.5f);
+            Vector3 finalPos = _disableTrophy[Mathf.Abs((Missions.CompleteMission - Missions.SkipedMission - 4) % 5)].transform.position - new Vector3(0, 0, 0.5f);
             Animations.Scale(_trophy3.gameObject, _trophy3.localScale, _trophy3.localScale + new Vector3(0.8f, 0.8f, 0f), 0.55f * mfTrophyAnimationTime, 0.9f * mfTrophyAnimationTime, EaseEffect.easeOutQuad, 0, false, true);
-            Animations.Move(_trophy3.gameObject, pos, Temppos, 1.0f, 1.0f, false, EaseEffect.spring, 0, false, false,
-                delegate() { ResetTropphy3(pos, Temppos); });
+            Animations.Move(_trophy3.gameObject, pos, finalPos, 1.0f, 1.0f, false, EaseEffect.spring, 0, false, false,
+                delegate() { ResetTropphy3(pos, finalPos); });
         }
 
         void ResetTropphy1(Vector3 pos, Vector3 finalPos)
         {
             shInstance.PlayAudio(shInstance.goMissionComplete, true);
-            int tempindex = Mathf.Abs((Missions.CompleteMission - Missions.SkipedMission - 4) % 5);
-            Vector3 pos1 = _disableTrophy[tempindex].transform.position;
+            int trophyIndex = Mathf.Abs((Missions.CompleteMission - Missions.SkipedMission - 4) % 5);
+            Vector3 trophyPos = _disableTrophy[trophyIndex].transform.position;
             if (mfTrophyAnimationTime != 0.0f)
             {
-                ParticleManager._Instance.GenerateTrophy(pos1);
+                ParticleManager._Instance.GenerateTrophy(trophyPos);
             }
-            _disableTrophy[tempindex].GetComponent<MeshFilter>().mesh = _enableTrophy;
+            _disableTrophy[trophyIndex].GetComponent<MeshFilter>().mesh = _enableTrophy;
             OnMissionComplete(1, MissionText1.gameObject, MissionTextDummy1.gameObject, startPos1);
             _trophy1.position = pos;
             if ((Missions.CompleteMission - Missions.SkipedMission - 3) % 5 == 0 && (Missions.MissionComplete != 0))
@@ -644,13 +644,13 @@ namespace MonsterTruck
         void ResetTropphy2(Vector3 pos, Vector3 finalPos)
         {
             shInstance.PlayAudio(shInstance.goMissionComplete, true);
-            int tempindex = Mathf.Abs((Missions.CompleteMission - Missions.SkipedMission - 4) % 5);
-            Vector3 pos1 = _disableTrophy[tempindex].transform.position;
+            int trophyIndex = Mathf.Abs((Missions.CompleteMission - Missions.SkipedMission - 4) % 5);
+            Vector3 trophyPos = _disableTrophy[trophyIndex].transform.position;
             if (mfTrophyAnimationTime != 0.0f)
             {
-                ParticleManager._Instance.GenerateTrophy(pos1);
+                ParticleManager._Instance.GenerateTrophy(trophyPos);
             }
-            _disableTrophy[tempindex].GetComponent<MeshFilter>().mesh = _enableTrophy;
+            _disableTrophy[trophyIndex].GetComponent<MeshFilter>().mesh = _enableTrophy;
             OnMissionComplete(2, MissionText2.gameObject, MissionTextDummy2.gameObject, startPos2);
             _trophy2.position = pos;
             if ((Missions.CompleteMission - Missions.SkipedMission - 3) % 5 == 0 && (Missions.MissionComplete != 0))
@@ -673,13 +673,13 @@ namespace MonsterTruck
         void ResetTropphy3(Vector3 pos, Vector3 finalPos)
         {
             shInstance.PlayAudio(shInstance.goMissionComplete, true);
-            int tempindex = Mathf.Abs((Missions.CompleteMission - Missions.SkipedMission - 4) % 5);
-            Vector3 pos1 = _disableTrophy[tempindex].transform.position;
+            int trophyIndex = Mathf.Abs((Missions.CompleteMission - Missions.SkipedMission - 4) % 5);
+            Vector3 trophyPos = _disableTrophy[trophyIndex].transform.position;
             if (mfTrophyAnimationTime != 0.0f)
             {
-                ParticleManager._Instance.GenerateTrophy(pos1);
+                ParticleManager._Instance.GenerateTrophy(trophyPos);
             }
-            _disableTrophy[tempindex].GetComponent<MeshFilter>().mesh = _enableTrophy;
+            _disableTrophy[trophyIndex].GetComponent<MeshFilter>().mesh = _enableTrophy;
             OnMissionComplete(3, MissionText3.gameObject, MissionTextDummy3.gameObject, startPos3);
             _trophy3.position = pos;
             if ((Missions.CompleteMission - Missions.SkipedMission - 3) % 5 == 0 && (Missions.MissionComplete != 0))
