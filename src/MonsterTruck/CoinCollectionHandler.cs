@@ -46,10 +46,10 @@ namespace MonsterTruck
 					mfTime += Time.deltaTime;
 				}else{
 					if(Vector3.Distance(mCollider.position,_Truck.position) > 1f){
-						// val rises to 1 over one second, so the lerp fraction grows and the coin
+						// mfPullFraction rises to 1 over one second, so the lerp fraction grows and the coin
 						// closes faster each frame.
-						val = Mathf.MoveTowards(val,1,Time.deltaTime);
-						mCollider.position = Vector3.Lerp(mCollider.position,_Truck.position ,val);
+						mfPullFraction = Mathf.MoveTowards(mfPullFraction,1,Time.deltaTime);
+						mCollider.position = Vector3.Lerp(mCollider.position,_Truck.position ,mfPullFraction);
 					}else{
 						mCollider.gameObject.layer =  14;
 						moveCollider = false;
@@ -59,16 +59,15 @@ namespace MonsterTruck
 		}
 
 		void OnTriggerEnter(Collider Other){
-			SoundHandler sound = shInstance;
 			moveCollider = true;
 			mCollider.gameObject.layer = 15;
 			if(DataHadler.MachineProcessorCount >= 4){
 				ParticleManager._Instance.CollectCoinFX(_Truck.position);
-				sound.PlayAudio(sound.gpCoinCollected, true);
+				shInstance.PlayAudio(shInstance.gpCoinCollected, true);
 			}
 			CountCoin();
 		}
-		float val;
+		float mfPullFraction;
 		void OnBecameVisible() {
 			if(DataHadler.MachineProcessorCount >= 4){
 				mtrail.enabled = true;
@@ -79,7 +78,7 @@ namespace MonsterTruck
 
 		void OnBecameInvisible() {
 			// Reset so a coin that reappears starts its flight from scratch.
-			val = 0;
+			mfPullFraction = 0;
 			mfTime = 0;
 			mtrail.enabled = false;
 			mCollider.gameObject.layer = 14;
