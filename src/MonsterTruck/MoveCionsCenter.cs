@@ -9,7 +9,7 @@ namespace MonsterTruck
     {
         Transform mCollider;
         float mfTime;
-        float val;
+        float mfPullFraction;
         float mfdelay=1f;
 
         void Start()
@@ -25,10 +25,10 @@ namespace MonsterTruck
             }
             else
             {
-                // val goes from 0 to 1 over one second, and each Lerp starts from the current
-                // position, so the approach speeds up and reaches the origin once val hits 1.
-                val = Mathf.MoveTowards(val, 1, Time.deltaTime);
-                mCollider.position = Vector3.Lerp(mCollider.position, Vector3.zero, val);
+                // mfPullFraction goes from 0 to 1 over one second, and each Lerp starts from the current
+                // position, so the approach speeds up and reaches the origin once mfPullFraction hits 1.
+                mfPullFraction = Mathf.MoveTowards(mfPullFraction, 1, Time.deltaTime);
+                mCollider.position = Vector3.Lerp(mCollider.position, Vector3.zero, mfPullFraction);
             }
         }
     }
