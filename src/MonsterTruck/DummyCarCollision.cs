@@ -43,11 +43,11 @@ namespace MonsterTruck
                 shInstance.PlayAudio(shInstance.dbCollide, true);
                 mRayHit.collider.gameObject.GetComponent<Renderer>().enabled = false;
                 ParticleManager._Instance.DailyBonus(mRayHit.transform.position);
-                int lValue = DailyBonus.ReturnBonusAmount();
+                int bonusAmount = DailyBonus.ReturnBonusAmount();
                 // The old total is kept before adding the bonus so the label can count up from it.
                 CurValue = DataHadler.TotalCoinCollected;
                 _bonusText.text = "" + CurValue;
-                DataHadler.TotalCoinCollected += lValue;
+                DataHadler.TotalCoinCollected += bonusAmount;
                 StartCoroutine(EnableScript());
                 // Disabling stops Update so the bonus cannot be awarded twice. Coroutines started
                 // here keep running.
@@ -81,8 +81,7 @@ namespace MonsterTruck
         }
         void TextAnimation()
         {
-            TickerSound lTickerSoundInstance = TickerSound.instance;
-            lTickerSoundInstance.PlayTickerSound(60, true);
+            TickerSound.instance.PlayTickerSound(60, true);
             // Counts the label from the pre-bonus value to the new total, then calls
             // GotoNextScene.
             Animations.IntValueUpdater(_bonusText.gameObject, CurValue, DataHadler.TotalCoinCollected, 1, 0.5f, EaseEffect.linear, false, GotoNextScene);
@@ -91,8 +90,7 @@ namespace MonsterTruck
         }
         void GotoNextScene()
         {
-            TickerSound lTickerSoundInstance = TickerSound.instance;
-            lTickerSoundInstance.StopSound();
+            TickerSound.instance.StopSound();
             shInstance.PlayAudio(shInstance.bcMoney, true);
             StartCoroutine(LoadMainMenu());
         }
