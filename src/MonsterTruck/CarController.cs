@@ -166,7 +166,7 @@ namespace MonsterTruck
         }
         #endregion
 
-        private void SessionEnd(DALVORIXNotificationEventArgs mArg)
+        private void SessionEnd(DALVORIXNotificationEventArgs args)
         {
             GameOver();
         }
@@ -179,7 +179,7 @@ namespace MonsterTruck
             DALVORIXInputHandler.mInstance.InitPowerUp(mTruck, true);
             Session.Instance.GameEnd += SessionEnd;
 
-            mlayer.value = mlayer.value = (1 << 10);
+            mlayer.value = (1 << 10);
             mScrCountRotation = CountRotation.Instance;
             mScrCarPropInstance = new CarProperty();
             mRigidbody = GetComponent<Rigidbody>();
@@ -695,7 +695,7 @@ namespace MonsterTruck
         }
 
         private float mMimimumVelocity = 20f;
-        private int pValue;
+        private int miSurfaceParticles;
         private Vector3 mPosition;
         public float _MagnetPowerUpTime;
         public void Load()
@@ -706,14 +706,14 @@ namespace MonsterTruck
             GetComponent<Rigidbody>().velocity = new Vector3(GetComponent<Rigidbody>().velocity.x, 0, GetComponent<Rigidbody>().velocity.z);
 
             // Particles are delayed by 0.01 s per unit of distance. The int cast happens before
-            // the division, so 12.7 gives 12 / 5 = 2 and pValue 3.
+            // the division, so 12.7 gives 12 / 5 = 2 and miSurfaceParticles 3.
             Invoke("SurfaceEffect", _HealthTest._CarDistance * 0.01f);
-            pValue = 1 + (int)_HealthTest._CarDistance / 5;
+            miSurfaceParticles = 1 + (int)_HealthTest._CarDistance / 5;
         }
 
         void SurfaceEffect()
         {
-            _CarDamageHandler.UpdateParticles(true, pValue);
+            _CarDamageHandler.UpdateParticles(true, miSurfaceParticles);
         }
         public void LoadMagnetPowerUP()
         {
@@ -721,10 +721,9 @@ namespace MonsterTruck
             shInstance.PlayAudio(shInstance.gpPowerUpActivation, true);
             ParticleManager._Instance.ActivateMagnet(true, _ScrCarController.Magnet, _ScrCarController._OffsetManger);
             GameSceneGUIHandler.MagnetUsed = true;
-            SphereCollider mCol = truck.GetComponent<SphereCollider>();
             // The enlarged collectable sphere lets the magnet gather pickups from a radius of 10.
             // DeLoadPowerUp sets it back to 1.05.
-            mCol.radius = 10f;
+            truck.GetComponent<SphereCollider>().radius = 10f;
             _MagnetPowerUpTime = 10f;
         }
 
@@ -733,8 +732,7 @@ namespace MonsterTruck
             _Magnet.SetActive(false);
             ParticleManager._Instance.ActivateMagnet(false, _ScrCarController.Magnet, _ScrCarController._OffsetManger);
             GameSceneGUIHandler.MagnetUsed = false;
-            SphereCollider mCol = truck.GetComponent<SphereCollider>();
-            mCol.radius = 1.05f;
+            truck.GetComponent<SphereCollider>().radius = 1.05f;
         }
 
         public void LoadHealthPowerUp()
