@@ -112,8 +112,7 @@ namespace TorbeVan
             // ball.
             if (rb.velocity.magnitude > 0 && isWindSpeed)
             {
-                Vector3 windvector = currentRightVectorOf_ballToStumpsVector;
-                rb.AddForce(windvector * windForceMultiplier * GameController.Instance.globalData.windSpeedForce);
+                rb.AddForce(currentRightVectorOf_ballToStumpsVector * windForceMultiplier * GameController.Instance.globalData.windSpeedForce);
             }
         }
 

@@ -179,8 +179,7 @@ namespace TorbeVan
             txtComp.text = txt;
             // The Text and the Animator must be on the same object.
             inOutFieldAnimatorComp.SetTrigger("play");
-            Color txtColor = col;
-            txtComp.color = txtColor;
+            txtComp.color = col;
         }
 
     }
