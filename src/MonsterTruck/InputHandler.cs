@@ -15,7 +15,7 @@ namespace MonsterTruck
         public CarDamageHandler _CarDamageHandler;
 
         private float mfTouchSenstivity = 1.5f;
-        private float val1, val2;
+        private float mfNegativeLerp, mfPositiveLerp;
         private static bool mbTouchEnable;
         public LayerMask _layer = -1;
         private static bool mbInverted;
@@ -92,16 +92,16 @@ namespace MonsterTruck
                         {
                             if (Input.mousePosition.x < Screen.width / 2)
                             {
-                                // Lerp clamps its factor at 1, so once val1 passes 1 (about 0.67 s
+                                // Lerp clamps its factor at 1, so once mfNegativeLerp passes 1 (about 0.67 s
                                 // at 1.5 per second) the value snaps to -1. At 60 fps the first
-                                // frame gives val1 = 0.025, moving the value 2.5% of the way.
-                                val1 = Mathf.MoveTowards(val1, 1.3f, mfTouchSenstivity * Time.deltaTime);
-                                mfTouchValue = Mathf.Lerp(mfTouchValue, -1, val1);
+                                // frame gives mfNegativeLerp = 0.025, moving the value 2.5% of the way.
+                                mfNegativeLerp = Mathf.MoveTowards(mfNegativeLerp, 1.3f, mfTouchSenstivity * Time.deltaTime);
+                                mfTouchValue = Mathf.Lerp(mfTouchValue, -1, mfNegativeLerp);
                             }
                             else
                             {
-                                val2 = Mathf.MoveTowards(val2, 1.3f, mfTouchSenstivity * Time.deltaTime);
-                                mfTouchValue = Mathf.Lerp(mfTouchValue, 1, val2);
+                                mfPositiveLerp = Mathf.MoveTowards(mfPositiveLerp, 1.3f, mfTouchSenstivity * Time.deltaTime);
+                                mfTouchValue = Mathf.Lerp(mfTouchValue, 1, mfPositiveLerp);
 
                             }
                         }
@@ -111,13 +111,13 @@ namespace MonsterTruck
                             // 1.
                             if (Input.mousePosition.x > Screen.width / 2)
                             {
-                                val1 = Mathf.MoveTowards(val1, 1.3f, mfTouchSenstivity * Time.deltaTime);
-                                mfTouchValue = Mathf.Lerp(mfTouchValue, -1, val1);
+                                mfNegativeLerp = Mathf.MoveTowards(mfNegativeLerp, 1.3f, mfTouchSenstivity * Time.deltaTime);
+                                mfTouchValue = Mathf.Lerp(mfTouchValue, -1, mfNegativeLerp);
                             }
                             else
                             {
-                                val2 = Mathf.MoveTowards(val2, 1.3f, mfTouchSenstivity * Time.deltaTime);
-                                mfTouchValue = Mathf.Lerp(mfTouchValue, 1, val2);
+                                mfPositiveLerp = Mathf.MoveTowards(mfPositiveLerp, 1.3f, mfTouchSenstivity * Time.deltaTime);
+                                mfTouchValue = Mathf.Lerp(mfTouchValue, 1, mfPositiveLerp);
 
                             }
                         }
@@ -134,20 +134,20 @@ namespace MonsterTruck
                 // the value unchanged after that.
                 if (Input.GetKeyDown(KeyCode.LeftArrow))
                 {
-                    val1 = Mathf.MoveTowards(val1, 1.3f, mfTouchSenstivity * Time.deltaTime);
-                    mfTouchValue = Mathf.Lerp(mfTouchValue, -1, val1);
+                    mfNegativeLerp = Mathf.MoveTowards(mfNegativeLerp, 1.3f, mfTouchSenstivity * Time.deltaTime);
+                    mfTouchValue = Mathf.Lerp(mfTouchValue, -1, mfNegativeLerp);
                 }
                 else if (Input.GetKeyDown(KeyCode.RightArrow))
                 {
-                    val2 = Mathf.MoveTowards(val2, 1.3f, mfTouchSenstivity * Time.deltaTime);
-                    mfTouchValue = Mathf.Lerp(mfTouchValue, 1, val2);
+                    mfPositiveLerp = Mathf.MoveTowards(mfPositiveLerp, 1.3f, mfTouchSenstivity * Time.deltaTime);
+                    mfTouchValue = Mathf.Lerp(mfTouchValue, 1, mfPositiveLerp);
 
                 }
             }
             else
             {
-                val1 = 0;
-                val2 = 0;
+                mfNegativeLerp = 0;
+                mfPositiveLerp = 0;
                 // With no input the value eases toward 0 at 2 per second, so from
                 // -1 it takes 0.5 s.
                 mfTouchValue = Mathf.MoveTowards(mfTouchValue, 0f, 2 * Time.deltaTime);
