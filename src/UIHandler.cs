@@ -124,16 +124,16 @@ public class UIHandler : MonoBehaviour {
         countDownPanel.gameObject.SetActive(true);
         isStartCountDownIsRunning = true;
         isStartEventSent = false;
-        int tempVal = 3;
+        int count = 3;
         GetComponent<AudioSource>().clip = AudioContainer.getAudioClip("Countdown");
         GetComponent<AudioSource>().Play();
-        while (tempVal > 0)
+        while (count > 0)
         {
             // The countdown shows indices 3, 2, 1 and then 0, so countDownImages needs at least
             // four entries.
-            countDownImages[tempVal].gameObject.SetActive(true);
+            countDownImages[count].gameObject.SetActive(true);
             yield return new WaitForSeconds(1f);
-            tempVal--;
+            count--;
         }
         countDownImages[0].gameObject.SetActive(true);
         // The game is told to start on the "0" frame, one second before the countdown panel is
@@ -144,9 +144,9 @@ public class UIHandler : MonoBehaviour {
         // Cleared only after the last image has shown, so a pause up to this point takes the short
         // resume path without a second countdown.
         isStartCountDownIsRunning = false;
-        foreach(TweenScale temp in countDownImages)
+        foreach(TweenScale image in countDownImages)
         {
-            temp.gameObject.SetActive(false);
+            image.gameObject.SetActive(false);
         }
         countDownPanel.gameObject.SetActive(false);
     }
@@ -249,21 +249,21 @@ public class UIHandler : MonoBehaviour {
 	IEnumerator ResumeCounter()
 	{
 		countDownPanel.gameObject.SetActive (true);
-		foreach (TweenScale temp in countDownImages) {
-			temp.gameObject.SetActive (false);	
-			temp.ResetToBeginning ();
+		foreach (TweenScale image in countDownImages) {
+			image.gameObject.SetActive (false);	
+			image.ResetToBeginning ();
 		}
 		ResetTimer ();
 		pausePanel.SetActive (false);
-		int tempVal = 3;
+		int count = 3;
 		isResumeCounterIsRunning = true;
 		// Uses real time because timeScale is still 0; a new pause sets isPauseMode and ends the
 		// loop early.
-		while (tempVal > 0 && isPauseMode == false) {
-			countDownImages [tempVal].gameObject.SetActive (true);
-			countDownImages [tempVal].enabled = true;
+		while (count > 0 && isPauseMode == false) {
+			countDownImages [count].gameObject.SetActive (true);
+			countDownImages [count].enabled = true;
 			yield return new WaitForSecondsRealtime (1f);
-			tempVal--;
+			count--;
 		}
 		isResumeCounterIsRunning = false;
 		countDownPanel.gameObject.SetActive (false);
@@ -472,7 +472,7 @@ public class UIHandler : MonoBehaviour {
                     {
                         // Fill is the remaining value over the full length; the divisor must not
                         // be zero.
-                        fill1.fillAmount = ((float)(PlayerController.rocketDuration)/(float)(StorePowerup.GetBoostDistance()));
+                        fill1.fillAmount = (float)PlayerController.rocketDuration / StorePowerup.GetBoostDistance();
                         yield return null;
                     }
                     break;
@@ -480,7 +480,7 @@ public class UIHandler : MonoBehaviour {
 				activatedImage.sprite = x2xBooster;
                     while (GameController.GetInstance().playerController.is2xBoosting == true)
                     {
-                        fill1.fillAmount = ((float)(PlayerController.x2xBoostDuration)/(float)(StorePowerup.GetBoostDistanceFor2X()));
+                        fill1.fillAmount = (float)PlayerController.x2xBoostDuration / StorePowerup.GetBoostDistanceFor2X();
                         yield return null;
                     }
                     break;
@@ -488,7 +488,7 @@ public class UIHandler : MonoBehaviour {
 				activatedImage.sprite = magnet;
                     while (GameController.GetInstance().playerController.magnetActive == true)
                     {
-                        fill1.fillAmount = ((float)(PlayerController.magnetDuration)/ (float)(StorePowerup.GetMagnetDuration()));
+                        fill1.fillAmount = (float)PlayerController.magnetDuration / StorePowerup.GetMagnetDuration();
                         yield return null;
                     }
                     break;
@@ -496,7 +496,7 @@ public class UIHandler : MonoBehaviour {
 					activatedImage.sprite = heart;
                     while (GameController.GetInstance().playerController.isInvisible == true)
                     {
-                        fill1.fillAmount = ((float)(PlayerController.heartDuration)/ (float)(StorePowerup.GetInvisibilityDistance()));
+                        fill1.fillAmount = (float)PlayerController.heartDuration / StorePowerup.GetInvisibilityDistance();
                         yield return null;
                     }
                     break;
@@ -517,7 +517,7 @@ public class UIHandler : MonoBehaviour {
 				activatedImage.sprite = rocket;
                     while (GameController.GetInstance().playerController.isBoosting == true)
                     {
-                        fill2.fillAmount = ((float)(PlayerController.rocketDuration)/ (float)(StorePowerup.GetBoostDistance()));
+                        fill2.fillAmount = (float)PlayerController.rocketDuration / StorePowerup.GetBoostDistance();
                         yield return null;
                     }
                     break;
@@ -525,7 +525,7 @@ public class UIHandler : MonoBehaviour {
 				activatedImage.sprite = x2xBooster;
                     while (GameController.GetInstance().playerController.is2xBoosting == true)
                     {
-                        fill2.fillAmount = ((float)(PlayerController.x2xBoostDuration)/ (float)(StorePowerup.GetBoostDistanceFor2X()));
+                        fill2.fillAmount = (float)PlayerController.x2xBoostDuration / StorePowerup.GetBoostDistanceFor2X();
                         yield return null;
                     }
                     break;
@@ -533,7 +533,7 @@ public class UIHandler : MonoBehaviour {
 				activatedImage.sprite = magnet;
                     while (GameController.GetInstance().playerController.magnetActive == true)
                     {
-                        fill2.fillAmount=((float)(PlayerController.magnetDuration)/ (float)(StorePowerup.GetMagnetDuration()));
+                        fill2.fillAmount=(float)PlayerController.magnetDuration / StorePowerup.GetMagnetDuration();
                         yield return null;
                     }
                     break;
@@ -541,7 +541,7 @@ public class UIHandler : MonoBehaviour {
 				activatedImage.sprite = heart;
                     while (GameController.GetInstance().playerController.isInvisible == true)
                     {
-                        fill2.fillAmount = ((float)(PlayerController.heartDuration)/ (float)(StorePowerup.GetInvisibilityDistance()));
+                        fill2.fillAmount = (float)PlayerController.heartDuration / StorePowerup.GetInvisibilityDistance();
                         yield return null;
                     }
                     break;
