@@ -1104,7 +1104,6 @@ public class PlayerController : MonoBehaviour
             int dist = StorePowerup.GetInvisibilityDistance();
             // Remaining distance is published through the static heartDuration for display; the
             // effect ends when travelled distance since the start reaches the store distance.
-            float dis = _invisDistanceStart + dist;
             heartDuration = dist - (distanceTravelled - _invisDistanceStart);
             if (((distanceTravelled - _invisDistanceStart) >= dist))
             {
@@ -1143,9 +1142,7 @@ public class PlayerController : MonoBehaviour
     {
         if (_isRocketBoosting)
         {
-            int dist = 0;
-            dist = StorePowerup.GetBoostDistance();
-            float dis = _boostDistanceStart + dist;
+            int dist = StorePowerup.GetBoostDistance();
             rocketDuration = dist - (distanceTravelled - _boostDistanceStart);
             if (((distanceTravelled - _boostDistanceStart) >= dist))
             {
@@ -1166,9 +1163,7 @@ public class PlayerController : MonoBehaviour
     {
         if (_is2xBoosting)
         {
-            int dist = 0;
-            dist = StorePowerup.GetBoostDistanceFor2X();
-            float dis = _boostDistanceStart + dist;
+            int dist = StorePowerup.GetBoostDistanceFor2X();
             x2xBoostDuration = dist - (distanceTravelled - _boostDistanceStart);
             if (((distanceTravelled - _boostDistanceStart) >= dist))
             {
@@ -1186,7 +1181,6 @@ public class PlayerController : MonoBehaviour
         if (_magnetActive)
         {
             int dist = StorePowerup.GetMagnetDuration();
-            float dis = _magnetDistanceStart + dist;
             magnetDuration = dist - (distanceTravelled - _magnetDistanceStart);
             if (((distanceTravelled - _magnetDistanceStart) >= dist))
             {
@@ -1651,7 +1645,6 @@ public class PlayerController : MonoBehaviour
     void updateShadow()
     {
         float dist = shadowProjector.transform.position.y;
-        GameObject plane = shadowPlane;
         if (dist > 2.8f)
         {
             // Above height 2.8 the shadow shrinks linearly to zero at 5.6, scaled by
@@ -1659,12 +1652,12 @@ public class PlayerController : MonoBehaviour
             // 0.85.
             float scaleFromDistance = Mathf.Clamp(1f - ((dist - 2.8f) / 2.8f), 0f, 1f) * _magicNumForProjection;
             shadowPlane.transform.localScale = new Vector3(orgShadowSize.x * scaleFromDistance, 1f, orgShadowSize.z * scaleFromDistance);
-            shadowPlane.transform.position = new Vector3(plane.transform.position.x, 0.85f, plane.transform.position.z);
+            shadowPlane.transform.position = new Vector3(shadowPlane.transform.position.x, 0.85f, shadowPlane.transform.position.z);
         }
         else
         {
             shadowPlane.transform.localScale = orgShadowSize;
-            shadowPlane.transform.position = new Vector3(plane.transform.position.x, 0.85f, plane.transform.position.z);
+            shadowPlane.transform.position = new Vector3(shadowPlane.transform.position.x, 0.85f, shadowPlane.transform.position.z);
         }
 
     }
