@@ -736,7 +736,7 @@ public class PlayerController : MonoBehaviour
 
     GameObject createEffect(GameObject prefab)
     {
-        GameObject gameObject = (GameObject)Instantiate(prefab, this.transform.position, this.transform.rotation);
+        GameObject gameObject = Instantiate(prefab, this.transform.position, this.transform.rotation);
         gameObject.transform.parent = this.transform;
         return gameObject;
     }
@@ -1596,21 +1596,21 @@ public class PlayerController : MonoBehaviour
         }
 
         this.GetComponent<AudioSource>().PlayOneShot(audioPickPowerup);
-        GameObject go = (GameObject)Instantiate(this.effect_pickPowerup, this.transform.position, this.transform.rotation);
+        GameObject go = Instantiate(this.effect_pickPowerup, this.transform.position, this.transform.rotation);
         go.transform.parent = this.transform;
         switch (powerupType)
         {
             case PowerupsController.PowerupType.Rocket:
-                _effects[powerupType] = (EffectParticle)Instantiate(this.effect_boost, this.transform.position, this.transform.rotation);
+                _effects[powerupType] = Instantiate(this.effect_boost, this.transform.position, this.transform.rotation);
                 break;
             case PowerupsController.PowerupType.Magnet:
-                _effects[powerupType] = (EffectParticle)Instantiate(this.effect_magnet, this.transform.position, this.transform.rotation);
+                _effects[powerupType] = Instantiate(this.effect_magnet, this.transform.position, this.transform.rotation);
                 break;
             case PowerupsController.PowerupType.Invisible:
-                _effects[powerupType] = (EffectParticle)Instantiate(this.effect_invisible, this.transform.position, this.transform.rotation);
+                _effects[powerupType] = Instantiate(this.effect_invisible, this.transform.position, this.transform.rotation);
                 break;
             case PowerupsController.PowerupType.X2XBooster:
-                _effects[powerupType] = (EffectParticle)Instantiate(this.effect_x2xBooster, this.transform.position, this.transform.rotation);
+                _effects[powerupType] = Instantiate(this.effect_x2xBooster, this.transform.position, this.transform.rotation);
                 break;
             default:
                 break;

@@ -118,7 +118,7 @@ public abstract class PoolItem : IPoolItem
 
     public virtual void initialise(GameObject prefab)
     {
-        _prefabInstance = (GameObject)MonoBehaviour.Instantiate(prefab, Vector3.zero, Quaternion.identity);
+        _prefabInstance = MonoBehaviour.Instantiate(prefab, Vector3.zero, Quaternion.identity);
 
         wakeMaterials(_prefabInstance);
     }

@@ -115,25 +115,25 @@ public class PowerupsController : MonoBehaviour
 
         if (prefabBoost != null)
         {
-            _instanceBoost = (GameObject)Instantiate(prefabBoost);
+            _instanceBoost = Instantiate(prefabBoost);
             wakeMaterials(_instanceBoost);
         }
 
         if (prefabInvisibilty != null)
         {
-            _instanceInvisibilty = (GameObject)Instantiate(prefabInvisibilty);
+            _instanceInvisibilty = Instantiate(prefabInvisibilty);
             wakeMaterials(_instanceInvisibilty);
         }
 
         if (prefabMagnet != null)
         {
-            _instanceMagnet = (GameObject)Instantiate(prefabMagnet);
+            _instanceMagnet = Instantiate(prefabMagnet);
             wakeMaterials(_instanceMagnet);
         }
 
         if (prefabMegaCoin != null)
         {
-            _instanceMegaCoin = (GameObject)Instantiate(prefabMegaCoin);
+            _instanceMegaCoin = Instantiate(prefabMegaCoin);
             wakeMaterials(_instanceMegaCoin);
         }
 
