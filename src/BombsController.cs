@@ -205,11 +205,7 @@ public class BombsController : MonoBehaviour
     /// </summary>
     public StaticModel_PoolItem fetchTile(RoadCell.cellType cellType)
     {
-        StaticModel_Pool pool;
-
-        pool = getPool(cellType);
-        StaticModel_PoolItem pooledItem = (StaticModel_PoolItem)pool.fetch();
-        return pooledItem;
+        return (StaticModel_PoolItem)getPool(cellType).fetch();
     }
 
     private StaticModel_Pool getPool(RoadCell.cellType cellType)

@@ -67,8 +67,7 @@ public class ChaserController : MonoBehaviour {
 		pendingDirection = RoadCell.cellDirection.north;
 		transform.rotation = Quaternion.identity;
 		currentAction = chaserAction.running;
-		float yieldTime = 0.1f;
-		yield return new WaitForSeconds(yieldTime);
+		yield return new WaitForSeconds(0.1f);
 		if (gameController.currentGameState == GameController.gameState.playing ) {
 			GetComponent<Animation>().CrossFade(getRandomAnimation(clipsRun));
 		}

@@ -391,7 +391,7 @@ public class CoinsController : MonoBehaviour
     /// </summary>
     public void attachCoinsToCell (RoadCell cell)
     {
-        if (UnityEngine.Random.Range (0.0f, (float)1) > 0.45f)
+        if (UnityEngine.Random.Range (0.0f, 1f) > 0.45f)
         {
             bool fetchedFromAlternate = false;
 
@@ -427,16 +427,13 @@ public class CoinsController : MonoBehaviour
                 // Kept on the cell so releaseCoins can find the pool item by its instance.
                 cell.coinObject = spawnCoin.prefabInstance;
 
-                var aPos = cell.mesh.transform.position;
-
                 // Position is set before SetupCoinPrefab because that method places the
                 // ONE/TWO/THREE children relative to this position.
-                spawnCoin.prefabInstance.transform.position = aPos;
+                spawnCoin.prefabInstance.transform.position = cell.mesh.transform.position;
 
                 spawnCoin.prefabInstance.transform.rotation = RoadCell.GetMeshOrientation(cell.direction, cell.type, cell.roadThemeSubSet);
 
-                CoinSetController ccontroller = spawnCoin.prefabInstance.GetComponent<CoinSetController>();
-                ccontroller.init(cell);
+                spawnCoin.prefabInstance.GetComponent<CoinSetController>().init(cell);
 
                 SetupCoinPrefab(spawnCoin.prefabInstance);
 
@@ -450,9 +447,9 @@ public class CoinsController : MonoBehaviour
                 // space, so left and right follow the rotation set above. It runs after
                 // SetupCoinPrefab so the shown variant and the hidden ones move together as
                 // children of the set.
-                if (cell.type == RoadCell.cellType.I_Tile && fetchedFromAlternate == false && UnityEngine.Random.Range(0.0f, (float)1) > 0.5f)
+                if (cell.type == RoadCell.cellType.I_Tile && fetchedFromAlternate == false && UnityEngine.Random.Range(0.0f, 1f) > 0.5f)
                 {
-                    if (UnityEngine.Random.Range(0.0f, (float)1) > 0.5f)
+                    if (UnityEngine.Random.Range(0.0f, 1f) > 0.5f)
                         spawnCoin.prefabInstance.transform.Translate(Vector3.left * 0.35f);
                     else
                         spawnCoin.prefabInstance.transform.Translate(Vector3.right * 0.35f);
@@ -551,9 +548,7 @@ public class CoinsController : MonoBehaviour
             return null;
         }
 
-        StaticModel_PoolItem pi = (StaticModel_PoolItem)pool.fetch();
-
-        return pi;
+        return (StaticModel_PoolItem)pool.fetch();
     }
 
     /// <summary>
@@ -568,9 +563,7 @@ public class CoinsController : MonoBehaviour
             return null;
         }
 
-        StaticModel_PoolItem pi = (StaticModel_PoolItem)pool.fetch();
-
-        return pi;
+        return (StaticModel_PoolItem)pool.fetch();
     }
 
 
