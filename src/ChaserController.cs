@@ -33,11 +33,11 @@ public class ChaserController : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		configureAnimations();
-		PlayerController.PlayerEvent += new PlayerController.PlayerEventHandler(playerEvent);
+		PlayerController.PlayerEvent += playerEvent;
 	}
 
 	void OnDestroy () {
-		PlayerController.PlayerEvent -= new PlayerController.PlayerEventHandler(playerEvent);
+		PlayerController.PlayerEvent -= playerEvent;
 	}
 
 	// Update is called once per frame

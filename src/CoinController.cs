@@ -31,21 +31,21 @@ public class CoinController : MonoBehaviour
 		// A glow is spawned per coin as a child, so it moves and rotates with the coin.
 		this.glow = UnityEngine.Object.Instantiate<GameObject>(CoinsController.GetInstance().glow, base.transform);
 		base.transform.rotation = Quaternion.Euler(0f, UnityEngine.Random.Range(0f, 360f), 0f);
-		CoinsController.CoinControllerEvent += new CoinsController.CoinControllerEventHandler(CoinControllerEvent);
+		CoinsController.CoinControllerEvent += CoinControllerEvent;
 	}
 
 	private void OnEnable(){
 		// Subscribes on enable and unsubscribes on disable, so pooled coins that are inactive
 		// ignore player events.
-		PlayerController.PlayerEvent += new PlayerController.PlayerEventHandler(playerEvent);
+		PlayerController.PlayerEvent += playerEvent;
 	}
 
 	private void OnDisable(){
-		PlayerController.PlayerEvent -= new PlayerController.PlayerEventHandler(playerEvent);
+		PlayerController.PlayerEvent -= playerEvent;
 	}
 
 	private void OnDestroy(){
-		CoinsController.CoinControllerEvent -= new CoinsController.CoinControllerEventHandler(CoinControllerEvent);
+		CoinsController.CoinControllerEvent -= CoinControllerEvent;
 	}
 	
 	// Update is called once per frame

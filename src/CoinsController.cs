@@ -354,7 +354,7 @@ public class CoinsController : MonoBehaviour
 		audioCoin = AudioContainer.getAudioClip("game_get_coin");
 		createPools();
 
-		CoinController.CoinEvent += new CoinController.CoinEventHandler(coinEvent);
+		CoinController.CoinEvent += coinEvent;
 
         PlayerData.OnSoundVolumeChanged += onSoundVolumeChanged;
     }
@@ -365,7 +365,7 @@ public class CoinsController : MonoBehaviour
 
     private void OnDestroy ()
     {
-        CoinController.CoinEvent -= new CoinController.CoinEventHandler(coinEvent);
+        CoinController.CoinEvent -= coinEvent;
         PlayerData.OnSoundVolumeChanged -= onSoundVolumeChanged;
     }
 

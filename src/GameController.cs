@@ -925,7 +925,7 @@ public class GameController : MonoBehaviour
 
     private void removeListener()
 	{
-		RoadController.OnThemeChangeCompleted -= new System.Action<RoadTheme>(onThemeChangeCompleted);
+		RoadController.OnThemeChangeCompleted -= onThemeChangeCompleted;
 		CoinController.CoinEvent -= coinEvent;
 		PowerupsController.PowerupEvent -= powerupEvent;
 	}
