@@ -309,9 +309,9 @@ public class GameController : MonoBehaviour
 	/// <summary>
 	/// Losing focus pauses the game; regaining it resets the per-session run counter.
 	/// </summary>
-	void OnApplicationFocus (bool b)
+	void OnApplicationFocus (bool hasFocus)
 	{
-		if (!b) {
+		if (!hasFocus) {
 			UIHandler.Instance.PauseButtonClicked ();
 			SetGUIStates ();
 		} else
@@ -323,9 +323,9 @@ public class GameController : MonoBehaviour
 	/// <summary>
 	/// Going to background pauses too, because on some platforms only the pause callback arrives.
 	/// </summary>
-	void OnApplicationPause (bool b)
+	void OnApplicationPause (bool pauseStatus)
 	{
-		if (b) {
+		if (pauseStatus) {
 			UIHandler.Instance.PauseButtonClicked ();
 			SetGUIStates ();
 		}
@@ -489,7 +489,6 @@ public class GameController : MonoBehaviour
             int currentScore = _CurrentScore;
             int currentDistanceRun = _CurrentDistanceRun;
             int currentCoins = _CurrentCoins;
-            int curPowerUpPick = numPowerupsCollected;
 			
 			//Set the distance score to the HUD
 			UIHandler.Instance.SetDistanceText(currentDistanceRun.ToString());
@@ -544,9 +543,7 @@ public class GameController : MonoBehaviour
 
 		Debug.Log("The power up : "+powerupType + " is collected At : "+(Time.time - GetInstance().startTime));
 
-        UnityEngine.UI.Text GUItext = UIHandler.Instance.powerupCollectedText;
-        string oldText = GUItext.text;
-        GUItext.text = oldText + powerupType + "Collect time : " + (Time.time - GetInstance().startTime) + " | ";
+        UIHandler.Instance.powerupCollectedText.text += powerupType + "Collect time : " + (Time.time - GetInstance().startTime) + " | ";
 
         if (powerupType == PowerupsController.PowerupType.X2XBooster) {
 			playerController.SetBoostSpeed ();
