@@ -148,10 +148,10 @@ public class AudioController : MonoBehaviour {
         if (!_isFadingInMusic)
             return;
 
-        float v= PlayerData.settingsMusicVolume;
+        float musicVolume= PlayerData.settingsMusicVolume;
         // Fade-in ends once volume is within 0.01 of the music volume setting.
-        if (GetComponent<AudioSource>().volume <= v-.01f) {
-            GetComponent<AudioSource>().volume = Mathf.Lerp(GetComponent<AudioSource>().volume, v, Time.deltaTime*_musicLerp);
+        if (GetComponent<AudioSource>().volume <= musicVolume-.01f) {
+            GetComponent<AudioSource>().volume = Mathf.Lerp(GetComponent<AudioSource>().volume, musicVolume, Time.deltaTime*_musicLerp);
         }
         else {
             _isFadingInMusic = false;
@@ -227,7 +227,7 @@ public class AudioController : MonoBehaviour {
         }
     }
 
-    private void onGameFinishedDistance(int obj)
+    private void onGameFinishedDistance(int distance)
     {
 
     }

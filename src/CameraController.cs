@@ -95,12 +95,12 @@ public class CameraController : MonoBehaviour {
     /// Field of view returns to 60 once the game leaves the playing, countdown, continue and pause
     /// states.
     /// </summary>
-    private void HandleGameControllerOnGameStateChanged(GameController.gameState arg1, GameController.gameState arg2)
+    private void HandleGameControllerOnGameStateChanged(GameController.gameState oldState, GameController.gameState newState)
     {
-        if (arg2 != GameController.gameState.playing &&
-            arg2 != GameController.gameState.resumeCountDown &&
-            arg2 != GameController.gameState.askForContinue &&
-            arg2 != GameController.gameState.pauseMenu)
+        if (newState != GameController.gameState.playing &&
+            newState != GameController.gameState.resumeCountDown &&
+            newState != GameController.gameState.askForContinue &&
+            newState != GameController.gameState.pauseMenu)
         {
             GetComponent<Camera>().fieldOfView = 60f;
         }
@@ -321,9 +321,9 @@ public class CameraController : MonoBehaviour {
         }
     }
 
-    void onTunnelEntered(bool b)
+    void onTunnelEntered(bool entered)
     {
-        if (b) SwitchCamMode(cameraMode.tunnel);
+        if (entered) SwitchCamMode(cameraMode.tunnel);
         else SwitchCamMode(cameraMode.game);
     }
    

@@ -87,17 +87,17 @@ public class ChangeThemeViewController : MonoBehaviour
         resetMap();
     }
 
-    void HandleGameControllerOnGameStateChanged(GameController.gameState arg1, GameController.gameState arg2)
+    void HandleGameControllerOnGameStateChanged(GameController.gameState oldState, GameController.gameState newState)
     {
         // Only a move from a gameplay state to a non-gameplay state resets the map; moves among
         // playing, pause and countdown keep it.
-        if ( (arg1 == GameController.gameState.playing) ||
-            (arg1 == GameController.gameState.pauseMenu) ||
-            (arg1 == GameController.gameState.resumeCountDown) )
+        if ( (oldState == GameController.gameState.playing) ||
+            (oldState == GameController.gameState.pauseMenu) ||
+            (oldState == GameController.gameState.resumeCountDown) )
         {
-            if (arg2 != GameController.gameState.playing &&
-                arg2 != GameController.gameState.pauseMenu &&
-                arg2 != GameController.gameState.resumeCountDown)
+            if (newState != GameController.gameState.playing &&
+                newState != GameController.gameState.pauseMenu &&
+                newState != GameController.gameState.resumeCountDown)
             {
                 resetMap();
                 if (active)

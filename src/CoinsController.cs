@@ -359,7 +359,7 @@ public class CoinsController : MonoBehaviour
         PlayerData.OnSoundVolumeChanged += onSoundVolumeChanged;
     }
 
-    private void onSoundVolumeChanged(float v)
+    private void onSoundVolumeChanged(float volume)
     {
     }
 

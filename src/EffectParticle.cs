@@ -9,11 +9,11 @@ public class EffectParticle : MonoBehaviour {
     /// <summary>
     /// Toggles emission on every assigned particle system; null entries are skipped.
     /// </summary>
-    public void enable(bool b)
+    public void enable(bool emit)
     {
         foreach (ParticleSystem ps in particleSystems){
             if (ps!=null){
-                ps.enableEmission = b;
+                ps.enableEmission = emit;
             }
         }
     }

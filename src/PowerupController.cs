@@ -25,7 +25,7 @@ public class PowerupController : MonoBehaviour {
         _powerupsController = (PowerupsController)FindObjectOfType(typeof(PowerupsController));
     }
 
-    void onSoundVolumeChanged(float v)
+    void onSoundVolumeChanged(float volume)
     {
     }
 
