@@ -673,7 +673,7 @@ public class RoadController : MonoBehaviour
         else
         {
             // Weighted pick over types 0.._maxCellType-1 using currentDifficulty as weights.
-            // Example: weights [1, 3] give a total of 4; rR = 2.5 passes 1 and lands at 4, so
+            // Example: weights [1, 3] give a total of 4; roll = 2.5 passes 1 and lands at 4, so
             // index 1 is chosen. When _maxCellType is -1 both loops are skipped and cellType stays
             // 0.
             float totalDifficulty = 0;
@@ -681,13 +681,13 @@ public class RoadController : MonoBehaviour
             {
                 totalDifficulty += (currentDifficulty[i]);
             }
-            float rR = UnityEngine.Random.Range(0, totalDifficulty);
-            float tRRange = 0;
+            float roll = UnityEngine.Random.Range(0, totalDifficulty);
+            float runningTotal = 0;
 
             for (int i = 0; i < _maxCellType; i++)
             {
-                tRRange += (currentDifficulty[i]);
-                if (rR <= tRRange)
+                runningTotal += (currentDifficulty[i]);
+                if (roll <= runningTotal)
                 {
                     cellType = i;
                     break;
