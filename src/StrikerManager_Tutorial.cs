@@ -189,15 +189,15 @@ public class StrikerManager_Tutorial : MonoBehaviour
 
     public void GenerateNextStriker()
     {
-        int tempDirRandomNumber;
+        int prefabIndex;
         if (LevelManager.GameType == LevelManager.GameTypes.NORMAL)
         {
             if (isSwap)
             {
                 // During a swap the old current ball is recreated from its saved prefab index
                 // instead of being picked at random.
-                tempDirRandomNumber = currentStrikerBallID;
-                nextStrikerObject = Instantiate(InGameScriptRefrences_Tutorial.playingObjectGeneration.playingObjectsPrefabs[tempDirRandomNumber],nextStrikerPosition.position,Quaternion.identity);
+                prefabIndex = currentStrikerBallID;
+                nextStrikerObject = Instantiate(InGameScriptRefrences_Tutorial.playingObjectGeneration.playingObjectsPrefabs[prefabIndex],nextStrikerPosition.position,Quaternion.identity);
             }
             else
             {
@@ -208,7 +208,7 @@ public class StrikerManager_Tutorial : MonoBehaviour
                 {
                     if ((remainingObjects != null))
                     {
-                        tempDirRandomNumber = Random.Range(0, remainingObjects.Count);
+                        prefabIndex = Random.Range(0, remainingObjects.Count);
 
                         // This level and ball count always get prefab index 4 instead of a random
                         // remaining colour.
@@ -218,7 +218,7 @@ public class StrikerManager_Tutorial : MonoBehaviour
                         }
                         else
                         {
-                            nextStrikerObject = Instantiate(remainingObjects[tempDirRandomNumber] as GameObject, nextStrikerPosition.position, Quaternion.identity);
+                            nextStrikerObject = Instantiate(remainingObjects[prefabIndex] as GameObject, nextStrikerPosition.position, Quaternion.identity);
                         }
                     }
                     else
@@ -236,9 +236,9 @@ public class StrikerManager_Tutorial : MonoBehaviour
         {
             // Outside NORMAL mode the colour is drawn from the first five prefabs without checking
             // what is left on the board.
-            tempDirRandomNumber = isSwap ? currentStrikerBallID : Random.Range(0, 5);
+            prefabIndex = isSwap ? currentStrikerBallID : Random.Range(0, 5);
             nextStrikerObject = Instantiate(
-                InGameScriptRefrences_Tutorial.playingObjectGeneration.playingObjectsPrefabs[tempDirRandomNumber],
+                InGameScriptRefrences_Tutorial.playingObjectGeneration.playingObjectsPrefabs[prefabIndex],
                 nextStrikerPosition.position,
                 Quaternion.identity);
         }
@@ -273,10 +273,9 @@ public class StrikerManager_Tutorial : MonoBehaviour
 
     public void GenerateNextStrikerAsPowerUp(PowerupTypes powerupType)
     {
-        int tempDirRandomNumber = 0;
         // The booster starts as prefab 0 and is then given the booster sprite and a name that
         // GenerateStriker checks.
-        nextPowerUpStriker = Instantiate(InGameScriptRefrences_Tutorial.playingObjectGeneration.playingObjectsPrefabs[tempDirRandomNumber], nextPowerupPosition.position, Quaternion.identity);
+        nextPowerUpStriker = Instantiate(InGameScriptRefrences_Tutorial.playingObjectGeneration.playingObjectsPrefabs[0], nextPowerupPosition.position, Quaternion.identity);
         nextPowerUpStriker.tag = "Striker";
         nextPowerUpStriker.GetComponent<SphereCollider>().enabled = false;
 
@@ -401,8 +400,7 @@ public class StrikerManager_Tutorial : MonoBehaviour
 
         else if (strikerType == 2 || strikerType == 3 || strikerType == 4 || strikerType == 5 || strikerType == 6 || strikerType == 7 || strikerType == 8)
         {
-            GameObject obj = currentStrikerObject;
-            Destroy(obj);
+            Destroy(currentStrikerObject);
 
             currentStrikerObject = Instantiate(InGameScriptRefrences_Tutorial.playingObjectGeneration.playingObjectsPrefabs[strikerType - 1], currentStrikerPosition.position, Quaternion.identity);
             currentStrikerObject.name = "ColorBall(Clone)";
