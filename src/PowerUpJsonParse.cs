@@ -41,8 +41,7 @@ public class PowerUpJsonParse
             Debug.Log(powerUpDataLists[i].powerType.ToString());
         }
 
-        List<PowerUpData> tempPowerUpDataList = new List<PowerUpData>(powerUpDataLists);
-        return tempPowerUpDataList;
+        return new List<PowerUpData>(powerUpDataLists);
     }
 
     /// <summary>

@@ -54,8 +54,7 @@ public class PowerUpManager : MonoBehaviour
 
         //copy list
         List<PowerUpDataForManager> powerUpDataForManagerList = new List<PowerUpDataForManager>();
-        int cout = listOfPowerUpData.Count;
-        for (int i = 0; i < cout; i += 1)
+        for (int i = 0; i < listOfPowerUpData.Count; i += 1)
         {
             PowerUpDataForManager pd = new PowerUpDataForManager();
             pd.powerUpData = listOfPowerUpData[i];

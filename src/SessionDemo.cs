@@ -96,13 +96,13 @@ public class SessionDemo : MonoBehaviour
 
 
 		// Only the most recent pause and resume are used here, not the total paused time.
-		double dd = resumeTime.Subtract(pauseTime).TotalSeconds;
-        print("Session PasueTime:" + dd);
+		double pausedSeconds = resumeTime.Subtract(pauseTime).TotalSeconds;
+        print("Session PasueTime:" + pausedSeconds);
 
 		LevelManager.gameState = GameState.GameFinish;
         sessionRunging = false;
 
-        print("Session seesion runtime:" + (System.DateTime.Now.Subtract(startTime).TotalSeconds - dd));
+        print("Session seesion runtime:" + (System.DateTime.Now.Subtract(startTime).TotalSeconds - pausedSeconds));
     }
 
     void PauseCallBack()

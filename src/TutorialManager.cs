@@ -90,8 +90,7 @@ public class TutorialManager : MonoBehaviour {
 					// entries, because ShootAllowed and ShowStep index them by currentStep.
 					data.shootAllowed = new bool[]{false,true};
 
-					TutorialSequence tutSeq1 = new TutorialSequence (data);
-					tutorialList.Add (tutSeq1);
+					tutorialList.Add (new TutorialSequence (data));
 				}
 				break;
 			case 1:
@@ -104,8 +103,7 @@ public class TutorialManager : MonoBehaviour {
 					data.instructions = new string[]{"Congratulations, now lets learn about scoring. Make a combo of 3 or more of same color bubbles to score"};
 					data.shootAllowed = new bool[]{true};
 
-					TutorialSequence tutSeq1 = new TutorialSequence (data);
-					tutorialList.Add (tutSeq1);
+					tutorialList.Add (new TutorialSequence (data));
 				}
 				break;
 
