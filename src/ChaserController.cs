@@ -33,11 +33,11 @@ public class ChaserController : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		configureAnimations();
-		PlayerController.PlayerEvent += new PlayerController.PlayerEventHandler(playerEvent);
+		PlayerController.PlayerEvent += playerEvent;
 	}
 
 	void OnDestroy () {
-		PlayerController.PlayerEvent -= new PlayerController.PlayerEventHandler(playerEvent);
+		PlayerController.PlayerEvent -= playerEvent;
 	}
 
 	// Update is called once per frame
@@ -67,8 +67,7 @@ public class ChaserController : MonoBehaviour {
 		pendingDirection = RoadCell.cellDirection.north;
 		transform.rotation = Quaternion.identity;
 		currentAction = chaserAction.running;
-		float yieldTime = 0.1f;
-		yield return new WaitForSeconds(yieldTime);
+		yield return new WaitForSeconds(0.1f);
 		if (gameController.currentGameState == GameController.gameState.playing ) {
 			GetComponent<Animation>().CrossFade(getRandomAnimation(clipsRun));
 		}
