@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-// Token: 0x02000262 RID: 610
 public class PauseMag : GUIItemsManager
 {
-    // Token: 0x06001223 RID: 4643 RVA: 0x0008BC1C File Offset: 0x00089E1C
     private void Awake()
     {
         int instructionCount = PlayerPrefs.GetInt("instructionCount");
@@ -29,7 +27,6 @@ public class PauseMag : GUIItemsManager
         this.mTestRemainningValue = Session.Instance.remainingPauseTime;
     }
 
-    // Token: 0x06001224 RID: 4644 RVA: 0x0008BD04 File Offset: 0x00089F04
     private void Start()
     {
         base.Init();
@@ -38,7 +35,6 @@ public class PauseMag : GUIItemsManager
         PauseMag.Instance = this;
     }
 
-    // Token: 0x06001225 RID: 4645 RVA: 0x0008BD14 File Offset: 0x00089F14
     public void OnSubScreenSelectedEvent(GUIItem item)
     {
         if (base.meState != GUIItemsManager.eGUI_ITEMS_MANAGER_STATE.Settled)
@@ -47,7 +43,6 @@ public class PauseMag : GUIItemsManager
         }
     }
 
-    // Token: 0x06001226 RID: 4646 RVA: 0x0008BD28 File Offset: 0x00089F28
     public override void OnSelectedEvent(GUIItem item)
     {
         // Clicks are ignored until the manager has settled and a screen manager exists.
@@ -131,12 +126,10 @@ public class PauseMag : GUIItemsManager
         }
     }
 
-    // Token: 0x06001227 RID: 4647 RVA: 0x0008BFD0 File Offset: 0x0008A1D0
     private void ResetFBloading()
     {
     }
 
-    // Token: 0x06001228 RID: 4648 RVA: 0x0008BFD4 File Offset: 0x0008A1D4
     private void EnableAllButtons(bool state)
     {
         if (state)
@@ -149,12 +142,10 @@ public class PauseMag : GUIItemsManager
         }
     }
 
-    // Token: 0x06001229 RID: 4649 RVA: 0x0008BFFC File Offset: 0x0008A1FC
     private void CallBack(string strResult, eONLINE_REQ_TYPE eRequestType, IList<UserData> data = null)
     {
     }
 
-    // Token: 0x0600122A RID: 4650 RVA: 0x0008C06C File Offset: 0x0008A26C
     private void ScoreSavedCallBack(string strResult, eONLINE_REQ_TYPE eRequestType, IList<UserData> data = null)
     {
         if (eRequestType == eONLINE_REQ_TYPE.GET_TOP_RANKING_LIST || eRequestType == eONLINE_REQ_TYPE.GET_TOP_N_RANKING_LIST)
@@ -205,7 +196,6 @@ public class PauseMag : GUIItemsManager
         }
     }
 
-    // Token: 0x0600122D RID: 4653 RVA: 0x0008C33C File Offset: 0x0008A53C
     public void DestroyTableView()
     {
         if (this.mTableview != null)
@@ -215,7 +205,6 @@ public class PauseMag : GUIItemsManager
         }
     }
 
-    // Token: 0x0600122E RID: 4654 RVA: 0x0008C35C File Offset: 0x0008A55C
     public override void OnBackButton(string pString)
     {
         if (base.meState != GUIItemsManager.eGUI_ITEMS_MANAGER_STATE.Settled)
@@ -233,7 +222,6 @@ public class PauseMag : GUIItemsManager
         Session.Instance.ResumeSession();
     }
 
-    // Token: 0x0600122F RID: 4655 RVA: 0x0008C3B0 File Offset: 0x0008A5B0
     private void LateUpdate()
     {
         // Unity still calls LateUpdate when timeScale is 0, so the countdown display keeps
@@ -241,7 +229,6 @@ public class PauseMag : GUIItemsManager
         this.PauseTimeUpdate();
     }
 
-    // Token: 0x06001230 RID: 4656 RVA: 0x0008C3B8 File Offset: 0x0008A5B8
     private void PauseTimeUpdate()
     {
         this.mRemainningTime = Session.Instance.remainingPauseTime;
@@ -265,36 +252,25 @@ public class PauseMag : GUIItemsManager
         }
     }
 
-    // Token: 0x0400191F RID: 6431
     public static PauseMag Instance;
 
-    // Token: 0x04001920 RID: 6432
     private bool tbIsIpad;
 
-    // Token: 0x04001921 RID: 6433
     private GameObject mTableview;
 
-    // Token: 0x04001922 RID: 6434
     private bool mbButtonClicked;
 
-    // Token: 0x04001923 RID: 6435
     public GameObject[] _NoInternet;
 
-    // Token: 0x04001924 RID: 6436
     public GUIText _PauseTimeText;
 
-    // Token: 0x04001925 RID: 6437
     public Image _TimeCircle;
 
-    // Token: 0x04001926 RID: 6438
     private float mTestRemainningValue;
 
-    // Token: 0x04001927 RID: 6439
     private float mRemainningTime;
 
-    // Token: 0x04001928 RID: 6440
     private bool mResume;
 
-    // Token: 0x04001929 RID: 6441
     public float _TimeDeduction;
 }
