@@ -62,6 +62,8 @@ namespace Games.Tests
         [Fact]
         public void ConfigLoadsAndRoundStartsAfterTheCountdown()
         {
+            // The start screen's dummy throw takes one fruit from the pools, no more.
+            Assert.Single(Spawn.GetComponentsInChildren<FS_Fruit>(true), f => f.State == ObjectState.IsUsed);
             Assert.Contains("GetSessionInfo FSSessionInfo", Session.Record.Calls);
             Assert.Equal(60, Game.SessionConfig.MaxGameplayTime);
             Assert.Contains("\"PowerUpDropTableEntries\"", Game.ScoreData.ObjectGenerationData);
@@ -117,6 +119,16 @@ namespace Games.Tests
             Assert.InRange(mostObjects, 2, 12);
             var delay = (float)typeof(FS_SpawnManager).GetField("_spawnDelay", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(FS_SpawnManager.Instance);
             Assert.InRange(delay, 0.35f, 0.95f);
+        }
+
+        [Fact]
+        public void TheClockRunsOnPastTheLastBombWindow()
+        {
+            // A bomb table whose one window ends at 20 s, in a 60 s round.
+            Game.SessionConfig.BombDropTableEntries = Game.SessionConfig.BombDropTableEntries.Take(1).ToArray();
+            Play();
+            Wait(30f);
+            Assert.InRange(Elapsed, 29, 31);
         }
 
         [Fact]

@@ -188,9 +188,10 @@ namespace FruitSalad.Managers
         private void UpdateBombCount()
         {
             var index = GetMaxBombCountIndex();
-            // Past the last window the index equals the table length, so this lookup relies on the
-            // table covering the whole session.
-            if (_objectGenerationData.BombDropTableEntries[index].EndTime + _bombDetails.StartDelay >
+            // Past the last window the index equals the table length, and the last window's
+            // limits stay.
+            if (index < _objectGenerationData.BombDropTableEntries.Length &&
+                _objectGenerationData.BombDropTableEntries[index].EndTime + _bombDetails.StartDelay >
                 _gameTimer)
             {
                 _bombDetails.RequiredBombs = _objectGenerationData.BombDropTableEntries[index].BombCount;
@@ -241,7 +242,7 @@ namespace FruitSalad.Managers
 
         private void DummySpawn()
         {
-            SetupAndSpawn(FilterSelectedSpawnables("fffff").PickRandom(), IsDummy);
+            SetupAndSpawn(FilterSelectedSpawnables("f").PickRandom(), IsDummy);
         }
 
         private List<Transform> SelectSpawnables()
