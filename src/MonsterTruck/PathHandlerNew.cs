@@ -471,8 +471,8 @@ namespace MonsterTruck
                 mHardPathBG[miForthUsedIndex].position = new Vector3(-400.96f, 0f, 0);
                 mHardPathBG[miFifthUsedIndex].position = new Vector3(-400.96f, 0f, 0);
 
-                // Re-applies the environment stored in miUsedEnvironment.
-                int no = miUsedEnvironment;
+                // Switches to one of the two environments other than miUsedEnvironment.
+                int no = RandomNo(miUsedEnvironment);
                 SelectRandomEnvironment((Environment)no);
                 miUsedEnvironment = no;
 

@@ -535,9 +535,11 @@ namespace Games.Tests
             var path = PathHandlerNew.Instance;
             var road = UnityEngine.Object.FindObjectsOfType<Obstacles_Handler>().Select(o => o.transform.parent).ToArray();
             bool msg = false;
+            var theme = DataHadler.selectedEnvironment;
             while (ScoreHandler.Instance.DistanceTravel < 1010f) { DataHadler.RemainingFuel = 1f; Step(); msg |= path.displayMsg; }
             Assert.True(msg);
             Assert.False(path.displayMsg);
+            Assert.NotEqual(theme, DataHadler.selectedEnvironment);
             Assert.Contains(road, p => p.position.x > car.position.x + 80f);
             Assert.InRange(car.position.y, MonsterTruckGame.RoadTop, MonsterTruckGame.RoadTop + 3f);
         }
