@@ -805,7 +805,7 @@ public class PlayerController : MonoBehaviour
         x2xBoostDuration = 0;
         _is2xBoosting = false;
         Time.timeScale = 1;
-        removePowerupEffect(PowerupsController.PowerupType.Rocket);
+        removePowerupEffect(PowerupsController.PowerupType.X2XBooster);
         playAnimation(clipsRun[0].name);
     }
 
@@ -1170,7 +1170,7 @@ public class PlayerController : MonoBehaviour
                 x2xBoostDuration = 0;
                 _is2xBoosting = false;
                 Time.timeScale = 1;
-                removePowerupEffect(PowerupsController.PowerupType.Rocket);
+                removePowerupEffect(PowerupsController.PowerupType.X2XBooster);
                 playAnimation(clipsRun[0].name);
             }
         }

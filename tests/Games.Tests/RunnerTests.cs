@@ -374,9 +374,10 @@ namespace Games.Tests
             Assert.InRange(GameObject.Find("Fill2").GetComponent<UnityEngine.UI.Image>().fillAmount, 0.9f, 1f);
             WaitUntil(() => !player.magnetActive, 10f);
             Assert.InRange(player.distanceTravelled - start, 118, 122);
-            // The rocket ends the 2x boost; landing gives a short invisibility of the last 50 distance.
+            // The rocket ends the 2x boost and puts out its trail; landing gives a short invisibility of the last 50 distance.
             powerups.powerupCollected(PowerupsController.PowerupType.Rocket, Vector3.zero, 0f);
             Assert.True(player.isBoosting && !player.is2xBoosting);
+            Assert.True(Emitting("fx_boost") && !Emitting("fx_x2x"));
             start = player.distanceTravelled;
             Step();
             Assert.InRange(PlayerController.rocketDuration, 195, 200);
@@ -387,7 +388,14 @@ namespace Games.Tests
             WaitUntil(() => !player.isInvisible, 5f);
             Assert.InRange(player.distanceTravelled - start, 49, 52);
             Assert.Equal(4, game.numPowerupsCollected);
+            // A 2x boost that runs its whole distance puts out its trail.
+            powerups.powerupCollected(PowerupsController.PowerupType.X2XBooster, Vector3.zero, 0f);
+            Assert.True(Emitting("fx_x2x"));
+            WaitUntil(() => !player.is2xBoosting, 15f);
+            Assert.False(Emitting("fx_x2x"));
         }
+
+        bool Emitting(string effect) => player.GetComponentsInChildren<EffectParticle>().Any(e => e.name.StartsWith(effect) && e.GetComponent<ParticleSystem>().enableEmission);
 
         [Fact]
         public void Resurrect_SpendsOneAndRunsOnFromTheNextCell()
