@@ -121,8 +121,8 @@ public class BrickBusterSessionResult : SessionResult
 }
 
 /// <summary>
-/// Fills the power-up lists from the session configs. The statistics it submits are its own private
-/// fields, which stay 0 here.
+/// Fills the power-up lists from the session configs, and submits the statistics gathered in
+/// MPScoreManagement.
 /// </summary>
 public class JsonReader : MonoBehaviour
 {
@@ -247,17 +247,17 @@ public class JsonReader : MonoBehaviour
         Session.Instance.UpdateField("Lives", Paddle.instance.miLife, Paddle.instance.miLife);
         var result = new BrickBusterSessionResult(
                 si.SessionId,
-                startTime,
-                endTime,
-                score,
+                MPScoreManagement._ActualGameStartTime,
+                MPScoreManagement._GameEndTime,
+                MPScoreManagement._TotalScore,
                 gameEndReason,
-                bricksBusted,
-                coinsCollected,
-                numberOfPowerUpsProduced,
-                numberOfPowerUpsCollected,
-                levelsCompleted,
-                leftoverTime,
-                gameplayDuration,
+                MPScoreManagement._TotalBrickBusted,
+                MPScoreManagement._TotalCoins,
+                MPScoreManagement._TotalNoOfPowerUpProduced,
+                MPScoreManagement._TotalNoOfPowerUpUsed,
+                CommonClass._LevelSelectedButton - MPScoreManagement._StartingLevel,
+                MPScoreManagement._TimeDurationForGame - MPScoreManagement._ToTalTimeDurationOfGame,
+                MPScoreManagement._ToTalTimeDurationOfGame,
                 si.LevelConfigs,
                 si.MaxGameplayDuration
                 );
